@@ -1,0 +1,40 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace FontManagerClient
+{
+    class SYNODEX_LibT2W
+    {
+        [DllImport("t2w.dll", SetLastError = true)]
+        public static extern uint ArComputeWOFF2FinalSize(byte[] woff2Mem, uint length);
+
+        [DllImport("t2w.dll", SetLastError = true)]
+        public static extern uint ArConvertWOFF2ToTTF(byte[] ttfBuffer, uint ttfBufferLength, byte[] woff2Mem, uint woff2MemLength, ref int fontTypeOut);
+
+
+        /// <summary>
+        /// Converts a WOFF2 image to TTF bytes. The return values of both native calls are not
+        /// checked, so a size of 0 gives an empty array.
+        /// </summary>
+        public static byte[] TW_WByteArrayToTByteArray(byte[] woff2Mem)
+        {
+            uint woff2MemLength = 0;
+	        uint ttfBufferLength = 0;
+	        int fontType = 0;
+
+            //compute length
+            woff2MemLength = (uint)woff2Mem.Length;
+	        // The final size is computed first so the output buffer can be allocated at exactly
+	        // that length.
+	        ttfBufferLength = ArComputeWOFF2FinalSize(woff2Mem, woff2MemLength);
+
+	        //construct Array
+	        byte[] bTtfBuffer = new byte[ttfBufferLength];
+
+	        //convert
+	        ArConvertWOFF2ToTTF(bTtfBuffer, ttfBufferLength, woff2Mem, woff2MemLength, ref fontType);
+
+            return bTtfBuffer;
+        }
+    }
+}
