@@ -8,7 +8,6 @@ using System.ServiceModel.Web;
 
 using FontManagerClient.App_Code.Engine;
 using FontManagerClient.App_Code.Module;
-using FontManagerClient.App_Code.Communication;
 
 namespace FontManagerClient.App_Code
 {

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace FontManagerClient.App_Code.Lib
 {
-    class AR_LibGdi32
+    partial class AR_LibGdi32
     {
         //Constant
         public static readonly int LOGPIXELSX = 88;

@@ -5,23 +5,8 @@ using System.Runtime.InteropServices;
 
 namespace FontManagerClient.App_Code.Lib;
 
-internal class AR_LibGdi32
+internal partial class AR_LibGdi32
 {
-    /// <summary>
-    /// If you introduced the font resources in private fonts (that means the fonts are available only for the user and not for the system)
-    ///     The existing application can't recognize it
-    ///     Therefore, call to AddFontResource and regist the font as system font
-    /// </summary>
-    [DllImport("gdi32.dll")]
-    public static extern int AddFontResource(string lpFileName);
-
-    /// <summary>
-    /// Each successful AddFontResource raises a load count for the file. The font stays registered
-    /// until it has been removed the same number of times. A zero return means the call failed.
-    /// </summary>
-    [DllImport("gdi32.dll")]
-    public static extern int RemoveFontResource(string lpFileName);
-
     /// <summary>
     /// If you don't use font resource as a file, but as binary(=embed the resource in the portable executable or use it as download)
     ///     Since you can't introduce the font to the private fonts through AddFontResource,

@@ -8,7 +8,7 @@ namespace FontManagerClient.App_Code.Lib
     /// P/Invoke declarations for user32 window-messaging and window-class calls, exposed as static
     /// methods with no added checks.
     /// </summary>
-    class AR_LibUser32
+    partial class AR_LibUser32
     {
         [DllImport("user32.dll", SetLastError = true)]
         public static extern IntPtr SendMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace FontManagerClient.App_Code.Lib
 {
-    class AR_LibUser32
+    partial class AR_LibUser32
     {
         //Constant
         //SendMessageTimeoutFlags
@@ -16,11 +16,5 @@ namespace FontManagerClient.App_Code.Lib
         [DllImport("User32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr PostMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
 
-        /// <summary>
-        /// Returns nonzero on success. pdwResult is passed as zero here, so the result value from
-        /// the receiving window is discarded.
-        /// </summary>
-        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-        public static extern IntPtr SendMessageTimeout(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam, int flags, int timeout, IntPtr pdwResult);
     }
 }

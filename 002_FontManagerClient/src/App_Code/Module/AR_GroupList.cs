@@ -306,7 +306,7 @@ namespace FontManagerClient.App_Code.Module
 
         /// <summary>
         /// Selection sort of the Group elements under the root, ascending by sequence as ordered by
-        /// AR_Math.MA_SequenceComparator. Every element needs a sequence attribute. A list with
+        /// AR_Math.MA_CompareSequence. Every element needs a sequence attribute. A list with
         /// zero or one element is left as it is.
         /// </summary>
         private static void GL1_SortGroupListXmlBySequence(XmlDocument xd)
@@ -325,7 +325,7 @@ namespace FontManagerClient.App_Code.Module
                     string str1 = xd.ChildNodes[0].ChildNodes[index].Attributes[GROUPLIST_ATTR_GROUP_SEQUENCE].Value;
                     string str2 = xd.ChildNodes[0].ChildNodes[j].Attributes[GROUPLIST_ATTR_GROUP_SEQUENCE].Value;
 
-                    if (AR_Math.MA_SequenceComparator(str1, str2) > 0)
+                    if (AR_Math.MA_CompareSequence(str1, str2) > 0)
                     {
                         index = j;
                     }

@@ -6,7 +6,6 @@ using System.Text;
 using System.Xml;
 using FontManagerClient.App_Code.Engine;
 using FontManagerClient.App_Code.Lib;
-using FontManagerClient.App_Code.Module.Script;
 using FontManagerClient.App_Code.UI;
 using FontManagerClient.Properties;
 

@@ -78,7 +78,7 @@ namespace FontManagerClient.App_Code.UI
         /// here.
         /// </summary>
         public static MsgBoxResult ActivateMessageBox(MsgBoxMode enumMode, MsgBoxIcon enumIcon,
-            MsgBoxButtonSet enumButtonSet, string strMessageTitle, string strMessageText, int intWaitTime)
+            MsgBoxButtonSet enumButtonSet, string strMessageTitle, string strMessageText, int intWaitTime = 0)
         {
             MsgBoxResult retval = MsgBoxResult.RESULT_NONE;
 

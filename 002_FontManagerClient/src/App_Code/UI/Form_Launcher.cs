@@ -261,7 +261,7 @@ namespace FontManagerClient.App_Code.UI
             // worker-running branch turns it back on.
             timer_MessageBoxListener.Enabled = false;
             //MessageBox was closed.
-            if (AR_MessageBox.enumMessageStatus.Equals(AR_MessageBox.messageStatus.MESSAGE_CLOSE))
+            if (AR_MessageBox.enumMessageStatus.Equals(AR_MessageBox.MsgBoxStatus.STATUS_EMPTY))
             {
                 //check that worker thread is stoped or not.
                 if (AR_AsyncWork.threadWorker == null || AR_AsyncWork.threadWorker.IsAlive == true)
@@ -280,7 +280,7 @@ namespace FontManagerClient.App_Code.UI
             //status code is error
             AR_Logger.LG_AddLog(AR_Logger.LogLevel.ERROR, 0, "MessageBox status error");
 
-            // Any status other than MESSAGE_CLOSE closes the launcher with enumLauncherResult
+            // Any status other than STATUS_EMPTY closes the launcher with enumLauncherResult
             // unchanged.
             Close();
         }

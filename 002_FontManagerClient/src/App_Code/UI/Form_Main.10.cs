@@ -46,7 +46,7 @@ namespace FontManagerClient.App_Code.UI
                     break;
 
                 case Form_Launcher.launchResult.LOGIN:
-                    UI1_ShowMessage(AR_MessageBox.MsgBoxMode.MODE_LOGIN, AR_MessageBox.MsgBoxIcon.ICON_NONE, AR_MessageBox.MsgBoxButtonSet.BUTTONSET_LOGIN, AR_Parameter.PM_GetStringFromResource("strMsgLogIn_Title"), this.strUiMessageLogIn, true);
+                    UI1_ShowMessage(AR_MessageBox.MsgBoxMode.MODE_LOGIN, AR_MessageBox.MsgBoxIcon.ICON_NONE, AR_MessageBox.MsgBoxButtonSet.BUTTONSET_LOGIN, AR_Parameter.PM_GetStringFromResource("strMsgLogIn_Title"), strUiMessageLogIn, true);
                     break;
 
                 case Form_Launcher.launchResult.RELOGIN:
@@ -138,7 +138,7 @@ namespace FontManagerClient.App_Code.UI
             AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Initialize displayed data: Done");
             if (AR_Parameter.f_AppShowUiBoundaries)
             {
-                this.debugMode(this);
+                debugMode(this);
             }
         }
 
@@ -157,7 +157,7 @@ namespace FontManagerClient.App_Code.UI
             AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Refresh displayed data: Done");
             if (AR_Parameter.f_AppShowUiBoundaries)
             {
-                this.debugMode(this);
+                debugMode(this);
             }
         }
 
@@ -203,17 +203,17 @@ namespace FontManagerClient.App_Code.UI
 
         private void UI_MoveSplitter()
         {
-            this.intSide_Width = Control.MousePosition.X - base.Left - this.intBorderWa_Width - this.ptMouseDownTmp.X;
-            if (this.intSide_Width < this.intSide_WidthMin)
+            intSide_Width = Control.MousePosition.X - base.Left - intBorderWa_Width - this.ptMouseDownTmp.X;
+            if (intSide_Width < intSide_WidthMin)
             {
-                this.intSide_Width = this.intSide_WidthMin;
+                intSide_Width = intSide_WidthMin;
             }
-            else if (this.intSide_Width > this.intSide_WidthMax)
+            else if (intSide_Width > intSide_WidthMax)
             {
-                this.intSide_Width = this.intSide_WidthMax;
+                intSide_Width = intSide_WidthMax;
             }
-            this.Side_Panel.Width = this.intSide_Width;
-            this.Frame_SplitterPanel.Left = this.intBorderWa_Width + this.intSide_Width;
+            this.Side_Panel.Width = intSide_Width;
+            this.Frame_SplitterPanel.Left = intBorderWa_Width + intSide_Width;
             UI1_ResizeContent();
             base.Update();
         }

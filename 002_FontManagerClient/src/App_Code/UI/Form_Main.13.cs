@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Json;
 using System.ServiceModel.Web;
 using System.Windows.Forms;
 using Shell32;
-using IAppDispCOM = Shell32.IShellFolderViewDual;
 
 namespace FontManagerClient.App_Code.UI
 {

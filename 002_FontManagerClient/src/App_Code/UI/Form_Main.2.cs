@@ -420,8 +420,8 @@ else
 switch (formLauncher.enumLauncherResult)
 {
 case Form_Launcher.launchResult.UPDATE:
-AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Restart launcher from " + ((int)AR_Launcher.launchMode.UPDATE_TO_LAUNCHER).ToString());
-UI_CallLauncher(AR_Launcher.launchMode.UPDATE_TO_LAUNCHER);
+AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Restart launcher from " + ((int)AR_AsyncWork.initMileStone.STEP_CHECK_LASTCONNECTIONDATE).ToString());
+UI_CallLauncher((int)AR_AsyncWork.initMileStone.STEP_CHECK_LASTCONNECTIONDATE);
 break;
 default:
 MainForm_NotifyIcon.Visible = false;
@@ -506,8 +506,8 @@ int intLogInResult = UI_LogIn();
 // strErrorMsg is expected to hold the text shown when login fails.
 if (intLogInResult >= 0)
 {
-AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Restart launcher from " + ((int)AR_Launcher.launchMode.LOGIN).ToString());
-UI_CallLauncher(AR_Launcher.launchMode.LOGIN);
+AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Restart launcher from " + ((int)AR_AsyncWork.initMileStone.STEP_LOAD_USERINFO).ToString());
+UI_CallLauncher((int)AR_AsyncWork.initMileStone.STEP_LOAD_USERINFO);
 }
 else
 {
@@ -563,8 +563,8 @@ else
 switch (formLauncher.enumLauncherResult)
 {
 case Form_Launcher.launchResult.UPDATE:
-AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Restart launcher from " + ((int)AR_Launcher.launchMode.UPDATE_TO_LAUNCHER).ToString());
-UI_CallLauncher(AR_Launcher.launchMode.UPDATE_TO_LAUNCHER);
+AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Restart launcher from " + ((int)AR_AsyncWork.initMileStone.STEP_CHECK_LASTCONNECTIONDATE).ToString());
+UI_CallLauncher((int)AR_AsyncWork.initMileStone.STEP_CHECK_LASTCONNECTIONDATE);
 break;
 default:
 MainForm_NotifyIcon.Visible = false;

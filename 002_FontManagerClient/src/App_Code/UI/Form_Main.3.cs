@@ -5,9 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 
-using FontManagerClient.App_Code.Class;
 using FontManagerClient.App_Code.Engine;
-using FontManagerClient.App_Code.Model;
 using FontManagerClient.App_Code.Module;
 
 namespace FontManagerClient.App_Code.UI

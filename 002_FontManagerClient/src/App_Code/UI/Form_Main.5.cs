@@ -6,7 +6,6 @@ using FontManagerClient.App_Code;
 using FontManagerClient.App_Code.Engine;
 using FontManagerClient.App_Code.Lib;
 using FontManagerClient.App_Code.Module;
-using FontManagerClient.App_Code.UI.IndependentForm;
 using FontManagerClient;
 
 namespace FontManagerClient.App_Code.UI
@@ -118,10 +117,10 @@ namespace FontManagerClient.App_Code.UI
                             case AR_FontList.LoadingStatus.UNLOAD_FAILED:
                                 D_PageF_Content_Item_Signal_Panel.BackgroundImage = Properties.Resources.Signal_Blue_0;
                                 break;
-                            case AR_FontList.LoadingStatus.TO_LOAD:
-                            case AR_FontList.LoadingStatus.TO_UNLOAD:
-                            case AR_FontList.LoadingStatus.RETRY_LOAD:
-                            case AR_FontList.LoadingStatus.RETRY_UNLOAD:
+                            case AR_FontList.LoadingStatus.LOAD_QUEUEING:
+                            case AR_FontList.LoadingStatus.UNLOAD_QUEUEING:
+                            case AR_FontList.LoadingStatus.LOAD_PROCESSING:
+                            case AR_FontList.LoadingStatus.UNLOAD_PROCESSING:
                                 D_PageF_Content_Item_Signal_Panel.BackgroundImage = Properties.Resources.Signal_Green_0;
                                 break;
                             case AR_FontList.LoadingStatus.UNLOADED:
@@ -174,10 +173,10 @@ namespace FontManagerClient.App_Code.UI
                             case AR_FontList.LoadingStatus.UNLOAD_FAILED:
                                 D_PageF_Content_Item_Signal_Panel.BackgroundImage = Properties.Resources.Signal_Blue_1;
                                 break;
-                            case AR_FontList.LoadingStatus.TO_LOAD:
-                            case AR_FontList.LoadingStatus.TO_UNLOAD:
-                            case AR_FontList.LoadingStatus.RETRY_LOAD:
-                            case AR_FontList.LoadingStatus.RETRY_UNLOAD:
+                            case AR_FontList.LoadingStatus.LOAD_QUEUEING:
+                            case AR_FontList.LoadingStatus.UNLOAD_QUEUEING:
+                            case AR_FontList.LoadingStatus.LOAD_PROCESSING:
+                            case AR_FontList.LoadingStatus.UNLOAD_PROCESSING:
                                 D_PageF_Content_Item_Signal_Panel.BackgroundImage = Properties.Resources.Signal_Green_1;
                                 break;
                             case AR_FontList.LoadingStatus.UNLOADED:

@@ -179,7 +179,7 @@ namespace FontManagerClient.App_Code.UI
             Label lbSummary = new Label();
             lbSummary.Name = Form_Main_PageO_Layout.strName_PageO_Content_Item_Summary_Label + intIndex.ToString();
             // The count is passed to the resource format together with the display slot number.
-            lbSummary.Text = AR_Parameter.PM_GetStringFromResource("PageO_Content_Item_SummaryLabel", intActualCount.ToString(), intDisplayedOrderNum);
+            lbSummary.Text = AR_Parameter.PM_GetStringFromResource("PageO_Content_Item_SummaryLabel", intActualCount.ToString(), intDisplayedOrderNum.ToString());
             lbSummary.UseCompatibleTextRendering = true;
             lbSummary.Font = AR_Parameter.ftPageO_Content_Item_SummaryLabel;
             lbSummary.AutoSize = true;

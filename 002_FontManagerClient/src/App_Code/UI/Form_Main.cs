@@ -277,9 +277,9 @@ namespace FontManagerClient.App_Code.UI {
             this.formLauncher = new Form_Launcher(this.Opacity);
 
             // LOG
-            AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Start Launcher from " + ((int)Form_Launcher.LaunchTarget.FORM_MAIN).ToString());
+            AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "Main: Start Launcher from " + ((int)AR_AsyncWork.initMileStone.STEP_LOAD_USERINFO).ToString());
 
-            UI_CallLauncher((int)Form_Launcher.LaunchTarget.FORM_MAIN);
+            UI_CallLauncher((int)AR_AsyncWork.initMileStone.STEP_LOAD_USERINFO);
 
             // LOG
             AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 0, "---------------Event Stop---------------");

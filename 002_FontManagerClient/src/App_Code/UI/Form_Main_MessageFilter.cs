@@ -36,7 +36,7 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content2_Title_Panel.Width = Form_Main_PageS_Layout.int_PageS_Content2_Title_Panel_Width;
             PageS_Content2_Title_Panel.Height = Form_Main_PageS_Layout.int_PageS_Content2_Panel_Height;
             PageS_Content2_Title_Panel.Location = new Point(0, 0);
-            MainForm_ToolTip.SetToolTip(PageS_Content2_Title_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_TitlePanel_Hint"));
+            MainForm_ToolTip.SetToolTip(PageS_Content2_Title_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content2_TitlePanel_Hint"));
             MainPanel.Controls.Add(PageS_Content2_Title_Panel);
             #endregion
 
@@ -67,7 +67,7 @@ namespace FontManagerClient.App_Code.UI
             Keyword_InputArea_TextBox.Enter += EV_PageS_Content2_Keyword_InputTextBox_Enter;
             Keyword_InputArea_TextBox.Leave += EV_PageS_Content2_Keyword_InputTextBox_Leave;
             Keyword_InputArea_TextBox.KeyPress += EV_PageS_Content2_Keyword_InputTextBox_KeyPress;
-            MainForm_ToolTip.SetToolTip(Keyword_InputArea_TextBox, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint"));
+            MainForm_ToolTip.SetToolTip(Keyword_InputArea_TextBox, AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint"));
             Keyword_Panel.Controls.Add(Keyword_InputArea_TextBox);
 
             Panel Keyword_SearchButton_Panel = new Panel();
@@ -83,7 +83,7 @@ namespace FontManagerClient.App_Code.UI
             Keyword_SearchButton_Panel.MouseEnter += EV_PageS_Content2_Keyword_SearchButtonPanel_MouseEnter;
             Keyword_SearchButton_Panel.MouseLeave += EV_PageS_Content2_Keyword_SearchButtonPanel_MouseLeave;
             Keyword_SearchButton_Panel.MouseUp += EV_PageS_Content2_Keyword_SearchButtonPanel_MouseUp;
-            MainForm_ToolTip.SetToolTip(Keyword_SearchButton_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_SearchButtonPanel_Hint"));
+            MainForm_ToolTip.SetToolTip(Keyword_SearchButton_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_SearchButtonPanel_Hint"));
             Keyword_Panel.Controls.Add(Keyword_SearchButton_Panel);
             #endregion
 
@@ -99,7 +99,7 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content2_FuzzyButton_Panel.Height = Form_Main_PageS_Layout.int_PageS_Content2_Panel_Height;
             PageS_Content2_FuzzyButton_Panel.Location = new Point(Keyword_Panel.Right, 0);
             PageS_Content2_FuzzyButton_Panel.MouseUp += EV_PageS_Content2_FuzzyButtonPanel_MouseUp;
-            MainForm_ToolTip.SetToolTip(PageS_Content2_FuzzyButton_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_FuzzyButtonPanel_Hint"));
+            MainForm_ToolTip.SetToolTip(PageS_Content2_FuzzyButton_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content2_FuzzyButtonPanel_Hint"));
             MainPanel.Controls.Add(PageS_Content2_FuzzyButton_Panel);
             #endregion
 
@@ -111,7 +111,7 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content2_Title2_Panel.Width = Form_Main_PageS_Layout.int_PageS_Content2_Title2_Panel_Width;
             PageS_Content2_Title2_Panel.Height = Form_Main_PageS_Layout.int_PageS_Content2_Panel_Height;
             PageS_Content2_Title2_Panel.Location = new Point(PageS_Content2_FuzzyButton_Panel.Right, 0);
-            MainForm_ToolTip.SetToolTip(PageS_Content2_Title2_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_Title2Panel_Hint"));
+            MainForm_ToolTip.SetToolTip(PageS_Content2_Title2_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content2_Title2Panel_Hint"));
             MainPanel.Controls.Add(PageS_Content2_Title2_Panel);
             #endregion
 
@@ -127,7 +127,7 @@ namespace FontManagerClient.App_Code.UI
             // anywhere in this area reach the same handler.
             CharCode_Panel.Cursor = Cursors.IBeam;
             CharCode_Panel.MouseUp += EV_PageS_Content2_CharCode_Panel_MouseUp;
-            MainForm_ToolTip.SetToolTip(CharCode_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_CharCode_Panel_Hint"));
+            MainForm_ToolTip.SetToolTip(CharCode_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content2_CharCode_Panel_Hint"));
             MainPanel.Controls.Add(CharCode_Panel);
 
             TextBox CharCode_InputArea_TextBox = new TextBox();
@@ -144,7 +144,7 @@ namespace FontManagerClient.App_Code.UI
             CharCode_InputArea_TextBox.Enter += EV_PageS_Content2_CharCode_InputTextBox_Enter;
             CharCode_InputArea_TextBox.Leave += EV_PageS_Content2_CharCode_InputTextBox_Leave;
             CharCode_InputArea_TextBox.TextChanged += EV_PageS_Content2_CharCode_InputTextBox_TextChanged;
-            MainForm_ToolTip.SetToolTip(CharCode_InputArea_TextBox, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_CharCode_InputTextBox_Hint"));
+            MainForm_ToolTip.SetToolTip(CharCode_InputArea_TextBox, AR_Parameter.PM_GetStringFromResource("PageS_Content2_CharCode_InputTextBox_Hint"));
             CharCode_Panel.Controls.Add(CharCode_InputArea_TextBox);
 
             Label CharCode_HexCode_Label = new Label();
@@ -154,11 +154,11 @@ namespace FontManagerClient.App_Code.UI
             // The label starts empty and is filled only by the TextChanged handler. AutoSize lets
             // it grow to fit the code point text.
             CharCode_HexCode_Label.Text = string.Empty;
-            CharCode_HexCode_Label.Font = App_Code.AR_Parameter.ftPageS_Content;
+            CharCode_HexCode_Label.Font = AR_Parameter.ftPageS_Content;
             CharCode_HexCode_Label.AutoSize = true;
             CharCode_HexCode_Label.Cursor = Cursors.IBeam;
             CharCode_HexCode_Label.MouseUp += EV_PageS_Content2_CharCode_CodeLabel_MouseUp;
-            MainForm_ToolTip.SetToolTip(CharCode_HexCode_Label, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_CharCode_CodeLabel_Hint"));
+            MainForm_ToolTip.SetToolTip(CharCode_HexCode_Label, AR_Parameter.PM_GetStringFromResource("PageS_Content2_CharCode_CodeLabel_Hint"));
             CharCode_Panel.Controls.Add(CharCode_HexCode_Label);
             #endregion
 
@@ -289,11 +289,11 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content5_Warning_Label.Width = Form_Main_PageS_Layout.int_PageS_Content5_Warning_Label_Width;
             PageS_Content5_Warning_Label.Location = new Point(0, 0);
             PageS_Content5_Warning_Label.Text = string.Empty;
-            PageS_Content5_Warning_Label.Font = App_Code.AR_Parameter.ftPageS_Content;
+            PageS_Content5_Warning_Label.Font = AR_Parameter.ftPageS_Content;
             // The warning label starts empty and auto-sizes. Its text is set by the code point box
             // handlers.
             PageS_Content5_Warning_Label.AutoSize = true;
-            PageS_Content5_Warning_Label.ForeColor = App_Code.AR_Parameter.colorRed;
+            PageS_Content5_Warning_Label.ForeColor = AR_Parameter.colorRed;
             MainPanel.Controls.Add(PageS_Content5_Warning_Label);
             #endregion
 
@@ -311,7 +311,7 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content5_GoButton_Panel.MouseEnter += EV_PageS_Content5_GoButtonPanel_MouseEnter;
             PageS_Content5_GoButton_Panel.MouseLeave += EV_PageS_Content5_GoButtonPanel_MouseLeave;
             PageS_Content5_GoButton_Panel.MouseUp += EV_PageS_Content5_GoButtonPanel_MouseUp;
-            MainForm_ToolTip.SetToolTip(PageS_Content5_GoButton_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content5_GoButtonPanel_Hint"));
+            MainForm_ToolTip.SetToolTip(PageS_Content5_GoButton_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content5_GoButtonPanel_Hint"));
             MainPanel.Controls.Add(PageS_Content5_GoButton_Panel);
             #endregion
 
@@ -326,7 +326,7 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content5_ResetButton_Panel.MouseEnter += EV_PageS_Content5_ResetButtonPanel_MouseEnter;
             PageS_Content5_ResetButton_Panel.MouseLeave += EV_PageS_Content5_ResetButtonPanel_MouseLeave;
             PageS_Content5_ResetButton_Panel.MouseUp += EV_PageS_Content5_ResetButtonPanel_MouseUp;
-            MainForm_ToolTip.SetToolTip(PageS_Content5_ResetButton_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content5_ResetButtonPanel_Hint"));
+            MainForm_ToolTip.SetToolTip(PageS_Content5_ResetButton_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content5_ResetButtonPanel_Hint"));
             MainPanel.Controls.Add(PageS_Content5_ResetButton_Panel);
             #endregion
 
@@ -341,7 +341,7 @@ namespace FontManagerClient.App_Code.UI
             PageS_Content5_HomeButton_Panel.MouseEnter += EV_PageS_Content5_HomeButtonPanel_MouseEnter;
             PageS_Content5_HomeButton_Panel.MouseLeave += EV_PageS_Content5_HomeButtonPanel_MouseLeave;
             PageS_Content5_HomeButton_Panel.MouseUp += EV_PageS_Content5_HomeButtonPanel_MouseUp;
-            MainForm_ToolTip.SetToolTip(PageS_Content5_HomeButton_Panel, App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content5_HomeButtonPanel_Hint"));
+            MainForm_ToolTip.SetToolTip(PageS_Content5_HomeButton_Panel, AR_Parameter.PM_GetStringFromResource("PageS_Content5_HomeButtonPanel_Hint"));
             MainPanel.Controls.Add(PageS_Content5_HomeButton_Panel);
             #endregion
 
@@ -356,13 +356,13 @@ namespace FontManagerClient.App_Code.UI
         private void EV_PageS_Content2_Keyword_InputTextBox_Enter(object sender, EventArgs e)
         {
             TextBox sd = (TextBox)sender;
-            string t = App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint");
+            string t = AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint");
             // The box is cleared only when it shows exactly the hint text, so text the user typed
             // is kept on re-entry.
             if (sd.Text == t)
             {
                 sd.Text = string.Empty;
-                sd.ForeColor = App_Code.AR_Parameter.colorBlack;
+                sd.ForeColor = AR_Parameter.colorBlack;
             }
         }
 
@@ -374,12 +374,12 @@ namespace FontManagerClient.App_Code.UI
         private void EV_PageS_Content2_Keyword_InputTextBox_Leave(object sender, EventArgs e)
         {
             TextBox sd = (TextBox)sender;
-            string t = App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint");
+            string t = AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint");
             // An empty box, or one already holding the hint, gets the hint back in the hint color.
             if (sd.Text == string.Empty || sd.Text == t)
             {
                 sd.Text = t;
-                sd.ForeColor = App_Code.AR_Parameter.colorTextBoxHint;
+                sd.ForeColor = AR_Parameter.colorTextBoxHint;
             }
         }
 
@@ -443,7 +443,7 @@ namespace FontManagerClient.App_Code.UI
         {
             try
             {
-                string k = App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint");
+                string k = AR_Parameter.PM_GetStringFromResource("PageS_Content2_Keyword_InputTextBox_Hint");
                 string t = this.Controls.Find(Form_Main_PageS_Layout.strName_PageS_Content2_Keyword_Input_TextBox, true)[0].Text;
                 // A box showing only the hint is searched as an empty keyword.
                 if (t == k)
@@ -513,7 +513,7 @@ namespace FontManagerClient.App_Code.UI
                 Label b = (Label)PageS_Content_Panel.Controls.Find(Form_Main_PageS_Layout.strName_PageS_Content5_Warning_Label, true)[0];
                 // While the code point box has focus, the warning area shows the code point
                 // message.
-                b.Text = App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content5_WarningLabel_CodePoint");
+                b.Text = AR_Parameter.PM_GetStringFromResource("PageS_Content5_WarningLabel_CodePoint");
             }
             catch
             {
@@ -538,7 +538,7 @@ namespace FontManagerClient.App_Code.UI
                     Label b = (Label)PageS_Content_Panel.Controls.Find(Form_Main_PageS_Layout.strName_PageS_Content5_Warning_Label, true)[0];
                     // The old-layout warning is shown when intNewSearchLayoutVersion is greater
                     // than the data's search UI version; otherwise the warning is cleared.
-                    b.Text = App_Code.AR_Parameter.intNewSearchLayoutVersion > App_Code.Module.AR_Search.SEARCHLAYOUT_DATA_SEARCHUIVERSION ? App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content5_WarningLabel_OldSearchLayout") : string.Empty;
+                    b.Text = AR_Parameter.intNewSearchLayoutVersion > App_Code.Module.AR_Search.SEARCHLAYOUT_DATA_SEARCHUIVERSION ? AR_Parameter.PM_GetStringFromResource("PageS_Content5_WarningLabel_OldSearchLayout") : string.Empty;
                 }
             }
             catch
@@ -563,7 +563,7 @@ namespace FontManagerClient.App_Code.UI
             if (string.IsNullOrEmpty(s.Text))
             {
                 Label w = (Label)PageS_Content_Panel.Controls.Find(Form_Main_PageS_Layout.strName_PageS_Content5_Warning_Label, true)[0];
-                w.Text = App_Code.AR_Parameter.intNewSearchLayoutVersion > App_Code.Module.AR_Search.SEARCHLAYOUT_DATA_SEARCHUIVERSION ? App_Code.AR_Parameter.PM_GetStringFromResource("PageS_Content5_WarningLabel_OldSearchLayout") : string.Empty;
+                w.Text = AR_Parameter.intNewSearchLayoutVersion > App_Code.Module.AR_Search.SEARCHLAYOUT_DATA_SEARCHUIVERSION ? AR_Parameter.PM_GetStringFromResource("PageS_Content5_WarningLabel_OldSearchLayout") : string.Empty;
             }
             else
             {
@@ -580,7 +580,7 @@ namespace FontManagerClient.App_Code.UI
             }
             // The shared search code point always mirrors the label, so it is empty whenever the
             // box is empty.
-            App_Code.AR_Parameter.strSearchCodePoint = b.Text;
+            AR_Parameter.strSearchCodePoint = b.Text;
         }
 
         /// <summary>

@@ -5,10 +5,8 @@ using System.Management;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using FontControlClient.App_Code;
 using FontManagerClient.App_Code.Engine;
 using FontManagerClient.App_Code.Module;
-using FontManagerClient.App_Code.Util;
 using FontManagerClient.Properties;
 namespace FontManagerClient.App_Code.UI { public partial class Form_Main : Form, IMessageFilter {
 // Interaction: changes visibilities of all components
