@@ -84,6 +84,38 @@ namespace FontManagerClient.App_Code.UI
         public static DateTime dtNextTimerTick_CheckUpdate = new DateTime();
         public static DateTime dtNextTimerTick_CheckLicense = new DateTime();
 
+        // Test data: what each web API call hands on when AR_Parameter.f_AppSkipAll or its
+        // f_AppUseTestData_* switch is set, in the form the call leaves in AR_Parameter.strWebApiResult_*.
+        public static readonly string strActivateItems_TestResultVal_Ok = "OK";
+        public static readonly string strDeleteTmpFontFile_TestResultVal_Ok = "OK";
+        public static readonly string strCheckUpdate_TestResultVal_APV = "1.0.0.0";
+        public static readonly string strCheckUpdate_TestResultVal_OLV = "1";
+        public static readonly string strCheckUpdate_TestResultVal_FLV = "1";
+        public static readonly string strCheckUpdate_TestResultVal_GLV = "1";
+        public static readonly string strCheckUpdate_TestResultVal_NLV = "1";
+        public static readonly string strCheckUpdate_TestResultVal_SLV = "1";
+        public static readonly string strCheckUpdate_TestResultVal_RLN = "Test release note";
+        public static readonly string strGetFont_TestResultVal_Url = "http://fonts.example/files/TestFont.woff2";
+        public static readonly string strNewInstallation_TestResultCSV_UserInfo = "M0000001,TESTDKEY";
+        public static readonly string strGetOrderList_TestResultXML =
+            "<OrderList><ItemGroup isActivated=\"N\" canBeActivated=\"Y\"><Name>Test order</Name><OrderNo>T0001</OrderNo>" +
+            "<ActivationStr>TESTACT0001</ActivationStr><StartDate>20140101000000</StartDate><EndDate>20991231235959</EndDate>" +
+            "<AuthMonth>12</AuthMonth><AuthDeviceNum>2</AuthDeviceNum><UnusedDeviceNum>2</UnusedDeviceNum><AuthMode>Rent</AuthMode>" +
+            "<FontIdList><FontId>T001</FontId></FontIdList></ItemGroup></OrderList>";
+        public static readonly string strGetGroupList_TestResultXml_GroupList =
+            "<GroupList><Group group_id=\"1001\" sequence=\"1\" name_eng=\"Test group\" name_cht=\"測試群組\" name_chs=\"测试群组\" name_jpn=\"Test group\" version=\"1\" visible=\"1\" selectable=\"1\" /></GroupList>";
+        public static readonly string strGetGroupDetail_TestResultXml_GroupDetail = "<FontIdList groupVersion=\"1\"><FontId>T001</FontId></FontIdList>";
+        public static readonly string strGetFontList_TestResultXml_FontList =
+            "<FontList><FontInfo fontId=\"T001\" serial=\"1\" visible=\"1\"><FontName>Test Sans</FontName><NickName>Test Sans</NickName>" +
+            "<AuthMode>Trial</AuthMode><ExpiredTime></ExpiredTime><FileVersion>1</FileVersion><FileFormat>woff2</FileFormat>" +
+            "<FileContent></FileContent><FileSize>1024</FileSize><PreviewStringId>1</PreviewStringId><TagId>1</TagId></FontInfo></FontList>";
+        public static readonly string strGetFontList_TestResultXmlTagList = "<TagList><Tag tagId=\"1\">Test tag</Tag></TagList>";
+        public static readonly string strGetNewsList_TestResultXml_NewsList =
+            "<NewsList version=\"0\" unread=\"0\"><News newsId=\"T1\" language=\"en\" level=\"1\" unread=\"1\"><StartDate>2014-01-01</StartDate>" +
+            "<EndDate>2099-12-31</EndDate><NewsDate>2014-01-01</NewsDate><Title>Test news</Title><Content>Test content</Content>" +
+            "<HyperlinkList /></News></NewsList>";
+        public static readonly string strSearchCodePoint_TestResultCSV_SearchResult = "T001";
+
         private void timer_Debug_Tick(object sender, EventArgs e)
         {
             timer_Debug.Enabled = false;
