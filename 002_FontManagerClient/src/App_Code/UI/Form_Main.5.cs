@@ -108,7 +108,7 @@ namespace FontManagerClient.App_Code.UI
                     case 1:
                         #region load signal #
                         // The signal icon shows the font's loading state: blue for loaded (or a
-                        // failed unload), green for a pending or retried change, light grey for
+                        // failed unload), green for a queued or in-progress change, light grey for
                         // unloaded (or a failed load). Unknown states fall back to green. The _0
                         // icons suit the white background and the _1 icons the blue one.
                         switch (AR_FontList.ltFilteredFontList[intFLOffset].enumLoadingStatus)
