@@ -165,8 +165,8 @@ namespace FontManagerClient
         public static Font ftPageOD_Button;
 
 
-        public static readonly string strTeltefenKey = "KEY_PLACEHOLDER";
-        public static readonly string strTeltefenKey2 = "KEY2_PLACEHOLDER";
+        public static readonly string strTeltefenKey = "__KEY1__";
+        public static readonly string strTeltefenKey2 = "__KEY2__";
         
         /* 參數 */
         //顯示視窗區域參考線, Scale: 1:1
