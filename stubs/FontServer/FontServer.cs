@@ -40,6 +40,7 @@ namespace FontServer
             strRepoRootN = dir == null ? AppDomain.CurrentDomain.BaseDirectory : dir.FullName;
 
             UpdateApi.Load();
+            WebApi.Load();
 
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(strBaseUrl + "/");
@@ -73,16 +74,36 @@ namespace FontServer
 
         static bool Route(HttpListenerContext ctx, string strPath, Dictionary<string, string> form)
         {
+            if (strPath.StartsWith("/WebApi/") && string.IsNullOrEmpty(ctx.Request.Headers["Client-Key"]))
+            {
+                SendBytes(ctx, 403, "text/plain", Encoding.UTF8.GetBytes("Client-Key header missing"));
+                return true;
+            }
             if (strPath == UpdateApi.PATH_UPDATEPACK)
             {
                 SendJson(ctx, UpdateApi.UpdatePackLink(form));
                 return true;
             }
+            if (strPath.StartsWith(WebApi.PREFIX))
+            {
+                Dictionary<string, object> reply = WebApi.Call(strPath.Substring(WebApi.PREFIX.Length), form);
+                if (reply == null) return false;
+                SendJson(ctx, reply);
+                return true;
+            }
+            if (strPath == "/test/order" || strPath == "/test/purchase" || strPath == "/test/state")
+            {
+                SendJson(ctx, strPath == "/test/order" ? WebApi.TestOrder(form) : strPath == "/test/purchase" ? WebApi.TestPurchase(form) : WebApi.TestState());
+                return true;
+            }
             if (strPath.StartsWith("/download/"))
             {
-                byte[] bytes = UpdateApi.Download(strPath.Substring("/download/".Length));
+                string strFileName = strPath.Substring("/download/".Length);
+                byte[] bytes = strFileName.StartsWith("fonts/") ? WebApi.TmpFile(strFileName.Substring("fonts/".Length))
+                    : strFileName.StartsWith("images/") ? Fonts.PreviewImage(strFileName.Substring("images/".Length))
+                    : UpdateApi.Download(strFileName);
                 if (bytes == null) return false;
-                SendBytes(ctx, 200, "application/octet-stream", bytes);
+                SendBytes(ctx, 200, strFileName.EndsWith(".png") ? "image/png" : "application/octet-stream", bytes);
                 return true;
             }
             return false;
