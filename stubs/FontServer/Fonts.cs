@@ -21,29 +21,34 @@ namespace FontServer
 
         public static void Load(List<Dictionary<string, string>> fonts)
         {
+            // WOFF2 files are made once into a cache shared by every server on the machine: each server compresses in its
+            // own folder (all fonts at once) and moves the results in, so a server never reads another's half-written file.
             string strCacheDirN = Path.Combine(Path.GetTempPath(), "FontServer-woff2");
-            Directory.CreateDirectory(strCacheDirN);
+            string strWorkDirN = Path.Combine(strCacheDirN, "work-" + Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(strWorkDirN);
+            Dictionary<string, Process> running = new Dictionary<string, Process>();
             foreach (Dictionary<string, string> font in fonts)
             {
-                string strTtfN = Path.Combine(strFontDirN, font["ttf"]);
-                if (font["file_format"] == "woff2")
-                {
-                    string strCopyN = Path.Combine(strCacheDirN, font["ttf"]);
-                    string strWoff2N = Path.ChangeExtension(strCopyN, ".woff2");
-                    if (!File.Exists(strWoff2N))
-                    {
-                        File.Copy(strTtfN, strCopyN, true);
-                        Process p = Process.Start(new ProcessStartInfo("woff2_compress", "\"" + strCopyN + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-                        p.StandardOutput.ReadToEnd();
-                        p.WaitForExit();
-                        if (p.ExitCode != 0 || !File.Exists(strWoff2N)) throw new Exception("woff2_compress failed for " + strTtfN);
-                    }
-                    dictFontBytes[font["font_id"]] = File.ReadAllBytes(strWoff2N);
-                }
-                else
-                {
-                    dictFontBytes[font["font_id"]] = File.ReadAllBytes(strTtfN);
-                }
+                string strWoff2N = Path.Combine(strCacheDirN, Path.ChangeExtension(font["ttf"], ".woff2"));
+                if (font["file_format"] != "woff2" || File.Exists(strWoff2N) || running.ContainsKey(strWoff2N)) continue;
+                string strCopyN = Path.Combine(strWorkDirN, font["ttf"]);
+                File.Copy(Path.Combine(strFontDirN, font["ttf"]), strCopyN, true);
+                running[strWoff2N] = Process.Start(new ProcessStartInfo("woff2_compress", "\"" + strCopyN + "\"") { UseShellExecute = false });
+            }
+            foreach (KeyValuePair<string, Process> pair in running)
+            {
+                pair.Value.WaitForExit();
+                string strMadeN = Path.Combine(strWorkDirN, Path.GetFileName(pair.Key));
+                if (pair.Value.ExitCode != 0 || !File.Exists(strMadeN)) throw new Exception("woff2_compress failed for " + strMadeN);
+                try { File.Move(strMadeN, pair.Key); } catch (IOException) { if (!File.Exists(pair.Key)) throw; }
+            }
+            Directory.Delete(strWorkDirN, true);
+
+            foreach (Dictionary<string, string> font in fonts)
+            {
+                dictFontBytes[font["font_id"]] = font["file_format"] == "woff2"
+                    ? File.ReadAllBytes(Path.Combine(strCacheDirN, Path.ChangeExtension(font["ttf"], ".woff2")))
+                    : File.ReadAllBytes(Path.Combine(strFontDirN, font["ttf"]));
                 dictPreviews["fontPreview/" + font["font_id"] + ".png"] = Preview(font, Color.Black);
                 dictPreviews["fontPreviewOpposite/" + font["font_id"] + ".png"] = Preview(font, Color.White);
             }
