@@ -81,8 +81,12 @@ namespace FontServer
             if (strFileName == strUpdatePackFileName) return byUpdatePack;
             if (strFileName == "FontManagerUpdater.exe")
             {
-                string strExeN = Path.Combine(FontServer.strRepoRootN, settings["updater_exe"]);
-                return File.Exists(strExeN) ? File.ReadAllBytes(strExeN) : null;
+                foreach (string strExe in settings["updater_exe"].Split(';'))
+                {
+                    string strExeN = Path.Combine(FontServer.strRepoRootN, strExe);
+                    if (File.Exists(strExeN)) return File.ReadAllBytes(strExeN);
+                }
+                return null;
             }
             return null;
         }
