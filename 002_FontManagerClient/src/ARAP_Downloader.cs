@@ -8,7 +8,7 @@ namespace FontManagerClient
     /// Downloads a URL into a "_tmp" file beside the target, then moves it into place, so the
     /// target is never left half written. Results are "DL_" code strings, not exceptions.
     /// </summary>
-    public class SYNODEX_Downloader
+    public class ARAP_Downloader
     {
         public static readonly string ERRORCODE_OK = "DL_0";
         public static readonly string ERRORCODE_FAILED_UserCanceled = "DL_1";
@@ -39,12 +39,12 @@ namespace FontManagerClient
             try
             {
                 httpWebReq = (HttpWebRequest)WebRequest.Create(new Uri(strSrcFileUrl));
-                httpWebReq.Timeout = SYNODEX_WebApi.HTTP_SETTING_VALUE_TimeoutMillisecond;
-                httpWebReq.Method = SYNODEX_WebApi.HTTP_METHOD_HEAD;
+                httpWebReq.Timeout = ARAP_WebApi.HTTP_SETTING_VALUE_TimeoutMillisecond;
+                httpWebReq.Method = ARAP_WebApi.HTTP_METHOD_HEAD;
             }
             catch
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "DL: Failed to download file. Not A legal URL" + "\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "DL: Failed to download file. Not A legal URL" + "\r\n");
                 return -1;
             }
             try
@@ -59,7 +59,7 @@ namespace FontManagerClient
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, "DL: Get file size failed, ex = " + ex.Message + "\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, "DL: Get file size failed, ex = " + ex.Message + "\r\n");
                 return -1;
             }
 
@@ -71,7 +71,7 @@ namespace FontManagerClient
         /// </summary>
         public string DL_GetFile(string strSrcFileUrl, string strDstFilePath, long longFileSize, bool f_returnProgress)
         {
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "DL: Download start" + "\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "DL: Download start" + "\r\n");
 
             string strDstTmpFilePath = strDstFilePath + "_tmp";
             // Reset here so a cancel left over from an earlier download does not stop this one.
@@ -88,7 +88,7 @@ namespace FontManagerClient
             }
             catch
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "DL: Failed to download file. Not A legal URL" + "\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "DL: Failed to download file. Not A legal URL" + "\r\n");
                 return ERRORCODE_FAILED_Exception;
             }
 
@@ -132,7 +132,7 @@ namespace FontManagerClient
                 // Checked after the using block so the temp file is closed before it is deleted.
                 if (booDownloadAbort)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "DL: Download aborted." + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "DL: Download aborted." + "\r\n");
 
                     try
                     {
@@ -140,7 +140,7 @@ namespace FontManagerClient
                     }
                     catch (Exception ex)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "DL: Failed to delete imcomplete downloaded file, ex = " + ex.Message + "\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "DL: Failed to delete imcomplete downloaded file, ex = " + ex.Message + "\r\n");
                         return ERRORCODE_FAILED_UserCanceledButCannotDeleteTmpFile;
                     }
 
@@ -163,7 +163,7 @@ namespace FontManagerClient
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "DL: Download " + strSrcFileUrl + " failed, ex = " + ex.Message + "\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "DL: Download " + strSrcFileUrl + " failed, ex = " + ex.Message + "\r\n");
                 try
                 {
                     // Runs for any failure, including a failed Replace or Move, so the temp file
@@ -172,14 +172,14 @@ namespace FontManagerClient
                 }
                 catch (Exception ex2)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "DL: Failed to delete imcomplete downloaded file, ex = " + ex2.Message + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "DL: Failed to delete imcomplete downloaded file, ex = " + ex2.Message + "\r\n");
                     return ERRORCODE_FAILED_ExceptionButCannotDeleteTmpFile;
                 }
 
                 return ERRORCODE_FAILED_Exception;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "DL: Download done" + "\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "DL: Download done" + "\r\n");
             return ERRORCODE_OK;
         }
     }

@@ -9,7 +9,7 @@ namespace FontManagerClient
     /// Static helpers for UTF-8 text and binary files. Results are "FI_" code strings; failures are
     /// logged, not thrown.
     /// </summary>
-    public class SYNODEX_FileIO
+    public class ARAP_FileIO
     {
         public static readonly string ERRORCODE_OK = "FI_0";
 
@@ -52,7 +52,7 @@ namespace FontManagerClient
                     }
                     catch (Exception ex)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "FILE: Create directory failed: ex = " + ex.Message + "\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "FILE: Create directory failed: ex = " + ex.Message + "\r\n");
                         strRet = ERRORCODE_FAILED_CannotCreateDir;
                     }      
                 }
@@ -67,7 +67,7 @@ namespace FontManagerClient
                     }
                     catch (Exception ex)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "FILE: Write file failed: ex = " + ex.Message + "\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "FILE: Write file failed: ex = " + ex.Message + "\r\n");
                         strRet = ERRORCODE_FAILED_CannotWriteFile;
                     }
                 } 
@@ -104,7 +104,7 @@ namespace FontManagerClient
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "FILE: Read file failed: ex = " + ex.Message + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "FILE: Read file failed: ex = " + ex.Message + "\r\n");
                     return ERRORCODE_FAILED_CannotReadFile;
                 }
             }
@@ -146,7 +146,7 @@ namespace FontManagerClient
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "FILE: Read file failed: ex = " + ex.Message + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "FILE: Read file failed: ex = " + ex.Message + "\r\n");
                     return ERRORCODE_FAILED_CannotReadFile;
                 }
             }
@@ -183,7 +183,7 @@ namespace FontManagerClient
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "FILE: Read file failed: ex = " + ex.Message + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "FILE: Read file failed: ex = " + ex.Message + "\r\n");
                     return ERRORCODE_FAILED_CannotReadFile;
                 }
             }

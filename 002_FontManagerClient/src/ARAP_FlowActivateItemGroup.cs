@@ -12,7 +12,7 @@ namespace FontManagerClient
     /// Flow that runs after an activation: the worker only sets OK, then the UI thread clears
     /// cached versions, opens the success popup and queues a CheckUpdate flow.
     /// </summary>
-    internal class SYNODEX_FlowActivateItemGroup
+    internal class ARAP_FlowActivateItemGroup
     {
         public static readonly string ERRORCODE_OK = "FLOW_ActiavteItemGroup_0";
 
@@ -25,7 +25,7 @@ namespace FontManagerClient
         private bool booNeedReportWhenFailed { get; set; }
 
         // Parameter from API layer.
-        public SYNODEX_OrderList.DisplayOrderItem dOrderItem { get; set; }
+        public ARAP_OrderList.DisplayOrderItem dOrderItem { get; set; }
         public string strOrderStatusOld { get; set; }
 
         private BackgroundWorker bgwWorker;
@@ -40,17 +40,17 @@ namespace FontManagerClient
         /// The worker is built per run in MT_RunFlow, so one instance can be run again after the
         /// last run ends.
         /// </summary>
-        public SYNODEX_FlowActivateItemGroup()
+        public ARAP_FlowActivateItemGroup()
         {
         }
 
-        public void MT_RunFlow(SYNODEX_OrderList.DisplayOrderItem dOrderItemN, string strOrderStatusOldN)
+        public void MT_RunFlow(ARAP_OrderList.DisplayOrderItem dOrderItemN, string strOrderStatusOldN)
         {
             // FLOW BLOCK START.
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowAI: Start{Environment.NewLine}");
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowAI: Start{Environment.NewLine}");
 
             // Set this flow to current.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Activate;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Activate;
             // FLOW BLOCK END.
 
             // Save parameter.
@@ -67,15 +67,15 @@ namespace FontManagerClient
             bgwWorker.WorkerSupportsCancellation = false;
             bgwWorker.DoWork += new DoWorkEventHandler(this.BGW_Worker_DoWork);
             bgwWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.EV_BgwWorker_RunWorkerCompleted);
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowAI: Launching BGW{Environment.NewLine}");
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowAI: Launching BGW{Environment.NewLine}");
             bgwWorker.RunWorkerAsync();
         }
         private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwAI: Start\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwAI: Start\r\n");
 
             // No work is done here, so the failure branches of the completed handler cannot be
             // reached from this class.
@@ -83,47 +83,47 @@ namespace FontManagerClient
         }
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowAI Completing\r\n");
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowAI Completing\r\n");
 
             // Failure codes are compared with the order list codes, not with group list codes.
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowAI: OK{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowAI: OK{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowActivateItemGroup_OK") as string;
                 MT_Result_Ok(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_OrderList.ERRORCODE_FAILED_NetworkConnection))
+            else if (strErrorCode.Equals(ARAP_OrderList.ERRORCODE_FAILED_NetworkConnection))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowAI: Failed. Connection{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowAI: Failed. Connection{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowActivateItemGroup_Failed_Network") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_OrderList.ERRORCODE_FAILED_ParseData))
+            else if (strErrorCode.Equals(ARAP_OrderList.ERRORCODE_FAILED_ParseData))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowAI: Failed. Data{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowAI: Failed. Data{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowActivateItemGroup_Failed_Parse") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_OrderList.ERRORCODE_FAILED_WriteFile))
+            else if (strErrorCode.Equals(ARAP_OrderList.ERRORCODE_FAILED_WriteFile))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowAI: Failed. Write file{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowAI: Failed. Write file{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowActivateItemGroup_Failed_Write") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_OrderList.ERRORCODE_FAILED_UnusedNumIsZero))
+            else if (strErrorCode.Equals(ARAP_OrderList.ERRORCODE_FAILED_UnusedNumIsZero))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowAI: Failed. All unused auth are exhausted{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowAI: Failed. All unused auth are exhausted{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowActivateItemGroup_Failed_UnusedNumIsZero") as string;
                 MT_Result_Failed(strErrorMsg);
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowAI: Failed. Something wrong. Code={strErrorCode}{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowAI: Failed. Something wrong. Code={strErrorCode}{Environment.NewLine}");
 
                 string strErrorMsg = string.Format(Application.Current.FindResource("UI_Message_FlowActivateItemGroup_Failed_Other") as string, strErrorCode);
                 MT_Result_Failed(strErrorMsg);
@@ -131,10 +131,10 @@ namespace FontManagerClient
 
             // FLOW BLOCK START.
             // Clear current flow, and raise next flow in queue.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
-            SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowAI Done\r\n" + ((this.booRaiseAnotherFlow == true) ? String.Empty : "\r\n"));
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowAI Done\r\n" + ((this.booRaiseAnotherFlow == true) ? String.Empty : "\r\n"));
             // FLOW BLOCK END.
         }
 
@@ -142,21 +142,21 @@ namespace FontManagerClient
         {
             if (booNeedReportWhenOk && (strErrorMsg != String.Empty))
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowAI: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowAI: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowAI: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowAI: Close Msg\r\n");
 
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
             // FL & OL need full refresh.
-            SYNODEX_DataAuth.strDataAuthVersion = string.Empty;
+            ARAP_DataAuth.strDataAuthVersion = string.Empty;
             // Emptying both version strings is meant to force the next update to reload the full
             // font and order lists instead of a delta.
-            SYNODEX_OrderList.strOrderListVersion = string.Empty;
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowAI: Reset FL and OL versions\r\n");
+            ARAP_OrderList.strOrderListVersion = string.Empty;
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowAI: Reset FL and OL versions\r\n");
 
             // Show auth success UI.
             App.wdMainWindow.UI_MainWindow_TutorialPage_Popup.Tag = 2;
@@ -164,14 +164,14 @@ namespace FontManagerClient
 
             // FLOW BLOCK START.
             // Part A. Launch FLow CU to fetch new data.
-            string strFlowState = SYNODEX_FlowSequentialDispatcher.FW_GetStatus();
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowAI: Raise FlowCU,\t{strFlowState}");
+            string strFlowState = ARAP_FlowSequentialDispatcher.FW_GetStatus();
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowAI: Raise FlowCU,\t{strFlowState}");
             booRaiseAnotherFlow = true;
             // CheckUpdate is only queued here; it starts when the completed handler calls
             // FW_ProcessFlowQueue after this method returns, and it stays on the current page.
-            SYNODEX_FlowSequentialDispatcher.flowQueue.Add(new SYNODEX_FlowSequentialDispatcher.FlowQueueItem(
-                SYNODEX_FlowSequentialDispatcher.FlowName.CheckUpdate,
-                new object[] { SYNODEX_FlowCheckUpdate.NextDisplayPage.CurrentPage, true }
+            ARAP_FlowSequentialDispatcher.flowQueue.Add(new ARAP_FlowSequentialDispatcher.FlowQueueItem(
+                ARAP_FlowSequentialDispatcher.FlowName.CheckUpdate,
+                new object[] { ARAP_FlowCheckUpdate.NextDisplayPage.CurrentPage, true }
             ));
             // FLOW BLOCK END.
         }
@@ -179,13 +179,13 @@ namespace FontManagerClient
         {
             if (booNeedReportWhenFailed && (strErrorMsg != String.Empty))
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowAI: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowAI: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowAI: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowAI: Close Msg\r\n");
 
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_ResumeAllTimer();
             }
         }
 

@@ -8,7 +8,7 @@ using System.Windows;
 
 namespace FontManagerClient
 {
-    class SYNODEX_FlowAppErrorClose
+    class ARAP_FlowAppErrorClose
     {
 
         BackgroundWorker bgwWorker;
@@ -20,12 +20,12 @@ namespace FontManagerClient
 
         public void MT_RunFlow()
         {
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowEDER: Start\r\n"));
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.AppErrClose;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.AppErrClose;
 
-            SYNODEX_Timer.DT_StopAllTimer();
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Timer.DT_StopAllTimer();
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowEDER: Stop Timers\r\n"));
 
             booNeedReport = true;
@@ -39,7 +39,7 @@ namespace FontManagerClient
             bgwWorker.DoWork += BGW_Worker_DoWork;
             bgwWorker.RunWorkerCompleted += EV_BgwWorker_RunWorkerCompleted;
 
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowEDER: Launching BGW\r\n"));
             bgwWorker.RunWorkerAsync();
         }
@@ -47,80 +47,80 @@ namespace FontManagerClient
 
         private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            System.Threading.Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
             string strFunctionReturn = string.Empty;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEDER: Start\r\n");
 
-            if (SYNODEX_DataUsage.arDataUsage.loaded_font.Count == 0)
+            if (ARAP_DataUsage.arDataUsage.loaded_font.Count == 0)
             {
-                strErrorCode = SYNODEX_FlowAppClose.ERRORCODE_OK;
-                SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+                strErrorCode = ARAP_FlowAppClose.ERRORCODE_OK;
+                ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                     "BgwEDER: Done. No data\r\n");
                 return;
             }
 
             // Unload any loaded font, proceed next job if ERR
-            for (int i = 0; i < SYNODEX_DataUsage.arDataUsage.loaded_font.Count; i++)
+            for (int i = 0; i < ARAP_DataUsage.arDataUsage.loaded_font.Count; i++)
             {
-                string strFontInfoName = SYNODEX_DataUsage.arDataUsage.loaded_font[i];
+                string strFontInfoName = ARAP_DataUsage.arDataUsage.loaded_font[i];
 
-                strErrorCode = SYNODEX_FontLoader.LD_LoadFont(strFontInfoName, SYNODEX_FontLoader.LoadAction.Unload, SYNODEX_DataAuth.CONSTANT_AUTHMODE_None);
+                strErrorCode = ARAP_FontLoader.LD_LoadFont(strFontInfoName, ARAP_FontLoader.LoadAction.Unload, ARAP_DataAuth.CONSTANT_AUTHMODE_None);
 
-                if (strErrorCode == SYNODEX_FontLoader.ERRORCODE_OK)
+                if (strErrorCode == ARAP_FontLoader.ERRORCODE_OK)
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                         string.Format("BgwEDER: Unload font {0}: OK\r\n",
                             strFontInfoName));
                 }
-                else if (strErrorCode == SYNODEX_FontLoader.ERRORCODE_FAILED_NeedDownload)
+                else if (strErrorCode == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                         string.Format("BgwEDER: Unload font {0}: File not found. File not found.\r\n",
                             strFontInfoName));
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.ERROR,
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.ERROR,
                         string.Format("BgwEDER: Unload font {0}: Failed. Code={1}\r\n",
                             strFontInfoName, strErrorCode));
                     continue;
                 }
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEDER: Unload using fonts: Done\r\n");
 
 
-            strErrorCode = SYNODEX_FontLoader.LD_BroadcastFontChangedMessage();
-            if (strErrorCode != SYNODEX_FontLoader.ERRORCODE_OK)
+            strErrorCode = ARAP_FontLoader.LD_BroadcastFontChangedMessage();
+            if (strErrorCode != ARAP_FontLoader.ERRORCODE_OK)
             {
-                SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI,
+                ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                     string.Format("BgwEDER: Broadcast: Failed. Code={0}\r\n",
                         strErrorCode));
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEDER: Broadcast: Done\r\n");
 
             // Done
-            strErrorCode = SYNODEX_FlowAppClose.ERRORCODE_OK;
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            strErrorCode = ARAP_FlowAppClose.ERRORCODE_OK;
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEDER: Done\r\n");
         }
 
 
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEvent: FlowEDER Completing\r\n");
 
             string strResult = Application.Current.FindResource("UI_Message_FlowErrClose_Failed_OnewayDateConflict") as string;
             MT_Result(strResult);
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEvent: FlowEDER Done\r\n");
             Application.Current.Shutdown();
         }
@@ -131,18 +131,18 @@ namespace FontManagerClient
             {
                 if (strErrorMsg != string.Empty)
                 {
-                    SYNODEX_Timer.DT_PauseAllTimer();
+                    ARAP_Timer.DT_PauseAllTimer();
 
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         "FlowEDER: Open Msg\r\n");
                     MessageBox.Show(Application.Current.MainWindow,
                         strErrorMsg,
-                        SYNODEX_Parameter.MSGBOX_Title,
+                        ARAP_Parameter.MSGBOX_Title,
                         MessageBoxButton.OK, MessageBoxImage.Error);
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         "FlowEDER: Close Msg\r\n");
 
-                    SYNODEX_Timer.DT_ResumeAllTimer();
+                    ARAP_Timer.DT_ResumeAllTimer();
                 }
             }
 
@@ -150,7 +150,7 @@ namespace FontManagerClient
         }
     }
 
-    class SYNODEX_FlowAppClose
+    class ARAP_FlowAppClose
     {
         BackgroundWorker bgwWorker;
         bool booRaiseAnotherFlow;
@@ -173,22 +173,22 @@ namespace FontManagerClient
 
         public void MT_RunFlow(bool booIsUpdateN)
         {
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowED: Start\r\n"));
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = (booIsUpdateN == true) 
-                ? SYNODEX_FlowSequentialDispatcher.FlowName.AppUpdateClose 
-                : SYNODEX_FlowSequentialDispatcher.FlowName.AppNormalClose;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = (booIsUpdateN == true) 
+                ? ARAP_FlowSequentialDispatcher.FlowName.AppUpdateClose 
+                : ARAP_FlowSequentialDispatcher.FlowName.AppNormalClose;
 
-            SYNODEX_Timer.DT_StopAllTimer();
+            ARAP_Timer.DT_StopAllTimer();
             // Special Timer
-            SYNODEX_Timer.DT_StopTimer(SYNODEX_Timer.dTimerSlowReDownload);
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Timer.DT_StopTimer(ARAP_Timer.dTimerSlowReDownload);
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowED: Stop Timers\r\n"));
 
             App.wdMainWindow.MainWindow_NotifyIcon.Visible = false;
             string strResult = App.wdMainWindow.FindResource("UI_GoodbyeLayout_LeftArea_ProgressJob_GoodbyeStr") as string;
             App.wdMainWindow.UI_ShowGoodbyeLayout(strResult);
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowED: Show GoodbyeLayout\r\n"));
 
             booIsUpdate = booIsUpdateN;
@@ -206,7 +206,7 @@ namespace FontManagerClient
             bgwWorker.ProgressChanged += EV_BgwWorker_ProgressChanged;
             bgwWorker.RunWorkerCompleted += EV_BgwWorker_RunWorkerCompleted;
 
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowED: Launching BGW\r\n"));
             bgwWorker.RunWorkerAsync();
         }
@@ -214,12 +214,12 @@ namespace FontManagerClient
 
         private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            System.Threading.Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
             string strFunctionReturn = string.Empty;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwED: Start\r\n");
 
             // 0%
@@ -227,132 +227,132 @@ namespace FontManagerClient
 
             if (booIsUpdate == true)
             {
-                if (!File.Exists(SYNODEX_Path.strAppDirPathN + @"\" + SYNODEX_Path.strUpdaterFileName) ||
-                    (SYNODEX_VersionInfo.intUpdaterVersion < SYNODEX_VersionInfo.intUpdaterVersionNew))
+                if (!File.Exists(ARAP_Path.strAppDirPathN + @"\" + ARAP_Path.strUpdaterFileName) ||
+                    (ARAP_VersionInfo.intUpdaterVersion < ARAP_VersionInfo.intUpdaterVersionNew))
                 {
                     // Updater is not exist or NOT newest
                     // Dl updater
 
                     string strNewFileUrl = string.Empty;
-                    string strZipFilePath = SYNODEX_Path.strAppDirPathN + @"\" + SYNODEX_Path.strUpdaterZipFileName;
+                    string strZipFilePath = ARAP_Path.strAppDirPathN + @"\" + ARAP_Path.strUpdaterZipFileName;
 
-                    strErrorCode = SYNODEX_VersionInfo.VI_GetUpdaterUrl(out strNewFileUrl);
+                    strErrorCode = ARAP_VersionInfo.VI_GetUpdaterUrl(out strNewFileUrl);
 
-                    if (strErrorCode != SYNODEX_VersionInfo.ERRORCODE_OK)
+                    if (strErrorCode != ARAP_VersionInfo.ERRORCODE_OK)
                     {
-                        SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI,
+                        ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                         string.Format("BgwED: Failed to get new updater url\r\n"));
                         return;
                     }
 
-                    SYNODEX_Downloader decNewUpdater = new SYNODEX_Downloader();
+                    ARAP_Downloader decNewUpdater = new ARAP_Downloader();
                     strErrorCode = decNewUpdater.DL_GetFile(strNewFileUrl, strZipFilePath, 0L, false);
 
-                    if (strErrorCode != SYNODEX_Downloader.ERRORCODE_OK)
+                    if (strErrorCode != ARAP_Downloader.ERRORCODE_OK)
                     {
-                        SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI,
+                        ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                         string.Format("BgwED: Failed to download new updater\r\n"));
                         return;
                     }
 
                     // chg updater
-                    strErrorCode = SYNODEX_VersionInfo.VI_ChangeUpdater();
-                    if (strErrorCode != SYNODEX_VersionInfo.ERRORCODE_OK)
+                    strErrorCode = ARAP_VersionInfo.VI_ChangeUpdater();
+                    if (strErrorCode != ARAP_VersionInfo.ERRORCODE_OK)
                     {
-                        SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI,
+                        ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                         string.Format("BgwED: Failed to change updater\r\n"));
                         return;
                     }
                 }
             }
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("BgwED: AppVersion: {0}, UpdaterVersion: {1}\r\n",
-                SYNODEX_VersionInfo.strAppFileVersion, SYNODEX_VersionInfo.strUpdaterVersion));
+                ARAP_VersionInfo.strAppFileVersion, ARAP_VersionInfo.strUpdaterVersion));
 
             // 1%
             bgwWorker.ReportProgress(PROGRESS_ConfirmUpdater);
 
 
             // Unload any loaded font, proceed next job if ERR
-            if (SYNODEX_DataUsage.arDataUsage.loaded_font.Count == 0)
+            if (ARAP_DataUsage.arDataUsage.loaded_font.Count == 0)
             {
                 strErrorCode = ERRORCODE_OK;
-                SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+                ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                     "BgwED: Done. No data\r\n");
                 bgwWorker.ReportProgress(PROGRESS_Complete);
                 return;
             }
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("BgwED: Unload using fonts: {0} font(s) to be unloaded\r\n",
-                    SYNODEX_DataUsage.arDataUsage.loaded_font.Count.ToString()));
+                    ARAP_DataUsage.arDataUsage.loaded_font.Count.ToString()));
             bgwWorker.ReportProgress(PROGRESS_UnloadFontStart);
 
             double dPctStart = PROGRESS_UnloadFontStart;
             double dPctEnd = PROGRESS_UnloadFontDone;
-            for (int i = 0; i < SYNODEX_DataUsage.arDataUsage.loaded_font.Count; i++)
+            for (int i = 0; i < ARAP_DataUsage.arDataUsage.loaded_font.Count; i++)
             {
-                string strFontInfoName = SYNODEX_DataUsage.arDataUsage.loaded_font[i];
+                string strFontInfoName = ARAP_DataUsage.arDataUsage.loaded_font[i];
 
-                strErrorCode = SYNODEX_FontLoader.LD_LoadFont(strFontInfoName, SYNODEX_FontLoader.LoadAction.Unload, SYNODEX_DataAuth.CONSTANT_AUTHMODE_None);
+                strErrorCode = ARAP_FontLoader.LD_LoadFont(strFontInfoName, ARAP_FontLoader.LoadAction.Unload, ARAP_DataAuth.CONSTANT_AUTHMODE_None);
 
-                if (strErrorCode == SYNODEX_FontLoader.ERRORCODE_OK)
+                if (strErrorCode == ARAP_FontLoader.ERRORCODE_OK)
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                         string.Format("BgwED: Unload font {0}: OK\r\n",
                             strFontInfoName));
                 }
-                else if (strErrorCode == SYNODEX_FontLoader.ERRORCODE_FAILED_NeedDownload)
+                else if (strErrorCode == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                         string.Format("BgwED: Unload font {0}: File not found. Send to FDC queue\r\n",
                             strFontInfoName));
-                    SYNODEX_FlowDownloadFontDispatcher.FDC_AddJobIntoQueue(strFontInfoName,
-                        SYNODEX_FontLoader.LoadAction.Unload,
+                    ARAP_FlowDownloadFontDispatcher.FDC_AddJobIntoQueue(strFontInfoName,
+                        ARAP_FontLoader.LoadAction.Unload,
                         false);
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.ERROR,
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.ERROR,
                         string.Format("BgwED: Unload font {0}: Failed. Code={1}\r\n",
                             strFontInfoName, strErrorCode));
                 }
 
                 // Report progrss
-                int intPct = (int)(i / (double)SYNODEX_DataUsage.arDataUsage.loaded_font.Count * (dPctEnd - dPctStart) + dPctStart);
+                int intPct = (int)(i / (double)ARAP_DataUsage.arDataUsage.loaded_font.Count * (dPctEnd - dPctStart) + dPctStart);
                 bgwWorker.ReportProgress(intPct);
 
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwED: Unload using fonts: Done\r\n");
             // 98%
             bgwWorker.ReportProgress(PROGRESS_UnloadFontDone);
 
 
-            strErrorCode = SYNODEX_FontLoader.LD_BroadcastFontChangedMessage();
-            if (strErrorCode != SYNODEX_FontLoader.ERRORCODE_OK)
+            strErrorCode = ARAP_FontLoader.LD_BroadcastFontChangedMessage();
+            if (strErrorCode != ARAP_FontLoader.ERRORCODE_OK)
             {
-                SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI,
+                ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                     string.Format("BgwED: Broadcast: Failed. Code={0}\r\n",
                         strErrorCode));
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwED: Broadcast: Done\r\n");
             // 98%
             bgwWorker.ReportProgress(PROGRESS_Broadcast);
 
 
-            strErrorCode = SYNODEX_UserConfig.UC_ClearCacheWhenClosing();
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            strErrorCode = ARAP_UserConfig.UC_ClearCacheWhenClosing();
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwED: Clear Cache: Done\r\n");
             bgwWorker.ReportProgress(PROGRESS_ClearCache);
 
 
             // Done
-            strErrorCode = SYNODEX_FlowAppClose.ERRORCODE_OK;
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR,
+            strErrorCode = ARAP_FlowAppClose.ERRORCODE_OK;
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwED: Done\r\n");
             // 100%
             bgwWorker.ReportProgress(PROGRESS_Complete);
@@ -369,12 +369,12 @@ namespace FontManagerClient
 
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEvent: FlowED Completing\r\n");
 
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                     string.Format("FlowED: OK\r\n"));
                 string strResult = string.Empty;
 
@@ -382,7 +382,7 @@ namespace FontManagerClient
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI,
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI,
                     string.Format("FlowED: Failed. Something wrong. Code={0}\r\n", strErrorCode));
                 string strResult = string.Empty; 
 
@@ -391,20 +391,20 @@ namespace FontManagerClient
 
 
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR,
                 "BgwEvent: FlowED Done\r\n");
 
             App.wdMainWindow.MainWindow_NotifyIcon.Visible = false;
             App.wdMainWindow.MainWindow_NotifyIcon.Dispose();
 
 
-            while (SYNODEX_Balloon.bwListBalloonWindow.Count > 0)
+            while (ARAP_Balloon.bwListBalloonWindow.Count > 0)
             {
-                SYNODEX_Balloon.bwListBalloonWindow[0].BW_CloseWindow();
-                SYNODEX_Balloon.bwListBalloonWindow.RemoveAt(0);
+                ARAP_Balloon.bwListBalloonWindow[0].BW_CloseWindow();
+                ARAP_Balloon.bwListBalloonWindow.RemoveAt(0);
             }
 
-            SYNODEX_Logger.LG_EndLogger();
+            ARAP_Logger.LG_EndLogger();
             Environment.Exit(0);
         }
 
@@ -415,18 +415,18 @@ namespace FontManagerClient
             {
                 if (strErrorMsg != string.Empty)
                 {
-                    SYNODEX_Timer.DT_PauseAllTimer();
+                    ARAP_Timer.DT_PauseAllTimer();
 
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         "FlowED: Open Msg\r\n");
                     MessageBox.Show(Application.Current.MainWindow,
                         strErrorMsg,
-                        SYNODEX_Parameter.MSGBOX_Title,
+                        ARAP_Parameter.MSGBOX_Title,
                         MessageBoxButton.OK, MessageBoxImage.Information);
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         "FlowED: Close Msg\r\n");
 
-                    SYNODEX_Timer.DT_ResumeAllTimer();
+                    ARAP_Timer.DT_ResumeAllTimer();
                 }
             }
 
@@ -434,17 +434,17 @@ namespace FontManagerClient
             if (booIsUpdate == true)
             {
                 // Run updater
-                string strUpdaterFilePath = SYNODEX_Path.strAppDirPathN + @"\" + SYNODEX_Path.strUpdaterFileName;
+                string strUpdaterFilePath = ARAP_Path.strAppDirPathN + @"\" + ARAP_Path.strUpdaterFileName;
 
-                string strDomainUrl = SYNODEX_ServerInfo.strWebApiDomain;
+                string strDomainUrl = ARAP_ServerInfo.strWebApiDomain;
                 if (!string.IsNullOrEmpty(App.strTestServerDomain))
                 {   // If server run in Test mode -> get update from test domain instead of production.
                     // This mechanism are to prevent we test updater (fake updater) and mistakenly put it in production
                     strDomainUrl = App.strTestServerDomain;
                 }
-                string strScriptFileUrl = strDomainUrl + "/" + SYNODEX_ServerInfo.SERVERINFO_UpdatePackApiAddr;
-                string strClientVersion = SYNODEX_VersionInfo.IPC_PARAM_ClientApVer + "=" + SYNODEX_VersionInfo.strAppFileVersion;
-                string strLanguage = SYNODEX_VersionInfo.IPC_PARAM_Language + "=" + SYNODEX_UserConfig.strLanguageCode;
+                string strScriptFileUrl = strDomainUrl + "/" + ARAP_ServerInfo.SERVERINFO_UpdatePackApiAddr;
+                string strClientVersion = ARAP_VersionInfo.IPC_PARAM_ClientApVer + "=" + ARAP_VersionInfo.strAppFileVersion;
+                string strLanguage = ARAP_VersionInfo.IPC_PARAM_Language + "=" + ARAP_UserConfig.strLanguageCode;
 
                 string args = string.Format("{0} {1} {2}", strScriptFileUrl, strClientVersion, strLanguage);
                 try
@@ -453,7 +453,7 @@ namespace FontManagerClient
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         string.Format("FlowED: Unable to launch updater. Exception={0}\r\n", ex.Message));
                 }
             }
@@ -466,18 +466,18 @@ namespace FontManagerClient
             {
                 if (strErrorMsg != string.Empty)
                 {
-                    SYNODEX_Timer.DT_PauseAllTimer();
+                    ARAP_Timer.DT_PauseAllTimer();
 
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         "FlowED: Open Msg\r\n");
                     MessageBox.Show(Application.Current.MainWindow,
                         strErrorMsg,
-                        SYNODEX_Parameter.MSGBOX_Title,
+                        ARAP_Parameter.MSGBOX_Title,
                         MessageBoxButton.OK, MessageBoxImage.Warning);
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR,
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                         "FlowED: Close Msg\r\n");
 
-                    SYNODEX_Timer.DT_ResumeAllTimer();
+                    ARAP_Timer.DT_ResumeAllTimer();
                 }
             }
 

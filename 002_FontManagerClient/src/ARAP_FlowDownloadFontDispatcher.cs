@@ -11,7 +11,7 @@ namespace FontManagerClient {
     /// Static dispatcher for font download jobs. One queue is shared by the whole app, and at most
     /// three jobs are marked Running at once.
     /// </summary>
-    public class SYNODEX_FlowDownloadFontDispatcher {
+    public class ARAP_FlowDownloadFontDispatcher {
 
         #region Settings
 
@@ -25,7 +25,7 @@ namespace FontManagerClient {
             public String strFileFormat { get; set; }
             public String strAuthMode { get; set; }
             public FontDownloadStatus fdsStatus { get; set; }
-            public SYNODEX_FontLoader.LoadAction laAction { get; set; }
+            public ARAP_FontLoader.LoadAction laAction { get; set; }
             public Boolean booSyncToServer { get; set; }
 
             private String _strProgress { get; set; }
@@ -118,19 +118,19 @@ namespace FontManagerClient {
         /// missing from the data pack or the auth list. Auth mode is lowercased before it is
         /// stored.
         /// </summary>
-        public static void FDC_AddJobIntoQueue(String strFontId, SYNODEX_FontLoader.LoadAction ldAction, Boolean booSyncToServer) {
+        public static void FDC_AddJobIntoQueue(String strFontId, ARAP_FontLoader.LoadAction ldAction, Boolean booSyncToServer) {
             String strFileFormat = String.Empty;
-            Int32 intDescripFileFoundIndex = SYNODEX_DataPack.arDataPack.font_list.FindIndex(delegate (SYNODEX_DataPack.SYNODEX_DataPack_FontItem x) { return x.font_id == strFontId; });
+            Int32 intDescripFileFoundIndex = ARAP_DataPack.arDataPack.font_list.FindIndex(delegate (ARAP_DataPack.ARAP_DataPack_FontItem x) { return x.font_id == strFontId; });
             if (intDescripFileFoundIndex >= 0) {
-                strFileFormat = SYNODEX_DataPack.arDataPack.font_list[intDescripFileFoundIndex].file_format;
+                strFileFormat = ARAP_DataPack.arDataPack.font_list[intDescripFileFoundIndex].file_format;
             }
             String strAuthMode = String.Empty;
-            Int32 intAuthFoundIndex = SYNODEX_DataAuth.arDataAuth.font_auth.FindIndex(delegate (SYNODEX_DataAuth.SYNODEX_DataAuth_AuthItem x) { return x.font_id == strFontId; });
+            Int32 intAuthFoundIndex = ARAP_DataAuth.arDataAuth.font_auth.FindIndex(delegate (ARAP_DataAuth.ARAP_DataAuth_AuthItem x) { return x.font_id == strFontId; });
             if (intAuthFoundIndex >= 0) {
-                strAuthMode = SYNODEX_DataAuth.arDataAuth.font_auth[intAuthFoundIndex].auth_mode.ToLower();
+                strAuthMode = ARAP_DataAuth.arDataAuth.font_auth[intAuthFoundIndex].auth_mode.ToLower();
             }
             Int32 intFWLIndex = -1;
-            SYNODEX_FlowDownloadFontDispatcher.FDC_FindIndexInWFL(out intFWLIndex, strFontId);
+            ARAP_FlowDownloadFontDispatcher.FDC_FindIndexInWFL(out intFWLIndex, strFontId);
             // A font already in the queue gets no second entry, whatever its state.
             if (intFWLIndex < 0) {
                 DownloadJobQueueItem dqiNew = new DownloadJobQueueItem() {
@@ -143,14 +143,14 @@ namespace FontManagerClient {
                     laAction = ldAction,
                     booSyncToServer = booSyncToServer
                 };
-                SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Add(dqiNew);
-                String strStatus = SYNODEX_FlowSequentialDispatcher.FW_GetStatus();
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, String.Format("DownloadCenter: Raise FlowFD {0},\t{1}", dqiNew.strFontId, strStatus));
+                ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Add(dqiNew);
+                String strStatus = ARAP_FlowSequentialDispatcher.FW_GetStatus();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, String.Format("DownloadCenter: Raise FlowFD {0},\t{1}", dqiNew.strFontId, strStatus));
 
-            } else if (SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intFWLIndex].fdsStatus == FontDownloadStatus.Queuing
-                && SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intFWLIndex].laAction != ldAction) {
+            } else if (ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intFWLIndex].fdsStatus == FontDownloadStatus.Queuing
+                && ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intFWLIndex].laAction != ldAction) {
                 // If this request differs from the queued one, drop the queued one
-                SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.RemoveAt(intFWLIndex);
+                ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.RemoveAt(intFWLIndex);
             }
         }
 
@@ -159,7 +159,7 @@ namespace FontManagerClient {
         /// old instance keeps seeing the old items.
         /// </summary>
         public static void FDC_Reset() {
-            SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue = new ObservableCollection<DownloadJobQueueItem>();
+            ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue = new ObservableCollection<DownloadJobQueueItem>();
         }
 
         /// <summary>
@@ -168,33 +168,33 @@ namespace FontManagerClient {
         /// meanwhile.
         /// </summary>
         public static void FDC_DispatchDownloadJob() {
-            if (SYNODEX_FlowDownloadFontDispatcher.booLock) {
+            if (ARAP_FlowDownloadFontDispatcher.booLock) {
                 return;
             }
             // booLock is false once the check above has passed, so this wait does not loop.
-            while (SYNODEX_FlowDownloadFontDispatcher.booLock) {
+            while (ARAP_FlowDownloadFontDispatcher.booLock) {
                 Thread.Sleep(100);
             }
-            SYNODEX_FlowDownloadFontDispatcher.booLock = true;
+            ARAP_FlowDownloadFontDispatcher.booLock = true;
             while (true) {
                 // Both counts are recomputed on every pass, because each started job changes them.
-                Int32 intRunningCount = SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Count(x => x.fdsStatus == FontDownloadStatus.Running);
-                Int32 intQueuingCount = SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Count(x => x.fdsStatus == FontDownloadStatus.Queuing);
+                Int32 intRunningCount = ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Count(x => x.fdsStatus == FontDownloadStatus.Running);
+                Int32 intQueuingCount = ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Count(x => x.fdsStatus == FontDownloadStatus.Queuing);
                 String strLogTrace = String.Format("FDC Status: Running={0}, Queuing={1}\r\n", intRunningCount, intQueuingCount);
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, strLogTrace);
-                if (intRunningCount >= SYNODEX_FlowDownloadFontDispatcher.intMaxParallelDownloadThreadNum
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, strLogTrace);
+                if (intRunningCount >= ARAP_FlowDownloadFontDispatcher.intMaxParallelDownloadThreadNum
                     || intQueuingCount == 0) {
                     break;
                 }
                 // Takes the queued job nearest the front of the list, so jobs start in the order
                 // they were added.
-                DownloadJobQueueItem dqiJobRun = SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.First(x => x.fdsStatus == FontDownloadStatus.Queuing);
+                DownloadJobQueueItem dqiJobRun = ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.First(x => x.fdsStatus == FontDownloadStatus.Queuing);
                 // The job is marked Running before its flow is started. The next pass then counts
                 // it and will not pick it again.
                 dqiJobRun.fdsStatus = FontDownloadStatus.Running;
                 dqiJobRun.strProgress = DOWNLOADSTATUS_Running;
                 dqiJobRun.intProgress = PROGRESS_Ready;
-                SYNODEX_FlowDownloadFont arflDownloadProcess = new SYNODEX_FlowDownloadFont() {
+                ARAP_FlowDownloadFont arflDownloadProcess = new ARAP_FlowDownloadFont() {
                     strFontId = dqiJobRun.strFontId,
                     strAuthMode = dqiJobRun.strAuthMode,
                     strFileFormat = dqiJobRun.strFileFormat,
@@ -203,7 +203,7 @@ namespace FontManagerClient {
                 };
                 arflDownloadProcess.MT_RunFlow();
             }
-            SYNODEX_FlowDownloadFontDispatcher.booLock = false;
+            ARAP_FlowDownloadFontDispatcher.booLock = false;
         }
 
         #endregion
@@ -224,28 +224,28 @@ namespace FontManagerClient {
 
             Int32 intFFLIndex = -1;
             Int32 intSubFontIndex = -1;
-            if (SYNODEX_FontList.FL_FindIndexInFFL(out intFFLIndex, out intSubFontIndex, strFontId)) {
-                Int32 intSubFamilyMemberCount = SYNODEX_FontList.arListFilteredFont[intFFLIndex].arListFontInFamily.Count;
+            if (ARAP_FontList.FL_FindIndexInFFL(out intFFLIndex, out intSubFontIndex, strFontId)) {
+                Int32 intSubFamilyMemberCount = ARAP_FontList.arListFilteredFont[intFFLIndex].arListFontInFamily.Count;
                 for (Int32 i = 0; i < intSubFamilyMemberCount; i++) {
-                    String strSubFontId = SYNODEX_FontList.arListFilteredFont[intFFLIndex].arListFontInFamily[i].strFontId;
+                    String strSubFontId = ARAP_FontList.arListFilteredFont[intFFLIndex].arListFontInFamily[i].strFontId;
                     Int32 intWFLIndex = -1;
                     // A font that has left the queue, or has finished, is judged only by whether
                     // it is in the loaded list.
-                    if (SYNODEX_FlowDownloadFontDispatcher.FDC_FindIndexInWFL(out intWFLIndex, strSubFontId)) {
-                        FontDownloadStatus fdsStatus = SYNODEX_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intWFLIndex].fdsStatus;
+                    if (ARAP_FlowDownloadFontDispatcher.FDC_FindIndexInWFL(out intWFLIndex, strSubFontId)) {
+                        FontDownloadStatus fdsStatus = ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intWFLIndex].fdsStatus;
                         if (fdsStatus == FontDownloadStatus.Queuing) {
                             intDownloadQueuingCount++;
                         } else if (fdsStatus == FontDownloadStatus.Running) {
                             intDownloadRunningCount++;
                         } else {
-                            if (SYNODEX_DataUsage.arDataUsage.loaded_font.Contains(strSubFontId)) {
+                            if (ARAP_DataUsage.arDataUsage.loaded_font.Contains(strSubFontId)) {
                                 intActivatedCount++;
                             } else {
                                 intNotYetCount++;
                             }
                         }
                     } else {
-                        if (SYNODEX_DataUsage.arDataUsage.loaded_font.Contains(strSubFontId)) {
+                        if (ARAP_DataUsage.arDataUsage.loaded_font.Contains(strSubFontId)) {
                             intActivatedCount++;
                         } else {
                             intNotYetCount++;
@@ -254,29 +254,29 @@ namespace FontManagerClient {
                 }
 
                 Int32 intDFLIndex = -1;
-                if (SYNODEX_FontList.FL_FindFamilyInDFL(out intDFLIndex, strFontId)) {
+                if (ARAP_FontList.FL_FindFamilyInDFL(out intDFLIndex, strFontId)) {
                     // Running takes priority over Queuing. Progress is the share of members no
                     // longer waiting or running. For example, with 2 activated, 1 not yet and 1
                     // running out of 4, progress is 3 / 4 * 100 = 75.
                     if (intDownloadRunningCount > 0) {
-                        SYNODEX_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = SYNODEX_FontList.BUTTONSTATUS_Running;
+                        ARAP_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = ARAP_FontList.BUTTONSTATUS_Running;
                         if (intSubFamilyMemberCount > 0) {
                             Double doubleProgress = ((Double)intActivatedCount + intNotYetCount) / intSubFamilyMemberCount * 100;
-                            SYNODEX_FontList.dListDisplayedFont[intDFLIndex].intProgress = Math.Max(0, Math.Min(100, (Int32)Math.Round(doubleProgress)));
+                            ARAP_FontList.dListDisplayedFont[intDFLIndex].intProgress = Math.Max(0, Math.Min(100, (Int32)Math.Round(doubleProgress)));
                         }
                     } else {
                         if (intDownloadQueuingCount > 0) {
-                            SYNODEX_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = SYNODEX_FontList.BUTTONSTATUS_Queuing;
+                            ARAP_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = ARAP_FontList.BUTTONSTATUS_Queuing;
                         } else {
                             // Full means no member is left unloaded. That includes a family with
                             // no members at all.
                             if (intNotYetCount == 0) {
-                                SYNODEX_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = SYNODEX_FontList.BUTTONSTATUS_Full;
+                                ARAP_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = ARAP_FontList.BUTTONSTATUS_Full;
                             } else {
                                 if (intActivatedCount == 0) {
-                                    SYNODEX_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = SYNODEX_FontList.BUTTONSTATUS_Empty;
+                                    ARAP_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = ARAP_FontList.BUTTONSTATUS_Empty;
                                 } else {
-                                    SYNODEX_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = SYNODEX_FontList.BUTTONSTATUS_Half;
+                                    ARAP_FontList.dListDisplayedFont[intDFLIndex].strLoadedButtonStatus = ARAP_FontList.BUTTONSTATUS_Half;
                                 }
                             }
                         }

@@ -8,12 +8,12 @@ namespace FontManagerClient {
 	/// Runs the group-list refresh as a sequential flow. Its DoWork only sets ERRORCODE_OK, so the
 	/// completion handler as written always takes the OK branch.
 	/// </summary>
-	class SYNODEX_FlowGroupList {
+	class ARAP_FlowGroupList {
 		/// <summary>
 		/// A single worker is created per instance. Calling MT_RunFlow again while it is busy makes
 		/// RunWorkerAsync throw InvalidOperationException.
 		/// </summary>
-		public SYNODEX_FlowGroupList() {
+		public ARAP_FlowGroupList() {
 			strErrorCode = string.Empty;
 			booRaiseAnotherFlow = false;
 
@@ -39,9 +39,9 @@ namespace FontManagerClient {
 		/// </summary>
 		public void MT_RunFlow() {
 			// which call from Mainthread; and should call immediately
-			SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.GroupList;
+			ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.GroupList;
 
-			SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowGL: Start. Launching BGW\r\n"));
+			ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowGL: Start. Launching BGW\r\n"));
 			bgwWorker.RunWorkerAsync();
 		}
 		#endregion
@@ -50,69 +50,69 @@ namespace FontManagerClient {
 		private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e) {
 			// For word break and culture
 			// WHY: Some events like state change can change the culture.
-			Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
+			Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
 			// Pool threads do not inherit the UI culture, so it is set again on each run.
-			Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+			Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-			SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwGL: Start\r\n"); // LE: Lock Event
+			ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwGL: Start\r\n"); // LE: Lock Event
 			// Erase previous error
 			strErrorCode = ERRORCODE_OK;
 
-			SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwGL: Done\r\n");
+			ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwGL: Done\r\n");
 		}
 
 		private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-			SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowGL Completing\r\n");
+			ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowGL Completing\r\n");
 
 			// The error-code branches below can only be reached if strErrorCode holds one of the
-			// SYNODEX_GroupList failure codes.
+			// ARAP_GroupList failure codes.
 			if (strErrorCode.Equals(ERRORCODE_OK)) {
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowGL: OK\r\n"));
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowGL: OK\r\n"));
 				string strErrorMsg = Application.Current.FindResource("UI_Message_FlowGroupList_Ok") as string;
 				MT_Result_Ok(strErrorMsg);
-			} else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_NetworkConnection)) {
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Connection\r\n"));
+			} else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_NetworkConnection)) {
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Connection\r\n"));
 				string strErrorMsg = Application.Current.FindResource("UI_Message_FlowGroupList_Failed_Network") as string;
 				MT_Result_Failed(strErrorMsg);
-			} else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_ParseData)) {
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Data\r\n"));
+			} else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_ParseData)) {
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Data\r\n"));
 				string strErrorMsg = Application.Current.FindResource("UI_Message_FlowGroupList_Failed_Parse") as string;
 				MT_Result_Failed(strErrorMsg);
-			} else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_WriteFile)) {
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Write file\r\n"));
+			} else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_WriteFile)) {
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Write file\r\n"));
 				string strErrorMsg = Application.Current.FindResource("UI_Message_FlowGroupList_Failed_Write") as string;
 				MT_Result_Failed(strErrorMsg);
 			} else {
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Something wrong. Code={0}\r\n", strErrorCode));
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowGL: Failed. Something wrong. Code={0}\r\n", strErrorCode));
 				string strErrorMsg = string.Format(Application.Current.FindResource("UI_Message_FlowGroupList_Failed_Other") as string, strErrorCode);
 				MT_Result_Failed(strErrorMsg);
 			}
 
 			// To resume
-			SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
-			SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+			ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+			ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
-			SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowGL Done\r\n" + (!booRaiseAnotherFlow ? "\r\n" : string.Empty)); // LE: Release event
+			ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowGL Done\r\n" + (!booRaiseAnotherFlow ? "\r\n" : string.Empty)); // LE: Release event
 		}
 
 		private void MT_Result_Ok(string strErrorMsg) {
 			if (booNeedReportWhenOk && strErrorMsg != string.Empty) {
 				// Generate and show
-				SYNODEX_Timer.DT_PauseAllTimer();
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowGL: Open Msg\r\n");
-				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Information);
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowGL: Close Msg\r\n");
-				SYNODEX_Timer.DT_ResumeAllTimer();
+				ARAP_Timer.DT_PauseAllTimer();
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowGL: Open Msg\r\n");
+				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Information);
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowGL: Close Msg\r\n");
+				ARAP_Timer.DT_ResumeAllTimer();
 			}
 		}
 		private void MT_Result_Failed(string strErrorMsg) {
 			if (booNeedReportWhenFailed && strErrorMsg != string.Empty) {
 				// Generate and show
-				SYNODEX_Timer.DT_PauseAllTimer();
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowGL: Open Msg\r\n");
-				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowGL: Close Msg\r\n");
-				SYNODEX_Timer.DT_ResumeAllTimer();
+				ARAP_Timer.DT_PauseAllTimer();
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowGL: Open Msg\r\n");
+				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowGL: Close Msg\r\n");
+				ARAP_Timer.DT_ResumeAllTimer();
 			}
 		}
 		#endregion

@@ -10,7 +10,7 @@ namespace FontManagerClient
     /// next flow on the UI thread. Registers itself as the dispatcher's current flow until
     /// completion sets it back to Idle.
     /// </summary>
-    class SYNODEX_FlowLogIn
+    class ARAP_FlowLogIn
     {        
         /// <summary>
         /// Set as strErrorCode only after every step in DoWork succeeds, so any earlier return
@@ -34,11 +34,11 @@ namespace FontManagerClient
                               , string strMemberPwEnaB64I
                               , string strDeviceNickNameI)
         {
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Start\r\n");
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Start\r\n");
 
             // Must be set before the worker starts. The completion handler resets it to Idle
             // before draining the queue.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.LogIn;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.LogIn;
 
             strMemberEm = strMemberEmI;
             strMemberPwEnaB64 = strMemberPwEnaB64I;
@@ -54,7 +54,7 @@ namespace FontManagerClient
             bgwWorker.DoWork += this.BGW_Worker_DoWork;
             bgwWorker.RunWorkerCompleted += this.EV_BgwWorker_RunWorkerCompleted;
 
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Launching BGW\r\n");
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Launching BGW\r\n");
             bgwWorker.RunWorkerAsync();
         }
 
@@ -62,59 +62,59 @@ namespace FontManagerClient
         {
             // A worker thread does not take the app culture, so it is set here for the formatting
             // and resources used inside the steps.
-            Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: Start\r\n");
+            Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: Start\r\n");
 
 
             // The app config is loaded before sign-in, and AC_Save later writes it back under the
             // new user.
-            SYNODEX_Import.IM_LoadAppConfig();
+            ARAP_Import.IM_LoadAppConfig();
 
             // Each step returns a module-specific code. The first code that is not OK stops the
             // chain, and the completion handler maps that code to a message.
-            strErrorCode = SYNODEX_UserInfo.UI_UserLogIn(strMemberEm, strMemberPwEnaB64, strDeviceNickName);
-            if(strErrorCode != SYNODEX_UserInfo.ERRORCODE_OK)
+            strErrorCode = ARAP_UserInfo.UI_UserLogIn(strMemberEm, strMemberPwEnaB64, strDeviceNickName);
+            if(strErrorCode != ARAP_UserInfo.ERRORCODE_OK)
             {
                 return;
             }
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: Logged in\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: Logged in\r\n");
 
             // The user directory is set from the email stored by UI_UserLogIn rather than the
             // typed value, so the saves below go to the signed-in member's folder.
-            strErrorCode = SYNODEX_Path.PA_SetCurrentUserDir(SYNODEX_UserInfo.strMemberEm);
-            if (strErrorCode != SYNODEX_Path.ERRORCODE_OK)
+            strErrorCode = ARAP_Path.PA_SetCurrentUserDir(ARAP_UserInfo.strMemberEm);
+            if (strErrorCode != ARAP_Path.ERRORCODE_OK)
             {
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: Path updated\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: Path updated\r\n");
 
-            strErrorCode = SYNODEX_AppConfig.AC_Save();
-            if (strErrorCode != SYNODEX_AppConfig.ERRORCODE_OK)
+            strErrorCode = ARAP_AppConfig.AC_Save();
+            if (strErrorCode != ARAP_AppConfig.ERRORCODE_OK)
             {
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: AC saved\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: AC saved\r\n");
 
-            strErrorCode = SYNODEX_DeviceInfo.DI_Save();
-            if (strErrorCode != SYNODEX_DeviceInfo.ERRORCODE_OK)
+            strErrorCode = ARAP_DeviceInfo.DI_Save();
+            if (strErrorCode != ARAP_DeviceInfo.ERRORCODE_OK)
             {
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: DI saved\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: DI saved\r\n");
 
-            strErrorCode = SYNODEX_UserInfo.UI_Save(SYNODEX_UserInfo.strMemberEm);
-            if (strErrorCode != SYNODEX_UserInfo.ERRORCODE_OK)
+            strErrorCode = ARAP_UserInfo.UI_Save(ARAP_UserInfo.strMemberEm);
+            if (strErrorCode != ARAP_UserInfo.ERRORCODE_OK)
             {
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: UI saved\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: UI saved\r\n");
 
 
             // Reached only when all five steps succeed.
             strErrorCode = ERRORCODE_OK;
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwLI: Done\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, $"BgwLI: Done\r\n");
         }
 
         /// <summary>
@@ -123,14 +123,14 @@ namespace FontManagerClient
         /// </summary>
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwEvent: FlowLI Completing\r\n");
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, $"BgwEvent: FlowLI Completing\r\n");
 
             // A server message is shown whatever the outcome, before the success or failure
             // handling.
-            if (!string.IsNullOrEmpty(SYNODEX_UserInfo.strServerMsgError))
+            if (!string.IsNullOrEmpty(ARAP_UserInfo.strServerMsgError))
             {
-                App.wdMessageWindow = new OBVERO_MessageOkLinkWindow(SYNODEX_UserInfo.strServerMsgError
-                                                                    , SYNODEX_UserInfo.strServerMsgLink
+                App.wdMessageWindow = new OBVERO_MessageOkLinkWindow(ARAP_UserInfo.strServerMsgError
+                                                                    , ARAP_UserInfo.strServerMsgLink
                                                                     , App.wdMainWindow.FindResource("UI_MessageOkLinkWindow_LinkButton_TransferStr") as string
                                                                     , string.Empty);
                 App.wdMessageWindow.Owner = App.wdMainWindow;
@@ -141,64 +141,64 @@ namespace FontManagerClient
             // generic message, which shows the code itself.
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: OK\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: OK\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Ok") as string;
                 MT_Result_Ok(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_NetworkConnection))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_NetworkConnection))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot connect server\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot connect server\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_Network") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_LogInRejected))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_LogInRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Wrong id or password\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Wrong id or password\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_LogInRejected") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_ServerRejected))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_ServerRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Server rejected\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Server rejected\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_ServerRejected") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_ParseData))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_ParseData))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot parse response\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot parse response\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_Parse") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_AppConfig.ERRORCODE_FAILED_WriteFile)
-                    || strErrorCode.Equals(SYNODEX_DeviceInfo.ERRORCODE_FAILED_WriteFile)
-                    || strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_WriteFile)
-                    || strErrorCode.Equals(SYNODEX_UserConfig.ERRORCODE_FAILED_WriteFile))
+            else if (strErrorCode.Equals(ARAP_AppConfig.ERRORCODE_FAILED_WriteFile)
+                    || strErrorCode.Equals(ARAP_DeviceInfo.ERRORCODE_FAILED_WriteFile)
+                    || strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_WriteFile)
+                    || strErrorCode.Equals(ARAP_UserConfig.ERRORCODE_FAILED_WriteFile))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot save file\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot save file\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_Write") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_Path.ERRORCODE_FAILED_CreateDir))
+            else if (strErrorCode.Equals(ARAP_Path.ERRORCODE_FAILED_CreateDir))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot create directories\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Cannot create directories\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_CreateDir") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_LogInRejected_AccountStatus))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_LogInRejected_AccountStatus))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Account not verified.\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Account not verified.\r\n");
                 string strMsg = Application.Current.FindResource("UI_Message_FlowLogIn_Failed_LogInRejected_AccountStatus") as string;
                 MT_Result_Failed(strMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_Failed_LogInRejectedWithErrorMsg))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_Failed_LogInRejectedWithErrorMsg))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Special message.\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Special message.\r\n");
                 string strMsg = string.Empty;
                 MT_Result_Failed(strMsg);
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowLI: Failed. Something wrong. Code={strErrorCode}\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowLI: Failed. Something wrong. Code={strErrorCode}\r\n");
                 // The resource string is expected to hold a {0} placeholder for the error code.
                 string strMsg = string.Format(Application.Current.FindResource("UI_Message_FlowLogIn_Failed_Other") as string
                                              , strErrorCode);
@@ -208,11 +208,11 @@ namespace FontManagerClient
 
             // Idle must be set before the queue is processed, otherwise the dispatcher would see
             // this flow as still running. The AppStart flow queued on success starts from here.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
-            SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, $"BgwEvent: FlowLI Done\r\n" + (booRaiseAnotherFlow ? string.Empty : "\r\n"));
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, $"BgwEvent: FlowLI Done\r\n" + (booRaiseAnotherFlow ? string.Empty : "\r\n"));
         }
 
         /// <summary>
@@ -225,32 +225,32 @@ namespace FontManagerClient
             {
                 // Timers are paused while the modal box is open so that no timed flow starts
                 // behind it.
-                SYNODEX_Timer.DT_PauseAllTimer();
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Open Msg\r\n");
+                ARAP_Timer.DT_PauseAllTimer();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Open Msg\r\n");
                 MessageBox.Show(Application.Current.MainWindow, strErrorMsg
-                                        , SYNODEX_Parameter.MSGBOX_Title
+                                        , ARAP_Parameter.MSGBOX_Title
                                         , MessageBoxButton.OK
                                         , MessageBoxImage.Asterisk);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Close Msg\r\n");
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Close Msg\r\n");
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
 
-            SYNODEX_Parameter.booJustLoggedIn = true;
+            ARAP_Parameter.booJustLoggedIn = true;
 
             App.wdMainWindow.UI_ResetLogInLayout();
 
             App.wdMainWindow.UI_MainWindow_BodyArea_MemberPage_InfoList_ContactItem_ValueTextBlock_Draw();
 
-            App.wdMainWindow.UI_MainWindow_BodyArea_MemberPage_InfoList_DeviceNicknameItem_ValueTextBlock.Text = SYNODEX_UserInfo.strDeviceNickName;
-            App.wdMainWindow.UI_MainWindow_BodyArea_MemberPage_InfoList_AccountItem_ValueTextBlock.Text = SYNODEX_UserInfo.strMemberEm;
+            App.wdMainWindow.UI_MainWindow_BodyArea_MemberPage_InfoList_DeviceNicknameItem_ValueTextBlock.Text = ARAP_UserInfo.strDeviceNickName;
+            App.wdMainWindow.UI_MainWindow_BodyArea_MemberPage_InfoList_AccountItem_ValueTextBlock.Text = ARAP_UserInfo.strMemberEm;
 
-            string strStatus = SYNODEX_FlowSequentialDispatcher.FW_GetStatus();
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Raise FlowST,\t{strStatus}");
+            string strStatus = ARAP_FlowSequentialDispatcher.FW_GetStatus();
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Raise FlowST,\t{strStatus}");
             // Read by the final log line, which leaves out its blank separator because the queued
             // flow continues the log.
             booRaiseAnotherFlow = true;
-            SYNODEX_FlowSequentialDispatcher.flowQueue.Add(new SYNODEX_FlowSequentialDispatcher.FlowQueueItem(SYNODEX_FlowSequentialDispatcher.FlowName.AppStart));
+            ARAP_FlowSequentialDispatcher.flowQueue.Add(new ARAP_FlowSequentialDispatcher.FlowQueueItem(ARAP_FlowSequentialDispatcher.FlowName.AppStart));
         }
 
         /// <summary>
@@ -261,14 +261,14 @@ namespace FontManagerClient
         {
             if (booNeedReportWhenFailed && strErrorMsg != string.Empty)
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Open Msg\r\n");
+                ARAP_Timer.DT_PauseAllTimer();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Open Msg\r\n");
                 MessageBox.Show(Application.Current.MainWindow, strErrorMsg
-                                        , SYNODEX_Parameter.MSGBOX_Title
+                                        , ARAP_Parameter.MSGBOX_Title
                                         , MessageBoxButton.OK
                                         , MessageBoxImage.Exclamation);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowLI: Close Msg\r\n");
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowLI: Close Msg\r\n");
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
 

@@ -10,7 +10,7 @@ namespace FontManagerClient
     /// the server, then save AC and DI. It always ends on the log-in layout, whether the steps
     /// succeed or fail.
     /// </summary>
-    class SYNODEX_FlowLogOut
+    class ARAP_FlowLogOut
     {
         public string strMsg { get; set; } // Report result if not empty, i.e. needed when idle timeout, always finish with thin layout. No mater if it's ok or failed
         bool booNeedReportWhenOk { get; set; }
@@ -20,17 +20,17 @@ namespace FontManagerClient
         public void MT_RunFlow(string strMsgI) // public because sometimes Main thread run FlowLO to clear loaded fonts
         {
             // 1. Pre-flow
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowLO: Start\r\n"));
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLO: Start\r\n"));
 
             // 1.1. Do not accept fnLogIn while FlowLO is executed. It cannot be de/activated neither.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.LogOut;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.LogOut;
 
             // 1.2. Stop all timers to prevent unexpected triggering
-            SYNODEX_Timer.DT_StopAllTimer();
+            ARAP_Timer.DT_StopAllTimer();
             // DT_StopTimer is also called for dTimerSlowReDownload after DT_StopAllTimer, so that
             // timer is stopped explicitly as well.
-            SYNODEX_Timer.DT_StopTimer(SYNODEX_Timer.dTimerSlowReDownload);
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowLO: Stop Timers\r\n"));
+            ARAP_Timer.DT_StopTimer(ARAP_Timer.dTimerSlowReDownload);
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLO: Stop Timers\r\n"));
 
             // 1.3. Show NotifyIcon, then show GoodbyeLayout
             App.wdMainWindow.MainWindow_NotifyIcon.Visible = true;
@@ -38,7 +38,7 @@ namespace FontManagerClient
             // The "as string" cast yields null if the resource is missing or is not a string.
             string strStatus = App.wdMainWindow.FindResource("UI_GoodbyeLayout_LeftArea_ProgressJob_LogOutStr") as string;
             App.wdMainWindow.UI_ShowGoodbyeLayout(strStatus);
-            SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, 1, "FlowLO: Show GoodbyeLayout\r\n");
+            ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, 1, "FlowLO: Show GoodbyeLayout\r\n");
 
             // 1.4. Setup params
             strMsg = strMsgI;
@@ -54,7 +54,7 @@ namespace FontManagerClient
             bgwWorker.DoWork += BGW_Worker_DoWork;
             bgwWorker.ProgressChanged += EV_BgwWorker_ProgressChanged;
             bgwWorker.RunWorkerCompleted += EV_BgwWorker_RunWorkerCompleted;
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowLO: Launching BGW\r\n"));
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLO: Launching BGW\r\n"));
             // RunWorkerAsync throws InvalidOperationException if this worker is still busy. A new
             // worker is created on every call, so a second run on the same instance gets a fresh
             // one.
@@ -72,17 +72,17 @@ namespace FontManagerClient
         {
             // For word break and culture
             // WHY: Some events like state change can change the culture.
-            Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
             // Pool threads do not inherit the UI thread's culture, so both cultures are set again
             // on every run.
-            Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
             // Start
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Start\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Start\r\n"));
             bgwWorker.ReportProgress(PROGRESS_Start);
 
             // 1. Unload fonts
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Unload using fonts: {0} font(s) need to be unloaded\r\n", SYNODEX_DataUsage.arDataUsage.loaded_font.Count.ToString()));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Unload using fonts: {0} font(s) need to be unloaded\r\n", ARAP_DataUsage.arDataUsage.loaded_font.Count.ToString()));
             bgwWorker.ReportProgress(PROGRESS_UnloadFontStart);
             // To report progress per file unloading
             double dblReportProgressBase = PROGRESS_UnloadFontStart;
@@ -90,90 +90,90 @@ namespace FontManagerClient
             double dblReportProgressScale = PROGRESS_UnloadFontDone - PROGRESS_UnloadFontStart;
             // The count is read again on every pass. The list is not changed inside this loop, so
             // every loaded font gets exactly one unload attempt.
-            for (int _count = 0; _count < SYNODEX_DataUsage.arDataUsage.loaded_font.Count; _count++)
+            for (int _count = 0; _count < ARAP_DataUsage.arDataUsage.loaded_font.Count; _count++)
             {
-                string strFontName = SYNODEX_DataUsage.arDataUsage.loaded_font[_count];
+                string strFontName = ARAP_DataUsage.arDataUsage.loaded_font[_count];
 
                 // Unload MUST be done before removing loaded data, because fonts and font groups are cross checked
-                strErrorCode = SYNODEX_FontLoader.LD_LoadFont(strFontName, SYNODEX_FontLoader.LoadAction.Unload, SYNODEX_DataAuth.CONSTANT_AUTHMODE_None);
-                if (strErrorCode == SYNODEX_FontLoader.ERRORCODE_OK)
+                strErrorCode = ARAP_FontLoader.LD_LoadFont(strFontName, ARAP_FontLoader.LoadAction.Unload, ARAP_DataAuth.CONSTANT_AUTHMODE_None);
+                if (strErrorCode == ARAP_FontLoader.ERRORCODE_OK)
                 {
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Unload font {0}: OK\r\n", strFontName));
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Unload font {0}: OK\r\n", strFontName));
                 }
-                else if (strErrorCode == SYNODEX_FontLoader.ERRORCODE_FAILED_NeedDownload)
+                else if (strErrorCode == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
                 {
                     // Call for downloading
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("BgwLO: Unload font {0}: File not found. Send to FDC queue\r\n", strFontName));
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI, string.Format("BgwLO: Unload font {0}: File not found. Send to FDC queue\r\n", strFontName));
                     // A file that is missing locally is handed to the download dispatcher with the
                     // Unload action. It is not retried here, and the loop goes on to the next
                     // font.
-                    SYNODEX_FlowDownloadFontDispatcher.FDC_AddJobIntoQueue(strFontName, SYNODEX_FontLoader.LoadAction.Unload, false);
+                    ARAP_FlowDownloadFontDispatcher.FDC_AddJobIntoQueue(strFontName, ARAP_FontLoader.LoadAction.Unload, false);
                 }
                 else
                 {
                     // This font maybe was not loaded, or The font was not registered
-                    SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("BgwLO: Unload font {0}: Can not load/unload font. Code={1}\r\n", strFontName, strErrorCode));
+                    ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.ERROR, string.Format("BgwLO: Unload font {0}: Can not load/unload font. Code={1}\r\n", strFontName, strErrorCode));
                 }
                 // Progress is computed from the index before this font is counted. For example,
                 // with 4 fonts the reports are 1, 23, 45 and 67 (1 + i/4 * 89, truncated), and the
                 // jump to 90 comes from PROGRESS_UnloadFontDone after the loop. With an empty list
                 // the loop body never runs.
-                int intPercentageCompleted = (int) ((double) _count / (double) SYNODEX_DataUsage.arDataUsage.loaded_font.Count * (dblReportProgressScale) + dblReportProgressBase);
+                int intPercentageCompleted = (int) ((double) _count / (double) ARAP_DataUsage.arDataUsage.loaded_font.Count * (dblReportProgressScale) + dblReportProgressBase);
                 bgwWorker.ReportProgress(intPercentageCompleted);
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Unload using fonts: Done\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Unload using fonts: Done\r\n"));
             bgwWorker.ReportProgress(PROGRESS_UnloadFontDone);
 
             // 2. Broadcast \\ The fonts are unloaded
-            strErrorCode = SYNODEX_FontLoader.LD_BroadcastFontChangedMessage();
+            strErrorCode = ARAP_FontLoader.LD_BroadcastFontChangedMessage();
             // A failed broadcast is only logged, and the "Done" log and progress below still
             // follow.
-            if (strErrorCode != SYNODEX_FontLoader.ERRORCODE_OK)
+            if (strErrorCode != ARAP_FontLoader.ERRORCODE_OK)
             {
-                SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("BgwLO: Broadcast: Failed. Code={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI, string.Format("BgwLO: Broadcast: Failed. Code={0}\r\n", strErrorCode));
                 // Do not stop flow
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Broadcast: Done\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Broadcast: Done\r\n"));
             bgwWorker.ReportProgress(PROGRESS_Broadcast);
 
             // 3. Log out \\ To clear the flag of "LoggedIn"
-            strErrorCode = SYNODEX_UserInfo.UI_UserLogOut();
+            strErrorCode = ARAP_UserInfo.UI_UserLogOut();
             // A failed server logout is only logged. strErrorCode keeps that failure code unless
             // both saves below succeed and overwrite it with ERRORCODE_OK.
-            if (strErrorCode != SYNODEX_UserInfo.ERRORCODE_OK)
+            if (strErrorCode != ARAP_UserInfo.ERRORCODE_OK)
             {
-                SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("BgwLO: Server-side log out: Failed\r\n"));
+                ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI, string.Format("BgwLO: Server-side log out: Failed\r\n"));
                 // Do not stop flow
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Server-side log out: Done\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Server-side log out: Done\r\n"));
             bgwWorker.ReportProgress(PROGRESS_LogOut);
 
             // 4.1. AC >> File system
-            strErrorCode = SYNODEX_AppConfig.AC_Save();
-            if (strErrorCode != SYNODEX_AppConfig.ERRORCODE_OK)
+            strErrorCode = ARAP_AppConfig.AC_Save();
+            if (strErrorCode != ARAP_AppConfig.ERRORCODE_OK)
             {
                 // Returning here leaves strErrorCode holding the AC_Save code. The completion
                 // handler then maps it to a failure message, and no further progress is reported,
                 // so the bar stays at 93.
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: AC saved\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: AC saved\r\n"));
             bgwWorker.ReportProgress(PROGRESS_AcSaved);
 
             // 4.3. DI >> File system
-            strErrorCode = SYNODEX_DeviceInfo.DI_Save();
-            if (strErrorCode != SYNODEX_DeviceInfo.ERRORCODE_OK)
+            strErrorCode = ARAP_DeviceInfo.DI_Save();
+            if (strErrorCode != ARAP_DeviceInfo.ERRORCODE_OK)
             {
                 // Returning here leaves the DI_Save code in strErrorCode, and the bar stays at 95.
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: DI saved\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: DI saved\r\n"));
             bgwWorker.ReportProgress(PROGRESS_DiSaved);
 
             // Result
-            strErrorCode = SYNODEX_FlowLogOut.ERRORCODE_OK;
+            strErrorCode = ARAP_FlowLogOut.ERRORCODE_OK;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwLO: Done\r\n"));
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwLO: Done\r\n"));
             bgwWorker.ReportProgress(PROGRESS_Complete);
             // <- EV_BgwWorker_RunWorkerCompleted
         }
@@ -193,49 +193,49 @@ namespace FontManagerClient
 
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwEvent: FlowLO Completing\r\n"));
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwEvent: FlowLO Completing\r\n"));
 
             // strErrorCode is never reset at the start of a run. Only a run that reaches the end
             // of DoWork sets it to ERRORCODE_OK.
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowLO: OK\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLO: OK\r\n"));
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowLogOut_Ok") as string;
                 MT_Result_Ok(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_NetworkConnection))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_NetworkConnection))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Cannot connect server\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Cannot connect server\r\n"));
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowLogOut_Failed_Network") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_LogInRejected))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_LogInRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Wrong id or password\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Wrong id or password\r\n"));
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowLogOut_Failed_LogInRejected") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_ServerRejected))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_ServerRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Server rejected\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Server rejected\r\n"));
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowLogOut_Failed_ServerRejected") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_ParseData))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_ParseData))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Cannot parse response\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Cannot parse response\r\n"));
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowLogOut_Failed_Parse") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_UserInfo.ERRORCODE_FAILED_WriteFile))
+            else if (strErrorCode.Equals(ARAP_UserInfo.ERRORCODE_FAILED_WriteFile))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Cannot save file\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Cannot save file\r\n"));
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowLogOut_Failed_Write") as string;
                 MT_Result_Failed(strErrorMsg);
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Something wrong. Code={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowLO: Failed. Something wrong. Code={0}\r\n", strErrorCode));
                 // The resource string is used as a format pattern, so it may contain a {0}
                 // placeholder that receives the error code.
                 string strErrorMsg = string.Format(Application.Current.FindResource("UI_Message_FlowLogOut_Failed_Other") as string, strErrorCode);
@@ -243,23 +243,23 @@ namespace FontManagerClient
             }
 
             // Close balloons and previous on-screen windows
-            while (SYNODEX_Balloon.bwListBalloonWindow.Count > 0)
+            while (ARAP_Balloon.bwListBalloonWindow.Count > 0)
             {
                 // Each window is closed and then removed from index 0 until the list is empty.
-                SYNODEX_Balloon.bwListBalloonWindow[0].BW_CloseWindow();
-                SYNODEX_Balloon.bwListBalloonWindow.RemoveAt(0);
+                ARAP_Balloon.bwListBalloonWindow[0].BW_CloseWindow();
+                ARAP_Balloon.bwListBalloonWindow.RemoveAt(0);
             }
             if (App.wdMessageWindow != null) App.wdMessageWindow.Close();
             if (App.wdPgShareWindow != null) App.wdPgShareWindow.Close();
             if (App.wdPgImportWindow != null) App.wdPgImportWindow.Close();
             // The flow is set back to Idle before the queue is processed, so FW_ProcessFlowQueue
             // can start the next queued flow.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle; // To resume the queue control
-            SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle; // To resume the queue control
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
             // An extra blank line is appended to the log unless booRaiseAnotherFlow is set. That
             // flag is never assigned in this class, so it stays false.
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowLO Done\r\n" + (!booRaiseAnotherFlow ? "\r\n" : string.Empty));
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowLO Done\r\n" + (!booRaiseAnotherFlow ? "\r\n" : string.Empty));
         }
 
         private void MT_Result_Ok(string strErrorMsg)
@@ -269,13 +269,13 @@ namespace FontManagerClient
                 // The caller's message replaces the resource text, but only on success. The
                 // failure path always shows the resource text.
                 if (!string.IsNullOrEmpty(strMsg)) strErrorMsg = strMsg;
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowLO: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Information);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowLO: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowLO: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowLO: Close Msg\r\n");
             }
 
             App.wdMainWindow.UI_ShowLogInLayout();
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowLO: Show LogInLayout\r\n"));
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLO: Show LogInLayout\r\n"));
             // Focus is given to the email box after the log-in layout is shown.
             App.wdMainWindow.UI_LogInLayout_BodyArea_Email_ValueTextBox.Focus();
         }
@@ -283,13 +283,13 @@ namespace FontManagerClient
         {
             if (booNeedReportWhenFailed && strErrorMsg != string.Empty)
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowLO: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowLO: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowLO: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowLO: Close Msg\r\n");
             }
 
             App.wdMainWindow.UI_ShowLogInLayout();
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowLO: Show LogInLayout\r\n"));
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLO: Show LogInLayout\r\n"));
             App.wdMainWindow.UI_LogInLayout_BodyArea_Email_ValueTextBox.Focus();
         }
         #endregion

@@ -18,7 +18,7 @@ namespace FontManagerClient
     /// flags and lists it fills are read later in MT_Result_Ok. The worker is built once in the
     /// constructor, so each instance should run only once at a time.
     /// </summary>
-    public class SYNODEX_FlowMemberSyncDiff
+    public class ARAP_FlowMemberSyncDiff
     {
         public static readonly string ERRORCODE_OK = "FLOW_MemberSyncDiff_0";
 
@@ -38,7 +38,7 @@ namespace FontManagerClient
         private List<string> strListLoadedFontAdd { get; set; }
         private List<string> strListLoadedFontRemove { get; set; }
 
-        public SYNODEX_FlowMemberSyncDiff()
+        public ARAP_FlowMemberSyncDiff()
         {
             strErrorCode = string.Empty;
             booRaiseAnotherFlow = false;
@@ -58,31 +58,31 @@ namespace FontManagerClient
         //flow control
         public void MT_RunFlow()
         {
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.MemberSyncDiff;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.MemberSyncDiff;
 
             // The favourite lists are created here, before the worker starts, so MT_Result_Ok can
             // read .Count even when the date check skips the update.
             strListFavoriteFontAdd = new List<string>();
             strListFavoriteFontRemove = new List<string>();
 
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowMSD: Start, Launching BGW\r\n"));
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowMSD: Start, Launching BGW\r\n"));
             bgwWorker.RunWorkerAsync();
         }
 
         //thread control
         private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            System.Threading.Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwMSD: Start\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwMSD: Start\r\n");
 
             #region handle member/setting
 
             // This early return comes before the loaded-font lists are created. It only matters on
             // success, because only MT_Result_Ok reads those lists.
-            strErrorCode = SYNODEX_DataUsage.DU_GetMemberSetting();
-            if (strErrorCode != SYNODEX_DataUsage.ERRORCODE_OK)
+            strErrorCode = ARAP_DataUsage.DU_GetMemberSetting();
+            if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK)
             {
                 return;
             }
@@ -93,14 +93,14 @@ namespace FontManagerClient
 
             // Local settings are updated only when the server's modified_date differs. Equal dates
             // mean nothing is applied or saved.
-            if (SYNODEX_DataUsage.arDataUsage.modified_date != SYNODEX_DataUsage.arDataUsageNew.modified_date)
+            if (ARAP_DataUsage.arDataUsage.modified_date != ARAP_DataUsage.arDataUsageNew.modified_date)
             {
-                booNightModeChanged = SYNODEX_DataUsage.DU_UpdateNightMode();
-                booNotifyDayChanged = SYNODEX_DataUsage.DU_UpdateNotifyDay();
+                booNightModeChanged = ARAP_DataUsage.DU_UpdateNightMode();
+                booNotifyDayChanged = ARAP_DataUsage.DU_UpdateNotifyDay();
 
                 List<string> tempFontIdListAdd = new List<string>();
                 List<string> tempFontIdListRemove = new List<string>();
-                booFavoriteFontChanged = SYNODEX_DataUsage.DU_UpdateFavoriteFont(out tempFontIdListAdd, out tempFontIdListRemove);
+                booFavoriteFontChanged = ARAP_DataUsage.DU_UpdateFavoriteFont(out tempFontIdListAdd, out tempFontIdListRemove);
                 strListFavoriteFontAdd = tempFontIdListAdd;
                 strListFavoriteFontRemove = tempFontIdListRemove;
 
@@ -109,16 +109,16 @@ namespace FontManagerClient
                 // The result is stored in booFavoriteFontChanged, not booLoadedFontChanged.
                 // MT_Result_Ok uses the list counts, not either flag, to decide whether to start
                 // the font flows.
-                booFavoriteFontChanged = SYNODEX_DataUsage.DU_UpdateLoadedFont(out tempFontIdListAddLoaded, out tempFontIdListRemoveLoaded);
+                booFavoriteFontChanged = ARAP_DataUsage.DU_UpdateLoadedFont(out tempFontIdListAddLoaded, out tempFontIdListRemoveLoaded);
                 strListLoadedFontAdd = tempFontIdListAddLoaded;
                 strListLoadedFontRemove = tempFontIdListRemoveLoaded;
 
                 // The local date is copied only after the updates above, so an interrupted update
                 // doesn't record the server version as applied.
-                SYNODEX_DataUsage.arDataUsage.modified_date = SYNODEX_DataUsage.arDataUsageNew.modified_date;
+                ARAP_DataUsage.arDataUsage.modified_date = ARAP_DataUsage.arDataUsageNew.modified_date;
 
-                strErrorCode = SYNODEX_DataUsage.DU_Save();
-                if (strErrorCode != SYNODEX_DataUsage.ERRORCODE_OK)
+                strErrorCode = ARAP_DataUsage.DU_Save();
+                if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK)
                 {
                     return;
                 }
@@ -127,77 +127,77 @@ namespace FontManagerClient
 
             #region update news
             // News is updated even when the member settings were unchanged.
-            strErrorCode = SYNODEX_NewsList.EL_Update();
-            if (strErrorCode != SYNODEX_NewsList.ERRORCODE_OK)
+            strErrorCode = ARAP_NewsList.EL_Update();
+            if (strErrorCode != ARAP_NewsList.ERRORCODE_OK)
             {
                 //EL_Update have already print error log
                 return;
             }
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwMSD: EL Updated\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwMSD: EL Updated\r\n");
             #endregion
 
             // Any earlier return leaves a failure code, so the OK branch runs only if every step
             // succeeded.
             strErrorCode = ERRORCODE_OK;
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwMSD: Done\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwMSD: Done\r\n");
         }
 
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowMSD Completing\r\n");
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowMSD Completing\r\n");
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowMSD: OK\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowMSD: OK\r\n"));
                 string strResourceKey = Application.Current.FindResource("UI_Message_FlowMemberSyncDiff_Ok") as string;
                 MT_Result_Ok(strResourceKey);
             }
-            else if (strErrorCode.Equals(SYNODEX_DataUsage.ERRORCODE_FAILED_NetworkConnection))
+            else if (strErrorCode.Equals(ARAP_DataUsage.ERRORCODE_FAILED_NetworkConnection))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Connection\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Connection\r\n"));
                 string strResourceKey = Application.Current.FindResource("UI_Message_FlowMemberSyncDiff_Failed_Network") as string;
                 MT_Result_Failed(strResourceKey);
             }
-            else if (strErrorCode.Equals(SYNODEX_DataUsage.ERRORCODE_FAILED_ParseData))
+            else if (strErrorCode.Equals(ARAP_DataUsage.ERRORCODE_FAILED_ParseData))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Data\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Data\r\n"));
                 string strResourceKey = Application.Current.FindResource("UI_Message_FlowMemberSyncDiff_Failed_Parse") as string;
                 MT_Result_Failed(strResourceKey);
             }
-            else if (strErrorCode.Equals(SYNODEX_DataUsage.ERRORCODE_FAILED_WriteFile))
+            else if (strErrorCode.Equals(ARAP_DataUsage.ERRORCODE_FAILED_WriteFile))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Write file\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Write file\r\n"));
                 string strResourceKey = Application.Current.FindResource("UI_Message_FlowMemberSyncDiff_Failed_Save") as string;
                 MT_Result_Failed(strResourceKey);
             }
-            else if (strErrorCode.Equals(SYNODEX_DataUsage.ERRORCODE_FAILED_ServerRejected))
+            else if (strErrorCode.Equals(ARAP_DataUsage.ERRORCODE_FAILED_ServerRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Server rejected\r\n"));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Server rejected\r\n"));
                 string strResourceKey = Application.Current.FindResource("UI_Message_FlowMemberSyncDiff_Failed_ServerRejected") as string;
                 MT_Result_Failed(strResourceKey);
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Something wrong. Code={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowMSD: Failed. Something wrong. Code={0}\r\n", strErrorCode));
                 string strResourceKey = Application.Current.FindResource("UI_Message_FlowMemberSyncDiff_Failed_Other") as string;
                 string strResourceValue = string.Format(strResourceKey, strErrorCode);
                 MT_Result_Failed(strResourceValue);
             }
             // The dispatcher is released only after any favourite or load-font flows started in
             // MT_Result_Ok, so those run alongside this one.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
-            SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowMSD Done\r\n" + (booRaiseAnotherFlow ? string.Empty : "\r\n"));
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowMSD Done\r\n" + (booRaiseAnotherFlow ? string.Empty : "\r\n"));
         }
 
         private void MT_Result_Ok(string strErrorMsg)
         {
             if (booNeedReportWhenOk && strErrorMsg != string.Empty)
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowMSD: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowMSD: Close Msg\r\n");
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowMSD: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowMSD: Close Msg\r\n");
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
 
@@ -205,19 +205,19 @@ namespace FontManagerClient
             // just updated.
             if (booNightModeChanged)
             {
-                bool booNightModeNew = ((SYNODEX_DataUsage.arDataUsage.night_mode == SYNODEX_DataUsage.CONSTANT_NightMode_On) ? true : false);
+                bool booNightModeNew = ((ARAP_DataUsage.arDataUsage.night_mode == ARAP_DataUsage.CONSTANT_NightMode_On) ? true : false);
                 App.wdMainWindow.UI_MainWindow_BodyArea_SettingPage_SettingList_ThemeSettingItem_SwitchToggleButton.IsChecked = booNightModeNew;
 
                 App.wdMainWindow.UI_FontPage_SetDayNightStyle();
 
-                SYNODEX_FontFilter.FR_SetDayNightStyle();
+                ARAP_FontFilter.FR_SetDayNightStyle();
             }
 
             if (booNotifyDayChanged)
             {
                 // The toggle is switched off first. Zero or a negative day count leaves it off and
                 // keeps the old text.
-                int intNotifyDay = SYNODEX_Math.MA_NotifyDayStringToInt(SYNODEX_DataUsage.arDataUsage.notify_day);
+                int intNotifyDay = ARAP_Math.MA_NotifyDayStringToInt(ARAP_DataUsage.arDataUsage.notify_day);
 
                 App.wdMainWindow.UI_MainWindow_BodyArea_SettingPage_SettingList_NotifySettingItem_SwitchToggleButton.IsChecked = false;
                 if (intNotifyDay > 0)
@@ -226,7 +226,7 @@ namespace FontManagerClient
                     App.wdMainWindow.UI_MainWindow_BodyArea_SettingPage_SettingList_NotifySettingItem_SwitchToggleButton.IsChecked = true;
                 }
 
-                SYNODEX_NewsList.NL_SendToDisplay();
+                ARAP_NewsList.NL_SendToDisplay();
                 App.wdMainWindow.UI_ShowBalloon();
                 // Focus is cleared so a focused text box doesn't keep showing stale input over the
                 // new value.
@@ -235,9 +235,9 @@ namespace FontManagerClient
 
             if (strListFavoriteFontAdd.Count > 0 || strListFavoriteFontRemove.Count > 0)
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowMSD: Raise FlowFAV, parallel\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowMSD: Raise FlowFAV, parallel\r\n");
                 // booSave is false because DU_Save already ran in the worker.
-                SYNODEX_FlowSetFavorite arFlowSF = new SYNODEX_FlowSetFavorite()
+                ARAP_FlowSetFavorite arFlowSF = new ARAP_FlowSetFavorite()
                 {
                     booSave = false,
                     strListFontId_Add = strListFavoriteFontAdd,
@@ -249,10 +249,10 @@ namespace FontManagerClient
             if (strListLoadedFontAdd.Count > 0 || strListLoadedFontRemove.Count > 0)
             {
                 //for avoid this number block the FW_GetProcessOrder
-                SYNODEX_DataUsage.arDataUsage.wish_font.Clear();
+                ARAP_DataUsage.arDataUsage.wish_font.Clear();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowMSD: Raise FlowLF, parallel\r\n");
-                SYNODEX_FlowLoadFont arFlowLF = new SYNODEX_FlowLoadFont()
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowMSD: Raise FlowLF, parallel\r\n");
+                ARAP_FlowLoadFont arFlowLF = new ARAP_FlowLoadFont()
                 {
                     booSave = false,
                     strListFontId_Add = strListLoadedFontAdd,
@@ -266,11 +266,11 @@ namespace FontManagerClient
         {
             if (booNeedReportWhenFailed && strErrorMsg != string.Empty)
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowMSD: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowMSD: Close Msg\r\n");
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowMSD: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowMSD: Close Msg\r\n");
+                ARAP_Timer.DT_ResumeAllTimer();
             }
         }
     }

@@ -8,8 +8,8 @@ namespace FontManagerClient {
 	/// Refreshes the news list in the background. On success it may raise the news-page hint, saves
 	/// user config, pushes news to display and shows a balloon.
 	/// </summary>
-	class SYNODEX_FlowNewsList {
-		public SYNODEX_FlowNewsList() {
+	class ARAP_FlowNewsList {
+		public ARAP_FlowNewsList() {
 			strErrorMsg = string.Empty;
 			strErrorCode = string.Empty;
 			booRaiseAnotherFlow = false;
@@ -29,9 +29,9 @@ namespace FontManagerClient {
 		#region Public method
 		public void MT_RunFlow() {
 			// which call from Main thread; and should call immediately
-			SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.NewsList;
+			ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.NewsList;
 
-			SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowNL: Start. Launching BGW\r\n"));
+			ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowNL: Start. Launching BGW\r\n"));
 			bgwWorker.RunWorkerAsync();
 		}
 		#endregion
@@ -40,43 +40,43 @@ namespace FontManagerClient {
 		private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e) {
 			// For word break and culture
 			// WHY: Some events like state change can change the culture.
-			Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-			Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+			Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+			Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-			SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwNL: Start\r\n")); // LE: Lock Event
+			ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwNL: Start\r\n")); // LE: Lock Event
 			// Error code
-			strErrorCode = SYNODEX_NewsList.NL_Update();
-			if (strErrorCode.Equals(SYNODEX_NewsList.ERRORCODE_FAILED_NetworkConnection)) {
+			strErrorCode = ARAP_NewsList.NL_Update();
+			if (strErrorCode.Equals(ARAP_NewsList.ERRORCODE_FAILED_NetworkConnection)) {
 				// FindResource is called here on the worker thread.
 				strErrorMsg = Application.Current.FindResource("UI_Message_FlowNewsList_Failed_Network") as string;
 				strErrorCode = ERRORCODE_FAILED_Network;
 				return;
-			} else if (strErrorCode.Equals(SYNODEX_NewsList.ERRORCODE_FAILED_NetworkParseData)
-				|| strErrorCode.Equals(SYNODEX_NewsList.ERRORCODE_FAILED_EmptyInputParameter)
-				|| strErrorCode.Equals(SYNODEX_NewsList.ERRORCODE_FAILED_OutputData)) {
+			} else if (strErrorCode.Equals(ARAP_NewsList.ERRORCODE_FAILED_NetworkParseData)
+				|| strErrorCode.Equals(ARAP_NewsList.ERRORCODE_FAILED_EmptyInputParameter)
+				|| strErrorCode.Equals(ARAP_NewsList.ERRORCODE_FAILED_OutputData)) {
 				strErrorMsg = Application.Current.FindResource("UI_Message_FlowNewsList_Failed_Parse") as string;
 				strErrorCode = ERRORCODE_FAILED_Data;
 				return;
-			} else if (strErrorCode.Equals(SYNODEX_NewsList.ERRORCODE_FAILED_WriteFile)) {
+			} else if (strErrorCode.Equals(ARAP_NewsList.ERRORCODE_FAILED_WriteFile)) {
 				strErrorMsg = Application.Current.FindResource("UI_Message_FlowNewsList_Failed_Write") as string;
 				strErrorCode = ERRORCODE_FAILED_Write;
 				return;
 			} else {
 				// Any unrecognised non-OK code becomes ERRORCODE_FAILED. An OK code falls through
 				// to the end of the method.
-				if (strErrorCode != SYNODEX_NewsList.ERRORCODE_OK) {
+				if (strErrorCode != ARAP_NewsList.ERRORCODE_OK) {
 					strErrorMsg = Application.Current.FindResource("UI_Message_FlowNewsList_Failed_Other") as string;
 					strErrorCode = ERRORCODE_FAILED; // RU
 					return;
 				}
 			}
 
-			SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("BgwNL: Done\r\n"));
+			ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, string.Format("BgwNL: Done\r\n"));
 			strErrorCode = ERRORCODE_OK; // RU
 		}
 
 		private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-			SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowNL Completing\r\n");
+			ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowNL Completing\r\n");
 
 			if (strErrorCode.Equals(ERRORCODE_OK)) {
 				string strErrorMsg = Application.Current.FindResource("UI_Message_FlowNewsList_Ok") as string;
@@ -90,49 +90,49 @@ namespace FontManagerClient {
 			}
 
 			// To resume
-			SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
-			SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+			ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+			ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
-			SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowNL Done\r\n" + (!booRaiseAnotherFlow ? "\r\n" : string.Empty)); // LE: Release event
+			ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowNL Done\r\n" + (!booRaiseAnotherFlow ? "\r\n" : string.Empty)); // LE: Release event
 		}
 
 		private void MT_Result_Ok(string strErrorMsg) {
-			SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("FlowNL: OK\r\n"));
+			ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowNL: OK\r\n"));
 
 			if (booNeedReportWhenOk && strErrorMsg != string.Empty) {
 				// Generate and show
-				SYNODEX_Timer.DT_PauseAllTimer();
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowNL: Open Msg\r\n");
-				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Information);
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowNL: Close Msg\r\n");
-				SYNODEX_Timer.DT_ResumeAllTimer();
+				ARAP_Timer.DT_PauseAllTimer();
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowNL: Open Msg\r\n");
+				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Information);
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowNL: Close Msg\r\n");
+				ARAP_Timer.DT_ResumeAllTimer();
 			}
 
 
 			// News list hint
 			if (App.wdMainWindow.UI_MainWindow_BodyArea_NaviBlock_PageControlBlock_NewsPageToggleButton.IsChecked == false &&
-				SYNODEX_UserConfig.intNewsListHint != SYNODEX_UserConfig.USERCONFIG_VALUE_NewsListHint_DontCare) {
+				ARAP_UserConfig.intNewsListHint != ARAP_UserConfig.USERCONFIG_VALUE_NewsListHint_DontCare) {
 				// The hint is set to Yes only while the news page is not selected and the user has
 				// not chosen DontCare. It is saved per member.
-				SYNODEX_UserConfig.intNewsListHint = SYNODEX_UserConfig.USERCONFIG_VALUE_NewsListHint_Yes;
-				SYNODEX_UserConfig.UC_Save( SYNODEX_UserInfo.strMemberEm);
-				App.wdMainWindow.UI_MainWindow_BodyArea_NaviBlock_PageControlBlock_NewsPageToggleButton.Tag = SYNODEX_Parameter.NaviBlock_NewData;
+				ARAP_UserConfig.intNewsListHint = ARAP_UserConfig.USERCONFIG_VALUE_NewsListHint_Yes;
+				ARAP_UserConfig.UC_Save( ARAP_UserInfo.strMemberEm);
+				App.wdMainWindow.UI_MainWindow_BodyArea_NaviBlock_PageControlBlock_NewsPageToggleButton.Tag = ARAP_Parameter.NaviBlock_NewData;
 			}
 			// The news list is sent to display and the balloon is shown on every successful
 			// refresh, whether or not the hint changed.
-			SYNODEX_NewsList.NL_SendToDisplay();
+			ARAP_NewsList.NL_SendToDisplay();
 			App.wdMainWindow.UI_ShowBalloon();
 		}
 		private void MT_Result_Failed(string strErrorMsg) {
-			SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("FlowNL: Failed. Err={0}\r\n", strErrorCode));
+			ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, string.Format("FlowNL: Failed. Err={0}\r\n", strErrorCode));
 
 			if (booNeedReportWhenFailed && strErrorMsg != string.Empty) {
 				// Generate and show
-				SYNODEX_Timer.DT_PauseAllTimer();
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowNL: Open Msg\r\n");
-				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
-				SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowNL: Close Msg\r\n");
-				SYNODEX_Timer.DT_ResumeAllTimer();
+				ARAP_Timer.DT_PauseAllTimer();
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowNL: Open Msg\r\n");
+				MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+				ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowNL: Close Msg\r\n");
+				ARAP_Timer.DT_ResumeAllTimer();
 			}
 		}
 		#endregion

@@ -16,7 +16,7 @@ namespace FontManagerClient
     /// success may redraw the My Font view; it runs as the current flow of the sequential
     /// dispatcher until its completed handler hands control back.
     /// </summary>
-    public class SYNODEX_FlowPortableGroupDiff
+    public class ARAP_FlowPortableGroupDiff
     {
         /// <summary>
         /// Flow-level success code, distinct from the group list codes; the completed handler
@@ -59,7 +59,7 @@ namespace FontManagerClient
         /// </summary>
         BackgroundWorker bgwWorker;
 
-        public SYNODEX_FlowPortableGroupDiff()
+        public ARAP_FlowPortableGroupDiff()
         {
             // Starts empty so the completed handler can call Equals on it even if DoWork sets
             // nothing before failing.
@@ -85,9 +85,9 @@ namespace FontManagerClient
         {
             // FLOW BLOCK START.
             // Set this flow to current.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.PortableGroupDiff;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.PortableGroupDiff;
 
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGD: Start, Launching BGW{Environment.NewLine}");
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGD: Start, Launching BGW{Environment.NewLine}");
             // FLOW BLOCK END.
 
             this.strIgnoredHintSn = strIgnoredHintSn;
@@ -100,31 +100,31 @@ namespace FontManagerClient
         {
             // Pool threads do not take the application culture, so it is set here before any
             // formatting or resource lookup.
-            Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwPGD: Start\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGD: Start\r\n");
 
             List<string> strListDeletedPortableGroupNameC;
-            strErrorCode = SYNODEX_GroupList.GL_DiffPortableGroupWithNetwork(out strListDeletedPortableGroupNameC, strIgnoredHintSn);
+            strErrorCode = ARAP_GroupList.GL_DiffPortableGroupWithNetwork(out strListDeletedPortableGroupNameC, strIgnoredHintSn);
             this.strListDeletedPortableGroupName = strListDeletedPortableGroupNameC;
             // Set before the error check so it reflects the diff result even when the save step
             // fails later.
-            this.booNeedRefresh = (strErrorCode == SYNODEX_GroupList.ERRORCODE_OK_NeedRefresh);
+            this.booNeedRefresh = (strErrorCode == ARAP_GroupList.ERRORCODE_OK_NeedRefresh);
 
             // Both the plain OK and the needs-refresh code count as success; any other group list
             // code is passed on as it stands to the completed handler.
-            if ((strErrorCode != SYNODEX_GroupList.ERRORCODE_OK) && (strErrorCode != SYNODEX_GroupList.ERRORCODE_OK_NeedRefresh))
+            if ((strErrorCode != ARAP_GroupList.ERRORCODE_OK) && (strErrorCode != ARAP_GroupList.ERRORCODE_OK_NeedRefresh))
             {
                 return;
             }
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwPGD: Compared\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGD: Compared\r\n");
 
             // The save result replaces the diff code, so a save failure reports the data usage
             // code instead.
-            strErrorCode = SYNODEX_DataUsage.DU_Save();
-            if (strErrorCode != SYNODEX_DataUsage.ERRORCODE_OK)
+            strErrorCode = ARAP_DataUsage.DU_Save();
+            if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK)
             {
                 return;
             }
@@ -133,52 +133,52 @@ namespace FontManagerClient
             // apart in booNeedRefresh.
             strErrorCode = ERRORCODE_OK;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwPGD: Done\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGD: Done\r\n");
         }
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowPGD Completing\r\n");
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowPGD Completing\r\n");
 
             // Each known failure code picks its own message resource; unknown codes fall through
             // to a generic message formatted with the raw code.
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGD: OK{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGD: OK{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupDiff_Ok") as string;
                 MT_Result_Ok(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_NetworkConnection))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_NetworkConnection))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Connection{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Connection{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupDiff_Failed_Network") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_ParseData))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_ParseData))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Data{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Data{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupDiff_Failed_Parse") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_WriteFile))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_WriteFile))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Write file{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Write file{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupDiff_Failed_Save") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_ServerRejected))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_ServerRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Server rejected{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Server rejected{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupDiff_Failed_ServerRejected") as string;
                 MT_Result_Failed(strErrorMsg);
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Something wrong. Code={strErrorCode}{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGD: Failed. Something wrong. Code={strErrorCode}{Environment.NewLine}");
 
                 string strErrorMsg = string.Format(Application.Current.FindResource("UI_Message_FlowPortableGroupDiff_Failed_Other") as string, strErrorCode);
                 MT_Result_Failed(strErrorMsg);
@@ -186,13 +186,13 @@ namespace FontManagerClient
 
             // FLOW BLOCK START.
             // Clear current flow, and raise next flow in queue.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
             // The flow is marked Idle before the queue is processed so that the next queued flow
             // can start; reversing the order would let the dispatcher see this flow as still
             // running.
-            SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowPGD Done\r\n" + ((this.booRaiseAnotherFlow == true) ? String.Empty : "\r\n"));
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowPGD Done\r\n" + ((this.booRaiseAnotherFlow == true) ? String.Empty : "\r\n"));
             // FLOW BLOCK END.
         }
 
@@ -203,35 +203,35 @@ namespace FontManagerClient
             {
                 // Timers are paused while the modal box is open, so no timer work runs behind the
                 // dialog.
-                SYNODEX_Timer.DT_PauseAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGD: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGD: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGD: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGD: Close Msg\r\n");
 
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
             // The refresh also runs when no message is shown, because it depends only on the diff
             // result.
             if (this.booNeedRefresh)
             {
-                SYNODEX_DataUsage.DU_DisplayUserGroup();
+                ARAP_DataUsage.DU_DisplayUserGroup();
 
-                App.wdMainWindow.UI0_ShowFunctionalGroup(SYNODEX_FontList.FunctionGroupFilter.MyFont, false);
+                App.wdMainWindow.UI0_ShowFunctionalGroup(ARAP_FontList.FunctionGroupFilter.MyFont, false);
             }
         }
         private void MT_Result_Failed(string strErrorMsg)
         {
             if (booNeedReportWhenFailed && (strErrorMsg != String.Empty))
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGD: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGD: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGD: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGD: Close Msg\r\n");
 
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_ResumeAllTimer();
             }
         }
 

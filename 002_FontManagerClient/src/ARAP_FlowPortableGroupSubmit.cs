@@ -14,7 +14,7 @@ namespace FontManagerClient
     /// Background flow that uploads one shared group, saves locally, then shows the share code or
     /// undoes the change in memory and in the share window.
     /// </summary>
-    public class SYNODEX_FlowPortableGroupSubmit
+    public class ARAP_FlowPortableGroupSubmit
     {
         public static readonly string ERRORCODE_OK = "FLOW_PortableGroupSubmit_0";
 
@@ -34,11 +34,11 @@ namespace FontManagerClient
         /// Copy of the group from before the edit, used only to restore the entry after a network
         /// failure; it may be null.
         /// </summary>
-        private SYNODEX_DataUsage.SYNODEX_DataUsage_UserGroupItem arOriginalData { get; set; }
+        private ARAP_DataUsage.ARAP_DataUsage_UserGroupItem arOriginalData { get; set; }
 
         BackgroundWorker bgwWorker;
 
-        public SYNODEX_FlowPortableGroupSubmit()
+        public ARAP_FlowPortableGroupSubmit()
         {
             this.strErrorCode = string.Empty;
 
@@ -60,13 +60,13 @@ namespace FontManagerClient
         public void MT_RunFlow(
             string strGroupId,
             bool booReport,
-            SYNODEX_DataUsage.SYNODEX_DataUsage_UserGroupItem arOriginalData)
+            ARAP_DataUsage.ARAP_DataUsage_UserGroupItem arOriginalData)
         {
             // FLOW BLOCK START.
             // Set this flow to current.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.PortableGroupSubmit;
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.PortableGroupSubmit;
 
-            SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGS: Start, Launching BGW{Environment.NewLine}");
+            ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGS: Start, Launching BGW{Environment.NewLine}");
             // FLOW BLOCK END.
 
             this.strGroupId = strGroupId;
@@ -80,71 +80,71 @@ namespace FontManagerClient
 
         private void BGW_Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwPGS: Start\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGS: Start\r\n");
 
-            strErrorCode = SYNODEX_GroupList.GL_SubmitPortableGroupWithNetwork(strGroupId);
-            if (strErrorCode != SYNODEX_GroupList.ERRORCODE_OK)
+            strErrorCode = ARAP_GroupList.GL_SubmitPortableGroupWithNetwork(strGroupId);
+            if (strErrorCode != ARAP_GroupList.ERRORCODE_OK)
             {
                 return;
             }
 
-            strErrorCode = SYNODEX_DataUsage.DU_Save();
-            if (strErrorCode != SYNODEX_DataUsage.ERRORCODE_OK)
+            strErrorCode = ARAP_DataUsage.DU_Save();
+            if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK)
             {
                 return;
             }
 
             strErrorCode = ERRORCODE_OK;
 
-            SYNODEX_Logger.LG_AddBgwLog(SYNODEX_Logger.LogLevel.INFOR, "BgwPGS: Done\r\n");
+            ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGS: Done\r\n");
         }
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowPGS Completing\r\n");
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowPGS Completing\r\n");
 
             if (strErrorCode.Equals(ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGS: OK{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGS: OK{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupSubmit_Ok") as string;
                 MT_Result_Ok(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_NetworkConnection))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_NetworkConnection))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Connection{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Connection{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupSubmit_Failed_Network") as string;
                 // A network failure alone gets the full data rollback; the other failures only
                 // flip the toggle back.
                 MT_Result_Failed_Network(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_ParseData))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_ParseData))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Data{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Data{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupSubmit_Failed_Parse") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_WriteFile))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_WriteFile))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Write file{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Write file{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupSubmit_Failed_Save") as string;
                 MT_Result_Failed(strErrorMsg);
             }
-            else if (strErrorCode.Equals(SYNODEX_GroupList.ERRORCODE_FAILED_ServerRejected))
+            else if (strErrorCode.Equals(ARAP_GroupList.ERRORCODE_FAILED_ServerRejected))
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Server rejected{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Server rejected{Environment.NewLine}");
 
                 string strErrorMsg = Application.Current.FindResource("UI_Message_FlowPortableGroupSubmit_Failed_ServerRejected") as string;
                 MT_Result_Failed(strErrorMsg);
             }
             else
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Something wrong. Code={strErrorCode}{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, $"FlowPGS: Failed. Something wrong. Code={strErrorCode}{Environment.NewLine}");
 
                 string strErrorMsg = string.Format(Application.Current.FindResource("UI_Message_FlowPortableGroupSubmit_Failed_Other") as string, strErrorCode);
                 MT_Result_Failed(strErrorMsg);
@@ -160,10 +160,10 @@ namespace FontManagerClient
 
             // FLOW BLOCK START.
             // Clear current flow, and raise next flow in queue.
-            SYNODEX_FlowSequentialDispatcher.fnCurrentRunning = SYNODEX_FlowSequentialDispatcher.FlowName.Idle;
-            SYNODEX_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "BgwEvent: FlowPGS Done\r\n" + ((this.booRaiseAnotherFlow == true) ? String.Empty : "\r\n"));
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowPGS Done\r\n" + ((this.booRaiseAnotherFlow == true) ? String.Empty : "\r\n"));
             // FLOW BLOCK END.
         }
 
@@ -177,11 +177,11 @@ namespace FontManagerClient
                 // it was.
                 if (App.wdPgShareWindow != null)
                 {
-                    int intIndex = SYNODEX_DataUsage.arDataUsage.usergroup_list.FindIndex(x => x.group_id == strGroupId);
+                    int intIndex = ARAP_DataUsage.arDataUsage.usergroup_list.FindIndex(x => x.group_id == strGroupId);
 
                     if (intIndex >= 0)
                     {
-                        string strShareCode = SYNODEX_DataUsage.arDataUsage.usergroup_list[intIndex].share_code;
+                        string strShareCode = ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].share_code;
 
                         if (!String.IsNullOrEmpty(strShareCode))
                         {
@@ -196,20 +196,20 @@ namespace FontManagerClient
             {
                 // Any exception while updating the window is logged and swallowed so the completed
                 // handler still reaches the dispatcher release.
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGS: Update code failed{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGS: Update code failed{Environment.NewLine}");
             }
         }
         private void MT_Result_Failed_Network(string strErrorMsg)
         {
             if (booNeedReportWhenFailed && (strErrorMsg != String.Empty))
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGS: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGS: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGS: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGS: Close Msg\r\n");
 
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
             // Restore the original data and UI when failed.
@@ -217,25 +217,25 @@ namespace FontManagerClient
             {
                 // No match leaves both data and UI untouched; FindIndex returns -1 when the group
                 // is gone.
-                int intIndex = SYNODEX_DataUsage.arDataUsage.usergroup_list.FindIndex(x => x.group_id == strGroupId);
+                int intIndex = ARAP_DataUsage.arDataUsage.usergroup_list.FindIndex(x => x.group_id == strGroupId);
                 if (intIndex >= 0)
                 {
                     // 改回內存中的原則
                     if (arOriginalData != null)
                     {
-                        SYNODEX_DataUsage.arDataUsage.usergroup_list[intIndex].name = arOriginalData.name;
-                        SYNODEX_DataUsage.arDataUsage.usergroup_list[intIndex].pg_mode = arOriginalData.pg_mode;
-                        SYNODEX_DataUsage.arDataUsage.usergroup_list[intIndex].edit_mode = arOriginalData.edit_mode;
+                        ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].name = arOriginalData.name;
+                        ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].pg_mode = arOriginalData.pg_mode;
+                        ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].edit_mode = arOriginalData.edit_mode;
                         // A new list is built so the live entry does not share its list with the
                         // snapshot.
-                        SYNODEX_DataUsage.arDataUsage.usergroup_list[intIndex].pg_font = new List<string>(arOriginalData.pg_font);
+                        ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].pg_font = new List<string>(arOriginalData.pg_font);
                     }
 
                     if (App.wdPgShareWindow != null)
                     {
                         // The toggle is set from the restored pg_mode rather than flipped, so it
                         // matches the data even if it had been changed twice.
-                        App.wdPgShareWindow.UI_PgShareWindow_PgModeToggleButton.IsChecked = (SYNODEX_DataUsage.arDataUsage.usergroup_list[intIndex].pg_mode == SYNODEX_DataUsage.CONSTANT_PGMODE_ReadOnly) ? true : false;
+                        App.wdPgShareWindow.UI_PgShareWindow_PgModeToggleButton.IsChecked = (ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].pg_mode == ARAP_DataUsage.CONSTANT_PGMODE_ReadOnly) ? true : false;
 
                         App.wdPgShareWindow.UI_PgShareWindow_PgModeSaveHint.Text = App.wdMainWindow.FindResource("UI_PgShareWindow_PgModeSaveHint_NetworkFailedStr") as string;
                         App.wdPgShareWindow.UI_PgShareWindow_PgModeSaveHint.Visibility = Visibility.Visible;
@@ -244,20 +244,20 @@ namespace FontManagerClient
             }
             catch
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGS: Reset UI failed{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGS: Reset UI failed{Environment.NewLine}");
             }
         }
         private void MT_Result_Failed(string strErrorMsg)
         {
             if (booNeedReportWhenFailed && (strErrorMsg != String.Empty))
             {
-                SYNODEX_Timer.DT_PauseAllTimer();
+                ARAP_Timer.DT_PauseAllTimer();
 
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGS: Open Msg\r\n");
-                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, SYNODEX_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, "FlowPGS: Close Msg\r\n");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGS: Open Msg\r\n");
+                MessageBox.Show(Application.Current.MainWindow, strErrorMsg, ARAP_Parameter.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, "FlowPGS: Close Msg\r\n");
 
-                SYNODEX_Timer.DT_ResumeAllTimer();
+                ARAP_Timer.DT_ResumeAllTimer();
             }
 
             // Flip the toggle back when failed.
@@ -275,7 +275,7 @@ namespace FontManagerClient
             }
             catch
             {
-                SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.INFOR, $"FlowPGS: Reset UI Failed{Environment.NewLine}");
+                ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, $"FlowPGS: Reset UI Failed{Environment.NewLine}");
             }
         }
     }

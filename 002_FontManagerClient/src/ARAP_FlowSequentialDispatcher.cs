@@ -8,7 +8,7 @@ namespace FontManagerClient
     /// Runs queued flows one at a time. Callers add items to flowQueue, and this class starts only
     /// the head item, and only while fnCurrentRunning is Idle.
     /// </summary>
-    class SYNODEX_FlowSequentialDispatcher
+    class ARAP_FlowSequentialDispatcher
     {
         public enum FlowName
         {
@@ -44,8 +44,8 @@ namespace FontManagerClient
         public static FlowName fnCurrentRunning = FlowName.Idle;
 
         //information useful for flow chain
-        public static ObservableCollection<SYNODEX_FlowWebFont> fwfListWebFont = new ObservableCollection<SYNODEX_FlowWebFont>(); //web font for full repository
-        public static ObservableCollection<SYNODEX_FlowWebFontForFamily> fwfListWebFontForFamily = new ObservableCollection<SYNODEX_FlowWebFontForFamily>(); //all webfonts in a family, used when viewing family details
+        public static ObservableCollection<ARAP_FlowWebFont> fwfListWebFont = new ObservableCollection<ARAP_FlowWebFont>(); //web font for full repository
+        public static ObservableCollection<ARAP_FlowWebFontForFamily> fwfListWebFontForFamily = new ObservableCollection<ARAP_FlowWebFontForFamily>(); //all webfonts in a family, used when viewing family details
         public static DateTime dtWebFontToken = new DateTime(2019 ,1 , 1); //flow token is in seconds. use milisecond as token and compare with this occassionally
 
         /// <summary>
@@ -82,27 +82,27 @@ namespace FontManagerClient
                 object[] arguments = flowQueue[0].arguments;
                 if (fn == FlowName.AppStart)
                 {
-                    SYNODEX_FlowAppStart fas = new SYNODEX_FlowAppStart();
+                    ARAP_FlowAppStart fas = new ARAP_FlowAppStart();
                     fas.MT_RunFlow();
                 }
                 else if (fn == FlowName.AppClose)
                 {
-                    SYNODEX_FlowAppClose fac = new SYNODEX_FlowAppClose();
+                    ARAP_FlowAppClose fac = new ARAP_FlowAppClose();
                     fac.MT_RunFlow(false);
                 }
                 else if (fn == FlowName.AppCloseAndUpdate)
                 {
-                    SYNODEX_FlowAppClose fac = new SYNODEX_FlowAppClose();
+                    ARAP_FlowAppClose fac = new ARAP_FlowAppClose();
                     fac.MT_RunFlow(true);
                 }
                 else if (fn == FlowName.LogIn && arguments.Length == 3)
                 {
-                    SYNODEX_FlowLogIn fli = new SYNODEX_FlowLogIn();
+                    ARAP_FlowLogIn fli = new ARAP_FlowLogIn();
                     fli.MT_RunFlow((string)arguments[0], (string)arguments[1], (string)arguments[2]);
                 }
                 else if (fn == FlowName.LogOut)
                 {
-                    SYNODEX_FlowLogOut flo = new SYNODEX_FlowLogOut();
+                    ARAP_FlowLogOut flo = new ARAP_FlowLogOut();
                     // There is no length check here, so a LogOut item must carry at least one
                     // argument.
                     flo.MT_RunFlow((string)arguments[0]);
@@ -115,47 +115,47 @@ namespace FontManagerClient
                     // A null first argument selects the default enum value. Items for this branch
                     // need at least two elements, because arguments[1] is read next without a
                     // length check.
-                    SYNODEX_FlowCheckUpdate.NextDisplayPage nextDisplayPage = arguments[0] != null ? (SYNODEX_FlowCheckUpdate.NextDisplayPage)arguments[0] : default(SYNODEX_FlowCheckUpdate.NextDisplayPage);
+                    ARAP_FlowCheckUpdate.NextDisplayPage nextDisplayPage = arguments[0] != null ? (ARAP_FlowCheckUpdate.NextDisplayPage)arguments[0] : default(ARAP_FlowCheckUpdate.NextDisplayPage);
                     bool booIgnoreErrorMsg = arguments[1] != null ? (bool)arguments[1]: false;
-                    SYNODEX_FlowCheckUpdate fcu = new SYNODEX_FlowCheckUpdate();
+                    ARAP_FlowCheckUpdate fcu = new ARAP_FlowCheckUpdate();
                     fcu.MT_RunFlow(booUpdateOrderAndNewsList, nextDisplayPage, booIgnoreErrorMsg);
                 }
                 else if (fn == FlowName.CheckLicense)
                 {
-                    SYNODEX_FlowCheckLicense fcl = new SYNODEX_FlowCheckLicense();
+                    ARAP_FlowCheckLicense fcl = new ARAP_FlowCheckLicense();
                     fcl.MT_RunFlow();
                 }
                 else if (fn == FlowName.Activate && arguments.Length == 2)
                 {
-                    SYNODEX_FlowActivateItemGroup fai = new SYNODEX_FlowActivateItemGroup();
-                    fai.MT_RunFlow((SYNODEX_OrderList.DisplayOrderItem)arguments[0], (string)arguments[1]);
+                    ARAP_FlowActivateItemGroup fai = new ARAP_FlowActivateItemGroup();
+                    fai.MT_RunFlow((ARAP_OrderList.DisplayOrderItem)arguments[0], (string)arguments[1]);
                 }
                 else if (fn == FlowName.DataPack)
                 {
                     // A null argument means the log is exported. Any non-null value must be a
                     // bool.
                     bool booExportLog = arguments[0] != null ? (bool)arguments[0] : true;
-                    SYNODEX_FlowDataPack fdp = new SYNODEX_FlowDataPack();
+                    ARAP_FlowDataPack fdp = new ARAP_FlowDataPack();
                     fdp.MT_RunFlow(booExportLog);
                 }
                 else if (fn == FlowName.DataAuth)
                 {
-                    SYNODEX_FlowDataAuth fda = new SYNODEX_FlowDataAuth();
+                    ARAP_FlowDataAuth fda = new ARAP_FlowDataAuth();
                     fda.MT_RunFlow();
                 }
                 else if (fn == FlowName.OrderAndNewsList)
                 {
-                    SYNODEX_FlowOrderAndNewsList fsi = new SYNODEX_FlowOrderAndNewsList();
+                    ARAP_FlowOrderAndNewsList fsi = new ARAP_FlowOrderAndNewsList();
                     fsi.MT_RunFlow();
                 }
                 else if (fn == FlowName.OrderList)
                 {
-                    SYNODEX_FlowOrderList fol = new SYNODEX_FlowOrderList();
+                    ARAP_FlowOrderList fol = new ARAP_FlowOrderList();
                     fol.MT_RunFlow();
                 }
                 else if (fn == FlowName.NewsList)
                 {
-                    SYNODEX_FlowNewsList fnl = new SYNODEX_FlowNewsList();
+                    ARAP_FlowNewsList fnl = new ARAP_FlowNewsList();
                     fnl.MT_RunFlow();
                 }
                 else if (fn == FlowName.PortableGroupSubmit && arguments.Length == 3)
@@ -166,8 +166,8 @@ namespace FontManagerClient
                         // passed through as it is, including null.
                         string strGroupName = arguments[0] != null ? (string)arguments[0] : string.Empty;
                         bool booFollowNow = arguments[1] != null ? (bool)arguments[1] : false;
-                        SYNODEX_DataUsage.SYNODEX_DataUsage_UserGroupItem group = (SYNODEX_DataUsage.SYNODEX_DataUsage_UserGroupItem)(arguments[2]);
-                        SYNODEX_FlowPortableGroupSubmit fpgs = new SYNODEX_FlowPortableGroupSubmit();
+                        ARAP_DataUsage.ARAP_DataUsage_UserGroupItem group = (ARAP_DataUsage.ARAP_DataUsage_UserGroupItem)(arguments[2]);
+                        ARAP_FlowPortableGroupSubmit fpgs = new ARAP_FlowPortableGroupSubmit();
                         fpgs.MT_RunFlow(strGroupName, booFollowNow, group);
                     }
                 }
@@ -176,7 +176,7 @@ namespace FontManagerClient
                     if (App.booPortableGroup)
                     {
                         string strGroupName = arguments[0] != null ? (string)arguments[0] : string.Empty;
-                        SYNODEX_FlowPortableGroupClose fpgc = new SYNODEX_FlowPortableGroupClose();
+                        ARAP_FlowPortableGroupClose fpgc = new ARAP_FlowPortableGroupClose();
                         fpgc.MT_RunFlow(strGroupName);
                     }
                 }
@@ -185,7 +185,7 @@ namespace FontManagerClient
                     if (App.booPortableGroup)
                     {
                         string strGroupName = arguments[0] != null ? (string)arguments[0] : string.Empty;
-                        SYNODEX_FlowPortableGroupFollow fpgf = new SYNODEX_FlowPortableGroupFollow();
+                        ARAP_FlowPortableGroupFollow fpgf = new ARAP_FlowPortableGroupFollow();
                         fpgf.MT_RunFlow(strGroupName);
                     }
                 }
@@ -194,7 +194,7 @@ namespace FontManagerClient
                     if (App.booPortableGroup)
                     {
                         string strGroupName = arguments[0] != null ? (string)arguments[0] : string.Empty;
-                        SYNODEX_FlowPortableGroupUnfollow fpgu = new SYNODEX_FlowPortableGroupUnfollow();
+                        ARAP_FlowPortableGroupUnfollow fpgu = new ARAP_FlowPortableGroupUnfollow();
                         fpgu.MT_RunFlow(strGroupName);
                     }
                 }
@@ -203,7 +203,7 @@ namespace FontManagerClient
                     if (App.booPortableGroup)
                     {
                         string strGroupName = arguments[0] != null ? (string)arguments[0] : string.Empty;
-                        SYNODEX_FlowPortableGroupCopy fpgc = new SYNODEX_FlowPortableGroupCopy();
+                        ARAP_FlowPortableGroupCopy fpgc = new ARAP_FlowPortableGroupCopy();
                         fpgc.MT_RunFlow(strGroupName);
                     }
                 }
@@ -212,7 +212,7 @@ namespace FontManagerClient
                     if (App.booPortableGroup)
                     {
                         string strGroupName = arguments[0] != null ? (string)arguments[0] : string.Empty;
-                        SYNODEX_FlowPortableGroupDiff fpgd = new SYNODEX_FlowPortableGroupDiff();
+                        ARAP_FlowPortableGroupDiff fpgd = new ARAP_FlowPortableGroupDiff();
                         fpgd.MT_RunFlow(strGroupName);
                     }
                 }
@@ -220,7 +220,7 @@ namespace FontManagerClient
                 {
                     if (App.booMemberSync)
                     {
-                        SYNODEX_FlowMemberSyncDiff fmsd = new SYNODEX_FlowMemberSyncDiff();
+                        ARAP_FlowMemberSyncDiff fmsd = new ARAP_FlowMemberSyncDiff();
                         fmsd.MT_RunFlow();
                     }
                 }
@@ -230,23 +230,23 @@ namespace FontManagerClient
                     {
                         // strApiMode is set before the flow runs. A non-string argument fails on
                         // this cast.
-                        SYNODEX_FlowMemberSyncSave fmss = new SYNODEX_FlowMemberSyncSave() { strApiMode = (string)arguments[0] };
+                        ARAP_FlowMemberSyncSave fmss = new ARAP_FlowMemberSyncSave() { strApiMode = (string)arguments[0] };
                         fmss.MT_RunFlow();
                     }
                 }
                 else if (fn == FlowName.Import)
                 {
-                    SYNODEX_FlowImportFromVer3 fif = new SYNODEX_FlowImportFromVer3();
+                    ARAP_FlowImportFromVer3 fif = new ARAP_FlowImportFromVer3();
                     fif.MT_RunFlow();
                 }
                 else if (fn == FlowName.ImportReset)
                 {
-                    SYNODEX_FlowImportFromVer3Reset fif = new SYNODEX_FlowImportFromVer3Reset();
+                    ARAP_FlowImportFromVer3Reset fif = new ARAP_FlowImportFromVer3Reset();
                     fif.MT_RunFlow();
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddFlowLog(SYNODEX_Logger.LogLevel.WARNI, "FlowCenter: Unknown flow " + fn.ToString() + "\r\n");
+                    ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.WARNI, "FlowCenter: Unknown flow " + fn.ToString() + "\r\n");
                     // Resets the state so the next call can move on to the following item.
                     fnCurrentRunning = FlowName.Idle;
                 }

@@ -29,7 +29,7 @@ namespace FontManagerClient
     /// completion. Each instance runs one BackgroundWorker and removes itself from the dispatcher's
     /// list when it finishes.
     /// </summary>
-    internal class SYNODEX_FlowWebFont : INotifyPropertyChanged
+    internal class ARAP_FlowWebFont : INotifyPropertyChanged
     {
         private BackgroundWorker bgwWorker;
 
@@ -52,19 +52,19 @@ namespace FontManagerClient
         {
             // The mission id is the shared counter padded to six digits, so 42 becomes "000042".
             // It tags every log line of this job.
-            strMissionId = SYNODEX_Parameter.intWebFontMissionOffset.ToString("D6");
-            SYNODEX_Parameter.intWebFontMissionOffset++;
+            strMissionId = ARAP_Parameter.intWebFontMissionOffset.ToString("D6");
+            ARAP_Parameter.intWebFontMissionOffset++;
             // The counter wraps to 0 only after it passes the maximum, so the maximum itself is
             // still handed out once.
-            if(SYNODEX_Parameter.intWebFontMissionOffset > SYNODEX_Parameter.intWebFontMissionOffset_Max)
+            if(ARAP_Parameter.intWebFontMissionOffset > ARAP_Parameter.intWebFontMissionOffset_Max)
             {
-                SYNODEX_Parameter.intWebFontMissionOffset = 0;
+                ARAP_Parameter.intWebFontMissionOffset = 0;
             }
 
-            SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: Start. Mission = " + strMissionId + "\r\n");
-            SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: WebFontName = " + strWebFontName0 + "\r\n");
-            SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: WebFontID = " + strFontId0 + "\r\n");
-            SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: Data = " + strSampleCache0 + "\r\n");
+            ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: Start. Mission = " + strMissionId + "\r\n");
+            ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: WebFontName = " + strWebFontName0 + "\r\n");
+            ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: WebFontID = " + strFontId0 + "\r\n");
+            ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: Data = " + strSampleCache0 + "\r\n");
 
             strFontId = strFontId0;
             strWebFontName = strWebFontName0;
@@ -82,7 +82,7 @@ namespace FontManagerClient
             bgwWorker.DoWork += BGW_Worker_DoWork;
             bgwWorker.RunWorkerCompleted += EV_BgwWorker_RunWorkerCompleted;
 
-            SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: Launching BGW\r\n");
+            ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: Launching BGW\r\n");
             bgwWorker.RunWorkerAsync();
         }
 
@@ -98,7 +98,7 @@ namespace FontManagerClient
             }
             catch (Exception exc)
             {
-                SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.WARNI, "FlowWF: Canceling failed. ex=" + exc.Message + "\r\n");
+                ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.WARNI, "FlowWF: Canceling failed. ex=" + exc.Message + "\r\n");
             }
         }
 
@@ -106,15 +106,15 @@ namespace FontManagerClient
         {
             // The worker runs on a pool thread, so the app culture is set here. Formatting and
             // resource lookups then match the UI thread.
-            System.Threading.Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-            SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: Start\r\n");
+            ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: Start\r\n");
 
             //-- Stage 0: Check if canceled
             if (bgwWorker.CancellationPending == true)
             {
-                SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: Canceling at stage 0\r\n");
+                ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: Canceling at stage 0\r\n");
                 // e.Cancel makes RunWorkerCompleted see Cancelled = true. That sends it down the
                 // cancel branch, which leaves the TextBlock alone.
                 e.Cancel = true;
@@ -123,40 +123,40 @@ namespace FontManagerClient
 
             //-- Stage 1: Request
             String strNewWebSrvUrl = String.Empty;
-            strErrorCode = SYNODEX_WebFont.WF_GetWebFont(out strNewWebSrvUrl, strWebFontName, strSampleCache, strMissionId);
-            if (strErrorCode != SYNODEX_WebFont.ERRORCODE_OK)
+            strErrorCode = ARAP_WebFont.WF_GetWebFont(out strNewWebSrvUrl, strWebFontName, strSampleCache, strMissionId);
+            if (strErrorCode != ARAP_WebFont.ERRORCODE_OK)
             {
-                SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: Failed at stage 1. " + strErrorCode + "\r\n");
+                ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: Failed at stage 1. " + strErrorCode + "\r\n");
                 // A failed stage returns without setting e.Cancel, so completion takes the normal
                 // branch. strErrorCode keeps the failing stage's code.
                 return;
             }
-            SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: WebFont request sent\r\n");
+            ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: WebFont request sent\r\n");
 
             //-- Stage 1: Check if canceled
             if (bgwWorker.CancellationPending == true)
             {
-                SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: Canceling at stage 1\r\n");
+                ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: Canceling at stage 1\r\n");
                 e.Cancel = true;
                 return;
             }
 
             //-- Stage 2: Download
-            SYNODEX_Downloader ardwDownloader = new SYNODEX_Downloader();
+            ARAP_Downloader ardwDownloader = new ARAP_Downloader();
             // The download uses the URL returned by stage 1, so it depends on that stage
             // succeeding.
             strErrorCode = ardwDownloader.DL_GetFile(strNewWebSrvUrl, strDstFilePath, -1, true);
-            if (strErrorCode != SYNODEX_Downloader.ERRORCODE_OK)
+            if (strErrorCode != ARAP_Downloader.ERRORCODE_OK)
             {
-                SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: Failed at stage 2. " + strErrorCode + "\r\n");
+                ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: Failed at stage 2. " + strErrorCode + "\r\n");
                 return;
             }
-            SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: File downloaded complete\r\n");
+            ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: File downloaded complete\r\n");
 
             //-- Stage 2: Check if canceled
             if (bgwWorker.CancellationPending == true)
             {
-                SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WF: Canceling at stage 2\r\n");
+                ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WF: Canceling at stage 2\r\n");
                 e.Cancel = true;
                 return;
             }
@@ -169,11 +169,11 @@ namespace FontManagerClient
         {
             if (e.Cancelled == true)
             {
-                SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: Canceled\r\n");
+                ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: Canceled\r\n");
 
                 // Every exit path removes this job from the dispatcher list, or it would stay
                 // there.
-                SYNODEX_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
+                ARAP_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
                 return;
             }
 
@@ -182,7 +182,7 @@ namespace FontManagerClient
             {
                 // The entry is reached through the TextBlock's DataContext. If that is not a
                 // DisplayedFontListItem, only the text is updated.
-                SYNODEX_FontList.DisplayedFontListItem fdlItem = tbkTargetControlItem.DataContext as SYNODEX_FontList.DisplayedFontListItem;
+                ARAP_FontList.DisplayedFontListItem fdlItem = tbkTargetControlItem.DataContext as ARAP_FontList.DisplayedFontListItem;
                 // An empty destination path would overwrite the stored path with nothing, so it is
                 // skipped.
                 if (fdlItem != null && !String.IsNullOrEmpty(strDstFilePath))
@@ -191,18 +191,18 @@ namespace FontManagerClient
                 }
                 tbkTargetControlItem.Text = strSampleText;
 
-                SYNODEX_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
+                ARAP_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
             }
             catch (Exception exc)
             {
                 // The job is removed before logging, so a failure while logging cannot leave it in
                 // the list.
-                SYNODEX_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
-                SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.WARNI, "FlowWF: Failed. ex=" + exc.Message + "\r\n");
-                SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.WARNI, "Mission = " + strMissionId + ", Font = " + strWebFontName + "\r\n");
+                ARAP_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
+                ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.WARNI, "FlowWF: Failed. ex=" + exc.Message + "\r\n");
+                ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.WARNI, "Mission = " + strMissionId + ", Font = " + strWebFontName + "\r\n");
                 return;
             }
-            SYNODEX_Logger.LG_AddWebFontLog(strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWF: Done. Font = " + strWebFontName + "\r\n");
+            ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWF: Done. Font = " + strWebFontName + "\r\n");
         }
     }
 }

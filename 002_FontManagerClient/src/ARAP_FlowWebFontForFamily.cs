@@ -13,13 +13,13 @@ namespace FontManagerClient {
   /// the file on the list item and show the sample. Each instance handles one mission and removes
   /// itself from the dispatcher list when it ends.
   /// </summary>
-  class SYNODEX_FlowWebFontForFamily : INotifyPropertyChanged {
+  class ARAP_FlowWebFontForFamily : INotifyPropertyChanged {
     public static readonly string ERRORCODE_OK = "FLOW_WebFontForFamily_0";
 
     private string strErrorCode = string.Empty;
     private string strMissionId = string.Empty;
 
-    public SYNODEX_FlowWebFontForFamily() {
+    public ARAP_FlowWebFontForFamily() {
     }
 
     public event PropertyChangedEventHandler PropertyChanged;
@@ -50,17 +50,17 @@ namespace FontManagerClient {
     {
       // The mission number is the shared offset as six zero-padded digits, e.g. offset 42 gives
       // "000042". It is taken before the increment, so this mission keeps its number.
-      strMissionId = SYNODEX_Parameter.intWebFontMissionOffset.ToString( "D6" );
-      SYNODEX_Parameter.intWebFontMissionOffset++;
+      strMissionId = ARAP_Parameter.intWebFontMissionOffset.ToString( "D6" );
+      ARAP_Parameter.intWebFontMissionOffset++;
       // The counter wraps to 0 once it passes the maximum, so numbers repeat after max+1 missions.
-      if( SYNODEX_Parameter.intWebFontMissionOffset > SYNODEX_Parameter.intWebFontMissionOffset_Max ) {
-        SYNODEX_Parameter.intWebFontMissionOffset = 0;
+      if( ARAP_Parameter.intWebFontMissionOffset > ARAP_Parameter.intWebFontMissionOffset_Max ) {
+        ARAP_Parameter.intWebFontMissionOffset = 0;
       }
 
-      SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: Start. Mission = " + strMissionId + "\r\n" );
-      SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: WebFontName = " + strWebFontName0 + "\r\n" );
-      SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: WebFontID = " + strFontId0 + "\r\n" );
-      SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: Data = " + strSampleCache0 + "\r\n" );
+      ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: Start. Mission = " + strMissionId + "\r\n" );
+      ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: WebFontName = " + strWebFontName0 + "\r\n" );
+      ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: WebFontID = " + strFontId0 + "\r\n" );
+      ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: Data = " + strSampleCache0 + "\r\n" );
 
       strFontId = strFontId0;
       strWebFontName = strWebFontName0;
@@ -75,7 +75,7 @@ namespace FontManagerClient {
       bgwWorker.DoWork += new DoWorkEventHandler( BGW_Worker_DoWork );
       bgwWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler( EV_BgwWorker_RunWorkerCompleted );
 
-      SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: Launching BGW\r\n" );
+      ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: Launching BGW\r\n" );
 
       bgwWorker.RunWorkerAsync();
     }
@@ -87,22 +87,22 @@ namespace FontManagerClient {
         // stage check.
         this.bgwWorker.CancelAsync();
       } catch( Exception ex ) {
-        SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.WARNI, "FlowWFF:  Canceling failed. ex=" + ex.Message + "\r\n" );
+        ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.WARNI, "FlowWFF:  Canceling failed. ex=" + ex.Message + "\r\n" );
       }
     }
 
     private void BGW_Worker_DoWork( object sender, DoWorkEventArgs e ) {
       // Sets the app culture on this worker thread so that text formatted here follows the
       // application setting.
-      Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-      Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+      Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+      Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
-      SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: Start\r\n" );
+      ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: Start\r\n" );
 
       // Cancellation is only checked between stages. A request or download already under way runs
       // to its end first.
       if( bgwWorker.CancellationPending == true ) {
-        SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: Canceling at stage 0\r\n" );
+        ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: Canceling at stage 0\r\n" );
         e.Cancel = true;
         return;
       }
@@ -111,17 +111,17 @@ namespace FontManagerClient {
       // Make request URL and post to the server
       //---------------------------------------------------------//
       string strWebFontRequestUrl = string.Empty;
-      strErrorCode = SYNODEX_WebFont.WF_GetWebFont( out strWebFontRequestUrl, strWebFontName, strSampleCache, strMissionId );
+      strErrorCode = ARAP_WebFont.WF_GetWebFont( out strWebFontRequestUrl, strWebFontName, strSampleCache, strMissionId );
       // On failure the method returns without setting e.Cancel, so the completed handler still
       // runs its normal branch. strErrorCode keeps the failing stage's code.
-      if( strErrorCode != SYNODEX_WebFont.ERRORCODE_OK ) {
-        SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: Failed at stage 1. " + strErrorCode + "\r\n" );
+      if( strErrorCode != ARAP_WebFont.ERRORCODE_OK ) {
+        ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: Failed at stage 1. " + strErrorCode + "\r\n" );
         return;
       }
-      SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: WebFont request sent\r\n" );
+      ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: WebFont request sent\r\n" );
 
       if( bgwWorker.CancellationPending == true ) {
-        SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: Canceling at stage 1\r\n" );
+        ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: Canceling at stage 1\r\n" );
         e.Cancel = true;
         return;
       }
@@ -129,18 +129,18 @@ namespace FontManagerClient {
       //---------------------------------------------------------//
       // Download the file
       //---------------------------------------------------------//
-      SYNODEX_Downloader downloader = new SYNODEX_Downloader();
+      ARAP_Downloader downloader = new ARAP_Downloader();
       // Writes the downloaded font to strDstFilePath, which the completed handler later stores on
       // the list item.
       strErrorCode = downloader.DL_GetFile( strWebFontRequestUrl, strDstFilePath, -1L, true );
-      if( strErrorCode != SYNODEX_Downloader.ERRORCODE_OK ) {
-        SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: Failed at stage 2. " + strErrorCode + "\r\n" );
+      if( strErrorCode != ARAP_Downloader.ERRORCODE_OK ) {
+        ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: Failed at stage 2. " + strErrorCode + "\r\n" );
         return;
       }
-      SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: File downloaded complete\r\n" );
+      ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: File downloaded complete\r\n" );
 
       if( bgwWorker.CancellationPending == true ) {
-        SYNODEX_Logger.LG_AddWebFontLogN( strMissionId, SYNODEX_Logger.LogLevel.INFOR, 1, "WFF: Canceling at stage 2\r\n" );
+        ARAP_Logger.LG_AddWebFontLogN( strMissionId, ARAP_Logger.LogLevel.INFOR, 1, "WFF: Canceling at stage 2\r\n" );
         e.Cancel = true;
         return;
       }
@@ -155,29 +155,29 @@ namespace FontManagerClient {
       // When the flow was started from the UI thread, this handler runs on that thread, so the
       // TextBlock can be touched here. Every exit removes this flow from the dispatcher list.
       if( e.Cancelled == true ) {
-        SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: Canceled\r\n" );
-        SYNODEX_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
+        ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: Canceled\r\n" );
+        ARAP_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
         return;
       }
 
       try {
-        SYNODEX_FontList.DisplayedFontListItem dfli = tbkTargetControlItem.DataContext as SYNODEX_FontList.DisplayedFontListItem;
+        ARAP_FontList.DisplayedFontListItem dfli = tbkTargetControlItem.DataContext as ARAP_FontList.DisplayedFontListItem;
         // The path is recorded only when the item is a DisplayedFontListItem and a path was given.
         // Otherwise the sample text is still set.
         if( dfli != null && !string.IsNullOrEmpty( strDstFilePath ) ) {
           dfli.strWebFontFilePath = strDstFilePath;
         }
         tbkTargetControlItem.Text = strSampleText;
-        SYNODEX_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
+        ARAP_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
       } catch( Exception ex ) {
 	// The flow is removed before logging, so a failure while logging cannot leave it on the list.
-	SYNODEX_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
-        SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.WARNI, "FlowWFF: Failed. ex=" + ex.Message + "\r\n" );
-	SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.WARNI, "Mission = " + strMissionId + ", Font = " + strWebFontName + "\r\n" );
+	ARAP_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
+        ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.WARNI, "FlowWFF: Failed. ex=" + ex.Message + "\r\n" );
+	ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.WARNI, "Mission = " + strMissionId + ", Font = " + strWebFontName + "\r\n" );
 	return;
       }
 
-      SYNODEX_Logger.LG_AddWebFontLog( strMissionId, SYNODEX_Logger.LogLevel.INFOR, "FlowWFF: Done. Family = " + strWebFontName + "\r\n" );
+      ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.INFOR, "FlowWFF: Done. Family = " + strWebFontName + "\r\n" );
     }
   }
 }

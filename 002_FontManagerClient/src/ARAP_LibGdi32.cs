@@ -6,7 +6,7 @@ namespace FontManagerClient
     /// <summary>
     /// P/Invoke declarations for GDI font registration and device capabilities.
     /// </summary>
-    class SYNODEX_LibGdi32
+    class ARAP_LibGdi32
     {
         public enum DeviceCap
         {

@@ -13,7 +13,7 @@ namespace FontManagerClient
     /// through the native n13.dll. Font IDs whose stamp is missing or wrong are collected in
     /// strListNeedReDownload.
     /// </summary>
-    class SYNODEX_LibNameId13
+    class ARAP_LibNameId13
     {
         /// <summary>
         /// Fixed stamp length in characters. A native read or write counts as successful only when
@@ -78,7 +78,7 @@ namespace FontManagerClient
         {
             try
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.INFOR, 2, string.Format("NI: Replace 13: Start" + "\r\n"));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.INFOR, 2, string.Format("NI: Replace 13: Start" + "\r\n"));
                 // Stamp layout: member 13 bytes, date 12, device 12, mode 1, checksum 1, for a
                 // 39-byte record. The field offsets follow from these lengths, so changing one
                 // moves every later field.
@@ -88,11 +88,11 @@ namespace FontManagerClient
                 int intLength4 = 1;
                 int intLength5 = 1;
 
-                string str1 = SYNODEX_Math.MA_SafeSubstring(SYNODEX_UserInfo.strMemberId, intLength1);
+                string str1 = ARAP_Math.MA_SafeSubstring(ARAP_UserInfo.strMemberId, intLength1);
                 // The date field takes 12 characters starting at index 2 of strDate13, not at its
                 // start.
-                string str2 = SYNODEX_Math.MA_SafeSubstring(SYNODEX_UserInfo.strDate13, 2, intLength2);
-                string str3 = SYNODEX_Math.MA_SafeSubstring(SYNODEX_CurrentDevice.strDeviceId, intLength3);
+                string str2 = ARAP_Math.MA_SafeSubstring(ARAP_UserInfo.strDate13, 2, intLength2);
+                string str3 = ARAP_Math.MA_SafeSubstring(ARAP_CurrentDevice.strDeviceId, intLength3);
 
                 byte[] byteArr1 = Encoding.ASCII.GetBytes(str1);
                 byte[] byteArr2 = Encoding.ASCII.GetBytes(str2);
@@ -114,11 +114,11 @@ namespace FontManagerClient
                 // The mode is compared against the lower-cased constants, so strAuthMode must
                 // already be lower case to match. Any other value, including null, writes
                 // DontCare.
-                if (strAuthMode == SYNODEX_DataAuth.CONSTANT_AUTHMODE_Rent.ToLower())
+                if (strAuthMode == ARAP_DataAuth.CONSTANT_AUTHMODE_Rent.ToLower())
                 {
                     byteArrNameId13[intStart] = PARAM_NameId13_AuthMode_Rent;
                 }
-                else if (strAuthMode == SYNODEX_DataAuth.CONSTANT_AUTHMODE_Trial.ToLower() || strAuthMode == SYNODEX_DataAuth.CONSTANT_AUTHMODE_TrialUsing.ToLower())
+                else if (strAuthMode == ARAP_DataAuth.CONSTANT_AUTHMODE_Trial.ToLower() || strAuthMode == ARAP_DataAuth.CONSTANT_AUTHMODE_TrialUsing.ToLower())
                 {
                     byteArrNameId13[intStart] = PARAM_NameId13_AuthMode_Rent;
                 }
@@ -132,7 +132,7 @@ namespace FontManagerClient
                 // bytes count. For example, bytes summing to 300 store 300 mod 256 = 44.
                 byteArrNameId13[intStart] = NI1_CalculateChecksum(byteArrNameId13);
 
-                byte[] byteArrNameId13Enc = SYNODEX_Encryptor.EN_EncryptBytes(byteArrNameId13, SYNODEX_Parameter.strNameId13Key, SYNODEX_Parameter.strNameId13Iv);
+                byte[] byteArrNameId13Enc = ARAP_Encryptor.EN_EncryptBytes(byteArrNameId13, ARAP_Parameter.strNameId13Key, ARAP_Parameter.strNameId13Iv);
                 // The base64 text loses its trailing '=' padding, so a reader must add it back
                 // before decoding.
                 string strNameId13 = PARAM_NameId13_NewPrefix + Convert.ToBase64String(byteArrNameId13Enc).TrimEnd('=');
@@ -143,16 +143,16 @@ namespace FontManagerClient
 
                 if (intResultCode == PARAM_NameId13_CharLength)
                 {
-                    SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.INFOR, 2, string.Format("NI: Replace 13: Font={0}, Length={1}, OK" + "\r\n", strFontId, intResultCode.ToString()));
+                    ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.INFOR, 2, string.Format("NI: Replace 13: Font={0}, Length={1}, OK" + "\r\n", strFontId, intResultCode.ToString()));
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 2, string.Format("NI: Replace 13: Font={0}, Length={1}, Failed" + "\r\n", strFontId, intResultCode.ToString()));
+                    ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 2, string.Format("NI: Replace 13: Font={0}, Length={1}, Failed" + "\r\n", strFontId, intResultCode.ToString()));
                 }
             }
             catch (Exception)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 2, string.Format("NI: Replace 13: Font={0}, Exception." + "\r\n", strFontId));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 2, string.Format("NI: Replace 13: Font={0}, Exception." + "\r\n", strFontId));
             }
 
         }
@@ -177,11 +177,11 @@ namespace FontManagerClient
                 {
                     strMess = "Empty";
                 }
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.INFOR, 2, string.Format("NI: Read 13: Data = {0}, Length={1}, Font={2}" + "\r\n", strMess, intResultCode, strFontId));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.INFOR, 2, string.Format("NI: Read 13: Data = {0}, Length={1}, Font={2}" + "\r\n", strMess, intResultCode, strFontId));
             }
             else
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 2, string.Format("NI: Read 13: Failed, Font={0}" + "\r\n", strFontId));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 2, string.Format("NI: Read 13: Failed, Font={0}" + "\r\n", strFontId));
             }
         }
 
@@ -202,14 +202,14 @@ namespace FontManagerClient
             if (intResultCode == PARAM_NameId13_CharLength && byteArrData != null)
             {
                 string strData = Encoding.Unicode.GetString(byteArrData).TrimEnd((char)0);
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("NI: Check 13: Font={0}" + "\r\n", strFontId));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("NI: Check 13: Font={0}" + "\r\n", strFontId));
                 if (strData.StartsWith(PARAM_NameId13_NewPrefix)) {
                     boolNeedReDownload = false;
                 }
             }
             else
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("NI: Check 13: Font={0}, Length={1}. Failed" + "\r\n", strFontId, intResultCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, string.Format("NI: Check 13: Font={0}, Length={1}. Failed" + "\r\n", strFontId, intResultCode));
             }
             if (boolNeedReDownload)
             {
@@ -232,17 +232,17 @@ namespace FontManagerClient
                 int intInput = 123;
                 int intReturn = ARDLL_ArgsTest_int2int(intInput);
                 int intSucceed = (intInput + 2 == intReturn) ? ERRORCODE_OK : ERRORCODE_Failed_CalculationIncorrect;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("NI: TestDll: Result = {0}" + "\r\n", intSucceed));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("NI: TestDll: Result = {0}" + "\r\n", intSucceed));
                 return intSucceed;
             }
             catch (DllNotFoundException ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("NI: TestDll: Failed. DLL not found. {0}" + "\r\n", ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("NI: TestDll: Failed. DLL not found. {0}" + "\r\n", ex.Message));
                 return ERRORCODE_Failed_DllNotFound;
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("NI: TestDll: Failed. {0}" + "\r\n", ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("NI: TestDll: Failed. {0}" + "\r\n", ex.Message));
                 return ERRORCODE_Failed_Exception;
             }
         }

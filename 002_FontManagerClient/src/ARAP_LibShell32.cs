@@ -4,7 +4,7 @@ using System.Text;
 
 namespace FontManagerClient
 {
-    public class SYNODEX_LibShell32
+    public class ARAP_LibShell32
     {
         /// <summary>
         /// The Out StringBuilder must already have room for a full path before the call.

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace FontManagerClient
 {
-    class SYNODEX_LibT2W
+    class ARAP_LibT2W
     {
         [DllImport("t2w.dll", SetLastError = true)]
         public static extern uint ArComputeWOFF2FinalSize(byte[] woff2Mem, uint length);

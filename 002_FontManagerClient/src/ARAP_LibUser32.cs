@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace FontManagerClient
 {
-    public class SYNODEX_LibUser32
+    public class ARAP_LibUser32
     {
         public const int SW_RESTORE = 9;
         public const int WM_COPYDATA = 0x4A;

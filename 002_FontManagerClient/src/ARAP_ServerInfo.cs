@@ -9,7 +9,7 @@ namespace FontManagerClient
     /// whose base64 lines are read by position. Every public loader reports a code from the SI_
     /// list below instead of throwing.
     /// </summary>
-    public class SYNODEX_ServerInfo
+    public class ARAP_ServerInfo
     {
         /// <summary>
         /// Compared with == in SI_FindCandidateServerName, so only this exact casing puts a server
@@ -134,7 +134,7 @@ namespace FontManagerClient
         }
 
         /// <summary>
-        /// Loads the file named by SYNODEX_AppConfig.strCurrentServerInfoFile into the statics. It
+        /// Loads the file named by ARAP_AppConfig.strCurrentServerInfoFile into the statics. It
         /// returns SI_0 or the first failure code.
         /// </summary>
         public static string SI_Load()
@@ -178,19 +178,19 @@ namespace FontManagerClient
             string strParseServerDataName = string.Empty;
 
             // 載入指定的 ServerInfo file
-            strRes = SYNODEX_FileIO.FI_Load(out arListServerInfoFileContent, SYNODEX_Path.strServerInfoDirPathN, strServerInfoFileName);
+            strRes = ARAP_FileIO.FI_Load(out arListServerInfoFileContent, ARAP_Path.strServerInfoDirPathN, strServerInfoFileName);
             // Directory-not-found and file-not-found both map to SI_1. Any other read failure, or
             // an empty file, maps to SI_2.
-            if ((strRes == SYNODEX_FileIO.ERRORCODE_FAILED_DirectoryNotFound) || (strRes == SYNODEX_FileIO.ERRORCODE_FAILED_FileNotFound))
+            if ((strRes == ARAP_FileIO.ERRORCODE_FAILED_DirectoryNotFound) || (strRes == ARAP_FileIO.ERRORCODE_FAILED_FileNotFound))
             {
                 strRes = ERRORCODE_FAILED_FileNotFound;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. File not found. Err={0}\r\n", strRes));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. File not found. Err={0}\r\n", strRes));
                 return strRes;
             }
-            else if ((strRes != SYNODEX_FileIO.ERRORCODE_OK) || (arListServerInfoFileContent.Count == 0))
+            else if ((strRes != ARAP_FileIO.ERRORCODE_OK) || (arListServerInfoFileContent.Count == 0))
             {
                 strRes = ERRORCODE_FAILED_ReadFile;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. Not readable. Err={0}\r\n", strRes));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. Not readable. Err={0}\r\n", strRes));
                 return strRes;
             }
 
@@ -199,7 +199,7 @@ namespace FontManagerClient
             {
                 // Decrypt server data
                 // serverInfo_0.txt   server data
-                byte[] bufferServerData = SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(arListServerInfoFileContent[1]), SYNODEX_Parameter.strTeltefenKey, SYNODEX_Parameter.strTeltefenKey2);
+                byte[] bufferServerData = ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(arListServerInfoFileContent[1]), ARAP_Parameter.strTeltefenKey, ARAP_Parameter.strTeltefenKey2);
                 string strServerData = Encoding.UTF8.GetString(bufferServerData);
 
                 // Parse server data
@@ -207,7 +207,7 @@ namespace FontManagerClient
                 if (string.IsNullOrEmpty(strServerData))
                 {
                     strRes = ERRORCODE_FAILED_ParseData;
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. Parsing. Err={0}\r\n", strRes));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. Parsing. Err={0}\r\n", strRes));
                     return strRes;
                 }
                 // Only CRLF separates entries. Lines ended by a bare LF stay joined to the next
@@ -237,7 +237,7 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_ParseData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. Parsing. Err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Find all ServerName: Failed. Parsing. Err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
@@ -333,22 +333,22 @@ namespace FontManagerClient
             List<ContactInfo> arListOutContactInfoZhCn = new List<ContactInfo>();
 
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SI: Load: Start\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SI: Load: Start\r\n");
 
             // 載入 ServerInfo file
-            strRes = SYNODEX_FileIO.FI_Load(out arListServerInfoFileContent, SYNODEX_Path.strServerInfoDirPathN, SYNODEX_AppConfig.strCurrentServerInfoFile);
+            strRes = ARAP_FileIO.FI_Load(out arListServerInfoFileContent, ARAP_Path.strServerInfoDirPathN, ARAP_AppConfig.strCurrentServerInfoFile);
             // Same mapping as the candidate scan: a missing directory or file gives SI_1, and an
             // unreadable or empty file gives SI_2.
-            if ((strRes == SYNODEX_FileIO.ERRORCODE_FAILED_DirectoryNotFound) || (strRes == SYNODEX_FileIO.ERRORCODE_FAILED_FileNotFound))
+            if ((strRes == ARAP_FileIO.ERRORCODE_FAILED_DirectoryNotFound) || (strRes == ARAP_FileIO.ERRORCODE_FAILED_FileNotFound))
             {
                 strRes = ERRORCODE_FAILED_FileNotFound;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. File not found. Err={0}\r\n", strRes));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. File not found. Err={0}\r\n", strRes));
                 return strRes;
             }
-            else if ((strRes != SYNODEX_FileIO.ERRORCODE_OK) || (arListServerInfoFileContent.Count == 0))
+            else if ((strRes != ARAP_FileIO.ERRORCODE_OK) || (arListServerInfoFileContent.Count == 0))
             {
                 strRes = ERRORCODE_FAILED_ReadFile;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Read file. Err={0}\r\n", strRes));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Read file. Err={0}\r\n", strRes));
                 return strRes;
             }
 
@@ -357,7 +357,7 @@ namespace FontManagerClient
             {
                 // Decrypt server data
                 // serverInfo_0.txt   server data
-                byte[] bufferServerData = SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(arListServerInfoFileContent[1]), SYNODEX_Parameter.strTeltefenKey, SYNODEX_Parameter.strTeltefenKey2);
+                byte[] bufferServerData = ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(arListServerInfoFileContent[1]), ARAP_Parameter.strTeltefenKey, ARAP_Parameter.strTeltefenKey2);
                 // Decryption, base64 or index failures from the line above all land in the catch
                 // below as SI_3-1.
                 string strServerData = Encoding.UTF8.GetString(bufferServerData);
@@ -367,7 +367,7 @@ namespace FontManagerClient
                 if (string.IsNullOrEmpty(strServerData))
                 {
                     strRes = ERRORCODE_FAILED_ParseServerData;
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Parse data1. Err={0}\r\n", strRes));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Parse data1. Err={0}\r\n", strRes));
                     return strRes;
                 }
                 string[] arServerData = strServerData.Split(new string[] { "\r\n" }, StringSplitOptions.None);
@@ -476,7 +476,7 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_ParseServerData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Parse data1. Err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Parse data1. Err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
@@ -492,7 +492,7 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_ParseContactData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Parse data2. Err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Parse data2. Err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
@@ -501,7 +501,7 @@ namespace FontManagerClient
             if (string.IsNullOrEmpty(strParseServerDataWebApiDomain))
             {
                 strRes = ERRORCODE_FAILED_IncompleteData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Missing needed data. Err={0}\r\n", strRes));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Missing needed data. Err={0}\r\n", strRes));
                 return strRes;
             }
 
@@ -541,11 +541,11 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_InputData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Input data. Err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load: Failed. Input data. Err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, String.Format("SI: Load: Done. Server = {0}\r\n", strDisplayName));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, String.Format("SI: Load: Done. Server = {0}\r\n", strDisplayName));
             return ERRORCODE_OK;
         }
 
@@ -559,20 +559,20 @@ namespace FontManagerClient
             List<AppendixInfo> arListParseRAppendixZhCn = new List<AppendixInfo>();
 
             // 載入 ServerInfoAppendix file
-            strRes = SYNODEX_FileIO.FI_Load(out arListServerInfoAppendix, SYNODEX_Path.strServerInfoDirPathN, SYNODEX_Path.strServerInfoAppendixFileName);
+            strRes = ARAP_FileIO.FI_Load(out arListServerInfoAppendix, ARAP_Path.strServerInfoDirPathN, ARAP_Path.strServerInfoAppendixFileName);
             // An absent appendix returns success and leaves the current appendix lists unchanged.
-            if ((strRes == SYNODEX_FileIO.ERRORCODE_FAILED_DirectoryNotFound) || (strRes == SYNODEX_FileIO.ERRORCODE_FAILED_FileNotFound))
+            if ((strRes == ARAP_FileIO.ERRORCODE_FAILED_DirectoryNotFound) || (strRes == ARAP_FileIO.ERRORCODE_FAILED_FileNotFound))
             {
                 // do not report error, Appendix is optional
                 return ERRORCODE_OK;
             }
-            else if ((strRes != SYNODEX_FileIO.ERRORCODE_OK) || (arListServerInfoAppendix.Count == 0))
+            else if ((strRes != ARAP_FileIO.ERRORCODE_OK) || (arListServerInfoAppendix.Count == 0))
             {
                 // Report error
                 strRes = ERRORCODE_FAILED_ReadFile;
                 // Logged as a warning, not an error, because the appendix is optional, though the
                 // code is still returned to the caller.
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, String.Format("SI: Load Appendix: Failed. Read file. Err={0}\r\n", strRes));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, String.Format("SI: Load Appendix: Failed. Read file. Err={0}\r\n", strRes));
                 return strRes;
             }
 
@@ -588,7 +588,7 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_ParseAppendixData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load Appendix: Failed. Parse data. Err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load Appendix: Failed. Parse data. Err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
@@ -602,11 +602,11 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_InputAppendixData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Load Appendix: Failed. Input data. Err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Load Appendix: Failed. Input data. Err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, String.Format("SI: Load Appendix: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, String.Format("SI: Load Appendix: Done\r\n"));
             return ERRORCODE_OK;
         }
 
@@ -622,7 +622,7 @@ namespace FontManagerClient
 
             try
             {
-                byte[] bufferContactData = SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strContactInfoI), SYNODEX_Parameter.strTeltefenKey, SYNODEX_Parameter.strTeltefenKey2);
+                byte[] bufferContactData = ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strContactInfoI), ARAP_Parameter.strTeltefenKey, ARAP_Parameter.strTeltefenKey2);
                 string[] strContactData = Encoding.UTF8.GetString(bufferContactData).Split(new string[] { "\r\n" }, StringSplitOptions.None);
                 for (int i = 0; i < strContactData.Length; i++)
                 {
@@ -664,7 +664,7 @@ namespace FontManagerClient
 
             try
             {
-                byte[] bufferServerInfoAppendix = SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strServerInfoAppendixEncB64), SYNODEX_Parameter.strTeltefenKey, SYNODEX_Parameter.strTeltefenKey2);
+                byte[] bufferServerInfoAppendix = ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strServerInfoAppendixEncB64), ARAP_Parameter.strTeltefenKey, ARAP_Parameter.strTeltefenKey2);
                 string strServerInfoAppendix = Encoding.UTF8.GetString(bufferServerInfoAppendix);
 
                 // Empty decrypted text counts as a failure here, unlike contact data, where it
@@ -672,7 +672,7 @@ namespace FontManagerClient
                 if (string.IsNullOrEmpty(strServerInfoAppendix))
                 {
                     strRes = ERRORCODE_FAILED_ParseAppendixData1;
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Appendix: Failed. err={0}\r\n", strRes));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Appendix: Failed. err={0}\r\n", strRes));
                     return strRes;
                 }
 
@@ -695,11 +695,11 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strRes = ERRORCODE_FAILED_ParseAppendixData1;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, String.Format("SI: Appendix: Failed. err={0}, Msg={1}\r\n", strRes, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, String.Format("SI: Appendix: Failed. err={0}, Msg={1}\r\n", strRes, ex.Message));
                 return strRes;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, String.Format("SI: Appendix detected\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, String.Format("SI: Appendix detected\r\n"));
             return ERRORCODE_OK;
         }
     }

@@ -10,7 +10,7 @@ namespace FontManagerClient
     /// at the current program path. Every public method returns one of the SC_ codes below instead
     /// of throwing.
     /// </summary>
-    public class SYNODEX_ShortCut
+    public class ARAP_ShortCut
     {
         /// <summary>
         /// Result codes compared by value: SC_0 is success, SC_1 covers any caught exception or
@@ -28,7 +28,7 @@ namespace FontManagerClient
         {
             string strRes = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Set ShortCut: Start\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Set ShortCut: Start\r\n");
 
             if (booDirection == true)
             {
@@ -37,8 +37,8 @@ namespace FontManagerClient
                 {
                     // The shortcut launches the program with the run-in-background argument, so an
                     // autostart does not behave like a manual launch.
-                    string strShortCutArguments = SYNODEX_Parameter.APPARGS_RunInBackground;
-                    string strShortCutIconFilePath = SYNODEX_Path.strImageDirPathN + "\\" + SYNODEX_Path.strIconFileName;
+                    string strShortCutArguments = ARAP_Parameter.APPARGS_RunInBackground;
+                    string strShortCutIconFilePath = ARAP_Path.strImageDirPathN + "\\" + ARAP_Path.strIconFileName;
                     // The shortcut is built in the app folder first because that folder is written
                     // without elevation. Only the copy into the startup folder goes through the
                     // elevated helper.
@@ -72,7 +72,7 @@ namespace FontManagerClient
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "SC: Set ShortCut: error = " + ex.Message + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "SC: Set ShortCut: error = " + ex.Message + "\r\n");
                     return ERRORMSG_FAILED_Exception;
                 }
             }
@@ -97,12 +97,12 @@ namespace FontManagerClient
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "SC: Set ShortCut: error = " + ex.Message + "\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "SC: Set ShortCut: error = " + ex.Message + "\r\n");
                     return ERRORMSG_FAILED_Exception;
                 }
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Set ShortCut: Done\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Set ShortCut: Done\r\n");
             return ERRORMSG_OK;
         } // SC_SetAutoStartUp()
 
@@ -115,44 +115,44 @@ namespace FontManagerClient
         {
             string strRes = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Fix Shortcut: Start\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Fix Shortcut: Start\r\n");
 
             try
             {
-                string strGotShortcutDirPath = SYNODEX_Path.strStartUpDirPathN;
-                string strGotShortcutFileName = SYNODEX_Path.strShortCutFileName;
+                string strGotShortcutDirPath = ARAP_Path.strStartUpDirPathN;
+                string strGotShortcutFileName = ARAP_Path.strShortCutFileName;
                 string strGotShortcutFilePath = strGotShortcutDirPath + "\\" + strGotShortcutFileName;
 
                 if (File.Exists(strGotShortcutFilePath) == true)
                 {
-                    var objFolder = SYNODEX_LibShell32.GetShell32NameSpace(strGotShortcutDirPath);
+                    var objFolder = ARAP_LibShell32.GetShell32NameSpace(strGotShortcutDirPath);
                     var objFolderItem = objFolder.ParseName(Path.GetFileName(strGotShortcutFileName));
                     var objShortcut = (Shell32.ShellLinkObject)objFolderItem.GetLink;
                     var strObjShortcutTarget = objShortcut.Path;
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("SC: Fix Shortcut: lnk target = {0}\r\n", strObjShortcutTarget));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("SC: Fix Shortcut: lnk target = {0}\r\n", strObjShortcutTarget));
 
-                    string strNewTarget = SYNODEX_Path.strAppDirPathN + "\\" + SYNODEX_Path.strAppFileName;
+                    string strNewTarget = ARAP_Path.strAppDirPathN + "\\" + ARAP_Path.strAppFileName;
                     // Plain ordinal string compare, so a difference only in letter case also
                     // triggers a resave, which is harmless.
                     if (strObjShortcutTarget != strNewTarget)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("SC: Fix Shortcut: lnk new target = {0}\r\n", strNewTarget));
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("SC: Fix Shortcut: lnk new target = {0}\r\n", strNewTarget));
                         objShortcut.Path = strNewTarget;
                         objShortcut.Save(strGotShortcutFilePath);
                     }
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Fix Shortcut: No shortcut file.\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Fix Shortcut: No shortcut file.\r\n");
                 }
             }
             catch(Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("SC: Fix ShortCut: Exception = {0}\r\n", ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, string.Format("SC: Fix ShortCut: Exception = {0}\r\n", ex.Message));
                 return ERRORMSG_FAILED_Exception;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Fix Shortcut: Done\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Fix Shortcut: Done\r\n");
             return ERRORMSG_OK;
         } // SC_FixAutoStartUpShortcut()
 
@@ -165,17 +165,17 @@ namespace FontManagerClient
         {
             try
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Create Shortcut in AppDir: Start\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Create Shortcut in AppDir: Start\r\n");
 
-                string strTargetDirPath = SYNODEX_Path.strAppDirPathN;
-                string strTargetFileName = SYNODEX_Path.strAppFileName;
+                string strTargetDirPath = ARAP_Path.strAppDirPathN;
+                string strTargetFileName = ARAP_Path.strAppFileName;
                 string strTargetFile = strTargetDirPath + "\\" + strTargetFileName;
 
-                string strShortCutDirPath = SYNODEX_Path.strAppDirPathN;
-                string strShortCutFileName = SYNODEX_Path.strShortCutFileName;
+                string strShortCutDirPath = ARAP_Path.strAppDirPathN;
+                string strShortCutFileName = ARAP_Path.strShortCutFileName;
                 string strShortCutFile = strShortCutDirPath + "\\" + strShortCutFileName;
 
-                string strWorkingDirPath = SYNODEX_Path.strAppDirPathN;
+                string strWorkingDirPath = ARAP_Path.strAppDirPathN;
 
                 if (System.IO.File.Exists(strShortCutFile) == false)
                 {
@@ -184,7 +184,7 @@ namespace FontManagerClient
                 }
 
                 // Shell32
-                var objFolder = SYNODEX_LibShell32.GetShell32NameSpace(strShortCutDirPath);
+                var objFolder = ARAP_LibShell32.GetShell32NameSpace(strShortCutDirPath);
                 var objFolderItem = objFolder.ParseName(Path.GetFileName(strShortCutFileName));
                 var objShortcut = (Shell32.ShellLinkObject)objFolderItem.GetLink;
                 objShortcut.Description = "Teltefen Cloud Font";
@@ -205,7 +205,7 @@ namespace FontManagerClient
                     // 5 seconds = 50 times * 0.1 second
                     if (intWaitCount > 50)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "SC: Create shortcut: Exception\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "SC: Create shortcut: Exception\r\n");
                         return ERRORMSG_FAILED_Exception;
                     }
                     Thread.Sleep(100);
@@ -214,11 +214,11 @@ namespace FontManagerClient
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("SC: Create Shortcut in AppDir: Failed. ex = {0}\r\n", ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("SC: Create Shortcut in AppDir: Failed. ex = {0}\r\n", ex.Message));
                 return ERRORMSG_FAILED_Exception;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Create Shortcut in AppDir: Done\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Create Shortcut in AppDir: Done\r\n");
             return ERRORMSG_OK;
         } // SC1_CreateShortCutFileInAppDir()
 
@@ -230,16 +230,16 @@ namespace FontManagerClient
         {
             try
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Delete Shortcut in AppDir: Start\r\n");
-                System.IO.File.Delete(SYNODEX_Path.strAppDirPathN + "\\" + SYNODEX_Path.strShortCutFileName);
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Delete Shortcut in AppDir: Start\r\n");
+                System.IO.File.Delete(ARAP_Path.strAppDirPathN + "\\" + ARAP_Path.strShortCutFileName);
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("SC: Delete Shortcut in AppDir: Failed. ex = {0}\r\n", ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("SC: Delete Shortcut in AppDir: Failed. ex = {0}\r\n", ex.Message));
                 return ERRORMSG_FAILED_Exception;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Delete Shortcut in AppDir: Done\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Delete Shortcut in AppDir: Done\r\n");
             return ERRORMSG_OK;
         } // SC1_DeleteShortCutFileInAppDir()
 
@@ -255,14 +255,14 @@ namespace FontManagerClient
             {
                 try
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Copy Shortcut: Starting SupportProcess\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Copy Shortcut: Starting SupportProcess\r\n");
 
                     ProcessStartInfo psi = new ProcessStartInfo();
                     psi.WindowStyle = ProcessWindowStyle.Hidden;
                     psi.UseShellExecute = true;
                     psi.WorkingDirectory = System.Windows.Forms.Application.StartupPath;
-                    psi.FileName = SYNODEX_Path.strAccessSupporterFileName;
-                    psi.Arguments = "/CopyShortCutToAllUserStartUp \"" + SYNODEX_Path.strShortCutFileName + "\"";
+                    psi.FileName = ARAP_Path.strAccessSupporterFileName;
+                    psi.Arguments = "/CopyShortCutToAllUserStartUp \"" + ARAP_Path.strShortCutFileName + "\"";
                     // runas shows a UAC prompt. If the user declines, Process.Start throws and the
                     // method returns SC_1.
                     psi.Verb = "runas";
@@ -276,14 +276,14 @@ namespace FontManagerClient
                         {
                             AccessSupportProcess.Refresh();
 
-                            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Copy Shortcut: Waiting for SupportProcess\r\n");
+                            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Copy Shortcut: Waiting for SupportProcess\r\n");
                             Thread.Sleep(500);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("SC: Copy Shortcut: Failed to launch SupportProcess (with UAC): {0}\r\n", ex.Message));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("SC: Copy Shortcut: Failed to launch SupportProcess (with UAC): {0}\r\n", ex.Message));
                     return ERRORMSG_FAILED_Exception;
                 }
             }
@@ -291,16 +291,16 @@ namespace FontManagerClient
             {
                 try
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Copy Shortcut: Start\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Copy Shortcut: Start\r\n");
 
-                    string strSourceFile = SYNODEX_Path.strAppDirPathN + "\\" + SYNODEX_Path.strShortCutFileName;
-                    string strDestinateFile = SYNODEX_Path.strStartUpDirPathN + "\\" + SYNODEX_Path.strShortCutFileName;
+                    string strSourceFile = ARAP_Path.strAppDirPathN + "\\" + ARAP_Path.strShortCutFileName;
+                    string strDestinateFile = ARAP_Path.strStartUpDirPathN + "\\" + ARAP_Path.strShortCutFileName;
 
                     File.Copy(strSourceFile, strDestinateFile, true);
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("SC: Copy Shortcut: Failed: {0}\r\n", ex.Message));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("SC: Copy Shortcut: Failed: {0}\r\n", ex.Message));
                     return ERRORMSG_FAILED_Exception;
                 }
             }
@@ -318,14 +318,14 @@ namespace FontManagerClient
             {
                 try
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Delete Shortcut: Starting SupportProcess\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Delete Shortcut: Starting SupportProcess\r\n");
 
                     ProcessStartInfo psi = new ProcessStartInfo();
                     psi.WindowStyle = ProcessWindowStyle.Hidden;
                     psi.UseShellExecute = true;
                     psi.WorkingDirectory = System.Windows.Forms.Application.StartupPath;
-                    psi.FileName = SYNODEX_Path.strAccessSupporterFileName;
-                    psi.Arguments = "/DeleteShortCutFromAllUserStartUp \"" + SYNODEX_Path.strShortCutFileName + "\"";
+                    psi.FileName = ARAP_Path.strAccessSupporterFileName;
+                    psi.Arguments = "/DeleteShortCutFromAllUserStartUp \"" + ARAP_Path.strShortCutFileName + "\"";
                     psi.Verb = "runas";
 
                     System.Diagnostics.Process AccessSupportProcess = System.Diagnostics.Process.Start(psi);
@@ -335,14 +335,14 @@ namespace FontManagerClient
                         {
                             AccessSupportProcess.Refresh();
 
-                            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Delete Shortcut: Waiting for SupportProcess\r\n");
+                            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Delete Shortcut: Waiting for SupportProcess\r\n");
                             Thread.Sleep(500);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("SC: Delete Shortcut: Failed to launch SupportProcess (with UAC): {0}\r\n", ex.Message));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("SC: Delete Shortcut: Failed to launch SupportProcess (with UAC): {0}\r\n", ex.Message));
                     return ERRORMSG_FAILED_Exception;
                 }
             }
@@ -350,13 +350,13 @@ namespace FontManagerClient
             {
                 try
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Delete Shortcut: Start\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Delete Shortcut: Start\r\n");
 
-                    System.IO.File.Delete(SYNODEX_Path.strStartUpDirPathN + "\\" + SYNODEX_Path.strShortCutFileName);
+                    System.IO.File.Delete(ARAP_Path.strStartUpDirPathN + "\\" + ARAP_Path.strShortCutFileName);
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("SC: Delete Shortcut: Failed: {0}\r\n", ex.Message));
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("SC: Delete Shortcut: Failed: {0}\r\n", ex.Message));
                     return ERRORMSG_FAILED_Exception;
                 }
 
@@ -375,44 +375,44 @@ namespace FontManagerClient
             if (booExists == true)
             {
                 // check a file exists
-                strChkFile = SYNODEX_Path.strStartUpDirPathN + "\\" + SYNODEX_Path.strShortCutFileName;
+                strChkFile = ARAP_Path.strStartUpDirPathN + "\\" + ARAP_Path.strShortCutFileName;
 
                 int intWaitCount = 0;
                 while (File.Exists(strChkFile) == false)
                 {
                     if (intWaitCount > 50)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "SC: Validation: Failed. \r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "SC: Validation: Failed. \r\n");
                         return ERRORMSG_FAILED_ValidationReportError;
                     }
                     intWaitCount = intWaitCount + 1;
                     Thread.Sleep(100);
                 }
 
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Validation: Ok. Shortcut exists.\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Validation: Ok. Shortcut exists.\r\n");
             }
             else
             {
                 // check a file not exists
-                strChkFile = SYNODEX_Path.strStartUpDirPathN + "\\" + SYNODEX_Path.strShortCutFileName;
+                strChkFile = ARAP_Path.strStartUpDirPathN + "\\" + ARAP_Path.strShortCutFileName;
 
                 int intWaitCount = 0;
                 while (File.Exists(strChkFile) == true)
                 {
                     if (intWaitCount > 50)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, "SC: Validation: Failed. \r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "SC: Validation: Failed. \r\n");
                         return ERRORMSG_FAILED_ValidationReportError;
                     }
                     intWaitCount = intWaitCount + 1;
                     Thread.Sleep(100);
                 }
 
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "SC: Validation: Ok. Shortcut not exists.\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "SC: Validation: Ok. Shortcut not exists.\r\n");
             }
 
             return ERRORMSG_OK;
         } // SC1_ValidateSettingResult()
 
-    } // class SYNODEX_ShortCut
+    } // class ARAP_ShortCut
 } // namespace FontManagerClient

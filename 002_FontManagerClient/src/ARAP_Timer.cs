@@ -8,13 +8,13 @@ namespace FontManagerClient
     /// assigned before any of the *AllTimer methods run, because those methods do not check for
     /// null.
     /// </summary>
-    public class SYNODEX_Timer
+    public class ARAP_Timer
     {
         /// <summary>
         /// A DispatcherTimer that records when it is due, so that a pause can resume with only the
         /// time that was left instead of a full interval.
         /// </summary>
-        public class SYNODEX_DispatcherTimer : DispatcherTimer
+        public class ARAP_DispatcherTimer : DispatcherTimer
         {
             /// <summary>
             /// The moment the current countdown ends, set on start and on resume and read on pause.
@@ -28,7 +28,7 @@ namespace FontManagerClient
             public bool booIsActivated;
             public bool booWriteLog = true;
 
-            public SYNODEX_DispatcherTimer(string strInputName)
+            public ARAP_DispatcherTimer(string strInputName)
             {
                 strTimerName = strInputName;
                 booIsActivated = false;
@@ -46,7 +46,7 @@ namespace FontManagerClient
                 if (booWriteLog == true)
                 {
                     string strText = strTimerName + ": Start. CountDown = " + Interval.TotalSeconds.ToString("0.0") + " seconds\r\n";
-                    SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, SYNODEX_Logger.LogFileType.EventLog, strText);
+                    ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
                 }
             }
 
@@ -71,7 +71,7 @@ namespace FontManagerClient
                     if (booWriteLog == true)
                     {
                         string strText = strTimerName + ": Pause. CountDown = " + Interval.TotalSeconds.ToString("0.0") + " seconds\r\n";
-                        SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, SYNODEX_Logger.LogFileType.EventLog, strText);
+                        ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
                     }
                 }
             }
@@ -93,7 +93,7 @@ namespace FontManagerClient
                     if (booWriteLog == true)
                     {
                         string strText = strTimerName + ": Resume. CountDown = " + Interval.TotalSeconds.ToString("0.0") + " seconds\r\n";
-                        SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, SYNODEX_Logger.LogFileType.EventLog, strText);
+                        ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
                     }
                 }
             }
@@ -114,12 +114,12 @@ namespace FontManagerClient
                     if (booWriteLog == true)
                     {
                         string strText = strTimerName + ": Stop\r\n";
-                        SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, SYNODEX_Logger.LogFileType.EventLog, strText);
+                        ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
                     }
                 }
             }
 
-        } // SYNODEX_DispatcherTimer
+        } // ARAP_DispatcherTimer
 
         // time value definition
         public static readonly TimeSpan tsCheckUpdate_First_Background = new TimeSpan(0, 0, 10);
@@ -183,19 +183,19 @@ namespace FontManagerClient
         public static bool ExpandClosing = false;
 
         // timer instance
-        public static SYNODEX_DispatcherTimer dTimerCheckLicense;
-        public static SYNODEX_DispatcherTimer dTimerCheckUpdate;
-        public static SYNODEX_DispatcherTimer dTimerUpdateHint;
-        public static SYNODEX_DispatcherTimer dTimerShowBalloon;
-        public static SYNODEX_DispatcherTimer dTimerDelaySave;
-        public static SYNODEX_DispatcherTimer dTimerClearCache;
-        public static SYNODEX_DispatcherTimer dTimerFontTrial;
-        public static SYNODEX_DispatcherTimer dTimerPortableGroupDiff;
-        public static SYNODEX_DispatcherTimer dTimerUploadLogCooling;
-        public static SYNODEX_DispatcherTimer dTimerMemberSyncSave;
-        public static SYNODEX_DispatcherTimer dTimerMemberSyncDiff;
-        public static SYNODEX_DispatcherTimer dTimerSlowReDownload;
-        public static SYNODEX_DispatcherTimer dTimerDelayExpandClose;
+        public static ARAP_DispatcherTimer dTimerCheckLicense;
+        public static ARAP_DispatcherTimer dTimerCheckUpdate;
+        public static ARAP_DispatcherTimer dTimerUpdateHint;
+        public static ARAP_DispatcherTimer dTimerShowBalloon;
+        public static ARAP_DispatcherTimer dTimerDelaySave;
+        public static ARAP_DispatcherTimer dTimerClearCache;
+        public static ARAP_DispatcherTimer dTimerFontTrial;
+        public static ARAP_DispatcherTimer dTimerPortableGroupDiff;
+        public static ARAP_DispatcherTimer dTimerUploadLogCooling;
+        public static ARAP_DispatcherTimer dTimerMemberSyncSave;
+        public static ARAP_DispatcherTimer dTimerMemberSyncDiff;
+        public static ARAP_DispatcherTimer dTimerSlowReDownload;
+        public static ARAP_DispatcherTimer dTimerDelayExpandClose;
 
         // timer related method
         public static void DT_PauseAllTimer()
@@ -281,7 +281,7 @@ namespace FontManagerClient
         } // DT_StartAllTimer()
 
         // for stop single timer
-        public static void DT_StopTimer(SYNODEX_DispatcherTimer dt)
+        public static void DT_StopTimer(ARAP_DispatcherTimer dt)
         {
             if (dt != null)
             {
@@ -289,5 +289,5 @@ namespace FontManagerClient
             }
         }
 
-    } // class SYNODEX_Timer
+    } // class ARAP_Timer
 } // namespace FontManagerClient

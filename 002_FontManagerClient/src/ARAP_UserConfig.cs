@@ -5,11 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows;
-using static FontManagerClient.SYNODEX_ServerInfo;
+using static FontManagerClient.ARAP_ServerInfo;
 
 namespace FontManagerClient
 {
-    public class SYNODEX_UserConfig
+    public class ARAP_UserConfig
     {
         // Error Code
         public static readonly string ERRORCODE_OK = "UC_0";
@@ -41,7 +41,7 @@ namespace FontManagerClient
 
         // UserConfig Value
         //   Default value 
-        private static readonly string USERCONFIG_VALUE_LanguageCode_Default = SYNODEX_Parameter.LANGUAGE_ZHTW;
+        private static readonly string USERCONFIG_VALUE_LanguageCode_Default = ARAP_Parameter.LANGUAGE_ZHTW;
         private static readonly bool USERCONFIG_VALUE_AutoActivateItems_Default = false;
         private static readonly bool USERCONFIG_VALUE_Notify_Default = true; // In json
         private static readonly bool USERCONFIG_VALUE_ShowTutorial_Default = true;
@@ -136,7 +136,7 @@ namespace FontManagerClient
         // Change language
         public static string UC_ChangeLanguage(string strLanguageCode)
         {
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Change Language Resource: Start" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Change Language Resource: Start" + ARAP_Parameter.strNewLine);
 
             string strErrorCode = string.Empty;
 
@@ -146,14 +146,14 @@ namespace FontManagerClient
             strErrorCode = UC1_ChangeCulture(strLanguageCode);
             if (strErrorCode != ERRORCODE_OK) { return strErrorCode; }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Change Language Resource: Done. Language = " + strLanguageCode + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Change Language Resource: Done. Language = " + strLanguageCode + ARAP_Parameter.strNewLine);
             return ERRORCODE_OK;
         }
 
         // Set AutoActivateItems
         public static string UC_SetAutoActivateItems(bool booTargetValue)
         {
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Set AutoActivate: Start" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Set AutoActivate: Start" + ARAP_Parameter.strNewLine);
 
             string strErrorCode = string.Empty;
 
@@ -162,16 +162,16 @@ namespace FontManagerClient
 
             // The save result is ignored and OK is returned. The setting still changes in memory
             // even if it is not written to disk.
-            strErrorCode = UC1_SaveDataToFile(SYNODEX_AppConfig.strCurrentMemberEm);
+            strErrorCode = UC1_SaveDataToFile(ARAP_AppConfig.strCurrentMemberEm);
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Set AutoActivate: Done. Auto=" + strTargetValue + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Set AutoActivate: Done. Auto=" + strTargetValue + ARAP_Parameter.strNewLine);
 
             return ERRORCODE_OK;
         }
 
         public static string UC_AskAndSetAllowAnalysis(bool booIsAgree)
         {
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Set AllowAnalysis: Start" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Set AllowAnalysis: Start" + ARAP_Parameter.strNewLine);
 
             string strErrorCode = string.Empty;
             
@@ -179,19 +179,19 @@ namespace FontManagerClient
             {
                 strAllowAnalysis = USERCONFIG_VALUE_AllowAnalysis_True;
                 // The event is sent before the save, whichever answer was given.
-                SYNODEX_WebAnalysis.GA_AnalysisEvent("click", "Agree", "同意");
+                ARAP_WebAnalysis.GA_AnalysisEvent("click", "Agree", "同意");
             }
             else
             {
                 strAllowAnalysis = USERCONFIG_VALUE_AllowAnalysis_False;
-                SYNODEX_WebAnalysis.GA_AnalysisEvent("click", "Agree", "不同意");
+                ARAP_WebAnalysis.GA_AnalysisEvent("click", "Agree", "不同意");
             }
 
             // The save result is ignored, so the consent is applied in memory and the analytics
             // event is sent even if the write fails.
-            strErrorCode = UC1_SaveDataToFile(SYNODEX_AppConfig.strCurrentMemberEm);
+            strErrorCode = UC1_SaveDataToFile(ARAP_AppConfig.strCurrentMemberEm);
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Set AllowAnalysis: Done" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Set AllowAnalysis: Done" + ARAP_Parameter.strNewLine);
 
             return ERRORCODE_OK;
         }
@@ -205,17 +205,17 @@ namespace FontManagerClient
             List<string> strListDecFilePath = new List<string>();
 
             // Step 1. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear cache: Start" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear cache: Start" + ARAP_Parameter.strNewLine));
 
             // Step 2. Collect all file of current user apps (excluded core and temp)
             strErrorCode = UC1_GetCacheList(out strListEncFilePath, out strListDecFilePath, intCacheDay);
             
             // Step 3. Clear path of current user running data (excluded core and temp)
-            strErrorCode = UC1_ClearCacheFile(SYNODEX_Path.strFontDownloadDirPathN, strListEncFilePath);
-            strErrorCode = UC1_ClearCacheFile(SYNODEX_Path.strSecretDirPathN, strListDecFilePath);
+            strErrorCode = UC1_ClearCacheFile(ARAP_Path.strFontDownloadDirPathN, strListEncFilePath);
+            strErrorCode = UC1_ClearCacheFile(ARAP_Path.strSecretDirPathN, strListDecFilePath);
 
             // Step 4. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear cache: Done" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear cache: Done" + ARAP_Parameter.strNewLine));
             
             return ERRORCODE_OK;
         }
@@ -225,13 +225,13 @@ namespace FontManagerClient
             string strErrorCode = string.Empty;
 
             // Step 1. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear cache when closing: Start" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear cache when closing: Start" + ARAP_Parameter.strNewLine));
 
             // Step 2. Clear path of current user running data
-            strErrorCode = UC1_ClearCacheFile(SYNODEX_Path.strSecretDirPathN, new List<string>() { });
+            strErrorCode = UC1_ClearCacheFile(ARAP_Path.strSecretDirPathN, new List<string>() { });
 
             // Step 3. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear cache when closing: Done" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear cache when closing: Done" + ARAP_Parameter.strNewLine));
 
             return ERRORCODE_OK;
         }
@@ -243,19 +243,19 @@ namespace FontManagerClient
         private static string UC1_ClearDamagedFile(string strAppStartTime)
         {
             string strErrorCode = string.Empty;
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Start" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Start" + ARAP_Parameter.strNewLine));
 
             // The backup folder is named after strAppStartTime. A second reset in the same run
             // moves into the same folder, where File.Move fails with an IOException if a backup is
             // already there. That returns ERRORCODE_FAILED_ClearFile.
             string strSaveFolderName = "BK_" + strAppStartTime;
-            string strBackupFolderPath = SYNODEX_Path.strCurrentUserDirPathN + "\\" + strSaveFolderName;
+            string strBackupFolderPath = ARAP_Path.strCurrentUserDirPathN + "\\" + strSaveFolderName;
 
             try
             {
                 // Move the damaged file
-                string strSourcePath = SYNODEX_Path.strCurrentUserDirPathN + "\\" + SYNODEX_Path.strUserConfigFileName;
-                string strDestinationPath = strBackupFolderPath + "\\" +  SYNODEX_Path.strUserConfigFileName;
+                string strSourcePath = ARAP_Path.strCurrentUserDirPathN + "\\" + ARAP_Path.strUserConfigFileName;
+                string strDestinationPath = strBackupFolderPath + "\\" +  ARAP_Path.strUserConfigFileName;
 
                 if (File.Exists(strSourcePath))
                 {
@@ -269,29 +269,29 @@ namespace FontManagerClient
             catch (FileNotFoundException)
             {
                 strErrorCode = ERRORCODE_OK;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear file: File not found" + SYNODEX_Parameter.strNewLine));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear file: File not found" + ARAP_Parameter.strNewLine));
                 return strErrorCode;
             }
             catch (DirectoryNotFoundException)
             {
                 strErrorCode = ERRORCODE_OK;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Path not found" + SYNODEX_Parameter.strNewLine));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Path not found" + ARAP_Parameter.strNewLine));
                 return strErrorCode;
             }
             catch (IOException ex)
             {
                 strErrorCode = ERRORCODE_FAILED_ClearFile;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Unable to overwrite. Err={0}, Msg={1}" + SYNODEX_Parameter.strNewLine, strErrorCode, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Unable to overwrite. Err={0}, Msg={1}" + ARAP_Parameter.strNewLine, strErrorCode, ex.Message));
                 return strErrorCode;
             }
             catch (Exception ex)
             {
                 strErrorCode = ERRORCODE_FAILED_ClearFile;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Clear file: Failed. Err={0}, Msg={1}" + SYNODEX_Parameter.strNewLine, strErrorCode, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Clear file: Failed. Err={0}, Msg={1}" + ARAP_Parameter.strNewLine, strErrorCode, ex.Message));
                 return strErrorCode;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Done" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Clear file: Done" + ARAP_Parameter.strNewLine));
             return ERRORCODE_OK;
         }
 
@@ -300,14 +300,14 @@ namespace FontManagerClient
         {
             // The reset uses the language of the current culture, not the LANGUAGE_ZHTW default.
             // This keeps the file in line with the interface already showing.
-            strLanguageCode = SYNODEX_Parameter.ciAppCulture.Name;
+            strLanguageCode = ARAP_Parameter.ciAppCulture.Name;
             booAutoActivateItems = USERCONFIG_VALUE_AutoActivateItems_Default;
             booShowTutorial = USERCONFIG_VALUE_ShowTutorial_Default;
             strAllowAnalysis = USERCONFIG_VALUE_AllowAnalysis_Default;
             intNewsListHint = USERCONFIG_VALUE_NewsListHint_Default;
             intOrderListHint = USERCONFIG_VALUE_OrderListHint_Default;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: Init: Done" + SYNODEX_Parameter.strNewLine));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: Init: Done" + ARAP_Parameter.strNewLine));
             return ERRORCODE_OK;
         }
 
@@ -318,13 +318,13 @@ namespace FontManagerClient
             string strErrorCode = string.Empty;
 
             // Step 1. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Load: Start" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Load: Start" + ARAP_Parameter.strNewLine);
 
             // Step 2. Check input parameters
             if (string.IsNullOrEmpty(strCurrentMemberEm))
             {
                 strErrorCode = ERRORCODE_FAILED_EmptyInputParameter;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. No user. Err={0}" + SYNODEX_Parameter.strNewLine, strErrorCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. No user. Err={0}" + ARAP_Parameter.strNewLine, strErrorCode));
                 return strErrorCode;
             }
 
@@ -334,17 +334,17 @@ namespace FontManagerClient
             // A missing folder or file is reported separately as ERRORCODE_FAILED_FileNotFound, so
             // the caller can tell it apart from a damaged file. An empty file counts as a read
             // failure.
-            strErrorCode = SYNODEX_FileIO.FI_Load(out strListUserConfigString, SYNODEX_Path.strCurrentUserDirPathN, SYNODEX_Path.strUserConfigFileName);
-            if (strErrorCode == SYNODEX_FileIO.ERRORCODE_FAILED_DirectoryNotFound || strErrorCode == SYNODEX_FileIO.ERRORCODE_FAILED_FileNotFound)
+            strErrorCode = ARAP_FileIO.FI_Load(out strListUserConfigString, ARAP_Path.strCurrentUserDirPathN, ARAP_Path.strUserConfigFileName);
+            if (strErrorCode == ARAP_FileIO.ERRORCODE_FAILED_DirectoryNotFound || strErrorCode == ARAP_FileIO.ERRORCODE_FAILED_FileNotFound)
             {
                 strErrorCode = ERRORCODE_FAILED_FileNotFound;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, string.Format("UC: Load: Failed. File not found. Err={0}" + SYNODEX_Parameter.strNewLine, strErrorCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, string.Format("UC: Load: Failed. File not found. Err={0}" + ARAP_Parameter.strNewLine, strErrorCode));
                 return strErrorCode;
             }
-            if (strErrorCode != SYNODEX_FileIO.ERRORCODE_OK || strListUserConfigString.Count == 0)
+            if (strErrorCode != ARAP_FileIO.ERRORCODE_OK || strListUserConfigString.Count == 0)
             {
                 strErrorCode = ERRORCODE_FAILED_ReadFile;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. Read file. Err={0}" + SYNODEX_Parameter.strNewLine, strErrorCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. Read file. Err={0}" + ARAP_Parameter.strNewLine, strErrorCode));
                 return strErrorCode;
             }
 
@@ -420,7 +420,7 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strErrorCode = ERRORCODE_FAILED_ParseData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. Parse data. Err={0}, Msg={1}" + SYNODEX_Parameter.strNewLine, strErrorCode, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. Parse data. Err={0}, Msg={1}" + ARAP_Parameter.strNewLine, strErrorCode, ex.Message));
                 return strErrorCode;
             }
 
@@ -428,7 +428,7 @@ namespace FontManagerClient
             if (string.IsNullOrEmpty(strLanguageCode2))
             {
                 strErrorCode = ERRORCODE_FAILED_ParseData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. check data. Err={0}" + SYNODEX_Parameter.strNewLine, strErrorCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. check data. Err={0}" + ARAP_Parameter.strNewLine, strErrorCode));
                 return strErrorCode;
             }
 
@@ -500,11 +500,11 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strErrorCode = ERRORCODE_FAILED_InputData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. Input data. Err={0}, Msg={1}" + SYNODEX_Parameter.strNewLine, strErrorCode, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Load: Failed. Input data. Err={0}, Msg={1}" + ARAP_Parameter.strNewLine, strErrorCode, ex.Message));
                 return strErrorCode;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("UC: UserLanguage = {0}" + SYNODEX_Parameter.strNewLine, strLanguageCode));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("UC: UserLanguage = {0}" + ARAP_Parameter.strNewLine, strLanguageCode));
             return ERRORCODE_OK;
         }
 
@@ -514,13 +514,13 @@ namespace FontManagerClient
             string strErrorCode = string.Empty;
 
             // Step 1. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Save: Start" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Save: Start" + ARAP_Parameter.strNewLine);
 
             // Step 2. Check input parameters
             if (string.IsNullOrEmpty(strCurrentMemberEm))
             {
                 strErrorCode = ERRORCODE_FAILED_EmptyInputParameter;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Save: Failed. No user. Err={0}" + SYNODEX_Parameter.strNewLine, strErrorCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Save: Failed. No user. Err={0}" + ARAP_Parameter.strNewLine, strErrorCode));
                 return strErrorCode;
             }
 
@@ -554,23 +554,23 @@ namespace FontManagerClient
             catch (Exception ex)
             {
                 strErrorCode = ERRORCODE_FAILED_OutputData;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Save: Failed. Output data. Err={0}, Msg={1}" + SYNODEX_Parameter.strNewLine, strErrorCode, ex.Message));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Save: Failed. Output data. Err={0}, Msg={1}" + ARAP_Parameter.strNewLine, strErrorCode, ex.Message));
                 return strErrorCode;
             }
 
             // Step 4. Save data to file
-            strErrorCode = SYNODEX_FileIO.FI_Save(strListUserConfigString, SYNODEX_Path.strCurrentUserDirPathN, SYNODEX_Path.strUserConfigFileName);
+            strErrorCode = ARAP_FileIO.FI_Save(strListUserConfigString, ARAP_Path.strCurrentUserDirPathN, ARAP_Path.strUserConfigFileName);
             // Every FileIO failure is reported as ERRORCODE_FAILED_WriteFile. The FileIO code is
             // not passed on.
-            if (strErrorCode != SYNODEX_FileIO.ERRORCODE_OK)
+            if (strErrorCode != ARAP_FileIO.ERRORCODE_OK)
             {
                 strErrorCode = ERRORCODE_FAILED_WriteFile;
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.ERROR, string.Format("UC: Save: Failed. Write file. Err={0}" + SYNODEX_Parameter.strNewLine, strErrorCode));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, string.Format("UC: Save: Failed. Write file. Err={0}" + ARAP_Parameter.strNewLine, strErrorCode));
                 return strErrorCode;
             }
 
             // Step 5. Logging
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "UC: Save: Done" + SYNODEX_Parameter.strNewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "UC: Save: Done" + ARAP_Parameter.strNewLine);
 
             return ERRORCODE_OK;
         }
@@ -591,20 +591,20 @@ namespace FontManagerClient
             }
 
             // Check Target Language
-            if (strLanguageCode == SYNODEX_Parameter.LANGUAGE_ZHTW)
+            if (strLanguageCode == ARAP_Parameter.LANGUAGE_ZHTW)
             {
-                strResourcePath = SYNODEX_Path.PATH_ResourceFile_LanguageZhTw;
-                arListResourceAppendix = SYNODEX_ServerInfo.arListResourceAppendixZhTw;
+                strResourcePath = ARAP_Path.PATH_ResourceFile_LanguageZhTw;
+                arListResourceAppendix = ARAP_ServerInfo.arListResourceAppendixZhTw;
             }
-            else if (strLanguageCode == SYNODEX_Parameter.LANGUAGE_ZHCN)
+            else if (strLanguageCode == ARAP_Parameter.LANGUAGE_ZHCN)
             {
-                strResourcePath = SYNODEX_Path.PATH_ResourceFile_LanguageZhCn;
-                arListResourceAppendix = SYNODEX_ServerInfo.arListResourceAppendixZhCn;
+                strResourcePath = ARAP_Path.PATH_ResourceFile_LanguageZhCn;
+                arListResourceAppendix = ARAP_ServerInfo.arListResourceAppendixZhCn;
             }
             else // Default: LanguageEn
             {
-                strResourcePath = SYNODEX_Path.PATH_ResourceFile_LanguageEn;
-                arListResourceAppendix = SYNODEX_ServerInfo.arListResourceAppendixEn;
+                strResourcePath = ARAP_Path.PATH_ResourceFile_LanguageEn;
+                arListResourceAppendix = ARAP_ServerInfo.arListResourceAppendixEn;
             }
 
             // Load resource
@@ -648,15 +648,15 @@ namespace FontManagerClient
         // ChangeCulture
         private static string UC1_ChangeCulture(string strLanguageCode)
         {
-            SYNODEX_Parameter.ciAppCulture = new CultureInfo(strLanguageCode);
+            ARAP_Parameter.ciAppCulture = new CultureInfo(strLanguageCode);
 
             // The Gregorian calendar is forced, so dates always format with it whatever the
             // culture's default calendar is.
-            SYNODEX_Parameter.ciAppCulture.DateTimeFormat.Calendar = new GregorianCalendar();
+            ARAP_Parameter.ciAppCulture.DateTimeFormat.Calendar = new GregorianCalendar();
 
             // Only the calling thread is changed. Threads started earlier keep their own culture.
-            Thread.CurrentThread.CurrentUICulture = SYNODEX_Parameter.ciAppCulture;
-            Thread.CurrentThread.CurrentCulture = SYNODEX_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentUICulture = ARAP_Parameter.ciAppCulture;
+            Thread.CurrentThread.CurrentCulture = ARAP_Parameter.ciAppCulture;
 
             return ERRORCODE_OK;
         }
@@ -674,13 +674,13 @@ namespace FontManagerClient
                 // handled by the catch below.
                 if (strListAllFilePath == null)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, "UC: Clear cache file: Not found" + SYNODEX_Parameter.strNewLine);
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, "UC: Clear cache file: Not found" + ARAP_Parameter.strNewLine);
                     return ERRORCODE_FAILED_ListAllFile;
                 }
             }
             catch
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, "UC: Clear cache file: Retrieve directory failed" + SYNODEX_Parameter.strNewLine);
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, "UC: Clear cache file: Retrieve directory failed" + ARAP_Parameter.strNewLine);
                 return ERRORCODE_FAILED_ListAllFile;
             }
 
@@ -700,7 +700,7 @@ namespace FontManagerClient
                 }
                 catch
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, "UC: Clear cache file: Delete file failed" + SYNODEX_Parameter.strNewLine);
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, "UC: Clear cache file: Delete file failed" + ARAP_Parameter.strNewLine);
                 }
             }
 
@@ -719,17 +719,17 @@ namespace FontManagerClient
             // A file is protected when its font is loaded, is on trial, or was used more recently
             // than intCacheDay days ago. Anything not added to either list is deleted by
             // UC_ClearCache.
-            foreach (string strTempDirPath in Directory.GetDirectories(SYNODEX_Path.strUserDataDirPathN, "*", SearchOption.TopDirectoryOnly))
+            foreach (string strTempDirPath in Directory.GetDirectories(ARAP_Path.strUserDataDirPathN, "*", SearchOption.TopDirectoryOnly))
             {
-                string strTempUsageFilePath = strTempDirPath + "\\" + SYNODEX_Path.strDataUsageFileName;
-                string strTempAuthFilePath = strTempDirPath + "\\" + SYNODEX_Path.strDataAuthFileName;
-                SYNODEX_DataUsage.SYNODEX_DataUsage_RootItem arDataUsageTemp_RootItem = new SYNODEX_DataUsage.SYNODEX_DataUsage_RootItem();
-                SYNODEX_DataUsage.DU_Load(out arDataUsageTemp_RootItem, strTempUsageFilePath);
+                string strTempUsageFilePath = strTempDirPath + "\\" + ARAP_Path.strDataUsageFileName;
+                string strTempAuthFilePath = strTempDirPath + "\\" + ARAP_Path.strDataAuthFileName;
+                ARAP_DataUsage.ARAP_DataUsage_RootItem arDataUsageTemp_RootItem = new ARAP_DataUsage.ARAP_DataUsage_RootItem();
+                ARAP_DataUsage.DU_Load(out arDataUsageTemp_RootItem, strTempUsageFilePath);
 
-                SYNODEX_DataAuth.SYNODEX_DataAuth_RootItem arDataAuthTemp_RootItem = new SYNODEX_DataAuth.SYNODEX_DataAuth_RootItem();
-                SYNODEX_DataAuth.DA_Load(out arDataAuthTemp_RootItem, strTempAuthFilePath);
+                ARAP_DataAuth.ARAP_DataAuth_RootItem arDataAuthTemp_RootItem = new ARAP_DataAuth.ARAP_DataAuth_RootItem();
+                ARAP_DataAuth.DA_Load(out arDataAuthTemp_RootItem, strTempAuthFilePath);
 
-                foreach (SYNODEX_DataUsage.SYNODEX_DataUsage_FileItem arTempFileItem in arDataUsageTemp_RootItem.file_list)
+                foreach (ARAP_DataUsage.ARAP_DataUsage_FileItem arTempFileItem in arDataUsageTemp_RootItem.file_list)
                 {
                     string strTempFontId = arTempFileItem.font_id;
                     string strTempEncFileName = arTempFileItem.enc_file_name;
@@ -739,8 +739,8 @@ namespace FontManagerClient
                     // 使用中則不比對
                     if (arDataUsageTemp_RootItem.loaded_font.Contains(strTempFontId)) // 使用中
                     {
-                        strListEncFilePath.Add(SYNODEX_Path.strFontDownloadDirPathN + "\\" + strTempEncFileName);
-                        strListDecFilePath.Add(SYNODEX_Path.strSecretDirPathN + "\\" + strTempDecFileName);
+                        strListEncFilePath.Add(ARAP_Path.strFontDownloadDirPathN + "\\" + strTempEncFileName);
+                        strListDecFilePath.Add(ARAP_Path.strSecretDirPathN + "\\" + strTempDecFileName);
                         continue;
                     }
 
@@ -749,26 +749,26 @@ namespace FontManagerClient
                     // enc name, because that check runs first.
                     if (string.IsNullOrEmpty(strTempEncFileName)) { continue; } // 是空的，就不比對。（下載中字體 enc 是空的）
 
-                    // The trial check looks the font up in SYNODEX_DataAuth.arDataAuth, not in
+                    // The trial check looks the font up in ARAP_DataAuth.arDataAuth, not in
                     // arDataAuthTemp_RootItem that was just loaded for this directory. A font
                     // missing from that table is skipped without being protected, so its files
                     // stay unlisted and get deleted.
-                    int intTempAuthFontIndex = SYNODEX_DataAuth.arDataAuth.font_auth.FindIndex(x => x.font_id == strTempFontId);
+                    int intTempAuthFontIndex = ARAP_DataAuth.arDataAuth.font_auth.FindIndex(x => x.font_id == strTempFontId);
                     if (intTempAuthFontIndex < 0) { continue; } // 比對失敗就不比
 
                     // 試用不受日期影響
-                    if (SYNODEX_DataAuth.arDataAuth.font_auth[intTempAuthFontIndex].auth_mode == SYNODEX_DataAuth.CONSTANT_AUTHMODE_TrialUsing) // 試用中不刪
+                    if (ARAP_DataAuth.arDataAuth.font_auth[intTempAuthFontIndex].auth_mode == ARAP_DataAuth.CONSTANT_AUTHMODE_TrialUsing) // 試用中不刪
                     {
-                        strListEncFilePath.Add(SYNODEX_Path.strFontDownloadDirPathN + "\\" + strTempEncFileName);
-                        strListDecFilePath.Add(SYNODEX_Path.strSecretDirPathN + "\\" + strTempDecFileName);
+                        strListEncFilePath.Add(ARAP_Path.strFontDownloadDirPathN + "\\" + strTempEncFileName);
+                        strListDecFilePath.Add(ARAP_Path.strSecretDirPathN + "\\" + strTempDecFileName);
                         continue;
                     }
 
                     // 檢查日期，不過期不刪
-                    if (SYNODEX_Math.MA_CompareTime(strTempLailyUsingDate, DateTime.Now.AddDays(-intCacheDay)) > 0)
+                    if (ARAP_Math.MA_CompareTime(strTempLailyUsingDate, DateTime.Now.AddDays(-intCacheDay)) > 0)
                     {
-                        strListEncFilePath.Add(SYNODEX_Path.strFontDownloadDirPathN + "\\" + strTempEncFileName);
-                        strListDecFilePath.Add(SYNODEX_Path.strSecretDirPathN + "\\" + strTempDecFileName);
+                        strListEncFilePath.Add(ARAP_Path.strFontDownloadDirPathN + "\\" + strTempEncFileName);
+                        strListDecFilePath.Add(ARAP_Path.strSecretDirPathN + "\\" + strTempDecFileName);
                         continue;
                     }
 

@@ -4,10 +4,10 @@ namespace FontManagerClient
 {
     /// <summary>
     /// Builds Google Analytics Measurement Protocol hits and hands them to
-    /// SYNODEX_FlowWebAnalysis. Each public method sends nothing unless the user config allows
+    /// ARAP_FlowWebAnalysis. Each public method sends nothing unless the user config allows
     /// analysis.
     /// </summary>
-    public class SYNODEX_WebAnalysis
+    public class ARAP_WebAnalysis
     {
         #region "Enumeration"
         /// <summary>
@@ -29,14 +29,14 @@ namespace FontManagerClient
         public static void GA_AnalysisEvent(string strEA0, string strEC0, string strEL0)
         {
             // Whether allow analysis by user
-            if (SYNODEX_UserConfig.strAllowAnalysis == SYNODEX_UserConfig.USERCONFIG_VALUE_AllowAnalysis_True)
+            if (ARAP_UserConfig.strAllowAnalysis == ARAP_UserConfig.USERCONFIG_VALUE_AllowAnalysis_True)
             {
                 // Logged before the flow runs, so the log entry appears even if sending later
                 // fails.
-                SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, 1, "EV: Save analysis data: ev=" + strEL0 + Environment.NewLine);
+                ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, 1, "EV: Save analysis data: ev=" + strEL0 + Environment.NewLine);
 
                 // Arguments of flow
-                SYNODEX_FlowWebAnalysis.FlowArgs flowArgs = new SYNODEX_FlowWebAnalysis.FlowArgs()
+                ARAP_FlowWebAnalysis.FlowArgs flowArgs = new ARAP_FlowWebAnalysis.FlowArgs()
                 {
                     emMode = AnalysisMode.EV,
                     strV = GA_V,
@@ -49,7 +49,7 @@ namespace FontManagerClient
                 };
 
                 // Run the flow
-                var flow = new SYNODEX_FlowWebAnalysis(flowArgs);
+                var flow = new ARAP_FlowWebAnalysis(flowArgs);
                 flow.MT_RunFlow();
             }
         }
@@ -63,12 +63,12 @@ namespace FontManagerClient
         public static void GA_AnalysisPageView(string strDP0, string strDT0)
         {
             // Whether allow analysis by user
-            if (SYNODEX_UserConfig.strAllowAnalysis == SYNODEX_UserConfig.USERCONFIG_VALUE_AllowAnalysis_True)
+            if (ARAP_UserConfig.strAllowAnalysis == ARAP_UserConfig.USERCONFIG_VALUE_AllowAnalysis_True)
             {
-                SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, 1, "EV: Analysis data: pv=" + strDT0 + Environment.NewLine);
+                ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, 1, "EV: Analysis data: pv=" + strDT0 + Environment.NewLine);
 
                 // Arguments of flow
-                SYNODEX_FlowWebAnalysis.FlowArgs flowArgs = new SYNODEX_FlowWebAnalysis.FlowArgs()
+                ARAP_FlowWebAnalysis.FlowArgs flowArgs = new ARAP_FlowWebAnalysis.FlowArgs()
                 {
                     emMode = AnalysisMode.PV,
                     strV = GA_V,
@@ -79,7 +79,7 @@ namespace FontManagerClient
                 };
 
                 // Run the flow
-                var flow = new SYNODEX_FlowWebAnalysis(flowArgs);
+                var flow = new ARAP_FlowWebAnalysis(flowArgs);
                 flow.MT_RunFlow();
             }
         }
@@ -93,24 +93,24 @@ namespace FontManagerClient
         public static void GA_AnalysisPageView_FontPageInfo()
         {
             // Whether allow analysis by user
-            if (SYNODEX_UserConfig.strAllowAnalysis == SYNODEX_UserConfig.USERCONFIG_VALUE_AllowAnalysis_True)
+            if (ARAP_UserConfig.strAllowAnalysis == ARAP_UserConfig.USERCONFIG_VALUE_AllowAnalysis_True)
             {
                 #region "DT and DP page path"
                 string strDP_FunctionValue = string.Empty;
                 string strDT_FunctionValue = string.Empty;
                 // Any group without a case here, such as the one matching GA_DP_Value_UserGroup,
                 // leaves both segments empty.
-                switch(SYNODEX_FontList.emFunctionGroup)
+                switch(ARAP_FontList.emFunctionGroup)
                 {
-                    case SYNODEX_FontList.FunctionGroupFilter.MyFont:
+                    case ARAP_FontList.FunctionGroupFilter.MyFont:
                         strDP_FunctionValue = GA_DP_Value_MyFont;
                         strDT_FunctionValue = GA_DT_Value_MyFont;
                         break;
-                    case SYNODEX_FontList.FunctionGroupFilter.Favorite:
+                    case ARAP_FontList.FunctionGroupFilter.Favorite:
                         strDP_FunctionValue = GA_DP_Value_Favorite;
                         strDT_FunctionValue = GA_DT_Value_Favorite;
                         break;
-                    case SYNODEX_FontList.FunctionGroupFilter.Trial:
+                    case ARAP_FontList.FunctionGroupFilter.Trial:
                         strDP_FunctionValue = GA_DP_Value_Trial;
                         strDT_FunctionValue = GA_DT_Value_Trial;
                         break;
@@ -123,17 +123,17 @@ namespace FontManagerClient
                 string strDP_StatusValue = string.Empty;
                 string strDT_StatusValue = string.Empty;
                 // A status outside the three cases leaves its segments empty instead of failing.
-                switch (SYNODEX_FontList.emStatusFilter)
+                switch (ARAP_FontList.emStatusFilter)
                 {
-                    case SYNODEX_FontList.StatusFilter.All:
+                    case ARAP_FontList.StatusFilter.All:
                         strDP_StatusValue = GA_DP_Value_all;
                         strDT_StatusValue = GA_DT_Value_all;
                         break;
-                    case SYNODEX_FontList.StatusFilter.Loaded:
+                    case ARAP_FontList.StatusFilter.Loaded:
                         strDP_StatusValue = GA_DP_Value_Loaded;
                         strDT_StatusValue = GA_DT_Value_Loaded;
                         break;
-                    case SYNODEX_FontList.StatusFilter.Unloaded:
+                    case ARAP_FontList.StatusFilter.Unloaded:
                         strDP_StatusValue = GA_DP_Value_Unloaded;
                         strDT_StatusValue = GA_DT_Value_Unloaded;
                         break;
@@ -147,17 +147,17 @@ namespace FontManagerClient
                 string strDT_SortValue = string.Empty;
                 // ByUpdate maps to the "latest" path and the SortByLatest title, so the path names
                 // and title names do not match one to one.
-                switch (SYNODEX_FontList.emSortMethod)
+                switch (ARAP_FontList.emSortMethod)
                 {
-                    case SYNODEX_FontList.SortMethod.ByUpdate:
+                    case ARAP_FontList.SortMethod.ByUpdate:
                         strDP_SortValue = GA_DP_Value_SortByUpdate;
                         strDT_SortValue = GA_DT_Value_SortByLatest;
                         break;
-                    case SYNODEX_FontList.SortMethod.ByRecommend:
+                    case ARAP_FontList.SortMethod.ByRecommend:
                         strDP_SortValue = GA_DP_Value_SortByRecommend;
                         strDT_SortValue = GA_DT_Value_SortByRecommend;
                         break;
-                    case SYNODEX_FontList.SortMethod.ByName:
+                    case ARAP_FontList.SortMethod.ByName:
                         strDP_SortValue = GA_DP_Value_SortByName;
                         strDT_SortValue = GA_DT_Value_SortByName;
                         break;
@@ -177,10 +177,10 @@ namespace FontManagerClient
 
                 #region "Analysis"
                 // Only the title is logged, not the path.
-                SYNODEX_Logger.LG_AddEventLogN(SYNODEX_Logger.LogLevel.INFOR, 1, "EV: Save analysis data: pv=" + strDT0 + Environment.NewLine);
+                ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, 1, "EV: Save analysis data: pv=" + strDT0 + Environment.NewLine);
 
                 // Arguments of flow
-                SYNODEX_FlowWebAnalysis.FlowArgs flowArgs = new SYNODEX_FlowWebAnalysis.FlowArgs()
+                ARAP_FlowWebAnalysis.FlowArgs flowArgs = new ARAP_FlowWebAnalysis.FlowArgs()
                 {
                     emMode = AnalysisMode.PV,
                     strV = GA_V,
@@ -191,7 +191,7 @@ namespace FontManagerClient
                 };
 
                 // Run the flow
-                var flow = new SYNODEX_FlowWebAnalysis(flowArgs);
+                var flow = new ARAP_FlowWebAnalysis(flowArgs);
                 // Runs once per call, so every call sends a separate page view hit.
                 flow.MT_RunFlow();
                 #endregion

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace FontManagerClient
 {
-    public class SYNODEX_WebSocket_v2
+    public class ARAP_WebSocket_v2
     {
         //--const--
 
@@ -77,7 +77,7 @@ namespace FontManagerClient
         public bool booIsOnline;
         public bool booIsReconnecting;
 
-        public SYNODEX_WebSocket_v2()
+        public ARAP_WebSocket_v2()
         {
             ws = new ClientWebSocket();
             ctsToken = new CancellationTokenSource();
@@ -93,7 +93,7 @@ namespace FontManagerClient
             {
                 //1. Condition ready
 
-                if ( !App.wdMainWindow.booWindowReady || !SYNODEX_Parameter.booLoggedIn )
+                if ( !App.wdMainWindow.booWindowReady || !ARAP_Parameter.booLoggedIn )
                 {
                     // Nothing connects before the main window is ready and a member is logged in;
                     // later calls pick up the connection then.
@@ -115,7 +115,7 @@ namespace FontManagerClient
                 }
                 else if ( ws.State != WebSocketState.Open )
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "WS: Connect: Reset\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "WS: Connect: Reset\r\n");
 
                     // Disposed before replacement so the old socket's resources are released
                     // before a new one is assigned.
@@ -137,17 +137,17 @@ namespace FontManagerClient
                 // This setting is process-wide and affects every ServicePoint connection made
                 // afterwards, not just this socket.
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                var serverUri = new Uri(SYNODEX_ServerInfo.strWebSocketDomain);
+                var serverUri = new Uri(ARAP_ServerInfo.strWebSocketDomain);
 
                 if ( System.Net.WebRequest.GetSystemWebProxy() != null)
                 {
                     ws.Options.Proxy = System.Net.WebRequest.GetSystemWebProxy();
                 }
                 // The cast drops fractional seconds, e.g. 30.9 s becomes a 30 s keep-alive.
-                ws.Options.KeepAliveInterval = TimeSpan.FromSeconds((int)SYNODEX_Timer.tsWebSocket_Heartbeat.TotalSeconds);
+                ws.Options.KeepAliveInterval = TimeSpan.FromSeconds((int)ARAP_Timer.tsWebSocket_Heartbeat.TotalSeconds);
 
                 //2.
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "WS: Connect: Start\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "WS: Connect: Start\r\n");
                 await ws.ConnectAsync(serverUri, ctsToken.Token);
                 // Cleared right after the handshake so that a later drop can start a new reconnect
                 // loop. Resetting the first failure time also restarts the backoff at the short
@@ -159,11 +159,11 @@ namespace FontManagerClient
                 // when the send failed.
                 if ( await WS1_Async_SendMsg_SelfIntro() < 0 )
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Connect: Failed.\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Connect: Failed.\r\n");
                     await WS_Async_Disconnect();
                 }
 
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "WS: Connect: Done\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "WS: Connect: Done\r\n");
 
                 // The receive loop runs inside this call, so the returned task does not finish
                 // until the connection ends. Callers that await Connect, such as Reconnect, resume
@@ -172,7 +172,7 @@ namespace FontManagerClient
             }
             catch ( Exception ex )
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Connect: Err={ex.Message}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Connect: Err={ex.Message}\r\n");
 
                 // Any failure in connecting or in the loop marks the client offline in the UI and
                 // then starts, or joins, the reconnect loop.
@@ -188,14 +188,14 @@ namespace FontManagerClient
             {
                 // This does nothing once logged out or before the window is ready, so the socket
                 // is not closed from here in that state.
-                if (!App.wdMainWindow.booWindowReady || !SYNODEX_Parameter.booLoggedIn)
+                if (!App.wdMainWindow.booWindowReady || !ARAP_Parameter.booLoggedIn)
                 {
                     return;
                 }
 
                 if (ws != null)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "WS: Disconnect: Start\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "WS: Disconnect: Start\r\n");
 
                     App.wdMainWindow.UI_DispatcherOffline();
 
@@ -203,12 +203,12 @@ namespace FontManagerClient
                     // only replaced on the next Connect.
                     await ws.CloseAsync(WebSocketCloseStatus.NormalClosure, "Connection closed by client", ctsToken.Token);
 
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "WS: Disconnect: Done\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "WS: Disconnect: Done\r\n");
                 }
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Disconnect: Err={ex.Message}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Disconnect: Err={ex.Message}\r\n");
             }
         }
 
@@ -229,7 +229,7 @@ namespace FontManagerClient
                 {
                     //1. Check requirement
 
-                    if (!App.wdMainWindow.booWindowReady || !SYNODEX_Parameter.booLoggedIn)
+                    if (!App.wdMainWindow.booWindowReady || !ARAP_Parameter.booLoggedIn)
                     {
                         // Leaves the loop for good once the user is logged out or the window is
                         // gone. booIsReconnecting stays as it is in that case.
@@ -238,7 +238,7 @@ namespace FontManagerClient
 
                     //2.
 
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Reconnect: Start\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Reconnect: Start\r\n");
 
                     await WS_Async_Connect();
 
@@ -247,7 +247,7 @@ namespace FontManagerClient
                     // live socket.
                     if (ws != null && ws.State == WebSocketState.Open)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Reconnect: Done\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Reconnect: Done\r\n");
                         break;
                     }
 
@@ -262,18 +262,18 @@ namespace FontManagerClient
                     // Retries use interval 1 while the time since the first failure is under the
                     // threshold, then interval 2. For example, with a 60 s threshold, the short
                     // delay is used for the first minute of failures.
-                    if (ts1.TotalMilliseconds < SYNODEX_Timer.tsWebSocket_ReconnectThreshold.TotalMilliseconds)
+                    if (ts1.TotalMilliseconds < ARAP_Timer.tsWebSocket_ReconnectThreshold.TotalMilliseconds)
                     {
-                        await Task.Delay((int)SYNODEX_Timer.tsWebSocket_ReconnectInterval1.TotalMilliseconds);
+                        await Task.Delay((int)ARAP_Timer.tsWebSocket_ReconnectInterval1.TotalMilliseconds);
                     }
                     else
                     {
-                        await Task.Delay((int)SYNODEX_Timer.tsWebSocket_ReconnectInterval2.TotalMilliseconds);
+                        await Task.Delay((int)ARAP_Timer.tsWebSocket_ReconnectInterval2.TotalMilliseconds);
                     }
                 }
                 catch (Exception ex)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Reconnect: Err={ex.Message}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Reconnect: Err={ex.Message}\r\n");
                 }
             }
         }
@@ -283,7 +283,7 @@ namespace FontManagerClient
             try
             {
 
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, $"WS: ReceiveLoop: init\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: ReceiveLoop: init\r\n");
 
                 // Cancelling ctsToken stops the loop after the current receive completes or is
                 // cancelled.
@@ -291,15 +291,15 @@ namespace FontManagerClient
                     && !ctsToken.IsCancellationRequested)
                 {
 
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: ReceiveLoop: Ready\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: ReceiveLoop: Ready\r\n");
 
                     WsReceivedMsg wsReceiveMsg = await WS1_Async_ReceiveMsg();
 
                     // A server close ends the loop without reconnecting. The socket is disposed
                     // and cleared so the next Connect starts fresh.
-                    if (wsReceiveMsg.strReceiveStatus == SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_ServerClose)
+                    if (wsReceiveMsg.strReceiveStatus == ARAP_WebSocket_v2.WS_RECEIVESTATUS_ServerClose)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, $"WS: ReceiveLoop: Connection closing. Disconnecting\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: ReceiveLoop: Connection closing. Disconnecting\r\n");
 
                         App.wdMainWindow.UI_DispatcherOffline();
                         booIsOnline = false;
@@ -309,9 +309,9 @@ namespace FontManagerClient
 
                         return;
                     }
-                    else if (wsReceiveMsg.strReceiveStatus == SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_Disconnected)
+                    else if (wsReceiveMsg.strReceiveStatus == ARAP_WebSocket_v2.WS_RECEIVESTATUS_Disconnected)
                     {
-                        SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, $"WS: ReceiveLoop: Connection lost. Reconnecting\r\n");
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: ReceiveLoop: Connection lost. Reconnecting\r\n");
 
                         App.wdMainWindow.UI_DispatcherOffline();
                         booIsOnline = false;
@@ -324,7 +324,7 @@ namespace FontManagerClient
             }
             catch ( Exception ex )
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: ReceiveLoop: Err={ex.Message}. Reconnecting\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: ReceiveLoop: Err={ex.Message}. Reconnecting\r\n");
 
                 await WS_Async_Reconnect();
             }
@@ -338,20 +338,20 @@ namespace FontManagerClient
 
                 if (ws == null || ws.State != WebSocketState.Open)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Send Msg: SelfIntro, WebSocket is not opened\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Send Msg: SelfIntro, WebSocket is not opened\r\n");
 
                     return -2;
                 }
 
                 //2.
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Send Msg: SelfIntro\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Send Msg: SelfIntro\r\n");
 
                 //2.1
                 string strDate = DateTime.UtcNow.ToString("yyyyMMddHHmmssfff");
                 // The server can recompute SHA-256 over the same date string plus key to check the
                 // intro; the date has millisecond precision, e.g. "20240101093005123", so each
                 // intro carries a different checksum.
-                string strChecksum = SYNODEX_CurrentDevice.DV_RunSHA256(strDate + strWebSocketKey);
+                string strChecksum = ARAP_CurrentDevice.DV_RunSHA256(strDate + strWebSocketKey);
 
                 //2.2
                 ClientSelfIntroMsg sitClientSelfIntroMsg = new ClientSelfIntroMsg();
@@ -359,14 +359,14 @@ namespace FontManagerClient
                 sitClientSelfIntroMsg.date = strDate;
                 sitClientSelfIntroMsg.checksum = strChecksum;
 
-                sitClientSelfIntroMsg.member_id = SYNODEX_UserInfo.strMemberId; 
-                sitClientSelfIntroMsg.member_em = SYNODEX_UserInfo.strMemberEm; 
-                sitClientSelfIntroMsg.device_id = SYNODEX_CurrentDevice.strDeviceId;
-                sitClientSelfIntroMsg.device_name = SYNODEX_CurrentDevice.strDeviceName;
+                sitClientSelfIntroMsg.member_id = ARAP_UserInfo.strMemberId; 
+                sitClientSelfIntroMsg.member_em = ARAP_UserInfo.strMemberEm; 
+                sitClientSelfIntroMsg.device_id = ARAP_CurrentDevice.strDeviceId;
+                sitClientSelfIntroMsg.device_name = ARAP_CurrentDevice.strDeviceName;
                 // The nickname is filled from the device name, the same value as device_name.
-                sitClientSelfIntroMsg.device_nickname = SYNODEX_CurrentDevice.strDeviceName;
-                sitClientSelfIntroMsg.device_os = SYNODEX_CurrentDevice.strDeviceOs;
-                sitClientSelfIntroMsg.client_ver = SYNODEX_VersionInfo.strAppFileVersion;
+                sitClientSelfIntroMsg.device_nickname = ARAP_CurrentDevice.strDeviceName;
+                sitClientSelfIntroMsg.device_os = ARAP_CurrentDevice.strDeviceOs;
+                sitClientSelfIntroMsg.client_ver = ARAP_VersionInfo.strAppFileVersion;
 
                 // MaxJsonLength is raised to Int32.MaxValue so large payloads do not hit the
                 // serializer's default length limit.
@@ -377,7 +377,7 @@ namespace FontManagerClient
                 //2.3
                 if (await WS2_Async_SendData(strClientSelfIntroMsg) < 0)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Send Msg: SelfIntro, Failed\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Send Msg: SelfIntro, Failed\r\n");
                     return -3;
                 }
 
@@ -386,7 +386,7 @@ namespace FontManagerClient
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Send Msg: SelfIntro, Err={ex.Message}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Send Msg: SelfIntro, Err={ex.Message}\r\n");
 
                 return -1;
             }
@@ -423,7 +423,7 @@ namespace FontManagerClient
             {
                 WsReceivedMsg wsReceivedData = await WS2_Async_ReceiveData();
 
-                if (wsReceivedData.strReceiveStatus != SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_Ok)
+                if (wsReceivedData.strReceiveStatus != ARAP_WebSocket_v2.WS_RECEIVESTATUS_Ok)
                 {
                     return wsReceivedData;
                 }
@@ -434,59 +434,59 @@ namespace FontManagerClient
 
                 // Server notices are acted on only when error_code is "0". The result replies
                 // below are only logged and need no error code.
-                if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsLogOut
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsLogOut
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: LogOut\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: LogOut\r\n");
 
                     // The result text is passed through as-is to the window's logout handler.
                     App.wdMainWindow.UI_DispatcherLogOut( wsServerMsg.result );
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsPokeCU
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsPokeCU
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokeCU\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokeCU\r\n");
 
                     App.wdMainWindow.UI_DispatcherPokeCheckUpdate();
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsPokeMS
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsPokeMS
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokeMS\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokeMS\r\n");
 
                     App.wdMainWindow.UI_DispatcherPokeMemberSync();
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsPokePG
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsPokePG
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokePG\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokePG\r\n");
 
                     App.wdMainWindow.UI_DispatcherPokePortableGroup();
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsPokeFD
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsPokeFD
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokeFD\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: PokeFD\r\n");
 
                     App.wdMainWindow.UI_DispatcherPokeFontData();
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsCommand
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsCommand
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.result}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.result}\r\n");
 
                     App.wdMainWindow.UI_DispatcherCommand(wsServerMsg.result);
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_WsMessage
-                    && wsServerMsg.error_code == SYNODEX_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_WsMessage
+                    && wsServerMsg.error_code == ARAP_WebSocket_v2.WS_RESPONSE_VALUE_ErrorCode_Ok)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.result}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.result}\r\n");
 
                     App.wdMainWindow.UI_DispatcherMessage(wsServerMsg.result);
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_ClientSelfIntroResult)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_ClientSelfIntroResult)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, ConnectionId = {wsServerMsg.connection_id}, Result = {wsServerMsg.result}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, ConnectionId = {wsServerMsg.connection_id}, Result = {wsServerMsg.result}\r\n");
 
                     // This is the only place that marks the client online. Until the server
                     // answers the intro, a later WS_Async_Connect call treats the socket as
@@ -494,32 +494,32 @@ namespace FontManagerClient
                     booIsOnline = true;
                     App.wdMainWindow.UI_DispatcherOnline();
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_ClientHeartbeatResult)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_ClientHeartbeatResult)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, result = {wsServerMsg.result}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, result = {wsServerMsg.result}\r\n");
                 }
-                else if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_ClientKickResult)
+                else if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_ClientKickResult)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, result = {wsServerMsg.result}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, result = {wsServerMsg.result}\r\n");
                 }
-                else  if (wsServerMsg.action == SYNODEX_WebSocket_v2.WS_ACTION_ClientMemberSyncResult)
+                else  if (wsServerMsg.action == ARAP_WebSocket_v2.WS_ACTION_ClientMemberSyncResult)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, result = {wsServerMsg.result}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive Msg: {wsServerMsg.action}, result = {wsServerMsg.result}\r\n");
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Receive Msg: Not recognized. Msg={wsReceivedData.strServerMsg}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Receive Msg: Not recognized. Msg={wsReceivedData.strServerMsg}\r\n");
                 }
 
                 return wsReceivedData;
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Receive Msg: Err={ex.Message}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Receive Msg: Err={ex.Message}\r\n");
 
                 // Parse or handler failures are reported as Error, which the receive loop does not
                 // treat as a disconnect.
-                return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_Error, strServerMsg = string.Empty };
+                return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_Error, strServerMsg = string.Empty };
             }
         }
 
@@ -532,14 +532,14 @@ namespace FontManagerClient
                 // The whole message is sent as a single text frame with endOfMessage set to true.
                 await ws.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, ctsToken.Token);
 
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, $"WS: Send data. Length={bytes.Length}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: Send data. Length={bytes.Length}\r\n");
 
                 return 0;
 
             }
             catch ( Exception ex )
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Send data. Err={ex.Message}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Send data. Err={ex.Message}\r\n");
                 return -1;
             }
         }
@@ -557,45 +557,45 @@ namespace FontManagerClient
                 // pending.
                 if ( ws == null || ws.State == WebSocketState.Aborted )
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, $"WS: Receive data. Connection aborted\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: Receive data. Connection aborted\r\n");
 
-                    return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_ConnectionAbort, strServerMsg = string.Empty};
+                    return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_ConnectionAbort, strServerMsg = string.Empty};
                 }
                 else if (receiveResult.MessageType == WebSocketMessageType.Text)
                 {
                     string strMsg = Encoding.UTF8.GetString(byteArrBuffer, 0, receiveResult.Count);                    
 
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, $"WS: Receive data. Text={strMsg}\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: Receive data. Text={strMsg}\r\n");
 
-                    return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_Ok, strServerMsg = strMsg };
+                    return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_Ok, strServerMsg = strMsg };
                 }
                 else if (receiveResult.MessageType == WebSocketMessageType.Close)
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WS: Receive data. ConnectionClose Msg\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WS: Receive data. ConnectionClose Msg\r\n");
 
-                    return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_ServerClose, strServerMsg = string.Empty};
+                    return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_ServerClose, strServerMsg = string.Empty};
                 }
                 else
                 {
-                    SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Receive data. Unknown Msg, skip\r\n");
+                    ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Receive data. Unknown Msg, skip\r\n");
                 }
 
                 // Binary frames end up here and are reported as Unknown. The loop ignores them.
-                return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_UnknownMsg, strServerMsg = string.Empty };
+                return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_UnknownMsg, strServerMsg = string.Empty };
 
             }
             catch (WebSocketException)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Receive data. Disconnected\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Receive data. Disconnected\r\n");
 
-                return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_Disconnected, strServerMsg = string.Empty };
+                return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_Disconnected, strServerMsg = string.Empty };
 
             }
             catch (Exception ex)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, $"WS: Receive data. Err={ex.Message}\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"WS: Receive data. Err={ex.Message}\r\n");
 
-                return new WsReceivedMsg() { strReceiveStatus = SYNODEX_WebSocket_v2.WS_RECEIVESTATUS_ReceivingError, strServerMsg = string.Empty };
+                return new WsReceivedMsg() { strReceiveStatus = ARAP_WebSocket_v2.WS_RECEIVESTATUS_ReceivingError, strServerMsg = string.Empty };
             }
         }
     }

@@ -38,12 +38,12 @@ namespace FontManagerClient
         public void UI_FontPage_SetDayNightStyle()
         {
             // Preset Styles & Layout
-            SYNODEX_Parameter.dmTheme = (SYNODEX_DataUsage.arDataUsage.night_mode.Equals(SYNODEX_DataUsage.CONSTANT_NightMode_On)) ? SYNODEX_Parameter.DisplayMode.Night : SYNODEX_Parameter.DisplayMode.Day;
+            ARAP_Parameter.dmTheme = (ARAP_DataUsage.arDataUsage.night_mode.Equals(ARAP_DataUsage.CONSTANT_NightMode_On)) ? ARAP_Parameter.DisplayMode.Night : ARAP_Parameter.DisplayMode.Day;
 
             // dmTheme is the value set on the line above. The ternary there yields only Day or
             // Night, and each branch below expects the matching pair of dictionaries to be merged
             // before its first FindResource call.
-            if (SYNODEX_Parameter.dmTheme == SYNODEX_Parameter.DisplayMode.Day)
+            if (ARAP_Parameter.dmTheme == ARAP_Parameter.DisplayMode.Day)
             {
                 // Load Day Mode Styles
                 Application.Current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/FontManagerClient;component/OBVERO_Resource/OBVERO_ResourceImg_Day.xaml", UriKind.RelativeOrAbsolute) });
@@ -254,7 +254,7 @@ namespace FontManagerClient
                 UI_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_MessageTextBox_Border.Style = FindResource("UI_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_MessageTextBox_Border_Style_DayMode") as Style;
                 UI_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_MessageTextBox.Style = FindResource("UI_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_MessageTextBox_Style_DayMode") as Style;
             }
-            else if (SYNODEX_Parameter.dmTheme == SYNODEX_Parameter.DisplayMode.Night)
+            else if (ARAP_Parameter.dmTheme == ARAP_Parameter.DisplayMode.Night)
             {
                 // Load Night Mode Styles
                 Application.Current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/FontManagerClient;component/OBVERO_Resource/OBVERO_ResourceImg_Night.xaml", UriKind.RelativeOrAbsolute) });
@@ -442,7 +442,7 @@ namespace FontManagerClient
             {
                 // This branch restyles nothing; it only logs a warning and leaves every Style as
                 // it was. The search box background below is still set.
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, "GUI: Wrong Display Mode\r\n");
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, "GUI: Wrong Display Mode\r\n");
             }
 
             // switch search button bg
@@ -454,7 +454,7 @@ namespace FontManagerClient
                 // to neither therefore picks the Night brush here but the Day styles above. The
                 // brush is looked up at application level, so the dictionaries merged above must
                 // already hold it.
-                App.wdMainWindow.UI_MainWindow_TopArea_SearchTextBox.Background = SYNODEX_DataUsage.arDataUsage.night_mode == SYNODEX_DataUsage.CONSTANT_NightMode_Off ? Application.Current.FindResource("UI_SearchBar_KeywordTextBox_BackgroundBrush_DayMode") as VisualBrush : Application.Current.FindResource("UI_SearchBar_KeywordTextBox_BackgroundBrush_NightMode") as VisualBrush;
+                App.wdMainWindow.UI_MainWindow_TopArea_SearchTextBox.Background = ARAP_DataUsage.arDataUsage.night_mode == ARAP_DataUsage.CONSTANT_NightMode_Off ? Application.Current.FindResource("UI_SearchBar_KeywordTextBox_BackgroundBrush_DayMode") as VisualBrush : Application.Current.FindResource("UI_SearchBar_KeywordTextBox_BackgroundBrush_NightMode") as VisualBrush;
             }
             else
             {

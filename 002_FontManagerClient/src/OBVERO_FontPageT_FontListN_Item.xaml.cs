@@ -25,13 +25,13 @@ namespace FontManagerClient
             MenuItem a1_menuItem = (MenuItem)a1_cm.Items[0]; // The 0-th item is the Remove Menu Control
             // The menu item is enabled only while a collection is selected; the click handler
             // removes from element 0 of this list without checking it.
-            bool canExecute = SYNODEX_GroupList.strListSelectedUserGroupId.Count != 0;
+            bool canExecute = ARAP_GroupList.strListSelectedUserGroupId.Count != 0;
             a1_menuItem.IsEnabled = canExecute;
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Header_ContextMenu_RemoveMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "Event: [User] Remove font from group: Start" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "Event: [User] Remove font from group: Start" + ARAP_Logger.NewLine);
             try
             {              
                 // Get Parameter
@@ -41,7 +41,7 @@ namespace FontManagerClient
                 int iDfiftFamilyIndex = (int)(a1_mi.Tag);
 
                 // Get. No. of Fonts in Family
-                int iDfiftFontIndexMax = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont.Count;
+                int iDfiftFontIndexMax = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont.Count;
 
                 // Get. Font Id List From that Family
                 string[] astrFontIds = new string[iDfiftFontIndexMax];
@@ -49,35 +49,35 @@ namespace FontManagerClient
                 // in one call rather than font by font.
                 for (int i = 0; i < astrFontIds.Length; i++)
                 {
-                    astrFontIds[i] = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[i].strFontId;
+                    astrFontIds[i] = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[i].strFontId;
                 }
 
                 // Acts only on the first selected collection; with several selected, the rest keep
                 // the family. The false argument requests removal rather than addition.
-                SYNODEX_GroupList.GF_ModifyGroupFontMappingInUserGroup(
-                    SYNODEX_GroupList.strListSelectedUserGroupId[0], astrFontIds, false
+                ARAP_GroupList.GF_ModifyGroupFontMappingInUserGroup(
+                    ARAP_GroupList.strListSelectedUserGroupId[0], astrFontIds, false
                 );
 
                 // Redraws the list so the removed family no longer shows in the current collection
                 // view.
-                SYNODEX_FontList.FL_SendToDisplay();
+                ARAP_FontList.FL_SendToDisplay();
             }
             catch(Exception ex)
             {
                 // Any failure here, including a bad Tag cast or an out-of-range index, ends in
                 // this same message; the exception text is not logged.
-                SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.WARNI, "UI: Remove font from group: Failed" + SYNODEX_Logger.NewLine);
+                ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.WARNI, "UI: Remove font from group: Failed" + ARAP_Logger.NewLine);
 
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToRemoveFromCollection") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             // Logged after the catch too, so "Done" appears even when removal failed.
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "UI: Remove font from group: Done" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "UI: Remove font from group: Done" + ARAP_Logger.NewLine);
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Header_SampleRow_ControlBar_LoadingToggleButton_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "Event: [User] Click family sync button: Start" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "Event: [User] Click family sync button: Start" + ARAP_Logger.NewLine);
             string strErrorMessage = String.Empty;
 
             // 0a: Prepare a Reference for the Multi-Pic Button
@@ -87,24 +87,24 @@ namespace FontManagerClient
             int iDfiftFamilyIndex = int.Parse(refToggleButton.EventParameter);
 
             // 0b: Generate Load Action
-            SYNODEX_FontLoader.LoadAction laTargetLoadAction = (refToggleButton.ButtonStatus == SYNODEX_FontList.BUTTONSTATUS_Full) ?
-                SYNODEX_FontLoader.LoadAction.UNLOAD : SYNODEX_FontLoader.LoadAction.LOAD;
+            ARAP_FontLoader.LoadAction laTargetLoadAction = (refToggleButton.ButtonStatus == ARAP_FontList.BUTTONSTATUS_Full) ?
+                ARAP_FontLoader.LoadAction.UNLOAD : ARAP_FontLoader.LoadAction.LOAD;
 
             // Do Actions on the Whole Family
-            for (int i = 0; i < SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont.Count; i++)
+            for (int i = 0; i < ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont.Count; i++)
             {
-                string a1_strFontId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[i].strFontId;
+                string a1_strFontId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[i].strFontId;
 
                 // 1: Trigger Library: Load/ Unload Font
-                strErrorMessage = SYNODEX_FontLoader.LD_LoadFont(a1_strFontId, laTargetLoadAction);
+                strErrorMessage = ARAP_FontLoader.LD_LoadFont(a1_strFontId, laTargetLoadAction);
 
                 // A font not yet on disk is queued for download and the loop goes on, so the
                 // broadcast and status steps below still run for it right away.
-                if (strErrorMessage == SYNODEX_FontLoader.ERRORCODE_FAILED_NeedDownload)
+                if (strErrorMessage == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
                 {
-                    SYNODEX_FontDownloadCenter.FDC_AddJobIntoQueueNew(a1_strFontId, laTargetLoadAction);
+                    ARAP_FontDownloadCenter.FDC_AddJobIntoQueueNew(a1_strFontId, laTargetLoadAction);
                 }
-                else if (strErrorMessage != SYNODEX_FontLoader.ERRORCODE_OK)
+                else if (strErrorMessage != ARAP_FontLoader.ERRORCODE_OK)
                 {
                     MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                         App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -114,10 +114,10 @@ namespace FontManagerClient
                 }
 
                 // 2a: Trigger Broadcasting to others
-                strErrorMessage = SYNODEX_FontLoader.LD_BroadcastFontChangedMessage();
+                strErrorMessage = ARAP_FontLoader.LD_BroadcastFontChangedMessage();
                 // The font-changed broadcast is sent once per font, so a family of n fonts sends
                 // it n times.
-                if (strErrorMessage != SYNODEX_FontLoader.ERRORCODE_OK)
+                if (strErrorMessage != ARAP_FontLoader.ERRORCODE_OK)
                 {
                     MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                         App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -125,8 +125,8 @@ namespace FontManagerClient
                 }
 
                 // 2b: Set Loading Status (through function call)
-                strErrorMessage = SYNODEX_FontList.FL_SetLoadingStatus(a1_strFontId, laTargetLoadAction);
-                if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+                strErrorMessage = ARAP_FontList.FL_SetLoadingStatus(a1_strFontId, laTargetLoadAction);
+                if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
                 {
                     MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                         App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -134,8 +134,8 @@ namespace FontManagerClient
                 }
 
                 // 3: Update UI of Loading Status (through function call)
-                strErrorMessage = SYNODEX_FontList.FL_UpdateLoadingStatusUI(a1_strFontId, laTargetLoadAction);
-                if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+                strErrorMessage = ARAP_FontList.FL_UpdateLoadingStatusUI(a1_strFontId, laTargetLoadAction);
+                if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
                 {
                     MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                         App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -143,12 +143,12 @@ namespace FontManagerClient
                 }
             }
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "Event: [User] Click family sync button: Done" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "Event: [User] Click family sync button: Done" + ARAP_Logger.NewLine);
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Header_SampleRow_ControlBar_FavoriteToggleButton_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "Event: [User] Click family favorite button: Start" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "Event: [User] Click family favorite button: Start" + ARAP_Logger.NewLine);
             string strErrorMessage = String.Empty;
 
             // 0a: Prepare a Reference for the Multi-Pic Button
@@ -156,17 +156,17 @@ namespace FontManagerClient
             int iDfiftFamilyIndex = int.Parse(refToggleButton.EventParameter);
 
             // 0b: Generate Target Favorite Status
-            bool booTargetStatus = (refToggleButton.ButtonStatus != SYNODEX_FontList.BUTTONSTATUS_Full);
+            bool booTargetStatus = (refToggleButton.ButtonStatus != ARAP_FontList.BUTTONSTATUS_Full);
             
             // Every font in the family is set to the same target, even those already in that
             // state, so a mixed family comes out uniform.
-            for (int i = 0; i < SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont.Count; i++)
+            for (int i = 0; i < ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont.Count; i++)
             {
-                string a1_strFontId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[i].strFontId;
+                string a1_strFontId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[i].strFontId;
 
                 // 1: Trigger Library: Set Favorite Status of the font
-                strErrorMessage = SYNODEX_FontList.FL_SetFavorite(a1_strFontId, booTargetStatus);
-                if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+                strErrorMessage = ARAP_FontList.FL_SetFavorite(a1_strFontId, booTargetStatus);
+                if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
                 {
                     MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToSetFavorite") as String,
                         App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -176,8 +176,8 @@ namespace FontManagerClient
                 }
 
                 // 2: Update UI of Favorite Status (through function call)
-                strErrorMessage = SYNODEX_FontList.FL_UpdateFavoriteUI(a1_strFontId, booTargetStatus);
-                if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+                strErrorMessage = ARAP_FontList.FL_UpdateFavoriteUI(a1_strFontId, booTargetStatus);
+                if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
                 {
                     MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToSetFavorite") as String,
                         App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -185,7 +185,7 @@ namespace FontManagerClient
                 }
             }
 
-            SYNODEX_Logger.LG_AddEventLog(SYNODEX_Logger.LogLevel.INFOR, "Event: [User] Click family favorite button: Done" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "Event: [User] Click family favorite button: Done" + ARAP_Logger.NewLine);
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Header_SampleRow_SampleBar_SampleText_Loaded(object sender, RoutedEventArgs e)
@@ -197,21 +197,21 @@ namespace FontManagerClient
             int iDfiftFamilyIndex = (int)a1_tb.Tag;
 
             // 2. Get Target Font's Family Name
-            string a1_strFontId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strFontId;
+            string a1_strFontId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strFontId;
             // The family sample is drawn with the first font of the family; an empty family throws
             // here.
-            string a1_strWebFontName = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strWebFontName;
+            string a1_strWebFontName = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strWebFontName;
 
-            string a1_strSampleId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].strSampleId;
+            string a1_strSampleId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].strSampleId;
 
             // 3: Target the Local Folder, Load and Paint Background
             string strFontFilePath = String.Empty;
             // Loaded and TargetUpdated do the same work, so the sample is painted both on first
             // display and after each binding update.
-            SYNODEX_FontList.FL_UpdateFontSample_Family(out strFontFilePath, a1_strFontId, a1_strWebFontName, a1_strSampleId, a1_tb);
+            ARAP_FontList.FL_UpdateFontSample_Family(out strFontFilePath, a1_strFontId, a1_strWebFontName, a1_strSampleId, a1_tb);
 
             // 4. Store Font File Path such that the Syncing button can get Font's Location
-            SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].strFontFilePath = strFontFilePath;
+            ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].strFontFilePath = strFontFilePath;
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Header_SampleRow_SampleBar_SampleText_TargetUpdated(object sender, DataTransferEventArgs e)
@@ -221,17 +221,17 @@ namespace FontManagerClient
             int iDfiftFamilyIndex = (int)a1_tb.Tag;
 
             // 2. Get Target Font's Family Name
-            string a1_strFontId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strFontId;
-            string a1_strWebFontName = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strWebFontName;
+            string a1_strFontId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strFontId;
+            string a1_strWebFontName = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[0].strWebFontName;
 
-            string a1_strSampleId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].strSampleId;
+            string a1_strSampleId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].strSampleId;
 
             // 3: Target the Local Folder, Load and Paint Background
             string strFontFilePath = String.Empty;
-            SYNODEX_FontList.FL_UpdateFontSample_Family(out strFontFilePath, a1_strFontId, a1_strWebFontName, a1_strSampleId, a1_tb);
+            ARAP_FontList.FL_UpdateFontSample_Family(out strFontFilePath, a1_strFontId, a1_strWebFontName, a1_strSampleId, a1_tb);
 
             // 4. Store Font File Path such that the Syncing button can get Font's Location
-            SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].strFontFilePath = strFontFilePath;
+            ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].strFontFilePath = strFontFilePath;
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Header_SampleRow_SampleBar_SampleText_Unloaded(object sender, RoutedEventArgs e)

@@ -19,19 +19,19 @@ namespace FontManagerClient
             int iCheckedStatus = refToggleButton.CheckedStatus;
 
             // 0b: Generate Load Action
-            SYNODEX_FontLoader.LoadAction laTargetLoadAction = (iCheckedStatus == 0) ?
-                SYNODEX_FontLoader.LoadAction.LOAD : SYNODEX_FontLoader.LoadAction.UNLOAD;
+            ARAP_FontLoader.LoadAction laTargetLoadAction = (iCheckedStatus == 0) ?
+                ARAP_FontLoader.LoadAction.LOAD : ARAP_FontLoader.LoadAction.UNLOAD;
 
             // 1: Trigger Library: Load/ Unload Font
-            strErrorMessage = SYNODEX_FontLoader.LD_LoadFont(a1_strFontId, laTargetLoadAction);
+            strErrorMessage = ARAP_FontLoader.LD_LoadFont(a1_strFontId, laTargetLoadAction);
 
-            if (strErrorMessage == SYNODEX_FontLoader.ERRORCODE_FAILED_NeedDownload)
+            if (strErrorMessage == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
             {
                 // A missing font is queued for download and the steps below still run at once with
                 // the target action.
-                SYNODEX_FontDownloadCenter.FDC_AddJobIntoQueueNew(a1_strFontId, laTargetLoadAction);
+                ARAP_FontDownloadCenter.FDC_AddJobIntoQueueNew(a1_strFontId, laTargetLoadAction);
             }
-            else if (strErrorMessage != SYNODEX_FontLoader.ERRORCODE_OK)
+            else if (strErrorMessage != ARAP_FontLoader.ERRORCODE_OK)
             {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -40,8 +40,8 @@ namespace FontManagerClient
             }
 
             // 2a: Trigger Broadcasting to others
-            strErrorMessage = SYNODEX_FontLoader.LD_BroadcastFontChangedMessage();
-            if (strErrorMessage != SYNODEX_FontLoader.ERRORCODE_OK)
+            strErrorMessage = ARAP_FontLoader.LD_BroadcastFontChangedMessage();
+            if (strErrorMessage != ARAP_FontLoader.ERRORCODE_OK)
             {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -49,8 +49,8 @@ namespace FontManagerClient
             }
 
             // 2b: Set Loading Status (through function call)
-            strErrorMessage = SYNODEX_FontList.FL_SetLoadingStatus(a1_strFontId, laTargetLoadAction);
-            if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+            strErrorMessage = ARAP_FontList.FL_SetLoadingStatus(a1_strFontId, laTargetLoadAction);
+            if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
             {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -58,8 +58,8 @@ namespace FontManagerClient
             }
 
             // 3: Update UI of Loading Status (through function call)
-            strErrorMessage = SYNODEX_FontList.FL_UpdateLoadingStatusUI(a1_strFontId, laTargetLoadAction);
-            if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+            strErrorMessage = ARAP_FontList.FL_UpdateLoadingStatusUI(a1_strFontId, laTargetLoadAction);
+            if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
             {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -80,8 +80,8 @@ namespace FontManagerClient
             bool booTargetStatus = (iCheckedStatus == 0);
 
             // 1: Trigger Library: Set Favorite Status of the font
-            strErrorMessage = SYNODEX_FontList.FL_SetFavorite(a1_strFontId, booTargetStatus);
-            if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+            strErrorMessage = ARAP_FontList.FL_SetFavorite(a1_strFontId, booTargetStatus);
+            if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
             {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToSetFavorite") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -89,8 +89,8 @@ namespace FontManagerClient
             }
 
             // 2: Update UI of Favorite Status (through function call)
-            strErrorMessage = SYNODEX_FontList.FL_UpdateFavoriteUI(a1_strFontId, booTargetStatus);
-            if (strErrorMessage != SYNODEX_FontList.ERRORCODE_OK)
+            strErrorMessage = ARAP_FontList.FL_UpdateFavoriteUI(a1_strFontId, booTargetStatus);
+            if (strErrorMessage != ARAP_FontList.ERRORCODE_OK)
             {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToSetFavorite") as String,
                     App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -107,23 +107,23 @@ namespace FontManagerClient
             int iDfiftFamilyIndex = -1, iDfiftFontIndex = -1;
             // The Tag is a font id, not an index, so the position is looked up afresh and stays
             // right after the list is reordered.
-            bool success = SYNODEX_FontList.FL_FindIndexInDFL(out iDfiftFamilyIndex, out iDfiftFontIndex, a1_fontId);
+            bool success = ARAP_FontList.FL_FindIndexInDFL(out iDfiftFamilyIndex, out iDfiftFontIndex, a1_fontId);
             // An unknown font id leaves the sample unpainted.
             if(!success || iDfiftFamilyIndex < 0) 
                 return;
 
             // 2. Get Target Font's Web Font Name
-            string a1_strWebFontName = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strWebFontName;
+            string a1_strWebFontName = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strWebFontName;
 
-            string a1_strSampleId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strSampleId;
+            string a1_strSampleId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strSampleId;
 
             // 3: Target the Local Folder, Load and Paint Background
             string strFontFilePath = String.Empty;
             // Paints the sample for this single font instead of the family's first font.
-            SYNODEX_FontList.FL_UpdateFontSample_Font(out strFontFilePath, a1_fontId, a1_strWebFontName, a1_strSampleId, a1_tb);
+            ARAP_FontList.FL_UpdateFontSample_Font(out strFontFilePath, a1_fontId, a1_strWebFontName, a1_strSampleId, a1_tb);
 
             // 4. Store Font File Path such that the Syncing button can get Font's Location
-            SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strFontFilePath = strFontFilePath;
+            ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strFontFilePath = strFontFilePath;
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_TargetUpdated(object sender, DataTransferEventArgs e)
@@ -133,21 +133,21 @@ namespace FontManagerClient
 
             // 1: Get Target (FontFamily/ FontId) In DFM
             int iDfiftFamilyIndex = -1, iDfiftFontIndex = -1;
-            bool success = SYNODEX_FontList.FL_FindIndexInDFL(out iDfiftFamilyIndex, out iDfiftFontIndex, a1_fontId);
+            bool success = ARAP_FontList.FL_FindIndexInDFL(out iDfiftFamilyIndex, out iDfiftFontIndex, a1_fontId);
             if (!success || iDfiftFamilyIndex < 0)
                 return;
 
             // 2. Get Target Font's Web Font Name
-            string a1_strWebFontName = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strWebFontName;
+            string a1_strWebFontName = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strWebFontName;
 
-            string a1_strSampleId = SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strSampleId;
+            string a1_strSampleId = ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strSampleId;
 
             // 3: Target the Local Folder, Load and Paint Background
             string strFontFilePath = String.Empty;
-            SYNODEX_FontList.FL_UpdateFontSample_Font(out strFontFilePath, a1_fontId, a1_strWebFontName, a1_strSampleId, a1_tb);
+            ARAP_FontList.FL_UpdateFontSample_Font(out strFontFilePath, a1_fontId, a1_strWebFontName, a1_strSampleId, a1_tb);
 
             // 4. Store Font File Path such that the Syncing button can get Font's Location
-            SYNODEX_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strFontFilePath = strFontFilePath;
+            ARAP_FontList.dfifmListFamily[iDfiftFamilyIndex].dfiftListFamilyFont[iDfiftFontIndex].strFontFilePath = strFontFilePath;
         }
 
         void EV_FontPageT_FontListN_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_Unloaded(object sender, RoutedEventArgs e)
@@ -160,7 +160,7 @@ namespace FontManagerClient
         void EV_FontPageT_FontListN_Item_FamilyExpander_Content_Item_Root_MouseWheel(object sender, MouseWheelEventArgs e)
         {
             Console.WriteLine("haha " + DateTime.Now.ToString("HHmmss.fff"));
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.VERBO, "Mouse wheeled" + SYNODEX_Logger.NewLine);
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, "Mouse wheeled" + ARAP_Logger.NewLine);
         }
     }
 }

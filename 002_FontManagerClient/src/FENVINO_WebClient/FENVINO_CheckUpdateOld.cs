@@ -54,7 +54,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             int intReturnState = 0;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, "WEB: Get CU (2.3)\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, "WEB: Get CU (2.3)\r\n");
 
             string strJsonResponse = string.Empty;
 
@@ -100,13 +100,13 @@ namespace FontManagerClient.FENVINO_WebClient
             DateTime dtNow = DateTime.Now;
             dtNow = dtNow.ToUniversalTime();
             strClientDate = dtNow.ToString("yyyyMMddHHmmss");
-            strMemberId = SYNODEX_UserInfo.strMemberId;
-            strMemberPwEnaB64 = SYNODEX_UserInfo.strMemberPwEnaB64;
-            strDeviceId = SYNODEX_Device.strDeviceId;
-            strDeviceOs = SYNODEX_Device.strDeviceOs;
-            strDeviceOsVersion = SYNODEX_Device.strDeviceOsVersion;
-            strLanguageCode = SYNODEX_UserConfig.strLanguageCode;
-            strClientApVer = SYNODEX_Parameter.strAppVersion;
+            strMemberId = ARAP_UserInfo.strMemberId;
+            strMemberPwEnaB64 = ARAP_UserInfo.strMemberPwEnaB64;
+            strDeviceId = ARAP_Device.strDeviceId;
+            strDeviceOs = ARAP_Device.strDeviceOs;
+            strDeviceOsVersion = ARAP_Device.strDeviceOsVersion;
+            strLanguageCode = ARAP_UserConfig.strLanguageCode;
+            strClientApVer = ARAP_Parameter.strAppVersion;
 
             // The values are joined as-is into name=value pairs separated by "&", in the order of
             // the name constants above.
@@ -119,11 +119,11 @@ namespace FontManagerClient.FENVINO_WebClient
                                  + API_REQUEST_NAME_LanguageCode + "=" + strLanguageCode + "&"
                                  + API_REQUEST_NAME_ClientApVer + "=" + strClientApVer;
 
-            SYNODEX_WebApi objWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi objWebApi = new ARAP_WebApi();
 
             // A post that reports success but returns an empty body is treated the same as a
             // connection failure.
-            if (objWebApi.WA_WebApiPost(out strJsonResponse, API_ADDR, strApiRequest) != SYNODEX_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strJsonResponse))
+            if (objWebApi.WA_WebApiPost(out strJsonResponse, API_ADDR, strApiRequest) != ARAP_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strJsonResponse))
             {
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -144,7 +144,7 @@ namespace FontManagerClient.FENVINO_WebClient
             strNewsListVersionNew = string.Empty;
             strSearchLayoutVersionNew = string.Empty;
 
-            System.Xml.XmlDocument xmlResponse = SYNODEX_Json.JS_JsonStrToXmlTree(strJsonResponse);
+            System.Xml.XmlDocument xmlResponse = ARAP_Json.JS_JsonStrToXmlTree(strJsonResponse);
 
             // A null tree or a tree with no children means the JSON could not be converted into a
             // usable tree.
@@ -191,17 +191,17 @@ namespace FontManagerClient.FENVINO_WebClient
         private int FENVINO1_CheckUpdate_UpdateData(string strAppVersionNew, string strReleaseNoteNew, string strOrderListVersionNew, string strFontListVersionNew, string strGroupListVersionNew, string strNewsListVersionNew, string strSearchLayoutVersionNew)
         {
             // The app version string is converted to an integer so it can be compared with the
-            // running version. The string format is whatever SYNODEX_Math.MA_VersionStringToInt
+            // running version. The string format is whatever ARAP_Math.MA_VersionStringToInt
             // accepts.
-            SYNODEX_Parameter.intAppVersionNew = SYNODEX_Math.MA_VersionStringToInt(strAppVersionNew);
-            SYNODEX_Parameter.strReleaseNote = strReleaseNoteNew;
+            ARAP_Parameter.intAppVersionNew = ARAP_Math.MA_VersionStringToInt(strAppVersionNew);
+            ARAP_Parameter.strReleaseNote = strReleaseNoteNew;
             // int.TryParse writes into the shared field even when parsing fails, so a missing or
             // non-numeric value leaves that list version at 0 rather than at its old value, and
             // the call still reports success.
-            int.TryParse(strOrderListVersionNew, out SYNODEX_OrderList.intOrderListVersionNew);
-            int.TryParse(strFontListVersionNew, out SYNODEX_FontList.intFontListVersionNew);
-            int.TryParse(strGroupListVersionNew, out SYNODEX_GroupList.intGroupListVersionNew);
-            int.TryParse(strNewsListVersionNew, out SYNODEX_NewsList.intNewsListVersionNew);
+            int.TryParse(strOrderListVersionNew, out ARAP_OrderList.intOrderListVersionNew);
+            int.TryParse(strFontListVersionNew, out ARAP_FontList.intFontListVersionNew);
+            int.TryParse(strGroupListVersionNew, out ARAP_GroupList.intGroupListVersionNew);
+            int.TryParse(strNewsListVersionNew, out ARAP_NewsList.intNewsListVersionNew);
             return ERRORCODE_OK;
         }
     }

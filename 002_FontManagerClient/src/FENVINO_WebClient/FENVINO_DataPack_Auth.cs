@@ -65,7 +65,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strRet = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: DA Get: Start\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: DA Get: Start\r\n"));
 
             strRet = FENVINO1_DataPackAuth_ConnectServer();
             if( strRet != ERRORCODE_OK )
@@ -95,7 +95,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return strRet;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: DA Get: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: DA Get: Done\r\n"));
 
             return ERRORCODE_OK;
         }
@@ -106,15 +106,15 @@ namespace FontManagerClient.FENVINO_WebClient
 
             strResponse = string.Empty;
 
-            string  strMemberId        = SYNODEX_UserInfo.strMemberId;
-            string  strPassWord        = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string  strDeviceId     = SYNODEX_CurrentDevice.strDeviceId;
+            string  strMemberId        = ARAP_UserInfo.strMemberId;
+            string  strPassWord        = ARAP_UserInfo.strMemberPwEnaB64;
+            string  strDeviceId     = ARAP_CurrentDevice.strDeviceId;
 
             // The time is sent in UTC with no separators, so 14:05:09 on the 3rd of a month in
             // 2024 is sent as "2024MM03140509" with MM the month. Local time is never sent.
             string  strClientDate   = DateTime.Now.ToUniversalTime().ToString( "yyyyMMddHHmmss" );
-            string  strClientApVer  = SYNODEX_VersionInfo.strAppFileVersion;
-            string  strDeviceOs     = SYNODEX_CurrentDevice.strDeviceOs;
+            string  strClientApVer  = ARAP_VersionInfo.strAppFileVersion;
+            string  strDeviceOs     = ARAP_CurrentDevice.strDeviceOs;
             // The values are joined as they are, with no URL encoding. Any '&' or '=' inside a
             // value would split or merge fields in the form body.
             string  strApiPostBody  = API_REQUEST_NAME_MemberId     + "=" + strMemberId         + "&" +
@@ -126,15 +126,15 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string  strContent = string.Empty;
             string  strContentTypeTmp = string.Empty;
-            SYNODEX_WebApi    apGWeb = new SYNODEX_WebApi();
+            ARAP_WebApi    apGWeb = new ARAP_WebApi();
             string  strRet = apGWeb.WA_WebApiPost( out strContent, out strContentTypeTmp,
-                                                                        API_ADDR, SYNODEX_ServerInfo.strWebApiDomain+"/"+API_ADDR,
+                                                                        API_ADDR, ARAP_ServerInfo.strWebApiDomain+"/"+API_ADDR,
                                                                         strApiPostBody );
             // An empty body counts as a connection failure even if the call itself returned OK.
             // This means later steps never parse an empty string.
-            if( (strRet != SYNODEX_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strContent) )
+            if( (strRet != ARAP_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strContent) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
                 return ERRORCODE_Failed_ConnectServer;
             }
 
@@ -158,7 +158,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch( Exception e )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
                 return ERRORCODE_Failed_GetResult;
             }
 
@@ -166,7 +166,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // (null) is also treated as a rejection.
             if( (arResponse.error_code != API_RESPONSE_VALUE_ErrorCode_Ok) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
                 return ERRORCODE_Failed_ServerRejected;
             }
 
@@ -174,7 +174,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // can treat it as "nothing to update" rather than as an error.
             if( string.IsNullOrEmpty(arResponse.result) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.INFOR, 1, string.Format("WEB: No need to update.  Ignore.\r\n") );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.INFOR, 1, string.Format("WEB: No need to update.  Ignore.\r\n") );
                 return ERRORCODE_Failed_ServerNoData;
             }
 
@@ -195,7 +195,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 // failure.
                 if( !string.IsNullOrEmpty( strDataEncB64 ) )
                 {
-                    string  strDataTmp = Encoding.UTF8.GetString( SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEncB64),(SYNODEX_Parameter.strTeltefenKey),(SYNODEX_DeviceInfo.strDeviceKey)) );
+                    string  strDataTmp = Encoding.UTF8.GetString( ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEncB64),(ARAP_Parameter.strTeltefenKey),(ARAP_DeviceInfo.strDeviceKey)) );
                     // A decryption that gives empty text is treated as a failure, so the JSON
                     // parser never gets an empty string.
                     if( !string.IsNullOrEmpty(strDataTmp) )
@@ -236,7 +236,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch( Exception e )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message) );
                 return ERRORCODE_Failed_ParseData;
             }
 
@@ -244,7 +244,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // reported the same way as a parse exception.
             if( arResult == null )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n") );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n") );
                 return ERRORCODE_Failed_ParseData;
             }
 

@@ -39,7 +39,7 @@ namespace FontManagerClient.FENVINO_WebClient
             public string version { get; set; }
             public string result { get; set; }
         }
-        public class AR_ApiResult : SYNODEX_DataPack.SYNODEX_DataPack_RootItem
+        public class AR_ApiResult : ARAP_DataPack.ARAP_DataPack_RootItem
         {
         }
 
@@ -63,7 +63,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strRet = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: DP Get: Start\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: DP Get: Start\r\n"));
 
             strRet = FENVINO1_DataPackInfo_ConnectServer();
             if( strRet != ERRORCODE_OK )
@@ -91,7 +91,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return strRet;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: DP Get: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: DP Get: Done\r\n"));
 
             return ERRORCODE_OK;
         }
@@ -102,19 +102,19 @@ namespace FontManagerClient.FENVINO_WebClient
 
             strResponse = string.Empty;
 
-            string  strMemberId        = SYNODEX_UserInfo.strMemberId;
-            string  strPassWord        = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string  strDeviceId     = SYNODEX_CurrentDevice.strDeviceId;
+            string  strMemberId        = ARAP_UserInfo.strMemberId;
+            string  strPassWord        = ARAP_UserInfo.strMemberPwEnaB64;
+            string  strDeviceId     = ARAP_CurrentDevice.strDeviceId;
 
             // UTC with no separators, e.g. 14:05:09 becomes ...140509 at the end of the 14-digit
             // string.
             string  strClientDate   = DateTime.Now.ToUniversalTime().ToString( "yyyyMMddHHmmss" );
-            string  strClientApVer  = SYNODEX_VersionInfo.strAppFileVersion;
-            string  strDeviceOs     = SYNODEX_CurrentDevice.strDeviceOs;
-            string  strDeviceOsVersion  = SYNODEX_CurrentDevice.strDeviceOsVersion;
+            string  strClientApVer  = ARAP_VersionInfo.strAppFileVersion;
+            string  strDeviceOs     = ARAP_CurrentDevice.strDeviceOs;
+            string  strDeviceOsVersion  = ARAP_CurrentDevice.strDeviceOsVersion;
             // With booReset set, the field is still sent but its value is empty, e.g.
             // "datapack_version=" at the end of the body.
-            string  strDataPackVersion  = (booReset) ? string.Empty : SYNODEX_DataPack.strDataPackVersion;
+            string  strDataPackVersion  = (booReset) ? string.Empty : ARAP_DataPack.strDataPackVersion;
             // The values are not URL encoded, so an '&' or '=' inside a value would break the
             // field layout.
             string  strApiPostBody  =   API_REQUEST_NAME_MemberId       + "=" + strMemberId         + "&" +
@@ -128,15 +128,15 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string  strContent = string.Empty;
             string  strContentTypeTmp = string.Empty;
-            SYNODEX_WebApi    apGWeb = new SYNODEX_WebApi();
+            ARAP_WebApi    apGWeb = new ARAP_WebApi();
             string  strRet = apGWeb.WA_WebApiPost( out strContent, out strContentTypeTmp,
-                                                                        API_ADDR, SYNODEX_ServerInfo.strWebApiDomain+"/"+API_ADDR,
+                                                                        API_ADDR, ARAP_ServerInfo.strWebApiDomain+"/"+API_ADDR,
                                                                         strApiPostBody );
             // An empty body is treated as a connection failure, so the parse step never gets an
             // empty string.
-            if( (strRet != SYNODEX_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strContent) )
+            if( (strRet != ARAP_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strContent) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
                 return ERRORCODE_Failed_ConnectServer;
             }
 
@@ -156,13 +156,13 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch( Exception e )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
                 return ERRORCODE_Failed_GetResult;
             }
 
             if( (arResponse.error_code != API_RESPONSE_VALUE_ErrorCode_Ok) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
                 return ERRORCODE_Failed_ServerRejected;
             }
 
@@ -170,7 +170,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // gives ServerNoData, which means "no update", not an error.
             if( string.IsNullOrEmpty(arResponse.result) || string.IsNullOrEmpty(arResponse.version) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.INFOR, 1, string.Format("WEB: No need to update.  Ignore.\r\n") );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.INFOR, 1, string.Format("WEB: No need to update.  Ignore.\r\n") );
                 return ERRORCODE_Failed_ServerNoData;
             }
 
@@ -188,7 +188,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 strResult = string.Empty;
                 if( !string.IsNullOrEmpty( strDataEncB64 ) )
                 {
-                    string  strDataTmp = Encoding.UTF8.GetString( SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEncB64),SYNODEX_Parameter.strTeltefenKey,SYNODEX_Parameter.strTeltefenKey2));
+                    string  strDataTmp = Encoding.UTF8.GetString( ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEncB64),ARAP_Parameter.strTeltefenKey,ARAP_Parameter.strTeltefenKey2));
                     // Empty decrypted text counts as a failure so that empty JSON is never parsed.
                     if( !string.IsNullOrEmpty(strDataTmp) )
                     {
@@ -225,14 +225,14 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch( Exception e )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message) );
                 return ERRORCODE_Failed_ParseData;
             }
 
             // Deserialize can return null without throwing, for example for the JSON text "null".
             if( arResult == null )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n") );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n") );
                 return ERRORCODE_Failed_ParseData;
             }
 

@@ -50,7 +50,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strRet = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: Installer Get: Start\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: Installer Get: Start\r\n"));
 
             strRet = FENVINO1_GetInstaller_ConnectServer();
             if( strRet != ERRORCODE_OK )
@@ -64,7 +64,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return strRet;
             }
             
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: Installer Get: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: Installer Get: Done\r\n"));
 
             return ERRORCODE_OK;
         }
@@ -75,30 +75,30 @@ namespace FontManagerClient.FENVINO_WebClient
 
             strResponse = string.Empty;
             
-            string  strDeviceOs         = SYNODEX_CurrentDevice.strDeviceOs;
-            string  strDeviceOsVersion  = SYNODEX_CurrentDevice.strDeviceOsVersion;
-            string  strClientApVer  = SYNODEX_VersionInfo.strAppFileVersion;
+            string  strDeviceOs         = ARAP_CurrentDevice.strDeviceOs;
+            string  strDeviceOsVersion  = ARAP_CurrentDevice.strDeviceOsVersion;
+            string  strClientApVer  = ARAP_VersionInfo.strAppFileVersion;
             string  strApiPostBody  = API_REQUEST_NAME_DeviceOs   + "=" + strDeviceOs         + "&" +
                                       API_REQUEST_NAME_DeviceOsVersion    + "=" + strDeviceOsVersion  + "&" +
                                       API_REQUEST_NAME_ClientApVer  + "=" + strClientApVer;
 
             string  strContent = string.Empty;
             string  strContentTypeTmp = string.Empty;
-            SYNODEX_WebApi    apGWeb = new SYNODEX_WebApi();
+            ARAP_WebApi    apGWeb = new ARAP_WebApi();
             string  strRet = apGWeb.WA_WebApiPost( out strContent, out strContentTypeTmp,
-                                                   API_ADDR, SYNODEX_ServerInfo.strWebApiDomain+"/"+API_ADDR,
+                                                   API_ADDR, ARAP_ServerInfo.strWebApiDomain+"/"+API_ADDR,
                                                    strApiPostBody );
             // A server 500 is checked before the general failure test so callers get a separate
             // code for it. If the order were swapped, a 500 would be reported as a connection
             // failure.
-            if( strRet == SYNODEX_WebApi.ERRORCODE_FAILED_Server500 )
+            if( strRet == ARAP_WebApi.ERRORCODE_FAILED_Server500 )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
                 return ERRORCODE_Failed_Server500;
             }
-            if( strRet != SYNODEX_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strContent) )
+            if( strRet != ARAP_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strContent) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strRet) );
                 return ERRORCODE_Failed_ConnectServer;
             }
 
@@ -118,7 +118,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch( Exception e )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
                 return ERRORCODE_Failed_GetResult;
             }
 
@@ -126,7 +126,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // unavailable server database apart from other rejections.
             if( arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
                 return ERRORCODE_Failed_ServerDatabaseUnavailable;
             }
             // Unlike the data pack requests, this calls Equals on error_code directly. A reply
@@ -134,7 +134,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // code.
             if( !arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok) )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
                 return ERRORCODE_Failed_ServerRejected;
             }
 

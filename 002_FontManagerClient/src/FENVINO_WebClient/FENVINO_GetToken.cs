@@ -62,8 +62,8 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strResult = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WEB: WebFont TK Get: Start\r\n");
-            SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 3, $"WEB: GetTK\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WEB: WebFont TK Get: Start\r\n");
+            ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 3, $"WEB: GetTK\r\n");
 
             // 連線
             strResult = FENVINO1_GetToken_ConnectServer();
@@ -79,7 +79,7 @@ namespace FontManagerClient.FENVINO_WebClient
             {
                 return strResult;
             }
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WEB: WebFont TK Get: Done\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WEB: WebFont TK Get: Done\r\n");
 
             return ERRORCODE_OK;
         }
@@ -107,12 +107,12 @@ namespace FontManagerClient.FENVINO_WebClient
 
 
             // 呼叫 API 並取得回傳值
-            SYNODEX_WebApi apiWeb1 = new SYNODEX_WebApi();
+            ARAP_WebApi apiWeb1 = new ARAP_WebApi();
             // The first argument is the short API path and the second is the full address under
             // the token domain. A non-OK result from WA_WebApiPost and an empty body both map to
             // the same code.
-            if (apiWeb1.WA_WebApiPost(out strResponse, out strContentType, API_ADDR, $"{SYNODEX_ServerInfo.strTokenDomain}/{API_ADDR}", strRequest)
-                != SYNODEX_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResponse))
+            if (apiWeb1.WA_WebApiPost(out strResponse, out strContentType, API_ADDR, $"{ARAP_ServerInfo.strTokenDomain}/{API_ADDR}", strRequest)
+                != ARAP_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResponse))
             {
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -145,7 +145,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception ex1)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse response failed. Err={ex1.Message}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse response failed. Err={ex1.Message}\r\n");
                 return ERRORCODE_Failed_GetResult;
             }
 

@@ -56,7 +56,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strReturnCode = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR
                 , string.Format("WEB: Updater Get: Start\r\n"));
 
             strReturnCode = FENVINO1_GetUpdater_ConnectServer();
@@ -65,7 +65,7 @@ namespace FontManagerClient.FENVINO_WebClient
             strReturnCode = FENVINO1_GetUpdater_ParseResponse();
             if (strReturnCode != ERRORCODE_OK) { return strReturnCode; }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR
                 , string.Format("WEB: Updater Get: Done\r\n"));
             return ERRORCODE_OK;
         }
@@ -75,9 +75,9 @@ namespace FontManagerClient.FENVINO_WebClient
             strResponse = string.Empty;
 
             // API Request
-            string strDeviceOs = SYNODEX_CurrentDevice.strDeviceOs;
-            string strDeviceOsVersion = SYNODEX_CurrentDevice.strDeviceOsVersion;
-            string strAppVer = SYNODEX_VersionInfo.strAppFileVersion;
+            string strDeviceOs = ARAP_CurrentDevice.strDeviceOs;
+            string strDeviceOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
+            string strAppVer = ARAP_VersionInfo.strAppFileVersion;
 
             // Request Data 
             string strRequestData = API_REQUEST_NAME_DeviceOs + "=" + strDeviceOs + "&"
@@ -87,28 +87,28 @@ namespace FontManagerClient.FENVINO_WebClient
             // API Processing
             string strResultText = string.Empty;
             string strResultCType = string.Empty;
-            SYNODEX_WebApi objWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi objWebApi = new ARAP_WebApi();
             // The values go into the form body without escaping, so any value containing '&' or
             // '=' changes how the fields are split.
             string strReturnCode = objWebApi.WA_WebApiPost(out strResultText, out strResultCType
-                , API_ADDR, SYNODEX_ServerInfo.strWebApiDomain + "/" + API_ADDR
+                , API_ADDR, ARAP_ServerInfo.strWebApiDomain + "/" + API_ADDR
                 , strRequestData);
 
             // Response check
-            if (strReturnCode == SYNODEX_WebApi.ERRORCODE_FAILED_Server500)
+            if (strReturnCode == ARAP_WebApi.ERRORCODE_FAILED_Server500)
             {
                 // The HTTP 500 case is checked before the general failure so that it gets its own
                 // code; swapping the two branches would report it as a connect failure.
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Connecting. Err={0}\r\n", strReturnCode));
                 return ERRORCODE_Failed_Server500;
             }
-            else if (strReturnCode != SYNODEX_WebApi.ERRORCODE_OK
+            else if (strReturnCode != ARAP_WebApi.ERRORCODE_OK
                 || string.IsNullOrEmpty(strResultText))
             {
                 // An empty body counts as a connect failure even when the transport reports
                 // success, so the parse step never sees empty text.
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Connecting. Err={0}\r\n", strReturnCode));
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -133,7 +133,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_GetResult;
             }
@@ -142,13 +142,13 @@ namespace FontManagerClient.FENVINO_WebClient
             // here, outside the try.
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerDatabaseUnavailable;
             }
             else if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
             }

@@ -72,7 +72,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strResult = string.Empty;
 
-            SYNODEX_Logger.LG_AddWebFontLogN(strMissionId, SYNODEX_Logger.LogLevel.INFOR, 3, $"WEB: GetWF. {strWebFontName}\r\n");
+            ARAP_Logger.LG_AddWebFontLogN(strMissionId, ARAP_Logger.LogLevel.INFOR, 3, $"WEB: GetWF. {strWebFontName}\r\n");
 
             // 連線
             strResult = FENVINO1_GetWebFont_ConnectServer();
@@ -112,12 +112,12 @@ namespace FontManagerClient.FENVINO_WebClient
             // 呼叫 API 並取得回傳值
             string strResponse = string.Empty;
             string strContentType = string.Empty;
-            SYNODEX_WebApi apiWeb1 = new SYNODEX_WebApi();
+            ARAP_WebApi apiWeb1 = new ARAP_WebApi();
             // Uses GET against the web-font domain. A non-OK result and an empty body both become
             // ERRORCODE_Failed_ConnectServer.
             if (apiWeb1.WA_WebApiGet(out strResponse, out strContentType, API_ADDR,
-                                     $"{SYNODEX_ServerInfo.strWebFontDomain}/{API_ADDR}", strRequest, strAccessToken, strTokenType)
-                != SYNODEX_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResponse))
+                                     $"{ARAP_ServerInfo.strWebFontDomain}/{API_ADDR}", strRequest, strAccessToken, strTokenType)
+                != ARAP_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResponse))
             {
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -145,7 +145,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception ex1)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse response failed. Err={ex1.Message}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse response failed. Err={ex1.Message}\r\n");
                 return ERRORCODE_Failed_GetResult;
             }
 

@@ -83,7 +83,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strReturnCode = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR
                 , string.Format("WEB: Import Reset: Start\r\n"));
 
             strReturnCode = FENVINO1_Import_Reset_ConnectServer();
@@ -94,7 +94,7 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string strDataEncB64 = this.arResponse.result;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR
                 , string.Format("WEB: Import Reset: Done\r\n"));
             return ERRORCODE_OK;
         }
@@ -103,16 +103,16 @@ namespace FontManagerClient.FENVINO_WebClient
             strResponse = string.Empty;
 
             // API Request
-            string strMyMemberId = SYNODEX_UserInfo.strMemberId;
-            string strMyMemberPwEnaB64 = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string strDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            string strMyMemberId = ARAP_UserInfo.strMemberId;
+            string strMyMemberPwEnaB64 = ARAP_UserInfo.strMemberPwEnaB64;
+            string strDeviceId = ARAP_CurrentDevice.strDeviceId;
 
             // The client date is sent in UTC as 14 digits, for example 2016-09-21 01:25:00 UTC
             // becomes "20160921012500".
             DateTime dt = DateTime.Now;
             dt = dt.ToUniversalTime();
             string strClientDate = dt.ToString("yyyyMMddHHmmss"); // "20160921012500"
-            string strClientApVer = SYNODEX_VersionInfo.strAppFileVersion;
+            string strClientApVer = ARAP_VersionInfo.strAppFileVersion;
 
             // Send the request to server
             string strRequestData = API_REQUEST_NAME_MemberId + "=" + strMyMemberId + "&"
@@ -124,18 +124,18 @@ namespace FontManagerClient.FENVINO_WebClient
             // API Processing
             string strResultText = string.Empty;
             string strResultCType = string.Empty;
-            SYNODEX_WebApi objWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi objWebApi = new ARAP_WebApi();
             // Unlike the updater call, an HTTP 500 is not told apart here and is reported as a
             // connect failure.
             string strReturnCode = objWebApi.WA_WebApiPost(out strResultText, out strResultCType
-                , API_ADDR, SYNODEX_ServerInfo.strWebApiDomain + "/" + API_ADDR
+                , API_ADDR, ARAP_ServerInfo.strWebApiDomain + "/" + API_ADDR
                 , strRequestData);
 
             // Response check
-            if (strReturnCode != SYNODEX_WebApi.ERRORCODE_OK
+            if (strReturnCode != ARAP_WebApi.ERRORCODE_OK
                 || string.IsNullOrEmpty(strResultText))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Connecting. Err={0}\r\n", strReturnCode));
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -154,7 +154,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_GetResult;
             }
@@ -163,7 +163,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // "0" would otherwise fall into ServerRejected.
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
@@ -171,13 +171,13 @@ namespace FontManagerClient.FENVINO_WebClient
                 || arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2)
             )
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejected;
             }
             else if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
             }

@@ -55,7 +55,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strErrorCode = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: Import Start: Start\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: Import Start: Start\r\n"));
 
             strErrorCode = FENVINO1_Import_Start_ConnectServer();
             if (strErrorCode != ERRORCODE_OK)
@@ -85,7 +85,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return strErrorCode;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: Import Start: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: Import Start: Done\r\n"));
 
             return ERRORCODE_OK;
         }
@@ -95,9 +95,9 @@ namespace FontManagerClient.FENVINO_WebClient
             // Cleared first so a failed connect never leaves the previous call's response behind.
             strResponse = string.Empty;
 
-            string strMemberId = SYNODEX_UserInfo.strMemberId;
-            string strMemberPwEnaB64 = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string strDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            string strMemberId = ARAP_UserInfo.strMemberId;
+            string strMemberPwEnaB64 = ARAP_UserInfo.strMemberPwEnaB64;
+            string strDeviceId = ARAP_CurrentDevice.strDeviceId;
             string strClientDate;
             string strClientApVer;
             string strLastMemberEmB64;
@@ -109,7 +109,7 @@ namespace FontManagerClient.FENVINO_WebClient
             curUTC = curUTC.ToUniversalTime();
             strClientDate = curUTC.ToString("yyyyMMddHHmmss");
 
-            strClientApVer = SYNODEX_VersionInfo.strAppFileVersion;
+            strClientApVer = ARAP_VersionInfo.strAppFileVersion;
             strLastMemberEmB64 = strLastMemberEm;
 
             string strPostData;
@@ -128,15 +128,15 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string strResult = string.Empty;
             string strContentType = string.Empty;
-            SYNODEX_WebApi aWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi aWebApi = new ARAP_WebApi();
             string strErrorCode = aWebApi.WA_WebApiPost(out strResult, out strContentType, API_ADDR,
-                SYNODEX_ServerInfo.strWebApiDomain + "/" + API_ADDR, strPostData);
+                ARAP_ServerInfo.strWebApiDomain + "/" + API_ADDR, strPostData);
 
             // An empty body counts as a connection failure even when the transport reported
             // success.
-            if ((strErrorCode != SYNODEX_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strResult))
+            if ((strErrorCode != ARAP_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strResult))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
                 return ERRORCODE_Failed_ConnectServer;
             }
 
@@ -159,7 +159,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_GetResult;
             }
 
@@ -167,7 +167,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // rather than ServerRejected.
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
 
@@ -175,7 +175,7 @@ namespace FontManagerClient.FENVINO_WebClient
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected1) ||
                 arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejected;
             }
 
@@ -183,7 +183,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // error_code leaves it null and Equals throws here.
             if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
             }
 
@@ -204,10 +204,10 @@ namespace FontManagerClient.FENVINO_WebClient
                     // Decodes Base64, decrypts with the two parameter keys, then reads the bytes
                     // as UTF-8. A bad Base64 string or a decryption exception falls to the catch.
                     string strResultTemp = System.Text.Encoding.UTF8.GetString(
-                        SYNODEX_Encryptor.EN_DecryptBytes(
+                        ARAP_Encryptor.EN_DecryptBytes(
                             System.Convert.FromBase64String(strDataEnaB64),
-                            SYNODEX_Parameter.strTeltefenKey,
-                            SYNODEX_Parameter.strTeltefenKey2));
+                            ARAP_Parameter.strTeltefenKey,
+                            ARAP_Parameter.strTeltefenKey2));
 
                     // Decryption that yields no text is treated as a failure, not as an empty
                     // result.
@@ -248,7 +248,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_ParseData;
             }
 
@@ -256,7 +256,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // payload fails here with ParseData.
             if (arResult == null)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n"));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n"));
                 return ERRORCODE_Failed_ParseData;
             }
 

@@ -60,7 +60,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strReturnCode = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR
                 , string.Format("WEB: MemberSync Diff: Start\r\n"));
 
             strReturnCode = FENVINO1_MemberSync_Diff_ConnectServer();
@@ -78,7 +78,7 @@ namespace FontManagerClient.FENVINO_WebClient
             strReturnCode = FENVINO1_MemberSync_Diff_ParseData();
             if (strReturnCode != ERRORCODE_OK) { return strReturnCode; }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR
                 , string.Format("WEB: MemberSync Diff: Done\r\n"));
             return ERRORCODE_OK;
         }
@@ -88,14 +88,14 @@ namespace FontManagerClient.FENVINO_WebClient
             strResponse = string.Empty;
 
             // API Request
-            string strMyMemberId = SYNODEX_UserInfo.strMemberId;
-            string strMyMemberPwEnaB64 = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string strDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            string strMyMemberId = ARAP_UserInfo.strMemberId;
+            string strMyMemberPwEnaB64 = ARAP_UserInfo.strMemberPwEnaB64;
+            string strDeviceId = ARAP_CurrentDevice.strDeviceId;
 
             DateTime dt = DateTime.Now;
             dt = dt.ToUniversalTime();
             string strClientDate = dt.ToString("yyyyMMddHHmmss"); // "20160921012500"
-            string strClientApVer = SYNODEX_VersionInfo.strAppFileVersion;
+            string strClientApVer = ARAP_VersionInfo.strAppFileVersion;
             
             string strModifiedDate = this.strModifiedDate;
 
@@ -110,13 +110,13 @@ namespace FontManagerClient.FENVINO_WebClient
             // API Processing
             string strResultText = string.Empty;
             string strResultCType = string.Empty;
-            SYNODEX_WebApi objWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi objWebApi = new ARAP_WebApi();
             string strReturnCode = objWebApi.WA_WebApiPost(out strResultText, out strResultCType
-                , API_ADDR, SYNODEX_ServerInfo.strWebApiDomain + "/" + API_ADDR
+                , API_ADDR, ARAP_ServerInfo.strWebApiDomain + "/" + API_ADDR
                 , strRequestData);
 
             // Response check
-            if (strReturnCode != SYNODEX_WebApi.ERRORCODE_OK
+            if (strReturnCode != ARAP_WebApi.ERRORCODE_OK
                 || string.IsNullOrEmpty(strResultText))
             {
                 // No warning is logged for a connect failure here, unlike the parse failures.
@@ -137,14 +137,14 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_GetResult;
             }
 
             if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
             }
@@ -168,9 +168,9 @@ namespace FontManagerClient.FENVINO_WebClient
                     // Decryption uses both the shared parameter key and the per-device key, so a
                     // result encrypted for another device fails here.
                     string strDecText = System.Text.Encoding.UTF8.GetString(
-                        SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEncB64)
-                        , SYNODEX_Parameter.strTeltefenKey
-                        , SYNODEX_DeviceInfo.strDeviceKey));
+                        ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEncB64)
+                        , ARAP_Parameter.strTeltefenKey
+                        , ARAP_DeviceInfo.strDeviceKey));
                     if (!string.IsNullOrEmpty(strDecText))
                     {
                         this.strResult = strDecText;
@@ -211,7 +211,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_ParseData;
             }
@@ -219,7 +219,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // without an exception.
             if (arResult == null)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Parse data failed\r\n"));
                 return ERRORCODE_Failed_ParseData;
             }

@@ -54,7 +54,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strErrorCode = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: CU Get: Start\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: CU Get: Start\r\n"));
 
             strErrorCode = FENVINO1_Update_Info_ConnectServer();
             if (strErrorCode != ERRORCODE_OK)
@@ -74,16 +74,16 @@ namespace FontManagerClient.FENVINO_WebClient
                 FENVINO1_Update_Info_ParseErrorMsg();
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: CU Get: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: CU Get: Done\r\n"));
 
             return ERRORCODE_OK;
         }
 
         private string FENVINO1_Update_Info_ConnectServer()
         {
-            string strMemberId = SYNODEX_UserInfo.strMemberId;
-            string strMemberPwEnaB64 = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string strDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            string strMemberId = ARAP_UserInfo.strMemberId;
+            string strMemberPwEnaB64 = ARAP_UserInfo.strMemberPwEnaB64;
+            string strDeviceId = ARAP_CurrentDevice.strDeviceId;
             string strClientDate;
             string strClientApVer;
             string strDeviceOs;
@@ -95,10 +95,10 @@ namespace FontManagerClient.FENVINO_WebClient
             curUTC = curUTC.ToUniversalTime();
             strClientDate = curUTC.ToString("yyyyMMddHHmmss");
 
-            strClientApVer = SYNODEX_VersionInfo.strAppFileVersion;
-            strDeviceOs = SYNODEX_CurrentDevice.strDeviceOs;
-            strDeviceOsVersion = SYNODEX_CurrentDevice.strDeviceOsVersion;
-            strLanguageCode = SYNODEX_UserConfig.strLanguageCode;
+            strClientApVer = ARAP_VersionInfo.strAppFileVersion;
+            strDeviceOs = ARAP_CurrentDevice.strDeviceOs;
+            strDeviceOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
+            strLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             string strPostData;
             strPostData =
@@ -114,21 +114,21 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string strResult = string.Empty;
             string strContentType = string.Empty;
-            SYNODEX_WebApi aWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi aWebApi = new ARAP_WebApi();
             string strErrorCode = aWebApi.WA_WebApiPost(out strResult, out strContentType, API_ADDR,
-                SYNODEX_ServerInfo.strWebApiDomain + "/" + API_ADDR, strPostData);
+                ARAP_ServerInfo.strWebApiDomain + "/" + API_ADDR, strPostData);
 
             // A server 500 is checked first so it gets its own code instead of the generic connect
             // failure.
-            if (strErrorCode == SYNODEX_WebApi.ERRORCODE_FAILED_Server500)
+            if (strErrorCode == ARAP_WebApi.ERRORCODE_FAILED_Server500)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
                 return ERRORCODE_Failed_Server500;
             }
 
-            if (strErrorCode != SYNODEX_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResult))
+            if (strErrorCode != ARAP_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResult))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
                 return ERRORCODE_Failed_ConnectServer;
             }
 
@@ -144,7 +144,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // fails before deserializing. A null content type throws here.
             if (!strContentType.ToLower().Contains("json"))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Response format incorrect\r\n"));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Response format incorrect\r\n"));
                 return ERRORCODE_Failed_ContentType;
             }
 
@@ -157,7 +157,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_GetResult;
             }
 
@@ -165,19 +165,19 @@ namespace FontManagerClient.FENVINO_WebClient
             // client code.
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerDatabaseUnavailable;
             }
 
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogOutNow))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server requires log out now\r\n"));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server requires log out now\r\n"));
                 return ERRORCODE_Failed_LogOutNow;
             }
 
             if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
 
                 return ERRORCODE_Failed_ServerRejected;
             }
@@ -205,14 +205,14 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse format failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_ParseData;
             }
 
             // A JSON "null" or empty text gives null here without throwing.
             if (arErrorMsg == null)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n"));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse data failed\r\n"));
                 return ERRORCODE_Failed_ParseData;
             }
 

@@ -83,8 +83,8 @@ namespace FontManagerClient.FENVINO_WebClient
             String strResultO = String.Empty;
             String strRawContentO = String.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(
-                SYNODEX_Logger.LogLevel.INFOR,
+            ARAP_Logger.LG_AddLibLog(
+                ARAP_Logger.LogLevel.INFOR,
                 String.Format("WEB: Log in{0}", Environment.NewLine));
 
             // ---------------------- [ 1 ] Connect server ----------------------
@@ -153,10 +153,10 @@ namespace FontManagerClient.FENVINO_WebClient
                 String strMemberPw = API_SAMPLE_ParameterMemberPw;
                 // The sample password is encrypted with the same key pair that step 3 uses to
                 // decrypt the server's result.
-                strMemberPwEnaB64I = Convert.ToBase64String(SYNODEX_Encryptor.EN_EncryptBytes(
+                strMemberPwEnaB64I = Convert.ToBase64String(ARAP_Encryptor.EN_EncryptBytes(
                     Encoding.UTF8.GetBytes(strMemberPw),
-                    SYNODEX_Parameter.strTeltefenKey,
-                    SYNODEX_Parameter.strTeltefenKey2));
+                    ARAP_Parameter.strTeltefenKey,
+                    ARAP_Parameter.strTeltefenKey2));
                 strDeviceNickNameI = API_SAMPLE_ParameterDeviceNickName;
             }
 
@@ -165,15 +165,15 @@ namespace FontManagerClient.FENVINO_WebClient
             strJsonResponse = String.Empty;
             String strMemberEm = strMemberEmI;
             String strMemberPwEncryptedB64 = strMemberPwEnaB64I;
-            String strDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            String strDeviceId = ARAP_CurrentDevice.strDeviceId;
             // The date is taken in UTC and written as fourteen digits with no separators, in year,
             // month, day, hour, minute, second order.
             String strClientDate = DateTime.Now.ToUniversalTime().ToString("yyyyMMddHHmmss");
-            String strClientApVer = SYNODEX_VersionInfo.strAppVersion;
-            String strDeviceName = SYNODEX_CurrentDevice.strDeviceName;
+            String strClientApVer = ARAP_VersionInfo.strAppVersion;
+            String strDeviceName = ARAP_CurrentDevice.strDeviceName;
             String strDeviceNickName = strDeviceNickNameI;
-            String strDeviceOsVersion = SYNODEX_CurrentDevice.strDeviceOsVersion;
-            String strLanguageCode = SYNODEX_UserConfig.strLanguageCode;
+            String strDeviceOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
+            String strLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             String strParamPostData =
                 API_REQUEST_NAME_ClientDate + "=" + strClientDate + "&" +
@@ -188,11 +188,11 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // Send Query
             //-----------
-            SYNODEX_WebApi web = new SYNODEX_WebApi();
+            ARAP_WebApi web = new ARAP_WebApi();
             Int32 iRtnRes = web.WA_WebApiPost(out strJsonResponse, API_ADDR, strParamPostData);
             // A call that reports success but returns an empty body is still counted as a
             // connection failure, so step 2 never receives an empty string.
-            if (iRtnRes != SYNODEX_WebApi.ERRORCODE_OK || String.IsNullOrEmpty(strJsonResponse))
+            if (iRtnRes != ARAP_WebApi.ERRORCODE_OK || String.IsNullOrEmpty(strJsonResponse))
             {
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -207,7 +207,7 @@ namespace FontManagerClient.FENVINO_WebClient
             strResult = String.Empty;
 
             // Convert json response to xml
-            XmlDocument xmlJson = SYNODEX_Json.JS_JsonStrToXmlTree(strJsonResponse);
+            XmlDocument xmlJson = ARAP_Json.JS_JsonStrToXmlTree(strJsonResponse);
             // This catches both a conversion that failed and one that produced an empty tree.
             // Either case makes step 2 stop before indexing ChildNodes[0].
             if (xmlJson == null || xmlJson.ChildNodes.Count == 0)
@@ -237,14 +237,14 @@ namespace FontManagerClient.FENVINO_WebClient
             // of ERRORCODE_Failed_LogInRejected (-7).
             if (strErrorCode == "116" || strErrorCode == "118")
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, String.Format("WEB: Server ErrorCode {0}{1}", strErrorCode, Environment.NewLine));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, String.Format("WEB: Server ErrorCode {0}{1}", strErrorCode, Environment.NewLine));
                 return ERRORCODE_Failed_LogInRejected;
             }
 
             // If server processed failed, return the reason to main program.
             if (strErrorCode != API_RESPONSE_VALUE_SafeErrorCode)
             {
-                SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.WARNI, String.Format("WEB: Server ErrorCode {0}{1}", strErrorCode, Environment.NewLine));
+                ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, String.Format("WEB: Server ErrorCode {0}{1}", strErrorCode, Environment.NewLine));
                 return ERRORCODE_Failed_ServerRejected;
             }
 
@@ -268,10 +268,10 @@ namespace FontManagerClient.FENVINO_WebClient
             }
 
             // Decode the base64 [result] and decrypt it to csv text
-            Byte[] objDataByte = SYNODEX_Encryptor.EN_DecryptBytes(
+            Byte[] objDataByte = ARAP_Encryptor.EN_DecryptBytes(
                 Convert.FromBase64String(strDataEnaB64),
-                SYNODEX_Parameter.strTeltefenKey,
-                SYNODEX_Parameter.strTeltefenKey2);
+                ARAP_Parameter.strTeltefenKey,
+                ARAP_Parameter.strTeltefenKey2);
             strData = Encoding.UTF8.GetString(objDataByte);
 
             // An empty plaintext is treated as a decryption failure, so step 4 always receives
@@ -321,25 +321,25 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // Store and save client key
             //--------------------------
-            SYNODEX_UserInfo.strMemberEm = strInputMemberEm;
+            ARAP_UserInfo.strMemberEm = strInputMemberEm;
             // The email, encrypted password and nickname stored here are the caller's inputs, not
             // the sample parameters, even when FLAG_SampleData_Parameters is on.
-            SYNODEX_UserInfo.strMemberId = strMemberId;
-            SYNODEX_UserInfo.strMemberPwEnaB64 = strInputMemberPwEnaB64;
-            SYNODEX_UserInfo.strDeviceNickName = strInputDeviceNickName;
+            ARAP_UserInfo.strMemberId = strMemberId;
+            ARAP_UserInfo.strMemberPwEnaB64 = strInputMemberPwEnaB64;
+            ARAP_UserInfo.strDeviceNickName = strInputDeviceNickName;
 
             // The device key from the server is saved together with the identifiers of the current
             // device, so later code can tell which Windows install and device it was issued to.
-            SYNODEX_DeviceInfo.strDeviceKey = strClientKey;
-            SYNODEX_DeviceInfo.strLastWindowsId = SYNODEX_CurrentDevice.strWindowsId;
-            SYNODEX_DeviceInfo.strLastDeviceName = SYNODEX_CurrentDevice.strDeviceName;
-            SYNODEX_DeviceInfo.strLastDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            ARAP_DeviceInfo.strDeviceKey = strClientKey;
+            ARAP_DeviceInfo.strLastWindowsId = ARAP_CurrentDevice.strWindowsId;
+            ARAP_DeviceInfo.strLastDeviceName = ARAP_CurrentDevice.strDeviceName;
+            ARAP_DeviceInfo.strLastDeviceId = ARAP_CurrentDevice.strDeviceId;
             // Both times are in UTC and come from two separate reads of the clock, so they can
             // differ by a few ticks.
-            SYNODEX_DeviceInfo.dtOneWayClientTime = DateTime.Now.ToUniversalTime();
-            SYNODEX_DeviceInfo.dtLastConnectClientTime = DateTime.Now.ToUniversalTime();
+            ARAP_DeviceInfo.dtOneWayClientTime = DateTime.Now.ToUniversalTime();
+            ARAP_DeviceInfo.dtLastConnectClientTime = DateTime.Now.ToUniversalTime();
 
-            SYNODEX_AppConfig.strCurrentMemberEm = strInputMemberEm;
+            ARAP_AppConfig.strCurrentMemberEm = strInputMemberEm;
 
             return ERRORCODE_OK;
         }

@@ -96,7 +96,7 @@ namespace FontManagerClient.FENVINO_WebClient
             string strResult = string.Empty;
 
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WEB: LogIn: Start\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WEB: LogIn: Start\r\n");
 
             // 連線
             strResult = FENVINO1_User_LogIn_ConnectServer();
@@ -136,7 +136,7 @@ namespace FontManagerClient.FENVINO_WebClient
 
 
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, $"WEB: LogIn: Done\r\n");
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, $"WEB: LogIn: Done\r\n");
 
 
             return ERRORCODE_OK;
@@ -155,16 +155,16 @@ namespace FontManagerClient.FENVINO_WebClient
 
             var request_MemberEm = strMemberEm;
             var request_MemberPw = strMemberPwEnaB64;
-            var request_DeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            var request_DeviceId = ARAP_CurrentDevice.strDeviceId;
             // Client time in UTC with no separators. Example: 5 Mar 2024 14:07:09 UTC becomes
             // "20240305140709".
             var request_ClientDate = DateTime.Now.ToUniversalTime().ToString("yyyyMMddHHmmss");
-            var request_ClientApVer = SYNODEX_VersionInfo.strAppFileVersion;
-            var request_DeviceName = SYNODEX_CurrentDevice.strDeviceName;
+            var request_ClientApVer = ARAP_VersionInfo.strAppFileVersion;
+            var request_DeviceName = ARAP_CurrentDevice.strDeviceName;
             var request_DeviceNickName = strDeviceNickName;
-            var request_DeviceOsVersion = SYNODEX_CurrentDevice.strDeviceOsVersion;
-            var request_LanguageCode = SYNODEX_UserConfig.strLanguageCode;
-            var request_LastMemberEm = SYNODEX_Import.strLastMemberEm;
+            var request_DeviceOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
+            var request_LanguageCode = ARAP_UserConfig.strLanguageCode;
+            var request_LastMemberEm = ARAP_Import.strLastMemberEm;
 
             // The field order is fixed, with ten pairs joined by '&' and no trailing '&'.
             var strRequest = $"{API_REQUEST_NAME_MemberEm}={request_MemberEm}&"
@@ -183,17 +183,17 @@ namespace FontManagerClient.FENVINO_WebClient
             // 呼叫 API 並取得回傳值
             string strResponse = string.Empty;
             string strContentType = string.Empty;
-            SYNODEX_WebApi apiWeb1 = new SYNODEX_WebApi();
+            ARAP_WebApi apiWeb1 = new ARAP_WebApi();
             var num1 = apiWeb1.WA_WebApiPost(out strResponse, out strContentType, API_ADDR,
-                                     $"{SYNODEX_ServerInfo.strWebApiDomain}/{API_ADDR}", strRequest);
+                                     $"{ARAP_ServerInfo.strWebApiDomain}/{API_ADDR}", strRequest);
 
 
 
 
             // Logs the WebApi code, so a transport failure can be told apart from an empty body.
-            if (num1 != SYNODEX_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResponse))
+            if (num1 != ARAP_WebApi.ERRORCODE_OK || string.IsNullOrEmpty(strResponse))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Connecting. Err={num1}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Connecting. Err={num1}\r\n");
                 return ERRORCODE_Failed_ConnectServer;
             }
 
@@ -219,7 +219,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception ex1)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse response failed. Err={ex1.Message}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse response failed. Err={ex1.Message}\r\n");
                 return ERRORCODE_Failed_GetResult;
             }
 
@@ -227,24 +227,24 @@ namespace FontManagerClient.FENVINO_WebClient
             // The error_code field must be present, because Equals is called on it directly.
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected1)
              || arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejected;
             }
             if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected_AccountStatus))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejected_AccountStatus;
             }
             // Only the exact string "0" passes. "00" or " 0" would be treated as rejected.
             if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_ServerRejected;
             }
 
@@ -270,14 +270,14 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception ex1)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed. Err={ex1.Message}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed. Err={ex1.Message}\r\n");
                 return ERRORCODE_Failed_ParseData;
             }
 
 
             if (arErrorMsg == null)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse data failed\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse data failed\r\n");
                 return ERRORCODE_Failed_ParseData;
             }
 
@@ -299,7 +299,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 {
                     // Base64-decodes, decrypts with the two parameter keys, then reads the bytes
                     // as UTF-8. Bad Base64 or a decrypt exception falls to the catch below.
-                    string strData = Encoding.UTF8.GetString(SYNODEX_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEnaB64), SYNODEX_Parameter.strTeltefenKey, SYNODEX_Parameter.strTeltefenKey2));
+                    string strData = Encoding.UTF8.GetString(ARAP_Encryptor.EN_DecryptBytes(Convert.FromBase64String(strDataEnaB64), ARAP_Parameter.strTeltefenKey, ARAP_Parameter.strTeltefenKey2));
                     // A decrypt that yields no text is treated as a failure, not as empty data.
                     if (string.IsNullOrEmpty(strData))
                     {
@@ -348,14 +348,14 @@ namespace FontManagerClient.FENVINO_WebClient
                     string[] arrStr1 = strResult.Split(new char[] { ',' }, 2);
                     if (arrStr1.Length < 2)
                     {
-                        SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed\r\n");
+                        ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed\r\n");
                         return ERRORCODE_Failed_ParseData;
                     }
                     // Both parts must be non-empty, so ",k" and "12," are rejected.
                     if (string.IsNullOrEmpty(arrStr1[0])
                      || string.IsNullOrEmpty(arrStr1[1]))
                     {
-                        SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed\r\n");
+                        ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed\r\n");
                         return ERRORCODE_Failed_ParseData;
                     }
                     // In the comma format, member_mode and last_device_key stay null.
@@ -369,7 +369,7 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception ex1)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed. Err={ex1.Message}\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse format failed. Err={ex1.Message}\r\n");
                 return ERRORCODE_Failed_ParseData;
             }
 
@@ -377,7 +377,7 @@ namespace FontManagerClient.FENVINO_WebClient
             // throw.
             if (arResult == null)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, $"WEB: Parse data failed\r\n");
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Parse data failed\r\n");
                 return ERRORCODE_Failed_ParseData;
             }
 

@@ -37,7 +37,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strErrorCode = string.Empty;
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: LogOut: Start\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: LogOut: Start\r\n"));
 
             // Connect
             strErrorCode = FENVINO1_UserLogOut_ConnectServer();
@@ -52,7 +52,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return strErrorCode;
             }
 
-            SYNODEX_Logger.LG_AddLibLog(SYNODEX_Logger.LogLevel.INFOR, string.Format("WEB: LogOut: Done\r\n"));
+            ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.INFOR, string.Format("WEB: LogOut: Done\r\n"));
 
             return ERRORCODE_OK;
         }
@@ -61,9 +61,9 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             strResponse = string.Empty;
 
-            string strMemberId = SYNODEX_UserInfo.strMemberId;
-            string strMemberPwEnaB64 = SYNODEX_UserInfo.strMemberPwEnaB64;
-            string strDeviceId = SYNODEX_CurrentDevice.strDeviceId;
+            string strMemberId = ARAP_UserInfo.strMemberId;
+            string strMemberPwEnaB64 = ARAP_UserInfo.strMemberPwEnaB64;
+            string strDeviceId = ARAP_CurrentDevice.strDeviceId;
             string strClientDate;
             string strClientApVer;
 
@@ -72,7 +72,7 @@ namespace FontManagerClient.FENVINO_WebClient
             curUTC = curUTC.ToUniversalTime();
             strClientDate = curUTC.ToString("yyyyMMddHHmmss");
 
-            strClientApVer = SYNODEX_VersionInfo.strAppFileVersion;
+            strClientApVer = ARAP_VersionInfo.strAppFileVersion;
 
             string strPostData;
 
@@ -86,12 +86,12 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string strResult = string.Empty;
             string strContentType = string.Empty;
-            SYNODEX_WebApi aWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi aWebApi = new ARAP_WebApi();
             string strErrorCode = aWebApi.WA_WebApiPost(out strResult, out strContentType, API_ADDR,
-                SYNODEX_ServerInfo.strWebApiDomain + "/" + API_ADDR, strPostData);
+                ARAP_ServerInfo.strWebApiDomain + "/" + API_ADDR, strPostData);
 
             // No log is written on a connect failure, unlike the sibling calls.
-            if ((strErrorCode != SYNODEX_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strResult))
+            if ((strErrorCode != ARAP_WebApi.ERRORCODE_OK) || string.IsNullOrEmpty(strResult))
             {
                 return ERRORCODE_Failed_ConnectServer;
             }
@@ -113,14 +113,14 @@ namespace FontManagerClient.FENVINO_WebClient
             }
             catch (Exception e)
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message));
                 return ERRORCODE_Failed_GetResult;
             }
 
             // Only "0" counts as success. A null error_code throws here and is not caught.
             if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
             }
 

@@ -1,6 +1,6 @@
 using System;
-using static FontManagerClient.SYNODEX_FlowWebAnalysis;
-using static FontManagerClient.SYNODEX_WebAnalysis;
+using static FontManagerClient.ARAP_FlowWebAnalysis;
+using static FontManagerClient.ARAP_WebAnalysis;
 
 namespace FontManagerClient.FENVINO_WebClient
 {
@@ -39,7 +39,7 @@ namespace FontManagerClient.FENVINO_WebClient
         {
             string strErrorCode = string.Empty;
 
-            if (String.IsNullOrEmpty(SYNODEX_ServerInfo.strAnalysisUrl))
+            if (String.IsNullOrEmpty(ARAP_ServerInfo.strAnalysisUrl))
             {
                 return ERRORCODE_OK;
             }
@@ -86,15 +86,15 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string strResult = string.Empty;
             string strContentType = string.Empty;
-            SYNODEX_WebApi aWebApi = new SYNODEX_WebApi();
+            ARAP_WebApi aWebApi = new ARAP_WebApi();
 
             string strErrorCode = aWebApi.WA_WebApiPostAnalysis(out strResult, out strContentType, API_ADDR,
-                SYNODEX_ServerInfo.strAnalysisUrl, strPostData);
+                ARAP_ServerInfo.strAnalysisUrl, strPostData);
 
             // Unlike the other calls, an empty response body is accepted as success here.
-            if ((strErrorCode != SYNODEX_WebApi.ERRORCODE_OK))
+            if ((strErrorCode != ARAP_WebApi.ERRORCODE_OK))
             {
-                SYNODEX_Logger.LG_AddLibLogN(SYNODEX_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Connecting. Err={0}\r\n", strErrorCode));
                 return ERRORCODE_Failed_ConnectServer;
             }
 
