@@ -682,7 +682,7 @@ namespace FontManagerClient
                     !string.IsNullOrEmpty(strShareCode))
                 {
                     ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowST: Open IPG Window\r\n"));
-                    App.wdPgImportWindow = new OBVERO_PgImportWindow() { strShareCode = strShareCode };
+                    App.wdPgImportWindow = new OBVERO_ImportPortableGroupWindow() { strShareCode = strShareCode };
                     App.wdPgImportWindow.Owner = App.wdMainWindow;
                     var bResultIpg = App.wdPgImportWindow.ShowDialog();
                     ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowST: Close IPG Window\r\n"));
@@ -691,7 +691,7 @@ namespace FontManagerClient
                     if (bResultIpg == true &&
                         !string.IsNullOrEmpty(App.wdPgImportWindow.strShareCode))
                     {
-                        if (App.wdPgImportWindow.emImportMode == OBVERO_PgImportWindow.ImportMode.Follow)
+                        if (App.wdPgImportWindow.emImportMode == OBVERO_ImportPortableGroupWindow.ImportMode.Follow)
                         {
                             var strQueueState = ARAP_FlowSequentialDispatcher.FW_GetStatus();
                             ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "FlowST: Raise FlowPGF,\t" + strQueueState);
@@ -699,7 +699,7 @@ namespace FontManagerClient
                             ARAP_FlowSequentialDispatcher.flowQueue.Add(new ARAP_FlowSequentialDispatcher.FlowQueueItem(
                                 ARAP_FlowSequentialDispatcher.FlowName.PortableGroupFollow, new object[] { App.wdPgImportWindow.strShareCode }));
                         }
-                        else if (App.wdPgImportWindow.emImportMode == OBVERO_PgImportWindow.ImportMode.Copy)
+                        else if (App.wdPgImportWindow.emImportMode == OBVERO_ImportPortableGroupWindow.ImportMode.Copy)
                         {
                             var strQueueState = ARAP_FlowSequentialDispatcher.FW_GetStatus();
                             ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "FlowST: Raise FlowPGP,\t" + strQueueState);

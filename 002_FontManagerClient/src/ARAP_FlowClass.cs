@@ -176,8 +176,8 @@ namespace FontManagerClient
             ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("FlowED: Start\r\n"));
             ARAP_FlowSequentialDispatcher.fnCurrentRunning = (booIsUpdateN == true) 
-                ? ARAP_FlowSequentialDispatcher.FlowName.AppUpdateClose 
-                : ARAP_FlowSequentialDispatcher.FlowName.AppNormalClose;
+                ? ARAP_FlowSequentialDispatcher.FlowName.AppCloseAndUpdate 
+                : ARAP_FlowSequentialDispatcher.FlowName.AppClose;
 
             ARAP_Timer.DT_StopAllTimer();
             // Special Timer

@@ -28,7 +28,7 @@ namespace FontManagerClient
         {
             public FlowName name;
             public object[] arguments;
-            public FlowQueueItem(FlowName nameNew, object[] argumentsNew)
+            public FlowQueueItem(FlowName nameNew, params object[] argumentsNew)
             {
                 name = nameNew;
                 arguments = argumentsNew;

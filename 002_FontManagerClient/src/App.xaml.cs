@@ -44,7 +44,7 @@ namespace FontManagerClient
         public static OBVERO_FeedbackWindow wdFeedbackWindow;
         public static OBVERO_MessageOkLinkWindow wdMessageWindow;
         public static OBVERO_PgShareWindow wdPgShareWindow;
-        public static OBVERO_PgImportWindow wdPgImportWindow;
+        public static OBVERO_ImportPortableGroupWindow wdPgImportWindow;
 
         // 2025-02-20: Get a random CID for individual uploading log file.
         public static string strRandomCid = string.Empty;

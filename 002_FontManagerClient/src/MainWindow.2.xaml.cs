@@ -14,9 +14,7 @@ using System.Windows.Threading;
 using System.Windows.Media;
 using System.Windows.Interop;
 using System.Timers;
-using ManagedWinapi.Windows;
 
-using FontCollection = System.Collections.Generic.List<FontManagerClient.Font>;
 using System.IO.Compression;
 using System.Windows.Documents;
 

@@ -6,9 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using static ARAP_NewsList;
-using static ARAP_Balloon;
-using static ARAP_Timer;
+using static FontManagerClient.ARAP_NewsList;
+using static FontManagerClient.ARAP_Balloon;
+using static FontManagerClient.ARAP_Timer;
 
 namespace FontManagerClient {
     public partial class OBVERO_BalloonWindow : Window {

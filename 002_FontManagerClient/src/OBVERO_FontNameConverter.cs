@@ -9,8 +9,6 @@ using System.Windows.Interop;
 using System.Windows.Media.Effects;
 
 using System.Linq;
-using AR;
-using ARAP;
 
 namespace FontManagerClient
 {

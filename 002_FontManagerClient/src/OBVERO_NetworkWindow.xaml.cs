@@ -1,12 +1,12 @@
 using System.Windows.Controls;
 using System.Windows;
-using static ARAP_UserConfig;
-using static ARAP_AppConfig;
-using static ARAP_Path;
-using static ARAP_ServerInfo;
-using static ARAP_Parameter;
-using static ARAP_Logger;
-using static ARAP_WebApi;
+using static FontManagerClient.ARAP_UserConfig;
+using static FontManagerClient.ARAP_AppConfig;
+using static FontManagerClient.ARAP_Path;
+using static FontManagerClient.ARAP_ServerInfo;
+using static FontManagerClient.ARAP_Parameter;
+using static FontManagerClient.ARAP_Logger;
+using static FontManagerClient.ARAP_WebApi;
 namespace FontManagerClient {
     public partial class OBVERO_NetworkWindow : Window {
         /// <summary>

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Navigation;
 using System.Diagnostics;
-using AR;
-using ARAP;
 
 namespace FontManagerClient
 {

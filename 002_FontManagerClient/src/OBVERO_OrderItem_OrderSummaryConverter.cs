@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Data;
 using Microsoft.Win32;
 using System.Globalization;
-using AR;
-using ARAP;
 
 namespace FontManagerClient
 {

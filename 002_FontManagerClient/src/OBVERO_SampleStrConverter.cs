@@ -4,7 +4,6 @@ using System.Windows.Data;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
-using FontManagerClient.ServiceReference1;
 
 namespace FontManagerClient
 {
