@@ -682,7 +682,7 @@ namespace FontManagerClient
                     !string.IsNullOrEmpty(strShareCode))
                 {
                     ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowST: Open IPG Window\r\n"));
-                    App.wdPgImportWindow = new OBVERO_ImportPortableGroupWindow() { strShareCode = strShareCode };
+                    App.wdPgImportWindow = new OBVERO_ImportPortableGroupWindow(strShareCode) { strShareCode = strShareCode };
                     App.wdPgImportWindow.Owner = App.wdMainWindow;
                     var bResultIpg = App.wdPgImportWindow.ShowDialog();
                     ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowST: Close IPG Window\r\n"));

@@ -60,7 +60,7 @@ namespace FontManagerClient {
             // A failed proxy change is logged but does not stop the save; the OK entry is still
             // logged after it.
             string strRC = WA_SetSystemProxy(booUseSystemProxy);
-            if (strRC != ERRORCODE_OK) {
+            if (strRC != ARAP_WebApi.ERRORCODE_OK) {
                 LG_AddEventLogN(LogLevel.ERROR, 1, "EV: Set proxy: Failed. " + strRC + "\r\n");
             }
             LG_AddEventLogN(LogLevel.INFOR, 1, "EV: Set proxy: OK" + "\r\n");

@@ -67,10 +67,10 @@ namespace FontManagerClient
 
             // The activation runs through the flow queue, and processing starts right after the
             // item is added.
-            ARAP_FlowSequentialDispatcher.flowQueue.Add(new ARAP_FlowSequentialDispatcher.FlowQueueItem(
-                ARAP_FlowSequentialDispatcher.FlowName.Activate, new object[] { strActivation }));
+            ARAP_Flow.flowQueue.Add(new ARAP_Flow.FlowQueueItem(
+                ARAP_Flow.FlowName.Activate, new object[] { strActivation }));
 
-            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            ARAP_Flow.FW_ProcessFlowQueue();
 
             ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "UserEvent: Activate an order: Done\r\n");
 

@@ -1,4 +1,7 @@
 using System;
+using FontManagerClient.SYNODEX_APP;
+using FontManagerClient.SYNODEX_Library;
+using FontManagerClient.SYNODEX_DATA;
 
 namespace FontManagerClient.FENVINO_WebClient
 {

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.XPath;
 /*--------------------------------------------------------------------------*/
+using FontManagerClient.ARAP_Common;
 /*==========================================================================*/
 
 namespace FontManagerClient.FENVINO_WebClient

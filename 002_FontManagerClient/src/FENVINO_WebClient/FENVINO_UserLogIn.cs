@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.Text;
+using FontManagerClient.SYNODEX_FileMethod;
+using FontManagerClient.SYNODEX_Functions;
+using FontManagerClient.SYNODEX_Structures;
 using System.Xml;
 
 namespace FontManagerClient.FENVINO_WebClient
