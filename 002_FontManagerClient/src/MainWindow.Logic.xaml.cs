@@ -321,9 +321,9 @@ namespace FontManagerClient
 
             // 主框架
             UI_MainWindow_Border = CreateNamed<Border>("UI_MainWindow_Border");
-            // Each element is created on its own and only given a name. Setting Name in code does
-            // not register it in the window's name scope, so FindName will not locate these
-            // elements unless they are registered somewhere else.
+            // Each element of the tree InitializeComponent built is given its name here. Setting
+            // Name in code does not register it in the window's name scope, so FindName will not
+            // locate these elements.
             UI_MainWindow = CreateNamed<Grid>("UI_MainWindow");
             UI_MainWindow_MainLayout = CreateNamed<Grid>("UI_MainWindow_MainLayout");
             UI_MainWindow_TitleArea = CreateNamed<Grid>("UI_MainWindow_TitleArea");
@@ -772,11 +772,13 @@ namespace FontManagerClient
         /// <summary>
         /// 创建带名称的元素
         /// </summary>
-        private static T CreateNamed<T>(string name) where T : FrameworkElement, new()
+        private T CreateNamed<T>(string name) where T : FrameworkElement, new()
         {
-            // Only Name is set, and the new element has no parent. It stays out of the visual tree
-            // and out of the name scope until some other code adds it.
-            return new T { Name = name };
+            // InitializeComponent has built the tree: the element already in the field of that
+            // name is named (and so gets its events here); only a missing one is created.
+            T element = GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(this) as T ?? new T();
+            element.Name = name;
+            return element;
         }
     }
 }
