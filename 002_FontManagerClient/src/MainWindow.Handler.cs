@@ -459,8 +459,8 @@ namespace FontManagerClient
         private void EV_MainWindow_LeftArea_UserGroupAddGroupButton_ContextMenu_AddGroupMenuItem_Click(object sender, RoutedEventArgs e)
         {
             string strGroupId;
-            string strLOCERR = ARAP_DataUsage.DU_AddUserGroup(out strGroupId, FindResource("UI_MainWindow_LeftArea_UserGroupAddGroupButton_ContextMenu_AddGroupMenuItem_Str") as string);
-            if (strLOCERR == ARAP_DataUsage.ERRORCODE_OK)
+            ARAP_DataUsage.DU_AddUserGroup(out strGroupId, FindResource("UI_MainWindow_LeftArea_UserGroupAddGroupButton_ContextMenu_AddGroupMenuItem_Str") as string);
+            if (!string.IsNullOrEmpty(strGroupId))
             {
                 ARAP_DataUsage.DU_DisplayUserGroup();
                 UI0_ShowUserGroup(strGroupId);
@@ -470,10 +470,10 @@ namespace FontManagerClient
 
         private void EV_MainWindow_LeftArea_UserGroupAddGroupButton_ContextMenu_ImportGroupMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            App.wdPgImportWindow = new OBVERO_PgImportWindow() { Owner = this };
+            App.wdPgImportWindow = new OBVERO_ImportPortableGroupWindow(string.Empty) { Owner = this };
             if (App.wdPgImportWindow.ShowDialog() == true && !string.IsNullOrEmpty(App.wdPgImportWindow.strShareCode))
             {
-                RaiseFlow(App.wdPgImportWindow.emImportMode == OBVERO_PgImportWindow.ImportMode.Follow ?
+                RaiseFlow(App.wdPgImportWindow.emImportMode == OBVERO_ImportPortableGroupWindow.ImportMode.Follow ?
                           ARAP_FlowSequentialDispatcher.FlowName.PortableGroupFollow : ARAP_FlowSequentialDispatcher.FlowName.PortableGroupCopy,
                           App.wdPgImportWindow.strShareCode);
             }
@@ -628,7 +628,7 @@ namespace FontManagerClient
             int intDay;
             if (!int.TryParse(UI_MainWindow_BodyArea_SettingPage_SettingList_NotifySettingItem_DetailValueTextBox.Text, out intDay) || intDay <= 0)
             {
-                intDay = ARAP_DataUsage.CONSTANT_NotifyDay_Default;
+                intDay = ARAP_Math.MA_NotifyDayStringToInt(ARAP_DataUsage.CONSTANT_NotifyDay_Default.ToString());
             }
             ARAP_DataUsage.arDataUsage.notify_day = (booNotifyNew ? intDay : 0).ToString();
             UI_MainWindow_BodyArea_SettingPage_SettingList_NotifySettingItem_DetailValueTextBox.Text = intDay.ToString();
