@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+namespace FontManager.Tests.WpfWindow
+{
+    // Client, WPF version (builds here, runs on Windows): its start needs every resource key the
+    // code asks for, in each language and theme, and exactly one ServerInfo file beside the exe.
+    public class WpfResourceTests
+    {
+        static readonly string Src = Path.Combine(TestProcess.RepoRoot, "002_FontManagerClient", "src");
+        static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+
+        static HashSet<string> Keys(params string[] files)
+        {
+            return new HashSet<string>(files.SelectMany(f => XDocument.Load(Path.Combine(Src, "OBVERO_Resource", f)).Root
+                .Elements().Select(e => (string)e.Attribute(X + "Key")).Where(k => k != null)));
+        }
+
+        [Fact]
+        public void EveryRequestedKeyIsInEachLanguageAndTheme()
+        {
+            var rx = new Regex("FindResource\\s*\\(\\s*\"([^\"]+)\"\\s*\\)|(?:Static|Dynamic)Resource\\s+([\\w.]+)\\}");
+            var wanted = Directory.GetFiles(Src, "*.*", SearchOption.AllDirectories)
+                .Where(f => (f.EndsWith(".cs") || f.EndsWith(".xaml")) && !f.Contains("App_Code") && !f.Contains("OBVERO_Resource"))
+                .SelectMany(f => rx.Matches(File.ReadAllText(f)).Cast<Match>())
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value)
+                .Where(k => k.StartsWith("UI_")).Distinct().ToList();
+            Assert.True(wanted.Count > 400);
+            foreach (var lang in new[] { "en", "zh-TW", "zh-CN" })
+                foreach (var mode in new[] { "Day", "Night" })
+                {
+                    var have = Keys("OBVERO_ResourceStr." + lang + ".xaml", "OBVERO_ResourceImg_" + mode + ".xaml", "OBVERO_ResourceColor_" + mode + ".xaml");
+                    var other = mode == "Day" ? "Night" : "Day";
+                    var missing = wanted.Where(k => !have.Contains(k) && !k.EndsWith(other) && !k.EndsWith(other + "Mode")).ToList();
+                    Assert.True(missing.Count == 0, lang + "/" + mode + " lacks " + string.Join(", ", missing));
+                }
+        }
+
+        [Fact]
+        public void ExactlyOneServerInfoFileIsShipped()
+        {
+            // ARAP_Path.PA_FindServerInfoFile: files named ServerInfo_* but not *.txt are candidates.
+            var dir = Path.Combine(TestProcess.RepoRoot, "002_FontManagerClient", "ServerInfo");
+            var found = Directory.GetFiles(dir, "ServerInfo_*").Where(f => !f.ToLower().EndsWith(".txt")).ToList();
+            Assert.Single(found);
+            Assert.Equal(5, File.ReadAllLines(found[0]).Length);
+        }
+    }
+}
