@@ -37,6 +37,9 @@ namespace FontManagerClient
             // The element tree first, then names and events on those same elements.
             InitializeComponent();
             InitializeLayout();
+            // Borderless: the title area drags and the edge thumbs resize.
+            WindowStyle = WindowStyle.None;
+            Width = 1200; Height = 760; MinWidth = 960; MinHeight = 600;
 
             // Each navigation page shows while its toggle is checked; with none checked the font
             // page underneath shows.
@@ -236,8 +239,8 @@ namespace FontManagerClient
 
         private void UI_MaximizeWindow()
         {
-            dblWindowNormalLeft = Left; dblWindowNormalTop = Top;
-            dblWindowNormalWidth = Width; dblWindowNormalHeight = Height;
+            dblWindowDefaultLeft = Left; dblWindowDefaultTop = Top;
+            dblWindowDefaultWidth = Width; dblWindowDefaultHeight = Height;
             Rect rcWork = SystemParameters.WorkArea;
             Left = rcWork.Left; Top = rcWork.Top; Width = rcWork.Width; Height = rcWork.Height;
             booWindowMaximized = true;
@@ -245,8 +248,8 @@ namespace FontManagerClient
 
         private void UI_RestoreWindow()
         {
-            Left = dblWindowNormalLeft; Top = dblWindowNormalTop;
-            Width = dblWindowNormalWidth; Height = dblWindowNormalHeight;
+            Left = dblWindowDefaultLeft; Top = dblWindowDefaultTop;
+            Width = dblWindowDefaultWidth; Height = dblWindowDefaultHeight;
             booWindowMaximized = false;
         }
 
@@ -281,8 +284,8 @@ namespace FontManagerClient
         private void EV_MainWindow_BorderThumb_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             ptDpiMouseDownInScreen = PointToScreenDip(e.GetPosition(this));
-            dblWindowDefaultLeft = Left; dblWindowDefaultTop = Top;
-            dblWindowDefaultWidth = ActualWidth; dblWindowDefaultHeight = ActualHeight;
+            dblWindowNormalLeft = Left; dblWindowNormalTop = Top;
+            dblWindowNormalWidth = ActualWidth; dblWindowNormalHeight = ActualHeight;
         }
 
         private void EV_MainWindow_BorderThumb_PreviewMouseMove(object sender, MouseEventArgs e)
@@ -291,10 +294,10 @@ namespace FontManagerClient
             string strName = ((FrameworkElement)sender).Name;
             Point ptNow = PointToScreenDip(e.GetPosition(this));
             double dx = ptNow.X - ptDpiMouseDownInScreen.X, dy = ptNow.Y - ptDpiMouseDownInScreen.Y;
-            if (strName.Contains("West") && dblWindowDefaultWidth - dx >= MinWidth) { Left = dblWindowDefaultLeft + dx; Width = dblWindowDefaultWidth - dx; }
-            if (strName.Contains("East")) Width = Math.Max(MinWidth, dblWindowDefaultWidth + dx);
-            if (strName.Contains("North") && dblWindowDefaultHeight - dy >= MinHeight) { Top = dblWindowDefaultTop + dy; Height = dblWindowDefaultHeight - dy; }
-            if (strName.Contains("South")) Height = Math.Max(MinHeight, dblWindowDefaultHeight + dy);
+            if (strName.Contains("West") && dblWindowNormalWidth - dx >= MinWidth) { Left = dblWindowNormalLeft + dx; Width = dblWindowNormalWidth - dx; }
+            if (strName.Contains("East")) Width = Math.Max(MinWidth, dblWindowNormalWidth + dx);
+            if (strName.Contains("North") && dblWindowNormalHeight - dy >= MinHeight) { Top = dblWindowNormalTop + dy; Height = dblWindowNormalHeight - dy; }
+            if (strName.Contains("South")) Height = Math.Max(MinHeight, dblWindowNormalHeight + dy);
         }
 
         private Point PointToScreenDip(Point ptInWindow)
@@ -367,9 +370,15 @@ namespace FontManagerClient
             }
         }
 
+        /// <summary>
+        /// Shows the counts FL_RefreshStatusFilterNum took on the three status buttons.
+        /// </summary>
         public void UI_RefreshStatusFilterNum()
         {
-            ARAP_FontList.FL_RefreshStatusFilterNum();
+            if (!App.booShowStatusNum) return;
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_AllFontToggleButton.Content = ARAP_FontList.intStatusFilterNum_All.ToString();
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_LoadedFontToggleButton.Content = ARAP_FontList.intStatusFilterNum_Loaded.ToString();
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_NotLoadedFontToggleButton.Content = ARAP_FontList.intStatusFilterNum_Unloaded.ToString();
         }
 
         public void UI_ResetStatusFilter()

@@ -1,4 +1,4 @@
-using System.Windows;
+﻿using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
@@ -14,9 +14,9 @@ namespace FontManagerClient
         {
             // 窗口事件
             Loaded += EV_MainWindow_Loaded;
-            // The window-level handlers are attached before any element exists. Loaded fires only
-            // after the window is shown, so its handler can rely on every field below being
-            // assigned.
+            // The window-level handlers are attached after InitializeComponent built the elements.
+            // Loaded fires only after the window is shown, so its handler can rely on every field
+            // below being assigned.
             Closing += EV_MainWindow_Closing;
             LocationChanged += EV_MainWindow_LocationChanged;
             StateChanged += EV_MainWindow_StateChanged;
