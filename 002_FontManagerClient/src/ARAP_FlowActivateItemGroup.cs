@@ -77,8 +77,11 @@ namespace FontManagerClient
 
             ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwAI: Start\r\n");
 
-            // No work is done here, so the failure branches of the completed handler cannot be
-            // reached from this class.
+            strErrorCode = ARAP_OrderList.OL_ActivateItemGroup(dOrderItem.strActivationStr);
+            if (strErrorCode != ARAP_OrderList.ERRORCODE_OK)
+            {
+                return;
+            }
             strErrorCode = ERRORCODE_OK;
         }
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

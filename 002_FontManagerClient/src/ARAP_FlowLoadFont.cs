@@ -96,7 +96,7 @@ namespace FontManagerClient
                 if (strListFontId_Add.Contains(ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intJobIndex].strFontId) ||
                     strListFontId_Remove.Contains(ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intJobIndex].strFontId))
                 {
-                    if (ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intJobIndex].fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Waiting)
+                    if (ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue[intJobIndex].fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Queuing)
                     {
                         // *清空queue不好，因為queue有特別意義，只能將waiting的job移除.
                         ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.RemoveAt(intJobIndex);
@@ -310,7 +310,7 @@ namespace FontManagerClient
 
                 // The bar shows only while some job is still Waiting or Running. When none are,
                 // the whole queue is cleared so the next batch counts from zero.
-                if (ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Where(x => (x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Waiting || x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Running)).Count() > 0)
+                if (ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Where(x => (x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Queuing || x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Running)).Count() > 0)
                 {
                     int intTotalFinish = ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Where(x => (x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Done || x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Canceled || x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Error)).Count();
                     int intTotalCount = ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Count;

@@ -631,7 +631,7 @@ namespace FontManagerClient
         /// <summary>
         /// The fonts of the selected rows; a selected family row stands for all its fonts.
         /// </summary>
-        public static IEnumerable<string> FL_GetFontIdOfSelectedItems()
+        public static List<string> FL_GetFontIdOfSelectedItems()
         {
             List<string> strListFontId = new List<string>();
             foreach (DisplayedFontListItem dItem in dListDisplayedFont.Where(x => x.isSelected))
@@ -641,7 +641,7 @@ namespace FontManagerClient
                 else
                     strListFontId.Add(dItem.strFontId);
             }
-            return strListFontId.Distinct();
+            return strListFontId.Distinct().ToList();
         }
 
         public static void FL_ExpandFamilyInDFL(int indexParent)

@@ -18,6 +18,9 @@ namespace FontManagerClient
             LOGPIXELSY = 90,
         }
 
+        // AddFontResourceEx flag: the font is for this process only.
+        public const uint FR_PRIVATE = 0x10;
+
         [DllImport("gdi32.dll")]
         public static extern int AddFontResource(string Arg1);
 

@@ -59,6 +59,9 @@ namespace FontManagerClient
         public static readonly string strNameId13Iv = "__IV_1__";
 
         #region MultiLanguage-欲支援的語系
+        public static readonly string strNEWLINE = "\r\n";
+        public static readonly string strNewLine = strNEWLINE;
+
         public static readonly String LANGUAGE_EN = "en";
         public static readonly String LANGUAGE_ZHTW = "zh-TW";
         public static readonly String LANGUAGE_ZHCN = "zh-CN";

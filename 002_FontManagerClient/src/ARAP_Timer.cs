@@ -46,7 +46,7 @@ namespace FontManagerClient
                 if (booWriteLog == true)
                 {
                     string strText = strTimerName + ": Start. CountDown = " + Interval.TotalSeconds.ToString("0.0") + " seconds\r\n";
-                    ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
+                    ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, strText);
                 }
             }
 
@@ -71,7 +71,7 @@ namespace FontManagerClient
                     if (booWriteLog == true)
                     {
                         string strText = strTimerName + ": Pause. CountDown = " + Interval.TotalSeconds.ToString("0.0") + " seconds\r\n";
-                        ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
+                        ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, strText);
                     }
                 }
             }
@@ -93,7 +93,7 @@ namespace FontManagerClient
                     if (booWriteLog == true)
                     {
                         string strText = strTimerName + ": Resume. CountDown = " + Interval.TotalSeconds.ToString("0.0") + " seconds\r\n";
-                        ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
+                        ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, strText);
                     }
                 }
             }
@@ -114,7 +114,7 @@ namespace FontManagerClient
                     if (booWriteLog == true)
                     {
                         string strText = strTimerName + ": Stop\r\n";
-                        ARAP_Logger.LG_AddEventLogN(ARAP_Logger.LogLevel.INFOR, ARAP_Logger.LogFileType.EventLog, strText);
+                        ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, strText);
                     }
                 }
             }

@@ -367,9 +367,9 @@ namespace FontManagerClient
             }
 
             /* 之後，執行動作。 */
-            ARAP_FontLoader.LoadAction loadAction = dItem.intLoaded != dItem.intTotal ? ARAP_FontLoader.LoadAction.Downl :
-                                                                                        ARAP_FontLoader.LoadAction.Uninsta;
-            if (loadAction == ARAP_FontLoader.LoadAction.Downl)
+            ARAP_FontLoader.LoadAction loadAction = dItem.intLoaded != dItem.intTotal ? ARAP_FontLoader.LoadAction.Load :
+                                                                                        ARAP_FontLoader.LoadAction.Unload;
+            if (loadAction == ARAP_FontLoader.LoadAction.Load)
             {
                 ARAP_WebAnalysis.GA_AnalysisEvent("download", "Font", "家族-下載-" + dItem.strItemNameLocal);
             }
@@ -400,8 +400,8 @@ namespace FontManagerClient
             new ARAP_FlowLoadFont()
             {
                 booSave     = true,
-                strListFontId_Add = (loadAction == ARAP_FontLoader.LoadAction.Downl) ? strListPassingFontId : new List<String>(),
-                strListFontId_Remove = (loadAction == ARAP_FontLoader.LoadAction.Downl) ? new List<String>() : strListPassingFontId
+                strListFontId_Add = (loadAction == ARAP_FontLoader.LoadAction.Load) ? strListPassingFontId : new List<String>(),
+                strListFontId_Remove = (loadAction == ARAP_FontLoader.LoadAction.Load) ? new List<String>() : strListPassingFontId
             }.MT_RunFlow();
 
             /* 記錄事件。 */

@@ -443,8 +443,8 @@ namespace FontManagerClient
 
             // intLoaded and intTotal count parts, e.g. 2 of 4 loaded means load, and 4 of 4 means
             // unload.
-            intAction = (MyDFLItem.intLoaded != MyDFLItem.intTotal) ? ARAP_FontLoader.LoadAction.ActionLoad : ARAP_FontLoader.LoadAction.ActionUnload;
-            if (intAction == ARAP_FontLoader.LoadAction.ActionLoad)
+            intAction = (MyDFLItem.intLoaded != MyDFLItem.intTotal) ? ARAP_FontLoader.LoadAction.Load : ARAP_FontLoader.LoadAction.Unload;
+            if (intAction == ARAP_FontLoader.LoadAction.Load)
             {
                 ARAP_WebAnalysis.GA_AnalysisEvent("download", "Font", "單套-下載-" + MyDFLItem.strItemNameLocal);
             }
@@ -471,8 +471,8 @@ namespace FontManagerClient
             ARAP_FlowLoadFont LF_Flow = new ARAP_FlowLoadFont()
             {
                 booSave = true,
-                strListFontId_Add = intAction == ARAP_FontLoader.LoadAction.ActionLoad ? intListFontId : new List<string>(),
-                strListFontId_Remove = intAction == ARAP_FontLoader.LoadAction.ActionLoad ? new List<string>() : intListFontId,
+                strListFontId_Add = intAction == ARAP_FontLoader.LoadAction.Load ? intListFontId : new List<string>(),
+                strListFontId_Remove = intAction == ARAP_FontLoader.LoadAction.Load ? new List<string>() : intListFontId,
             };
             // Runs in parallel; the item's button state is updated by the flow, not here.
             LF_Flow.MT_RunFlow();

@@ -59,7 +59,7 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // Event hits carry action, value, label and class. Page views instead carry page and
             // title. Both share version, cid, tid and type.
-            if (args.emMode == AnalysisMode.Event)
+            if (args.emMode == AnalysisMode.EV)
             {
                 // Values are joined without encoding, so a value holding '&' or '=' will split
                 // into extra fields.
