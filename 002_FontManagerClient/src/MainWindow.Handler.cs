@@ -79,8 +79,18 @@ namespace FontManagerClient
             ARAP_Timer.dTimerShowBalloon = NewTimer("TimerSB", (s, e) => { ARAP_Timer.dTimerShowBalloon.DT_Start(ARAP_Timer.tsShowBalloon_ReShow); UI_ShowBalloon(); });
             ARAP_Timer.dTimerUpdateHint = NewTimer("TimerUH", (s, e) =>
             {
+                // The newer version is offered as the update check does; "later" asks again a day on.
                 ARAP_Timer.dTimerUpdateHint.DT_Stop();
-                if (!booStopAppUpdateNotify) new OBVERO_UpdateWindow() { Owner = this }.Show();
+                if (booStopAppUpdateNotify) return;
+                if (new OBVERO_UpdateWindow() { Owner = this }.ShowDialog() == true)
+                {
+                    ARAP_FlowSequentialDispatcher.flowQueue.Clear();
+                    RaiseFlow(ARAP_FlowSequentialDispatcher.FlowName.AppCloseAndUpdate);
+                }
+                else
+                {
+                    ARAP_Timer.dTimerUpdateHint.DT_Start(ARAP_Timer.tsUpdateHint_RemindLater);
+                }
             });
             ARAP_Timer.dTimerClearCache = NewTimer("TimerCC", (s, e) =>
             {
@@ -356,14 +366,16 @@ namespace FontManagerClient
         }
 
         /// <summary>
-        /// Shows the balloons of the news and expiring lists that are due and not on screen yet.
+        /// Shows the balloons of the news and expiring lists that are due and not on screen yet
+        /// (the expiring list uses the same hint values).
         /// </summary>
         public void UI_ShowBalloon()
         {
             DateTime dtNow = DateTime.Now;
             foreach (ARAP_Balloon.DisplayBalloonItem biItem in ARAP_NewsList.dpBalloonList_News.Concat(ARAP_NewsList.dpBalloonList_Expiring).ToList())
             {
-                if (biItem.booNowDisplaying || biItem.intShowHint <= 0 || dtNow < biItem.dtStartDate || dtNow > biItem.dtEndDate) continue;
+                // Only items still to be hinted (show_hint "yes", not "no" or "yes and done") inside their dates.
+                if (biItem.booNowDisplaying || biItem.intShowHint != ARAP_NewsList.NEWSLIST_VALUE_ShowHint_Yes || dtNow < biItem.dtStartDate || dtNow > biItem.dtEndDate) continue;
                 OBVERO_BalloonWindow bwBalloon = new OBVERO_BalloonWindow(biItem);
                 ARAP_Balloon.bwListBalloonWindow.Add(bwBalloon);
                 bwBalloon.Show();
