@@ -50,6 +50,20 @@ namespace FontManagerClient
             BindPage(UI_MainWindow_BodyArea_MemberPage, UI_MainWindow_BodyArea_NaviBlock_PageControlBlock_MemberPageToggleButton, bvc);
             UI_MainWindow_TopMaskRectangle.Visibility = Visibility.Collapsed;
 
+            // Language box in the order UI_ShowMainLayout selects (each language in its own
+            // writing); sort box in the order of ARAP_FontList.SortMethod, texts from the language.
+            foreach (string strLanguageName in new[] { "繁體中文", "简体中文", "English" })
+            {
+                UI_MainWindow_BodyArea_SettingPage_SettingList_LanguageSettingItem_ValueComboBox.Items.Add(strLanguageName);
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                ComboBoxItem cbiSort = new ComboBoxItem();
+                cbiSort.SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_SortMethodComboBox_Item" + i + "_Str");
+                UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_SortMethodComboBox.Items.Add(cbiSort);
+            }
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_SortMethodComboBox.SelectedIndex = (int)ARAP_FontList.emSortMethod;
+
             MainWindow_NotifyIcon = new System.Windows.Forms.NotifyIcon
             {
                 Icon = System.Drawing.SystemIcons.Application,
