@@ -226,8 +226,8 @@ namespace FontManagerClient
             ShowInTaskbar = true;
             WindowState = WindowState.Normal;
             Rect rcWork = SystemParameters.WorkArea;
-            Left = rcWork.Left + Math.Max(0, (rcWork.Width - ActualWidth) / 2);
-            Top = rcWork.Top + Math.Max(0, (rcWork.Height - ActualHeight) / 2);
+            Left = rcWork.Left + Math.Max(0, (rcWork.Width - Width) / 2);
+            Top = rcWork.Top + Math.Max(0, (rcWork.Height - Height) / 2);
             Activate();
         }
         #endregion
