@@ -68,7 +68,8 @@ namespace FontManagerClient
             public List<string> favorite_font { get; set; }
             public List<string> loaded_font { get; set; }
             /// <summary>
-            /// Fonts that should be loaded once their download ends.
+            /// Fonts whose load failed in the last round of downloads; they are kept off
+            /// loaded_font until a member sync brings them back.
             /// </summary>
             public List<string> wish_font { get; set; }
             public List<ARAP_DataUsage_FileItem> file_list { get; set; }
