@@ -50,8 +50,8 @@ namespace FontManagerClient
             UI_MainWindow_TopArea.MouseLeave += EV_MainWindow_TopArea_MouseLeave;
             UI_MainWindow_TopArea.MouseMove += EV_MainWindow_TopArea_MouseMove;
             UI_MainWindow_TopArea_SearchTextBox = CreateNamed<TextBox>("UI_MainWindow_TopArea_SearchTextBox");
-            // Loaded, GotFocus and LostFocus are wired for the search box, but no text-change
-            // event is. A handler that reacts to typing has to be added here.
+            // Typing searches through the search bar's own handler (OBVERO_TopArea).
+            UI_MainWindow_TopArea_SearchTextBox.TextChanged += new OBVERO_TopArea().EV_SearchBar_KeywordTextBox_TextChanged;
             UI_MainWindow_TopArea_SearchTextBox.Loaded += EV_MainWindow_TopArea_SearchTextBox_Loaded;
             UI_MainWindow_TopArea_SearchTextBox.GotFocus += EV_MainWindow_TopArea_SearchTextBox_GotFocus;
             UI_MainWindow_TopArea_SearchTextBox.LostFocus += EV_MainWindow_TopArea_SearchTextBox_LostFocus;

@@ -19,7 +19,7 @@ namespace FontManagerClient
 
             // Reapplies the current language so the message resources below come out in the user's
             // language.
-            ARAP_UserConfig.UC_SetLanguage(ARAP_UserConfig.strLanguageCode);
+            ARAP_UserConfig.UC_ChangeLanguage(ARAP_UserConfig.strLanguageCode);
 
             string strActivation = string.Empty;
             string strResultCode = ARAP_OrderList.OL_GetActivationStrByOrderIndex(out strActivation, strIndex);
@@ -67,10 +67,11 @@ namespace FontManagerClient
 
             // The activation runs through the flow queue, and processing starts right after the
             // item is added.
-            ARAP_Flow.flowQueue.Add(new ARAP_Flow.FlowQueueItem(
-                ARAP_Flow.FlowName.Activate, new object[] { strActivation }));
+            ARAP_OrderList.DisplayOrderItem dOrderItem = (ARAP_OrderList.DisplayOrderItem)lbStatus.DataContext;
+            ARAP_FlowSequentialDispatcher.flowQueue.Add(new ARAP_FlowSequentialDispatcher.FlowQueueItem(
+                ARAP_FlowSequentialDispatcher.FlowName.Activate, new object[] { dOrderItem, dOrderItem.strOrderStatus }));
 
-            ARAP_Flow.FW_ProcessFlowQueue();
+            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
 
             ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "UserEvent: Activate an order: Done\r\n");
 

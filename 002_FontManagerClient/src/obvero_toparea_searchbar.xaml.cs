@@ -23,7 +23,7 @@ namespace FontManagerClient
         /// This runs on every edit, so each keystroke logs an entry, sends an analytics event and
         /// refreshes the font list with the current text.
         /// </summary>
-        private void EV_SearchBar_KeywordTextBox_TextChanged(object sender, TextChangedEventArgs e)
+        internal void EV_SearchBar_KeywordTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             // 检索关键词
             String strKeyword = ((TextBox)sender).Text;
