@@ -64,6 +64,17 @@ namespace FontManagerClient
             }
             UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_SortMethodComboBox.SelectedIndex = (int)ARAP_FontList.emSortMethod;
 
+            // The font rows take their sample text and size from these two by name (ElementName).
+            NameScope.SetNameScope(this, new NameScope());
+            RegisterName(UI_MainWindow_LeftArea_FontSampleTextBlock_SampleTextComboBox.Name, UI_MainWindow_LeftArea_FontSampleTextBlock_SampleTextComboBox);
+            RegisterName(UI_MainWindow_TopArea_FontSampleSizeBlock_Slider.Name, UI_MainWindow_TopArea_FontSampleSizeBlock_Slider);
+            UI_MainWindow_TopArea_FontSampleSizeBlock_Slider.Minimum = 12;
+            UI_MainWindow_TopArea_FontSampleSizeBlock_Slider.Maximum = 96;
+            UI_MainWindow_TopArea_FontSampleSizeBlock_Slider.Value = 36;
+            UI_MainWindow_TopArea_FontSampleSizeBlock_Slider.IsSnapToTickEnabled = true;
+            UI_MainWindow_TopArea_FontSampleSizeBlock_Slider.Width = 120;
+            UI_MainWindow_TopArea_FontSampleSizeBlock_NumLabel.SetBinding(ContentProperty, new Binding("Value") { Source = UI_MainWindow_TopArea_FontSampleSizeBlock_Slider });
+
             MainWindow_NotifyIcon = new System.Windows.Forms.NotifyIcon
             {
                 Icon = System.Drawing.SystemIcons.Application,
@@ -72,8 +83,41 @@ namespace FontManagerClient
             };
             MainWindow_NotifyIcon.MouseClick += (s, e) => GUI_ShowNormalWindow_ScreenCenter();
 
+            // User groups: a click shows the group, a font drop adds to it, the menu shares or removes it.
+            UI_MainWindow_LeftArea_UserGroupList.PreviewMouseLeftButtonUp += EV_MainWindow_LeftArea_UserGroupList_PreviewMouseButton;
+            UI_MainWindow_LeftArea_UserGroupList.PreviewMouseRightButtonDown += EV_MainWindow_LeftArea_UserGroupList_PreviewMouseButton;
+            UI_MainWindow_LeftArea_UserGroupList.AllowDrop = true;
+            UI_MainWindow_LeftArea_UserGroupList.Drop += EV_MainWindow_LeftArea_UserGroupList_Drop;
+            UI_MainWindow_LeftArea_UserGroupList.ContextMenu = new ContextMenu();
+            UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items.Add(NewMenuItem("UI_MainWindow_LeftArea_UserGroupList_ContextMenu_ShareMenuItem_Str", EV_MainWindow_LeftArea_UserGroupList_ContextMenu_ShareMenuItem_Click));
+            UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items.Add(NewMenuItem("UI_MainWindow_LeftArea_UserGroupList_ContextMenu_CloseMenuItem_Str", (s, e) => UI_RemoveSelectedUserGroup(false)));
+            UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items.Add(NewMenuItem("UI_MainWindow_LeftArea_UserGroupList_ContextMenu_UnfollowMenuItem_Str", (s, e) => UI_RemoveSelectedUserGroup(true)));
+            UI_MainWindow_LeftArea_UserGroupList.ContextMenuOpening += EV_MainWindow_LeftArea_UserGroupList_ContextMenuOpening;
+
+            // The download window opens from the download progress bar; the debug window with Ctrl+Alt+D.
+            UI_MainWindow_BodyArea_FontPage_TotalProgressBar.MouseLeftButtonUp += (s, e) =>
+            {
+                if (OBVERO_DownloadWindow.intWindowNum == 0) { ARAP_Parameter.wdDownloadWindow = new OBVERO_DownloadWindow(); ARAP_Parameter.wdDownloadWindow.Show(); }
+            };
+            PreviewKeyDown += (s, e) =>
+            {
+                if (e.Key == Key.D && Keyboard.Modifiers == (ModifierKeys.Control | ModifierKeys.Alt) && OBVERO_DebugWindow.intWindowNum == 0)
+                {
+                    ARAP_Parameter.wdDebugWindow = new OBVERO_DebugWindow();
+                    ARAP_Parameter.wdDebugWindow.Show();
+                }
+            };
+
             DT_CreateTimers();
             booStopAppUpdateNotify = App.booStopAppUpdateNotify;
+        }
+
+        private static MenuItem NewMenuItem(string strHeaderKey, RoutedEventHandler ehClick)
+        {
+            MenuItem miItem = new MenuItem();
+            miItem.SetResourceReference(HeaderedItemsControl.HeaderProperty, strHeaderKey);
+            miItem.Click += ehClick;
+            return miItem;
         }
 
         private static void BindPage(FrameworkElement fePage, ToggleButton tbPage, IValueConverter bvc)
@@ -513,6 +557,72 @@ namespace FontManagerClient
                           App.wdPgImportWindow.strShareCode);
             }
             App.wdPgImportWindow = null;
+        }
+
+        private static ARAP_GroupList.DisplayGroupItem UI_GroupItemOf(object oSource)
+        {
+            return (oSource as FrameworkElement)?.DataContext as ARAP_GroupList.DisplayGroupItem;
+        }
+
+        private void EV_MainWindow_LeftArea_UserGroupList_PreviewMouseButton(object sender, MouseButtonEventArgs e)
+        {
+            ARAP_GroupList.DisplayGroupItem dGroup = UI_GroupItemOf(e.OriginalSource);
+            if (dGroup != null && !dGroup.booSelected) UI0_ShowUserGroup(dGroup.strGroupId);
+        }
+
+        private void EV_MainWindow_LeftArea_UserGroupList_ContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            // The menu acts on the group shown: share and delete own groups, unfollow followed ones.
+            ARAP_DataUsage.ARAP_DataUsage_UserGroupItem arGroup = ARAP_GroupList.strListSelectedUserGroupId.Count == 0 ? null :
+                ARAP_DataUsage.arDataUsage.usergroup_list.Find(x => x.group_id == ARAP_GroupList.strListSelectedUserGroupId[0]);
+            if (arGroup == null) { e.Handled = true; return; }
+            bool booFollower = arGroup.edit_mode == ARAP_DataUsage.CONSTANT_EDMODE_FollowerEditable || arGroup.edit_mode == ARAP_DataUsage.CONSTANT_EDMODE_FollowerReadOnly;
+            ((MenuItem)UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items[0]).IsEnabled = !booFollower;
+            ((MenuItem)UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items[1]).IsEnabled = !booFollower;
+            ((MenuItem)UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items[2]).IsEnabled = booFollower;
+        }
+
+        /// <summary>
+        /// Opens the share window of the group shown; a group not shared yet is submitted first
+        /// and the flow puts the new share code into the window.
+        /// </summary>
+        private void EV_MainWindow_LeftArea_UserGroupList_ContextMenu_ShareMenuItem_Click(object sender, RoutedEventArgs e)
+        {
+            string strGroupId = ARAP_GroupList.strListSelectedUserGroupId[0];
+            ARAP_DataUsage.ARAP_DataUsage_UserGroupItem arGroup = ARAP_DataUsage.arDataUsage.usergroup_list.Find(x => x.group_id == strGroupId);
+            App.wdPgShareWindow = new OBVERO_PgShareWindow() { strGroupId = strGroupId, Owner = this };
+            if (arGroup != null && string.IsNullOrEmpty(arGroup.share_code))
+            {
+                RaiseFlow(ARAP_FlowSequentialDispatcher.FlowName.PortableGroupSubmit, strGroupId, false, null);
+            }
+            App.wdPgShareWindow.ShowDialog();
+            App.wdPgShareWindow = null;
+        }
+
+        private void UI_RemoveSelectedUserGroup(bool booUnfollow)
+        {
+            RaiseFlow(booUnfollow ? ARAP_FlowSequentialDispatcher.FlowName.PortableGroupUnfollow : ARAP_FlowSequentialDispatcher.FlowName.PortableGroupClose,
+                      ARAP_GroupList.strListSelectedUserGroupId[0]);
+        }
+
+        /// <summary>
+        /// Fonts dragged from the font list (ids separated by tabs) are added to the group under
+        /// the mouse; a portable group is submitted again, as the removal from a group does.
+        /// </summary>
+        private void EV_MainWindow_LeftArea_UserGroupList_Drop(object sender, DragEventArgs e)
+        {
+            ARAP_GroupList.DisplayGroupItem dGroup = UI_GroupItemOf(e.OriginalSource);
+            string strData = e.Data.GetData(typeof(string)) as string;
+            if (dGroup == null || string.IsNullOrEmpty(strData)) return;
+            ARAP_DataUsage.ARAP_DataUsage_UserGroupItem arGroup = ARAP_DataUsage.arDataUsage.usergroup_list.Find(x => x.group_id == dGroup.strGroupId);
+            if (arGroup == null || arGroup.edit_mode == ARAP_DataUsage.CONSTANT_EDMODE_FollowerReadOnly || arGroup.edit_mode == ARAP_DataUsage.CONSTANT_EDMODE_NeedRefresh) return;
+            if (ARAP_DataUsage.DU_ModifyUserGroup(dGroup.strGroupId, strData.Split('\t').ToList(), true) != ARAP_DataUsage.ERRORCODE_OK) return;
+            ARAP_DataUsage.DU_Save();
+            ARAP_FontList.FL_SendToDisplay();
+            if (!string.IsNullOrEmpty(arGroup.edit_mode) && arGroup.edit_mode != ARAP_DataUsage.CONSTANT_EDMODE_NotPortable)
+            {
+                RaiseFlow(ARAP_FlowSequentialDispatcher.FlowName.PortableGroupSubmit, dGroup.strGroupId, false, null);
+            }
         }
 
         private void EV_MainWindow_LeftArea_FontSampleTextBlock_SampleTextComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)

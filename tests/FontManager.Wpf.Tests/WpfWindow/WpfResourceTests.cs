@@ -14,9 +14,12 @@ namespace FontManager.Tests.WpfWindow
         static readonly string Src = Path.Combine(TestProcess.RepoRoot, "002_FontManagerClient", "src");
         static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
 
+        // The colour dictionaries merge the item templates' own dictionaries (src/*.xaml), so
+        // their keys count too.
         static HashSet<string> Keys(params string[] files)
         {
-            return new HashSet<string>(files.SelectMany(f => XDocument.Load(Path.Combine(Src, "OBVERO_Resource", f)).Root
+            var merged = Directory.GetFiles(Src, "OBVERO_*.xaml").Where(f => XDocument.Load(f).Root.Name.LocalName == "ResourceDictionary");
+            return new HashSet<string>(files.Select(f => Path.Combine(Src, "OBVERO_Resource", f)).Concat(merged).SelectMany(f => XDocument.Load(f).Root
                 .Elements().Select(e => (string)e.Attribute(X + "Key")).Where(k => k != null)));
         }
 
