@@ -1354,6 +1354,10 @@ namespace FontManagerClient
             EL1_ConvertToDisplayedList();
             NL1_FilterThenMixThenSort();
             NL1_RefreshDataByCurrentDate();
+            if (App.wdMainWindow != null && App.wdMainWindow.UI_MainWindow_BodyArea_NewsPage_NewsList.ItemsSource == null)
+            {
+                App.wdMainWindow.UI_MainWindow_BodyArea_NewsPage_NewsList.ItemsSource = dpNewsList_MixedThenSorted;
+            }
             return ERRORCODE_OK;
         }
 

@@ -438,6 +438,8 @@ namespace FontManagerClient
                 ARAP_Balloon.bwListBalloonWindow.Add(bwBalloon);
                 bwBalloon.Show();
             }
+            // Balloons still due are shown again an hour later (the timer restarts itself on each tick).
+            if (!ARAP_Timer.dTimerShowBalloon.booIsActivated) ARAP_Timer.dTimerShowBalloon.DT_Start(ARAP_Timer.tsShowBalloon_ReShow);
         }
 
         /// <summary>
