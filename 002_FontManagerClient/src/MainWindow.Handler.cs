@@ -83,6 +83,12 @@ namespace FontManagerClient
             };
             MainWindow_NotifyIcon.MouseClick += (s, e) => GUI_ShowNormalWindow_ScreenCenter();
 
+            // Load/unload-all menus of the function groups take the font rows' menu texts.
+            UI_MainWindow_LeftArea_FuncGroupList_MyFontGroupToggleButton_ContextMenu_LoadAllMenuItem.SetResourceReference(HeaderedItemsControl.HeaderProperty, "UI_FontList_Item_ContextMenu_LoadMenuItem_Str");
+            UI_MainWindow_LeftArea_FuncGroupList_MyFontGroupToggleButton_ContextMenu_UnloadAllMenuItem.SetResourceReference(HeaderedItemsControl.HeaderProperty, "UI_FontList_Item_ContextMenu_UnloadMenuItem_Str");
+            UI_MainWindow_LeftArea_FuncGroupList_FavoriteGroupToggleButton_ContextMenu_LoadAllMenuItem.SetResourceReference(HeaderedItemsControl.HeaderProperty, "UI_FontList_Item_ContextMenu_LoadMenuItem_Str");
+            UI_MainWindow_LeftArea_FuncGroupList_FavoriteGroupToggleButton_ContextMenu_UnloadAllMenuItem.SetResourceReference(HeaderedItemsControl.HeaderProperty, "UI_FontList_Item_ContextMenu_UnloadMenuItem_Str");
+
             // User groups: a click shows the group, a font drop adds to it, the menu shares or removes it.
             UI_MainWindow_LeftArea_UserGroupList.PreviewMouseLeftButtonUp += EV_MainWindow_LeftArea_UserGroupList_PreviewMouseButton;
             UI_MainWindow_LeftArea_UserGroupList.PreviewMouseRightButtonDown += EV_MainWindow_LeftArea_UserGroupList_PreviewMouseButton;
@@ -222,7 +228,8 @@ namespace FontManagerClient
             if (msg == ARAP_LibUser32.WM_COPYDATA)
             {
                 ARAP_LibUser32.COPYDATASTRUCT cds = (ARAP_LibUser32.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(ARAP_LibUser32.COPYDATASTRUCT));
-                string strAction = Marshal.PtrToStringUni(cds.lpData);
+                // Only cbData bytes are copied across: the UTF-16 text, its length in characters being cbData / 2.
+                string strAction = Marshal.PtrToStringUni(cds.lpData, cds.cbData / 2);
                 if (strAction == ARAP_Parameter.APPARGS_IpcAction_BringToTop)
                 {
                     ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "AutoEvent: IPC BringToTop\r\n");
