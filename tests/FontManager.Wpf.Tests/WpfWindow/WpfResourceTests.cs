@@ -26,11 +26,13 @@ namespace FontManager.Tests.WpfWindow
         [Fact]
         public void EveryRequestedKeyIsInEachLanguageAndTheme()
         {
-            var rx = new Regex("FindResource\\s*\\(\\s*\"([^\"]+)\"\\s*\\)|(?:Static|Dynamic)Resource\\s+([\\w.]+)\\}");
+            // Looked up by FindResource, Static/DynamicResource, or a whole "UI_..._Str" text key
+            // handed on (menu headers set by SetResourceReference).
+            var rx = new Regex("FindResource\\s*\\(\\s*\"([^\"]+)\"\\s*\\)|(?:Static|Dynamic)Resource\\s+([\\w.]+)\\}|\"(UI_\\w+_Str)\"");
             var wanted = Directory.GetFiles(Src, "*.*", SearchOption.AllDirectories)
                 .Where(f => (f.EndsWith(".cs") || f.EndsWith(".xaml")) && !f.Contains("App_Code") && !f.Contains("OBVERO_Resource"))
                 .SelectMany(f => rx.Matches(File.ReadAllText(f)).Cast<Match>())
-                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value)
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value)
                 .Where(k => k.StartsWith("UI_")).Distinct().ToList();
             Assert.True(wanted.Count > 400);
             foreach (var lang in new[] { "en", "zh-TW", "zh-CN" })
