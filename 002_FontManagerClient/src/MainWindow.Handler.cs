@@ -100,6 +100,8 @@ namespace FontManagerClient
             UI_MainWindow_LeftArea_UserGroupList.ContextMenu.Items.Add(NewMenuItem("UI_MainWindow_LeftArea_UserGroupList_ContextMenu_UnfollowMenuItem_Str", (s, e) => UI_RemoveSelectedUserGroup(true)));
             UI_MainWindow_LeftArea_UserGroupList.ContextMenuOpening += EV_MainWindow_LeftArea_UserGroupList_ContextMenuOpening;
 
+            UI_MainWindow_BodyArea_SettingPage_SettingList_AnalysisSettingItem.Click += EV_MainWindow_BodyArea_SettingPage_SettingList_AnalysisSettingItem_Click;
+
             // The download window opens from the download progress bar; the debug window with Ctrl+Alt+D.
             UI_MainWindow_BodyArea_FontPage_TotalProgressBar.MouseLeftButtonUp += (s, e) =>
             {
@@ -788,6 +790,13 @@ namespace FontManagerClient
             UI_MainWindow_BodyArea_SettingPage_SettingList_NotifySettingItem_DetailValueTextBox.Text = intDay.ToString();
             ARAP_DataUsage.DU_Save();
             RaiseFlow(ARAP_FlowSequentialDispatcher.FlowName.MemberSyncSave, FENVINO_WebClient.FENVINO_MemberSync_Save.API_REQUEST_VALUE_ApiMode_Setting);
+        }
+        private void EV_MainWindow_BodyArea_SettingPage_SettingList_AnalysisSettingItem_Click(object sender, RoutedEventArgs e)
+        {
+            // The analysis consent is asked again as at the start, and kept the same way.
+            MessageBoxResult mbrAnswer = MessageBox.Show(this, FindResource("UI_Message_FlowStart_Confirm_UserAgreement") as string,
+                ARAP_Parameter.MSGBOX_Title, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            ARAP_UserConfig.UC_AskAndSetAllowAnalysis(mbrAnswer == MessageBoxResult.Yes);
         }
         #endregion
 
