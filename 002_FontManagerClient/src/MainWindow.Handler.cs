@@ -853,7 +853,8 @@ namespace FontManagerClient
         private void EV_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_RunButton_Click(object sender, RoutedEventArgs e)
         {
             if (App.wdFeedbackWindow != null) { App.wdFeedbackWindow.Activate(); return; }
-            App.wdFeedbackWindow = new OBVERO_FeedbackWindow(string.Empty) { Owner = this };
+            // The message typed on the member page goes into the feedback window.
+            App.wdFeedbackWindow = new OBVERO_FeedbackWindow(UI_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_MessageTextBox.Text) { Owner = this };
             App.wdFeedbackWindow.Closed += (s, a) => App.wdFeedbackWindow = null;
             App.wdFeedbackWindow.Show();
         }
