@@ -15,14 +15,15 @@ using Xunit;
 namespace FontManager.Tests.WpfJobs
 {
     // Client, WPF version: how its web-API classes build a request and read the reply. No server of
-    // that API exists here, so each test answers from a tiny HttpListener on 127.0.0.1 with what it
-    // sets. Every FENVINO_ class writes a log (ARAP_Logger reads App, a WPF Application) and the
-    // replies are decrypted with ARAP_Parameter's keys (a class with window-typed statics), so under
-    // Mono these cases are skipped and run on Windows; the cipher itself loads everywhere.
+    // that API exists here, so each test answers from a tiny listener on 127.0.0.1 with what it sets
+    // (plain HTTP over a TcpListener, which needs no URL reservation on Windows). Every FENVINO_
+    // class writes a log (ARAP_Logger reads App, a WPF Application) and the replies are decrypted with
+    // ARAP_Parameter's keys (a class with window-typed statics), so under Mono these cases are skipped
+    // and run on Windows; the cipher itself loads everywhere.
     [Collection("WpfModel")]
     public class WpfWebApiTests : IDisposable
     {
-        readonly HttpListener listener = new HttpListener();
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         readonly string dir = Path.Combine(Path.GetTempPath(), "wpfweb-" + Guid.NewGuid().ToString("N"));
         readonly List<string> requests = new List<string>();
         readonly Queue<string> replies = new Queue<string>();
@@ -32,30 +33,44 @@ namespace FontManager.Tests.WpfJobs
             if (Type.GetType("Mono.Runtime") != null) return;                // skipped there, see above
             Directory.CreateDirectory(dir);
             WpfHelp.SetPath("strLogDirPathN", dir);
-            var probe = new TcpListener(IPAddress.Loopback, 0); probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            ARAP_ServerInfo.strWebApiDomain = "http://127.0.0.1:" + port;
+            ARAP_ServerInfo.strWebApiDomain = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             Task.Run(() =>
             {
-                while (listener.IsListening)
+                while (true)
                 {
-                    HttpListenerContext ctx;
-                    try { ctx = listener.GetContext(); } catch { return; }
-                    using (var reader = new StreamReader(ctx.Request.InputStream))
-                        lock (requests) requests.Add(ctx.Request.Url.AbsolutePath + " " + ctx.Request.Headers["Client-Key"] + " " + reader.ReadToEnd());
-                    byte[] body = Encoding.UTF8.GetBytes(replies.Count > 0 ? replies.Dequeue() : "");
-                    ctx.Response.ContentType = "application/json";
-                    ctx.Response.OutputStream.Write(body, 0, body.Length);
-                    ctx.Response.Close();
+                    TcpClient client;
+                    try { client = listener.AcceptTcpClient(); } catch { return; }
+                    using (client) Answer(client.GetStream());
                 }
             });
         }
 
+        // Reads one request (line, headers, body), notes it, and answers with the next reply the test set.
+        void Answer(NetworkStream stream)
+        {
+            string head = string.Empty;
+            for (int b; !head.EndsWith("\r\n\r\n"); head += (char)b) if ((b = stream.ReadByte()) < 0) return;
+            string[] lines = head.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string header(string name) => Array.Find(lines, l => l.StartsWith(name + ":", StringComparison.OrdinalIgnoreCase))?.Substring(name.Length + 1).Trim();
+            if (header("Expect") == "100-continue") Write(stream, "HTTP/1.1 100 Continue\r\n\r\n");
+            byte[] body = new byte[int.Parse(header("Content-Length") ?? "0")];
+            for (int read = 0; read < body.Length;) read += stream.Read(body, read, body.Length - read);
+            lock (requests) requests.Add(lines[0].Split(' ')[1] + " " + header("Client-Key") + " " + Encoding.UTF8.GetString(body));
+            byte[] reply = Encoding.UTF8.GetBytes(replies.Count > 0 ? replies.Dequeue() : "");
+            Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + reply.Length + "\r\nConnection: close\r\n\r\n");
+            stream.Write(reply, 0, reply.Length);
+        }
+
+        static void Write(NetworkStream stream, string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
         public void Dispose()
         {
-            if (listener.IsListening) listener.Close();
+            listener.Stop();
             try { if (Directory.Exists(dir)) Directory.Delete(dir, true); } catch (IOException) { }
         }
 
@@ -104,7 +119,7 @@ namespace FontManager.Tests.WpfJobs
             Assert.Equal(FENVINO_User_LogIn.ERRORCODE_Failed_ServerRejected, login().FENVINO_SendRequest());
             Assert.Equal(FENVINO_User_LogIn.ERRORCODE_Failed_Decrypt, login().FENVINO_SendRequest());
 
-            listener.Close();
+            listener.Stop();
             Assert.Equal(FENVINO_User_LogIn.ERRORCODE_Failed_ConnectServer, login().FENVINO_SendRequest());
         }
 
