@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Windows API (shell32, and later gdi32 and user32) under Mono on Linux.
+ * Stand-in for the Windows API (shell32, gdi32 and user32) under Mono on Linux.
  * It is not the Windows host: each function does the plain work its callers in this
  * project need. Each program's App.config maps the Windows DLL names here with <dllmap>.
  */
@@ -7,6 +7,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <errno.h>
+#include <stdint.h>
 #include <sys/stat.h>
 
 #define MAX_PATH 260
@@ -48,4 +49,236 @@ int SHGetSpecialFolderPath(void *hwndOwner, char *lpszPath, int nFolder, int fCr
     if (fCreate && !make_dirs(dir)) return 0;
     strcpy(lpszPath, dir);
     return 1;
+}
+
+/* ---- gdi32 ---------------------------------------------------------------------------
+ * A font load counts the faces in the file as Windows reports them (an sfnt font is 1, a
+ * TrueType collection is its font count) and fails (0) for anything that is not a font.
+ * Loaded files are remembered with a load count, as Windows does, so a remove succeeds only
+ * for a file loaded before. Objects (regions, fonts) are plain records of what was asked. */
+
+#define LOGPIXELSX 88
+#define LOGPIXELSY 90
+#define ERROR_FILE_NOT_FOUND 2
+#define ERROR_INVALID_WINDOW_HANDLE 1400
+#define HWND_BROADCAST ((intptr_t)0xffff)
+
+static uint32_t be32(const unsigned char *p)
+{
+    return ((uint32_t)p[0] << 24) | ((uint32_t)p[1] << 16) | ((uint32_t)p[2] << 8) | p[3];
+}
+
+/* Number of faces in a font held in memory, 0 when it is not a font. */
+static uint32_t count_faces(const unsigned char *data, size_t len)
+{
+    uint32_t tag;
+    if (data == NULL || len < 12) return 0;
+    tag = be32(data);
+    if (tag == 0x00010000 || tag == 0x74727565 /* true */ || tag == 0x4F54544F /* OTTO */)
+        return 1;
+    if (tag == 0x74746366 /* ttcf */)
+        return be32(data + 8);
+    return 0;
+}
+
+/* Reads a file named the Windows way (backslashes) or the Unix way. */
+static unsigned char *read_file(const char *path, size_t *len, char *unix_path, size_t size)
+{
+    FILE *f;
+    long n;
+    unsigned char *buf;
+    if (path == NULL || strlen(path) >= size) return NULL;
+    strcpy(unix_path, path);
+    f = fopen(unix_path, "rb");
+    if (f == NULL) {
+        for (char *p = unix_path; *p; p++) if (*p == '\\') *p = '/';
+        f = fopen(unix_path, "rb");
+    }
+    if (f == NULL) return NULL;
+    if (fseek(f, 0, SEEK_END) != 0 || (n = ftell(f)) < 0 || fseek(f, 0, SEEK_SET) != 0) { fclose(f); return NULL; }
+    buf = malloc(n > 0 ? (size_t)n : 1);
+    if (buf != NULL && fread(buf, 1, (size_t)n, f) != (size_t)n) { free(buf); buf = NULL; }
+    fclose(f);
+    *len = (size_t)n;
+    return buf;
+}
+
+struct loaded_font { char path[4096]; int count; struct loaded_font *next; };
+static struct loaded_font *loaded_fonts;
+
+static struct loaded_font *find_loaded(const char *unix_path)
+{
+    for (struct loaded_font *l = loaded_fonts; l; l = l->next)
+        if (strcmp(l->path, unix_path) == 0) return l;
+    return NULL;
+}
+
+int AddFontResource(const char *lpszFilename)
+{
+    char unix_path[4096];
+    size_t len = 0;
+    unsigned char *data = read_file(lpszFilename, &len, unix_path, sizeof(unix_path));
+    uint32_t faces;
+    struct loaded_font *l;
+    if (data == NULL) { errno = ERROR_FILE_NOT_FOUND; return 0; }
+    faces = count_faces(data, len);
+    free(data);
+    if (faces == 0) { errno = ERROR_FILE_NOT_FOUND; return 0; }
+    l = find_loaded(unix_path);
+    if (l == NULL) {
+        l = calloc(1, sizeof(*l));
+        if (l == NULL) return 0;
+        strcpy(l->path, unix_path);
+        l->next = loaded_fonts;
+        loaded_fonts = l;
+    }
+    l->count++;
+    errno = 0;
+    return (int)faces;
+}
+
+int RemoveFontResource(const char *lpFileName)
+{
+    char unix_path[4096];
+    struct loaded_font *l = NULL, **pl;
+    if (lpFileName == NULL || strlen(lpFileName) >= sizeof(unix_path)) return 0;
+    strcpy(unix_path, lpFileName);
+    if (find_loaded(unix_path) == NULL)
+        for (char *p = unix_path; *p; p++) if (*p == '\\') *p = '/';
+    for (pl = &loaded_fonts; *pl; pl = &(*pl)->next)
+        if (strcmp((*pl)->path, unix_path) == 0) { l = *pl; break; }
+    if (l == NULL) { errno = ERROR_FILE_NOT_FOUND; return 0; }
+    if (--l->count == 0) { *pl = l->next; free(l); }
+    errno = 0;
+    return 1;
+}
+
+/* The font is copied, as GDI does, so the caller may free its buffer at once. */
+void *AddFontMemResourceEx(void *pbFont, uint32_t cbFont, void *pdv, uint32_t *pcFonts)
+{
+    uint32_t faces = count_faces(pbFont, cbFont);
+    void *copy;
+    (void)pdv;
+    if (pcFonts == NULL || faces == 0) return NULL;
+    copy = malloc(cbFont);
+    if (copy == NULL) return NULL;
+    memcpy(copy, pbFont, cbFont);
+    *pcFonts = faces;
+    return copy;
+}
+
+/* The screen is taken to be 96 dots per inch. */
+int GetDeviceCaps(void *hdc, int nIndex)
+{
+    (void)hdc;
+    return (nIndex == LOGPIXELSX || nIndex == LOGPIXELSY) ? 96 : 0;
+}
+
+#define GDI_OBJECT_MAGIC 0x47444930u
+struct gdi_object { uint32_t magic; int kind; int values[14]; uint16_t face[32]; };
+enum { OBJ_REGION = 1, OBJ_FONT = 2 };
+
+static struct gdi_object *new_object(int kind)
+{
+    struct gdi_object *o = calloc(1, sizeof(*o));
+    if (o != NULL) { o->magic = GDI_OBJECT_MAGIC; o->kind = kind; }
+    return o;
+}
+
+void *CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse)
+{
+    struct gdi_object *o = new_object(OBJ_REGION);
+    int v[6] = { nLeftRect, nTopRect, nRightRect, nBottomRect, nWidthEllipse, nHeightEllipse };
+    if (o != NULL) memcpy(o->values, v, sizeof(v));
+    return o;
+}
+
+void *CreateFont(int nHeight, int nWidth, int nEscapement, int nOrientation, int fnWeight,
+                 uint32_t fdwItalic, uint32_t fdwUnderline, uint32_t fdwStrikeOut, uint32_t fdwCharSet,
+                 uint32_t fdwOutputPrecision, uint32_t fdwClipPrecision, uint32_t fdwQuality,
+                 uint32_t fdwPitchAndFamily, const char *lpszFace)
+{
+    struct gdi_object *o = new_object(OBJ_FONT);
+    int v[13] = { nHeight, nWidth, nEscapement, nOrientation, fnWeight, (int)fdwItalic, (int)fdwUnderline,
+                  (int)fdwStrikeOut, (int)fdwCharSet, (int)fdwOutputPrecision, (int)fdwClipPrecision,
+                  (int)fdwQuality, (int)fdwPitchAndFamily };
+    if (o == NULL) return NULL;
+    memcpy(o->values, v, sizeof(v));
+    for (int i = 0; lpszFace && lpszFace[i] && i < 31; i++) o->face[i] = (unsigned char)lpszFace[i];
+    return o;
+}
+
+/* LOGFONTW: five ints, eight bytes, then a 32-character face name. */
+void *CreateFontIndirect(const unsigned char *lplf)
+{
+    struct gdi_object *o;
+    if (lplf == NULL) return NULL;
+    o = new_object(OBJ_FONT);
+    if (o == NULL) return NULL;
+    memcpy(o->values, lplf, 5 * sizeof(int));
+    for (int i = 0; i < 8; i++) o->values[5 + i] = lplf[5 * sizeof(int) + i];
+    memcpy(o->face, lplf + 5 * sizeof(int) + 8, sizeof(o->face));
+    o->face[31] = 0;
+    return o;
+}
+
+int DeleteObject(void *hGdiObj)
+{
+    struct gdi_object *o = hGdiObj;
+    if (o == NULL || o->magic != GDI_OBJECT_MAGIC) return 0;
+    o->magic = 0;
+    free(o);
+    return 1;
+}
+
+/* ---- user32 --------------------------------------------------------------------------
+ * Mono's Windows Forms has no native window handles, so there is no window here to reach:
+ * a broadcast (HWND_BROADCAST, e.g. WM_FONTCHANGE) is taken and answered 0 by every window,
+ * a message to a single window fails with ERROR_INVALID_WINDOW_HANDLE, no window is under
+ * any point, and class fields read and set as 0 (failure). */
+
+typedef struct { int x, y; } POINT;
+
+intptr_t SendMessageTimeout(void *hWnd, int Msg, intptr_t wParam, intptr_t lParam, int fuFlags, int uTimeout, intptr_t *lpdwResult)
+{
+    (void)Msg; (void)wParam; (void)lParam; (void)fuFlags; (void)uTimeout;
+    if ((intptr_t)hWnd != HWND_BROADCAST) { errno = ERROR_INVALID_WINDOW_HANDLE; return 0; }
+    if (lpdwResult != NULL) *lpdwResult = 0;
+    errno = 0;
+    return 1;
+}
+
+intptr_t SendMessage(void *hWnd, int Msg, intptr_t wParam, intptr_t lParam)
+{
+    (void)Msg; (void)wParam; (void)lParam;
+    errno = (intptr_t)hWnd == HWND_BROADCAST ? 0 : ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}
+
+intptr_t PostMessage(void *hWnd, int Msg, intptr_t wParam, intptr_t lParam)
+{
+    (void)Msg; (void)wParam; (void)lParam;
+    if ((intptr_t)hWnd != HWND_BROADCAST) { errno = ERROR_INVALID_WINDOW_HANDLE; return 0; }
+    errno = 0;
+    return 1;
+}
+
+void *WindowFromPoint(POINT pt)
+{
+    (void)pt;
+    return NULL;
+}
+
+int SetClassLong(void *hwnd, int nIndex, int dwNewLong)
+{
+    (void)hwnd; (void)nIndex; (void)dwNewLong;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}
+
+int GetClassLong(void *hwnd, int nIndex)
+{
+    (void)hwnd; (void)nIndex;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
 }
