@@ -743,32 +743,39 @@ namespace FontManagerClient
         {
             // intUiFontIndex indexes privateFonts.Families, so it must be below the number of
             // families registered through PM_RegisterUiFont. Otherwise this throws.
-            Font ftTemp15 = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 15, FontStyle.Regular, GraphicsUnit.Point);
+            // Under Mono, libgdiplus gives a private collection its text font map before any font is
+            // added to it, so families of privateFonts can't be measured there ("FontFamily could not
+            // be found"); the same font, registered with the process by AddFontMemResourceEx, is then
+            // taken by its name.
+            FontFamily ffUiFont = AR_Parameter.privateFonts.Families[intUiFontIndex];
+            if (Type.GetType("Mono.Runtime") != null)
+                ffUiFont = new FontFamily(ffUiFont.Name);
+            Font ftTemp15 = new Font(ffUiFont, 15, FontStyle.Regular, GraphicsUnit.Point);
 
-            Font ftTemp12B = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 12, FontStyle.Bold, GraphicsUnit.Point);
+            Font ftTemp12B = new Font(ffUiFont, 12, FontStyle.Bold, GraphicsUnit.Point);
 
-            Font ftTemp10R = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 10, FontStyle.Regular, GraphicsUnit.Point);
+            Font ftTemp10R = new Font(ffUiFont, 10, FontStyle.Regular, GraphicsUnit.Point);
             // Some sizes are built more than once (10R and 10R2, the three 12R and 12B fonts) so
             // different UI areas hold separate Font objects. Areas given the same variable share
             // one instance, so disposing it in one place affects every field that holds it.
-            Font ftTemp10R2 = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 10, FontStyle.Regular, GraphicsUnit.Point);
+            Font ftTemp10R2 = new Font(ffUiFont, 10, FontStyle.Regular, GraphicsUnit.Point);
 
-            Font ftTemp10B = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 10, FontStyle.Bold, GraphicsUnit.Point);
-            Font ftTemp10U = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 10, FontStyle.Underline, GraphicsUnit.Point);
+            Font ftTemp10B = new Font(ffUiFont, 10, FontStyle.Bold, GraphicsUnit.Point);
+            Font ftTemp10U = new Font(ffUiFont, 10, FontStyle.Underline, GraphicsUnit.Point);
 
-            Font ftTemp9R = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 9, FontStyle.Regular, GraphicsUnit.Point);
+            Font ftTemp9R = new Font(ffUiFont, 9, FontStyle.Regular, GraphicsUnit.Point);
             
-            Font ftTemp12R2 = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 12, FontStyle.Regular, GraphicsUnit.Point);
-            Font ftTemp12R3 = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 12, FontStyle.Regular, GraphicsUnit.Point);
+            Font ftTemp12R2 = new Font(ffUiFont, 12, FontStyle.Regular, GraphicsUnit.Point);
+            Font ftTemp12R3 = new Font(ffUiFont, 12, FontStyle.Regular, GraphicsUnit.Point);
 
-            Font ftTemp12B2 = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 12, FontStyle.Bold, GraphicsUnit.Point);
-            Font ftTemp12B3 = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 12, FontStyle.Bold, GraphicsUnit.Point);
+            Font ftTemp12B2 = new Font(ffUiFont, 12, FontStyle.Bold, GraphicsUnit.Point);
+            Font ftTemp12B3 = new Font(ffUiFont, 12, FontStyle.Bold, GraphicsUnit.Point);
 
-            Font ftTemp15B = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 15, FontStyle.Bold, GraphicsUnit.Point);
+            Font ftTemp15B = new Font(ffUiFont, 15, FontStyle.Bold, GraphicsUnit.Point);
 
-            Font ftTemp18B = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 18, FontStyle.Bold, GraphicsUnit.Point);
+            Font ftTemp18B = new Font(ffUiFont, 18, FontStyle.Bold, GraphicsUnit.Point);
 
-            Font ftTemp8R = new Font(AR_Parameter.privateFonts.Families[intUiFontIndex], 8, FontStyle.Regular, GraphicsUnit.Point);
+            Font ftTemp8R = new Font(ffUiFont, 8, FontStyle.Regular, GraphicsUnit.Point);
 
             // This font is created by family name and not from privateFonts. If that family is not
             // installed, GDI+ substitutes another font without raising an error.
