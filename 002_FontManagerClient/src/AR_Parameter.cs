@@ -921,6 +921,13 @@ namespace FontManagerClient
                 {
                     // 檢查是否已有另外一個應用程式在執行 (Main)
                     Process[] processes = Process.GetProcessesByName(AR_Path.strAppFileNameWithoutExt);
+                    // Under Mono only this process is named after its exe; the others are named after
+                    // the runtime (mono-sgen), so the copies running this exe are told by their command
+                    // line.
+                    if (Type.GetType("Mono.Runtime") != null)
+                    {
+                        processes = Array.FindAll(Process.GetProcesses(), PM1_RunsAppFile);
+                    }
 
                     // The count includes this process, so more than one match means another copy
                     // with the same executable name is already running. Renaming the executable
@@ -994,6 +1001,32 @@ namespace FontManagerClient
                 "Init: Get device information: Done");
 
             return 0;
+        }
+
+        // Mono only: whether the process is the runtime running a file of this exe's name (Linux
+        // /proc command line: "mono [options] FontManagerClient.exe [switches]").
+        private static bool PM1_RunsAppFile(Process process)
+        {
+            try
+            {
+                string[] strArrArg = File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0');
+                if (!Path.GetFileName(strArrArg[0]).StartsWith("mono", StringComparison.Ordinal))
+                {
+                    return false;
+                }
+                for (int intArg = 1; intArg < strArrArg.Length; intArg++)
+                {
+                    if (string.Equals(Path.GetFileName(strArrArg[intArg]), AR_Path.strAppFileName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return true;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // The process ended or can't be read: it is not counted.
+            }
+            return false;
         }
 
         //取得此應用程式版本
