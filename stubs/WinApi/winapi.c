@@ -3,6 +3,7 @@
  * It is not the Windows host: each function does the plain work its callers in this
  * project need. Each program's App.config maps the Windows DLL names here with <dllmap>.
  */
+#define _GNU_SOURCE
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -11,6 +12,7 @@
 #include <unistd.h>
 #include <dlfcn.h>
 #include <sys/stat.h>
+#include <sys/mman.h>
 
 #define MAX_PATH 260
 #define CSIDL_COMMON_STARTUP 0x18
@@ -155,45 +157,27 @@ int RemoveFontResource(const char *lpFileName)
     return 1;
 }
 
-/* Memory fonts of this process: each is kept in a temporary file that fontconfig (the font
- * lookup of Mono's System.Drawing) reads, and the files are removed when the process ends. */
-struct mem_font { char path[64]; struct mem_font *next; };
-static struct mem_font *mem_fonts;
-
-static void remove_mem_fonts(void)
-{
-    for (struct mem_font *m = mem_fonts; m; m = m->next) unlink(m->path);
-}
-
 /* The font is copied, as GDI does, so the caller may free its buffer at once, and it becomes
- * available by name to this process only (fontconfig's application fonts). */
+ * available by name to this process only: fontconfig (the font lookup of Mono's System.Drawing)
+ * reads it from an anonymous memory file, which goes away with the process. */
 void *AddFontMemResourceEx(void *pbFont, uint32_t cbFont, void *pdv, uint32_t *pcFonts)
 {
     uint32_t faces = count_faces(pbFont, cbFont);
-    const char *tmp = getenv("TMPDIR");
     void *fc = dlopen("libfontconfig.so.1", RTLD_NOW | RTLD_GLOBAL);
     int (*app_font_add_file)(void *, const unsigned char *) = fc ? (int (*)(void *, const unsigned char *))dlsym(fc, "FcConfigAppFontAddFile") : NULL;
-    struct mem_font *m;
+    char path[64];
     int fd;
-    ssize_t written;
     (void)pdv;
     if (pcFonts == NULL || faces == 0 || app_font_add_file == NULL) return NULL;
-    m = calloc(1, sizeof(*m));
-    if (m == NULL) return NULL;
-    snprintf(m->path, sizeof(m->path), "%s/winapi-fontXXXXXX", tmp && tmp[0] && strlen(tmp) < 40 ? tmp : "/tmp");
-    fd = mkstemp(m->path);
-    if (fd < 0) { free(m); return NULL; }
-    written = write(fd, pbFont, cbFont);
-    if (close(fd) != 0 || written != (ssize_t)cbFont || !app_font_add_file(NULL, (const unsigned char *)m->path)) {
-        unlink(m->path);
-        free(m);
+    fd = memfd_create("winapi-font", 0);
+    if (fd < 0) return NULL;
+    snprintf(path, sizeof(path), "/proc/self/fd/%d", fd);
+    if (write(fd, pbFont, cbFont) != (ssize_t)cbFont || !app_font_add_file(NULL, (const unsigned char *)path)) {
+        close(fd);
         return NULL;
     }
-    if (mem_fonts == NULL) atexit(remove_mem_fonts);
-    m->next = mem_fonts;
-    mem_fonts = m;
     *pcFonts = faces;
-    return m;
+    return (void *)(intptr_t)(fd + 1);
 }
 
 /* The screen is taken to be 96 dots per inch. */
