@@ -92,9 +92,14 @@ namespace FontManager.Tests.FormsClient
             }
         }
 
+        // Windows may go away while they are read; Xlib's default handler would end the test process.
+        delegate int XErrorHandler(IntPtr d, IntPtr ev);
+        static readonly XErrorHandler ignoreErrors = (d, ev) => 0;
+
         // The top-level windows (children of the root), each with its subwindows.
         public List<Window> TopLevelWindows()
         {
+            XSetErrorHandler(ignoreErrors);
             IntPtr d = XOpenDisplay(display);
             if (d == IntPtr.Zero) throw new InvalidOperationException("no X display " + display);
             try { return Read(d, XDefaultRootWindow(d), 0).Children; }
@@ -104,6 +109,7 @@ namespace FontManager.Tests.FormsClient
         // Asks the window to close, as a window manager's close button does.
         public void Close(Window w)
         {
+            XSetErrorHandler(ignoreErrors);
             IntPtr d = XOpenDisplay(display);
             IntPtr ev = Marshal.AllocHGlobal(192);
             try
@@ -170,5 +176,6 @@ namespace FontManager.Tests.FormsClient
         [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr d, string name, bool onlyIfExists);
         [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr d, IntPtr w, bool propagate, IntPtr mask, IntPtr ev);
         [DllImport("libX11.so.6")] static extern int XFlush(IntPtr d);
+        [DllImport("libX11.so.6")] static extern IntPtr XSetErrorHandler(XErrorHandler handler);
     }
 }
