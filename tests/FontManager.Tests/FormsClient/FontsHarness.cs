@@ -54,9 +54,9 @@ namespace FontManager.Tests.FormsClient
             process = Process.Start(psi);
             string line;
             while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("FontServer listening")) { }
-            Assert.NotNull(line);
-            process.OutputDataReceived += (s, e) => { };
-            process.BeginOutputReadLine();
+            if (line == null) { Stop(); throw new InvalidOperationException("the stub font server did not start"); }
+            Process p = process;
+            new Thread(() => { try { while (p.StandardOutput.ReadLine() != null) { } } catch { } }) { IsBackground = true }.Start();
         }
 
         // Ends the server: everything it kept in memory (signed-in devices, purchases, trials) is gone.

@@ -1,0 +1,239 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using FontManagerClient;
+using FontManagerClient.App_Code.Engine;
+using FontManagerClient.App_Code.Module;
+using FontManagerClient.App_Code.UI;
+using Xunit;
+
+namespace FontManager.Tests.FormsClient
+{
+    // One user's session of the Windows Forms client against the stub server: the program starts as Program.Main
+    // starts it (its main form on a UI thread of its own), and the tests click what the user clicks, in order.
+    public sealed class FontsSession : IDisposable
+    {
+        internal readonly FontsServer Server = new FontsServer();
+        internal readonly string Dir;
+        internal Form_Main Form;
+        readonly Thread ui;
+
+        public FontsSession()
+        {
+            try { Dir = FontsClient.Start(Server); } catch { Server.Dispose(); throw; }
+            var ready = new ManualResetEvent(false);
+            ui = new Thread(() =>
+            {
+                Form = new Form_Main();
+                ready.Set();
+                Application.Run(Form);
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ready.WaitOne();
+            // The launcher finds no stored user and the main form shows its log-in box.
+            try { FontsClient.Wait(() => Form.IsHandleCreated && Box() != null && Launcher() == Form_Launcher.launchResult.LOGIN, 120, "the log-in box"); }
+            catch { Dispose(); throw; }
+        }
+
+        public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }
+        public void Ui(Action a) { Form.Invoke(a); }
+        public object Call(string name, params object[] args) { return Ui(() => FontsClient.Call(Form, name, args)); }
+        public T Field<T>(string name) where T : class { return Ui(() => FontsClient.Get<T>(Form, name)); }
+
+        public Form_Launcher.launchResult Launcher() { return Ui(() => Form.formLauncher == null ? Form_Launcher.launchResult.EMPTY : Form.formLauncher.enumLauncherResult); }
+
+        // The text of the message box the main form shows, or null when none is up.
+        public string Box()
+        {
+            return Ui(() => AR_MessageBox.f_messageBoxShowed && !Form.formLauncher.Visible ? FontsClient.Get<Control>(Form, "MsgBox_MsgContent_ContentLinkLabel").Text : null);
+        }
+
+        // Waits for a box, clicks its OK button and returns the box's text.
+        public string ClickOk(int seconds = 60)
+        {
+            string text = null;
+            FontsClient.Wait(() => (text = Box()) != null, seconds, "a message box");
+            Form.BeginInvoke((Action)(() => FontsClient.Call(Form, "MsgBox_OkButton_Click", null, EventArgs.Empty)));
+            return text;
+        }
+
+        // Waits until the worker the form started has stopped and the form has taken its result.
+        public void WaitWorker(int seconds = 120)
+        {
+            FontsClient.Wait(() => Ui(() => !AR_Parameter.Lock_BgThreadRunning && AR_AsyncWork.enumFlowMode == AR_AsyncWork.flowMode.NONE && (AR_AsyncWork.threadWorker == null || !AR_AsyncWork.threadWorker.IsAlive)), seconds, "the worker");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Ui(() =>
+                {
+                    foreach (string t in new[] { "MainForm_CheckLicenseTimer", "MainForm_CheckUpdateTimer", "MainForm_MessageBoxListenerTimer" })
+                        FontsClient.Get<System.Windows.Forms.Timer>(Form, t).Enabled = false;
+                    Form.Hide();
+                    Application.ExitThread();
+                });
+            }
+            catch { }
+            Server.Dispose();
+            try { Directory.Delete(Dir, true); } catch { }
+        }
+    }
+
+    [Collection("FormsClient")]
+    [TestCaseOrderer("FontManager.Tests.FormsClient.FontsByNameOrderer", "FontManager.Tests")]
+    public class FontsJobsTests : IClassFixture<FontsSession>
+    {
+        readonly FontsSession s;
+        public FontsJobsTests(FontsSession session) { s = session; }
+
+        static string Str(string name, params string[] args) { return AR_Parameter.PM_GetStringFromResource(name, args); }
+        static string Text(string id, string node) { return FontsClient.Font(id).SelectSingleNode(node).InnerText; }
+        static bool Loaded(string id) { return bool.Parse(Text(id, AR_FontList.FONTLIST_NODE_ISLOADED)); }
+
+        void LogIn(string em, string pw)
+        {
+            s.Ui(() =>
+            {
+                FontsClient.Get<TextBox>(s.Form, "MsgBox_MemberEm_ValueTextBox").Text = em;
+                FontsClient.Get<TextBox>(s.Form, "MsgBox_MemberPw_ValueTextBox").Text = pw;
+            });
+            s.ClickOk();
+        }
+
+        Panel Item(string fontId)
+        {
+            return s.Ui(() =>
+            {
+                int pos = AR_FontList.ltFilteredFontList.FindIndex(f => f.strFontId == fontId) - (AR_Pagination.intCurrentPage - 1) * AR_Pagination.intFontsPerPage;
+                return (Panel)s.Form.Controls.Find(Form_Main_PageF_Layout.strName_PageF_Content_Item_Panel + pos, true)[0];
+            });
+        }
+
+        void Apply(params string[] fontIds)
+        {
+            foreach (string id in fontIds) s.Call("UI_PageF_Content_SelectItem", Item(id));
+            s.Call("UI_PageF_Footer_ApplyButton_Click");
+            s.WaitWorker();
+        }
+
+        [Fact]
+        public void Job1_LogIn_refuses_an_empty_field_and_a_wrong_password_then_lets_the_account_in_and_loads_its_lists()
+        {
+            // The system-proxy box on the log-in box sets and saves the setting.
+            s.Ui(() => FontsClient.Get<CheckBox>(s.Form, "MsgBox_UseSystemProxyCheckBox").Checked = true);
+            Assert.True(AR_UserConfig.booUseSystemProxy);
+            s.Ui(() => FontsClient.Get<CheckBox>(s.Form, "MsgBox_UseSystemProxyCheckBox").Checked = false);
+            Assert.False(AR_UserConfig.booUseSystemProxy);
+            Assert.Null(System.Net.WebRequest.DefaultWebProxy);
+
+            LogIn("demo@fonts.example", "");
+            Assert.Equal(Str("strMsgLogIn_ErrIdPwEmpty"), s.ClickOk());
+            FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.LOGIN, 30, "the log-in box again");
+
+            LogIn("demo@fonts.example", "wrong");
+            Assert.Equal(Str("strMsgLogIn_ErrIdPwWrong"), s.ClickOk());
+            FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.LOGIN, 30, "the log-in box again");
+            Assert.False(File.Exists(AR_Path.strUserInfoFilePath));
+
+            LogIn("demo@fonts.example", "demo1234");
+            // The stub server offers a newer version: the user answers "later" and the start goes on.
+            FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.UPDATE, 120, "the update box");
+            s.Form.BeginInvoke((Action)(() => FontsClient.Call(s.Form, "MsgBox_CancelButton_Click", null, EventArgs.Empty)));
+            FontsClient.Wait(() => s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null, 120, "the launcher to finish");
+            Assert.Equal("10001", AR_UserInfo.strMemberId);
+            Assert.True(File.Exists(AR_Path.strUserInfoFilePath));
+            Assert.Contains(AR_UserInfo.strDeviceId, s.Server.State());
+            Assert.Equal(6, AR_FontList.xdFontListDoc.ChildNodes[0].ChildNodes.Count);
+            Assert.Equal(2, AR_OrderList.xdOrderListDoc.ChildNodes[0].ChildNodes.Count);
+            Assert.True(File.Exists(AR_Path.strFontListFilePath) && File.Exists(AR_Path.strGroupListFilePath) && File.Exists(AR_Path.strOrderListFilePath));
+        }
+
+        [Fact]
+        public void Job2_FontList_shows_the_usable_fonts_with_previews_selects_and_shows_details()
+        {
+            // Trial fonts are usable, None fonts are not listed.
+            Assert.Equal(new[] { "1001", "1003", "1005" }, s.Ui(() => AR_FontList.ltFilteredFontList.Select(f => f.strFontId).ToArray()));
+            Assert.Equal("Trial", Text("1001", AR_FontList.FONTLIST_NODE_AUTHMODE));
+            Assert.Equal("None", Text("1002", AR_FontList.FONTLIST_NODE_AUTHMODE));
+            Panel item = Item("1003");
+            string name = Form_Main_PageF_Layout.strName_PageF_Content_Item_FontName_Label;
+            Assert.Equal("DejaVu Serif", s.Ui(() => item.Controls.Find(name + item.Name.Substring(Form_Main_PageF_Layout.strName_PageF_Content_Item_Panel.Length), true)[0].Text));
+            Assert.True(File.Exists(Path.Combine(AR_Path.strFontPreviewPathN, "1003.png")));
+
+            s.Call("UI_PageF_Content_SelectItem", item);
+            Assert.Equal("1", Text("1003", AR_FontList.FONTLIST_NODE_ISSELECTED));
+            Assert.Equal(Str("strFliFontNum", "1"), s.Ui(() => FontsClient.Get<Label>(s.Form, "PageF_Header_ProgressLabel").Text));
+            s.Call("UI_PageF_Content_SelectItem", item);
+            Assert.Equal("0", Text("1003", AR_FontList.FONTLIST_NODE_ISSELECTED));
+
+            string pos = item.Name.Substring(Form_Main_PageF_Layout.strName_PageF_Content_Item_Panel.Length);
+            Panel detailButton = s.Ui(() => (Panel)item.Controls.Find(Form_Main_PageF_Layout.strName_PageF_Content_Item_DetailExpandButton_Panel + pos, true)[0]);
+            Control detail = s.Ui(() => item.Controls.Find(Form_Main_PageF_Layout.strName_PageF_Content_Item_FontDetail_Label + pos, true)[0]);
+            bool before = s.Ui(() => detail.Visible);
+            s.Call("UI_PageF_Content_Item_ShowHideDetail", detailButton);
+            Assert.NotEqual(before, s.Ui(() => detail.Visible));
+        }
+
+        [Fact]
+        public void Job3_ApplyChanges_loads_a_trial_font_starts_its_trial_and_unloads_it()
+        {
+            DateTime before = DateTime.Now.ToUniversalTime();
+            Apply("1001");
+            Assert.True(Loaded("1001"));
+            Assert.Equal("Trial(Using)", Text("1001", AR_FontList.FONTLIST_NODE_AUTHMODE));
+            DateTime expiry = DateTime.ParseExact(Text("1001", AR_FontList.FONTLIST_NODE_EXPIREDTIME), "yyyyMMddHHmmss", null);
+            Assert.InRange(expiry, before.AddMinutes(AR_Parameter.intTrialMinutes).AddSeconds(-1), DateTime.Now.ToUniversalTime().AddMinutes(AR_Parameter.intTrialMinutes));
+            // What AddFontResource took is the TrueType font made from the downloaded WOFF2.
+            string[] secret = Directory.GetFiles(AR_Path.strSecretDirPathN);
+            Assert.Single(secret);
+            Assert.Equal(new byte[] { 0, 1, 0, 0 }, File.ReadAllBytes(secret[0]).Take(4).ToArray());
+            Assert.Contains("\"1001\":\"Trial(Using)\"", s.Server.State());
+            Assert.Equal(1, AR_Parameter.intLoadedFont);
+
+            Apply("1001");
+            Assert.False(Loaded("1001"));
+            Assert.Equal(0, AR_Parameter.intLoadedFont);
+
+            // Load all marks every listed font; applying loads them.
+            s.Call("UI_PageF_Footer_LoadAllButton_Click");
+            s.Call("UI_PageF_Footer_ApplyButton_Click");
+            s.WaitWorker();
+            Assert.Equal(3, AR_Parameter.intLoadedFont);
+            Assert.All(new[] { "1001", "1003", "1005" }, id => Assert.Equal("Trial(Using)", Text(id, AR_FontList.FONTLIST_NODE_AUTHMODE)));
+        }
+
+        [Fact]
+        public void Job4_Refresh_fetches_the_lists_again_and_shows_a_purchase()
+        {
+            s.Server.Post("/test/purchase", "font_id=1002&auth_mode=Buy");
+            s.Ui(() => FontsClient.Call(s.Form, "UI_Refresh"));
+            Assert.StartsWith(Str("strMsgRefresh_Ok"), s.ClickOk());
+            s.WaitWorker();
+            Assert.Equal("Buy", Text("1002", AR_FontList.FONTLIST_NODE_AUTHMODE));
+            Assert.Contains("1002", s.Ui(() => AR_FontList.ltFilteredFontList.Select(f => f.strFontId).ToArray()));
+            // The trials started on this device stay as they were.
+            Assert.Equal("Trial(Using)", Text("1003", AR_FontList.FONTLIST_NODE_AUTHMODE));
+        }
+
+        [Fact]
+        public void Job5_LicenceTimer_unloads_a_trial_whose_time_has_run_out()
+        {
+            int loaded = AR_Parameter.intLoadedFont;
+            // Time passes: the trial of 1003 ended two minutes ago.
+            s.Ui(() => FontsClient.Font("1003").SelectSingleNode(AR_FontList.FONTLIST_NODE_EXPIREDTIME).InnerText = DateTime.Now.ToUniversalTime().AddMinutes(-2).ToString("yyyyMMddHHmmss"));
+            s.Call("MainForm_CheckLicenseTimer_Tick", null, EventArgs.Empty);
+            Assert.Equal(Str("strMsgRefresh_UnloadDetail", "1"), s.ClickOk());
+            s.WaitWorker();
+            Assert.Equal("Trial(Expired)", Text("1003", AR_FontList.FONTLIST_NODE_AUTHMODE));
+            Assert.False(Loaded("1003"));
+            Assert.True(Loaded("1001"));
+            Assert.Equal(loaded - 1, AR_Parameter.intLoadedFont);
+            Assert.True(AR_Parameter.f_HasUsingTrial);
+        }
+    }
+}
