@@ -125,10 +125,10 @@ namespace FontManagerClient.App_Code
                         case AR_AsyncWork.flowMode.APPLY_CHANGE:
                             // Row count of the current page. For example, min 20 and max 29 give
                             // 10 rows. i is the row position and also the suffix of the label
-                            // names.
+                            // names; the row's font is at the page's first index plus i.
                             for (int i = 0; i < (AR_Pagination.intCurrentPageFontIndexMax - AR_Pagination.intCurrentPageFontIndexMin + 1); i++)
                             {
-                                int intFontIndexInFL = AR_FontList.ltFilteredFontList[i].intFontIndexInFL;
+                                int intFontIndexInFL = AR_FontList.ltFilteredFontList[AR_Pagination.intCurrentPageFontIndexMin + i].intFontIndexInFL;
 
                                 //更換trial using倒數文字
                                 if ((AR_FontList.FontAuthMode.TRIAL_USING).Equals(AR_FontList.xdFontListDoc.ChildNodes[0].ChildNodes[intFontIndexInFL].SelectSingleNode(AR_FontList.FONTLIST_NODE_AUTHMODE).InnerText))

@@ -163,7 +163,11 @@ namespace FontManager.Tests.FormsClient
             Panel item = Item("1003");
             string name = Form_Main_PageF_Layout.strName_PageF_Content_Item_FontName_Label;
             Assert.Equal("DejaVu Serif", s.Ui(() => item.Controls.Find(name + item.Name.Substring(Form_Main_PageF_Layout.strName_PageF_Content_Item_Panel.Length), true)[0].Text));
-            Assert.True(File.Exists(Path.Combine(AR_Path.strFontPreviewPathN, "1003.png")));
+            // Its preview is the one downloaded from the server.
+            string preview = Path.Combine(AR_Path.strFontPreviewPathN.Replace('\\', '/'), "1003.png");
+            string pos0 = item.Name.Substring(Form_Main_PageF_Layout.strName_PageF_Content_Item_Panel.Length);
+            using (var downloaded = new System.Drawing.Bitmap(preview))
+                Assert.Equal(downloaded.Size, s.Ui(() => item.Controls.Find(Form_Main_PageF_Layout.strName_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel + pos0, true)[0].BackgroundImage.Size));
 
             s.Call("UI_PageF_Content_SelectItem", item);
             Assert.Equal("1", Text("1003", AR_FontList.FONTLIST_NODE_ISSELECTED));
@@ -180,26 +184,33 @@ namespace FontManager.Tests.FormsClient
         }
 
         [Fact]
-        public void Job3_ApplyChanges_loads_a_trial_font_starts_its_trial_and_unloads_it()
+        public void Job3_ApplyChanges_loads_a_trial_font_on_the_page_shown_starts_its_trial_and_unloads_it()
         {
+            // Two fonts a page: DejaVu Sans Mono is alone on page 2.
+            s.Ui(() => { AR_Pagination.intFontsPerPage = 2; FontsClient.Call(s.Form, "UI_PageF_TurnToSpecifyPage", 2); });
+            Assert.Equal("1005", s.Ui(() => AR_FontList.ltFilteredFontList[AR_Pagination.intCurrentPageFontIndexMin].strFontId));
             DateTime before = DateTime.Now.ToUniversalTime();
-            Apply("1001");
-            Assert.True(Loaded("1001"));
-            Assert.Equal("Trial(Using)", Text("1001", AR_FontList.FONTLIST_NODE_AUTHMODE));
-            DateTime expiry = DateTime.ParseExact(Text("1001", AR_FontList.FONTLIST_NODE_EXPIREDTIME), "yyyyMMddHHmmss", null);
+            Apply("1005");
+            Assert.True(Loaded("1005"));
+            Assert.Equal("Trial(Using)", Text("1005", AR_FontList.FONTLIST_NODE_AUTHMODE));
+            DateTime expiry = DateTime.ParseExact(Text("1005", AR_FontList.FONTLIST_NODE_EXPIREDTIME), "yyyyMMddHHmmss", null);
             Assert.InRange(expiry, before.AddMinutes(AR_Parameter.intTrialMinutes).AddSeconds(-1), DateTime.Now.ToUniversalTime().AddMinutes(AR_Parameter.intTrialMinutes));
+            // The row shows the minutes left of its own trial.
+            string detail = s.Ui(() => s.Form.Controls.Find(Form_Main_PageF_Layout.strName_PageF_Content_Item_FontDetail_Label + "0", true)[0].Text);
+            Assert.Contains(detail, new[] { Str("strMsgFontAuthMode_TrialUsing", "14"), Str("strMsgFontAuthMode_TrialUsing", "15") });
             // What AddFontResource took is the TrueType font made from the downloaded WOFF2.
             string[] secret = Directory.GetFiles(AR_Path.strSecretDirPathN);
             Assert.Single(secret);
             Assert.Equal(new byte[] { 0, 1, 0, 0 }, File.ReadAllBytes(secret[0]).Take(4).ToArray());
-            Assert.Contains("\"1001\":\"Trial(Using)\"", s.Server.State());
+            Assert.Contains("\"1005\":\"Trial(Using)\"", s.Server.State());
             Assert.Equal(1, AR_Parameter.intLoadedFont);
 
-            Apply("1001");
-            Assert.False(Loaded("1001"));
+            Apply("1005");
+            Assert.False(Loaded("1005"));
             Assert.Equal(0, AR_Parameter.intLoadedFont);
 
             // Load all marks every listed font; applying loads them.
+            s.Ui(() => { AR_Pagination.intFontsPerPage = AR_Parameter.intFontsPerPage_Default; FontsClient.Call(s.Form, "UI_PageF_TurnToSpecifyPage", 1); });
             s.Call("UI_PageF_Footer_LoadAllButton_Click");
             s.Call("UI_PageF_Footer_ApplyButton_Click");
             s.WaitWorker();

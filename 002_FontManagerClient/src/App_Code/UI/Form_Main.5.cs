@@ -154,7 +154,7 @@ namespace FontManagerClient.App_Code.UI
                         // not stop the rest of the item from being redrawn.
                         try
                         {
-                            D_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromFile(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png");
+                            D_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png"));
                             D_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackColor = AR_Parameter.colorWhite;
                         }
                         catch
@@ -210,7 +210,7 @@ namespace FontManagerClient.App_Code.UI
                             // Selected items load the preview from the opposite-colour folder so
                             // the sample reads against the blue background; it must be the same
                             // file name as the normal preview.
-                            D_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromFile(AR_Path.strFontPreviewOppositePathN + "\\" + strFontId + ".png");
+                            D_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewOppositePathN + "\\" + strFontId + ".png"));
                             D_PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackColor = AR_Parameter.colorBlue;
                         }
                         catch

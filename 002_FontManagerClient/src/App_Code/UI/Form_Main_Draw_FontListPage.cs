@@ -294,11 +294,11 @@ namespace FontManagerClient.App_Code.UI
                 if (f_Selected == 1) // opposite color
                 {
                     // Image.FromFile keeps the file open for as long as the Image exists.
-                    PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromFile((AR_Path.strFontPreviewOppositePathN + @"\" + strFontFileNameWOExt + ".png"));
+                    PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromStream(System.IO.File.OpenRead((AR_Path.strFontPreviewOppositePathN + @"\" + strFontFileNameWOExt + ".png")));
                 }
                 else // regular color
                 {
-                    PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromFile((AR_Path.strFontPreviewPathN + @"\" + strFontFileNameWOExt + ".png"));
+                    PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromStream(System.IO.File.OpenRead((AR_Path.strFontPreviewPathN + @"\" + strFontFileNameWOExt + ".png")));
                 }
             }
             catch

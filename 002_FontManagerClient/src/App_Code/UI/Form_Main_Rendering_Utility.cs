@@ -134,9 +134,9 @@ namespace FontManagerClient.App_Code.UI {
                                     // A selected row uses the preview from the opposite-colour
                                     // folder so that it contrasts with the blue background. A row
                                     // that is not selected uses the normal preview folder.
-                                    panelFontPreviewBox.BackgroundImage = Image.FromFile(AR_Path.strFontPreviewOppositePathN + "\\" + strFontId + ".png");
+                                    panelFontPreviewBox.BackgroundImage = Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewOppositePathN + "\\" + strFontId + ".png"));
                                 } else {
-                                    panelFontPreviewBox.BackgroundImage = Image.FromFile(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png");
+                                    panelFontPreviewBox.BackgroundImage = Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png"));
                                 }
                                 // The background is set only after the image loads, so a failed
                                 // load leaves the previous BackColor in place.

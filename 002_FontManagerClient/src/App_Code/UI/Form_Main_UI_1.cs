@@ -557,7 +557,7 @@ namespace FontManagerClient.App_Code.UI
                                         try
                                         {
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackgroundImage =
-                                                Image.FromFile(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png");
+                                                Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png"));
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackColor = AR_Parameter.colorWhite;
                                         }
                                         catch
@@ -582,7 +582,7 @@ namespace FontManagerClient.App_Code.UI
                                         try
                                         {
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackgroundImage =
-                                                Image.FromFile(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png");
+                                                Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png"));
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackColor = AR_Parameter.colorWhite;
                                         }
                                         catch
@@ -607,7 +607,7 @@ namespace FontManagerClient.App_Code.UI
                                         try
                                         {
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackgroundImage =
-                                                Image.FromFile(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png");
+                                                Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png"));
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackColor = AR_Parameter.colorWhite;
                                         }
                                         catch
@@ -632,7 +632,7 @@ namespace FontManagerClient.App_Code.UI
                                         try
                                         {
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackgroundImage =
-                                                Image.FromFile(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png");
+                                                Image.FromStream(System.IO.File.OpenRead(AR_Path.strFontPreviewPathN + "\\" + strFontId + ".png"));
                                             paSide_Content2_FontListItem_SpacerB_PreviewPic_Pic.BackColor = AR_Parameter.colorWhite;
                                         }
                                         catch
