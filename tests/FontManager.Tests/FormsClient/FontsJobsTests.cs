@@ -246,5 +246,24 @@ namespace FontManager.Tests.FormsClient
             Assert.Equal(loaded - 1, AR_Parameter.intLoadedFont);
             Assert.True(AR_Parameter.f_HasUsingTrial);
         }
+
+        [Fact]
+        public void Job6_LogIn_again_when_the_stored_user_is_refused_at_start()
+        {
+            // A new server knows no signed-in device: the stored user's device is refused (67).
+            s.Server.Stop();
+            s.Server.Start();
+            Assert.DoesNotContain(AR_UserInfo.strDeviceId, s.Server.State());
+            // The start with the stored user, as the shown main form does it.
+            s.Form.BeginInvoke((Action)(() => FontsClient.Call(s.Form, "UI_CallLauncher", (int)AR_AsyncWork.initMileStone.STEP_LOAD_USERINFO)));
+            FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.RELOGIN, 120, "the log-in-again box");
+            Assert.Equal(Str("strMsgReLogIn_Content"), s.Box());
+            Assert.Equal("demo@fonts.example", s.Ui(() => FontsClient.Get<TextBox>(s.Form, "MsgBox_MemberEm_ValueTextBox").Text));
+            LogIn("demo@fonts.example", "demo1234");
+            FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.UPDATE, 120, "the update box");
+            s.Form.BeginInvoke((Action)(() => FontsClient.Call(s.Form, "MsgBox_CancelButton_Click", null, EventArgs.Empty)));
+            FontsClient.Wait(() => s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null, 120, "the launcher to finish");
+            Assert.Contains(AR_UserInfo.strDeviceId, s.Server.State());
+        }
     }
 }
