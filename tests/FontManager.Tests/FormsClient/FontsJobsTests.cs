@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using FontManagerClient;
 using FontManagerClient.App_Code.Engine;
+using FontManagerClient.App_Code.Lib;
 using FontManagerClient.App_Code.Module;
 using FontManagerClient.App_Code.UI;
 using Xunit;
@@ -209,6 +210,10 @@ namespace FontManager.Tests.FormsClient
             Assert.False(Loaded("1005"));
             Assert.Equal(0, AR_Parameter.intLoadedFont);
 
+            // A font the account has no right to gets no link: the server refuses it (69).
+            Assert.Equal(AR_WebApiConnector.RETURNCODE_FAILED_AUTH_REJECTED, AR_WebApiConnector.WA_GetFont("1002", "woff2", "None", string.Empty));
+            Assert.Equal(string.Empty, AR_Parameter.strWebApiResult_GetFont);
+
             // Load all marks every listed font; applying loads them.
             s.Ui(() => { AR_Pagination.intFontsPerPage = AR_Parameter.intFontsPerPage_Default; FontsClient.Call(s.Form, "UI_PageF_TurnToSpecifyPage", 1); });
             s.Call("UI_PageF_Footer_LoadAllButton_Click");
@@ -216,6 +221,16 @@ namespace FontManager.Tests.FormsClient
             s.WaitWorker();
             Assert.Equal(3, AR_Parameter.intLoadedFont);
             Assert.All(new[] { "1001", "1003", "1005" }, id => Assert.Equal("Trial(Using)", Text(id, AR_FontList.FONTLIST_NODE_AUTHMODE)));
+            // Unload all marks the loaded ones; applying unloads them, and Load all brings them back.
+            s.Call("UI_PageF_Footer_UnloadAllButton_Click");
+            s.Call("UI_PageF_Footer_ApplyButton_Click");
+            s.WaitWorker();
+            Assert.Equal(0, AR_Parameter.intLoadedFont);
+            Assert.All(new[] { "1001", "1003", "1005" }, id => Assert.False(Loaded(id)));
+            s.Call("UI_PageF_Footer_LoadAllButton_Click");
+            s.Call("UI_PageF_Footer_ApplyButton_Click");
+            s.WaitWorker();
+            Assert.Equal(3, AR_Parameter.intLoadedFont);
         }
 
         [Fact]
