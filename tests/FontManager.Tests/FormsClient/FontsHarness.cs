@@ -104,8 +104,12 @@ namespace FontManager.Tests.FormsClient
                 booUiFontRegistered = true;
             }
             AR_Parameter.PM_InitUiFont(0);
-            Assert.True(AR_Parameter.PM_Init() >= 0);
+            // PM_Init's steps, without its check for other copies of the client running on this machine.
+            Assert.True(AR_Path.PA_InitPath() >= 0);
             Relocate(dir);
+            Assert.Equal(0, AR_Logger.LG_StartLogger());
+            Assert.Equal(0, AR_Parameter.PM1_GetClientVersion());
+            Assert.True(FontManagerClient.App_Code.Lib.AR_DeviceInfo.DI_GetDeviceInformation() >= 0);
 
             // The server writes the client's ServerConfig.enc with the client's own code (as the README does).
             File.Copy(typeof(AR_Parameter).Assembly.Location, Path.Combine(dir, "FontManagerClient.exe"));
