@@ -67,14 +67,24 @@ namespace FontManager.Tests.FormsClient
             FontsClient.Wait(() => Ui(() => !AR_Parameter.Lock_BgThreadRunning && AR_AsyncWork.enumFlowMode == AR_AsyncWork.flowMode.NONE && (AR_AsyncWork.threadWorker == null || !AR_AsyncWork.threadWorker.IsAlive)), seconds, "the worker");
         }
 
+        // The tests tick the licence timer themselves: the form's own timers (next whole minute) are stopped so that no
+        // check or update worker starts in the middle of a test's clicks.
+        public void StopTimers(params string[] more)
+        {
+            Ui(() =>
+            {
+                foreach (string t in new[] { "MainForm_CheckLicenseTimer", "MainForm_CheckUpdateTimer" }.Concat(more))
+                    FontsClient.Get<System.Windows.Forms.Timer>(Form, t).Enabled = false;
+            });
+        }
+
         public void Dispose()
         {
             try
             {
+                StopTimers("MainForm_MessageBoxListenerTimer");
                 Ui(() =>
                 {
-                    foreach (string t in new[] { "MainForm_CheckLicenseTimer", "MainForm_CheckUpdateTimer", "MainForm_MessageBoxListenerTimer" })
-                        FontsClient.Get<System.Windows.Forms.Timer>(Form, t).Enabled = false;
                     Form.Hide();
                     Application.ExitThread();
                 });
@@ -146,6 +156,7 @@ namespace FontManager.Tests.FormsClient
             FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.UPDATE, 120, "the update box");
             s.Form.BeginInvoke((Action)(() => FontsClient.Call(s.Form, "MsgBox_CancelButton_Click", null, EventArgs.Empty)));
             FontsClient.Wait(() => s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null, 120, "the launcher to finish");
+            s.StopTimers();
             Assert.Equal("10001", AR_UserInfo.strMemberId);
             Assert.True(File.Exists(AR_Path.strUserInfoFilePath));
             Assert.Contains(AR_UserInfo.strDeviceId, s.Server.State());
@@ -255,6 +266,7 @@ namespace FontManager.Tests.FormsClient
             s.Call("MainForm_CheckLicenseTimer_Tick", null, EventArgs.Empty);
             Assert.Equal(Str("strMsgRefresh_UnloadDetail", "1"), s.ClickOk());
             s.WaitWorker();
+            s.StopTimers();
             Assert.Equal("Trial(Expired)", Text("1003", AR_FontList.FONTLIST_NODE_AUTHMODE));
             Assert.False(Loaded("1003"));
             Assert.True(Loaded("1001"));
@@ -278,6 +290,7 @@ namespace FontManager.Tests.FormsClient
             FontsClient.Wait(() => s.Box() != null && s.Launcher() == Form_Launcher.launchResult.UPDATE, 120, "the update box");
             s.Form.BeginInvoke((Action)(() => FontsClient.Call(s.Form, "MsgBox_CancelButton_Click", null, EventArgs.Empty)));
             FontsClient.Wait(() => s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null, 120, "the launcher to finish");
+            s.StopTimers();
             Assert.Contains(AR_UserInfo.strDeviceId, s.Server.State());
         }
     }
