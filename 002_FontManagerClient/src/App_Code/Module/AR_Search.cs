@@ -335,7 +335,7 @@ namespace FontManagerClient.App_Code.Module
         }
 
         /// <summary>
-        /// First collects the ids of the tags whose text contains the lowercased keyword. It then
+        /// First collects the ids of the tags whose text contains the keyword, ignoring case. It then
         /// marks each font that owns any of those ids in its comma-separated tag list. No matching
         /// tag means every font gets -1.
         /// </summary>
@@ -344,7 +344,7 @@ namespace FontManagerClient.App_Code.Module
             List<String> strTagIdReverseList = new List<String>();
             int j;
             for (j = 0; j < AR_FontList.xdTagListDoc.ChildNodes[0].ChildNodes.Count; j++) {
-                if (AR_FontList.xdTagListDoc.ChildNodes[0].ChildNodes[j].InnerText.Contains(strSearchKeyWord.ToLower())){
+                if (AR_FontList.xdTagListDoc.ChildNodes[0].ChildNodes[j].InnerText.ToLower().Contains(strSearchKeyWord.ToLower())){
                     strTagIdReverseList.Add(AR_FontList.xdTagListDoc.ChildNodes[0].ChildNodes[j].Attributes[AR_FontList.TAGLIST_ATTR_TAGID].Value);
                 }
             }
