@@ -32,12 +32,11 @@ namespace FontManagerClient.App_Code.UI
                 {
                     string strNewsHyperlinkText = AR_NewsList.xdNewsListDoc.ChildNodes[0].ChildNodes[intNewsIndex].SelectSingleNode(AR_NewsList.NEWSLIST_NODE_NEWS_HYPERLINKLIST).ChildNodes[i].InnerText;
                     string strNewsHyperlinkAddress = AR_NewsList.xdNewsListDoc.ChildNodes[0].ChildNodes[intNewsIndex].SelectSingleNode(AR_NewsList.NEWSLIST_NODE_NEWS_HYPERLINKLIST).ChildNodes[i].Attributes[AR_NewsList.NEWSLIST_ATTR_NEWS_HYPERLINKLIST_LINK_ADDRESS].Value;
-                    LinkLabel.Link link1 = new LinkLabel.Link();
                     // Example: with content "Hi" plus "\r\n", the old position is 4. The link text
-                    // is appended after another "\r\n", so it starts at 4 + 2 = 6.
-                    link1.Start = intNewsHyperlinkStartPositionOld + 2;
-                    link1.Length = strNewsHyperlinkText.Length;
-                    link1.LinkData = strNewsHyperlinkAddress;
+                    // is appended after another "\r\n", so it starts at 4 + 2 = 6. Start and length
+                    // are given to the constructor: Mono's Link cannot take them one by one before it
+                    // belongs to a label.
+                    LinkLabel.Link link1 = new LinkLabel.Link(intNewsHyperlinkStartPositionOld + 2, strNewsHyperlinkText.Length, strNewsHyperlinkAddress);
                     listNewsHyperlink.Add(link1);
                     //Replace line with separate-line hyperlink text
                     strNewsContent += "\r\n" + strNewsHyperlinkText;
