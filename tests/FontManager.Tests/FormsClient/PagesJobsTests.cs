@@ -199,8 +199,10 @@ namespace FontManager.Tests.FormsClient
             Assert.All(ids, id => Assert.Equal("en", ((XmlElement)AR_NewsList.xdNewsListDoc.SelectSingleNode("//News[@newsId='" + id + "']")).GetAttribute("language")));
             Assert.DoesNotContain(ids, id => id.StartsWith(AR_NewsList.NEWSLIST_DATA_NEWS_REMINDER_NEWSID_PREFIX));
 
-            // With the notice of expiring orders on, a refresh adds one for the order that ends in 3 days.
-            AR_UserConfig.booExpirationNotify = true;
+            // With the notice of expiring orders turned on (settings page), a refresh adds one for the order that ends in 3 days.
+            s.Call("EV_PageC_Content_ExpirationNotify_ValueButton_Click", null, EventArgs.Empty);
+            Assert.True(AR_UserConfig.booExpirationNotify);
+            s.Call("Form_Main_KeyDown", s.Form, new KeyEventArgs(Keys.Control | Keys.D1));
             s.Call("UI_Refresh");
             Assert.StartsWith(Str("strMsgRefresh_Ok"), s.ClickOk(120));
             s.WaitWorker();
@@ -229,7 +231,7 @@ namespace FontManager.Tests.FormsClient
                 s.Call("Form_Main_KeyDown", s.Form, new KeyEventArgs(Keys.Escape));
             }
             Assert.False(s.Field<Panel>("Header_TopBar_PageNButtonPanel_UnreadPanel").Visible);
-            AR_UserConfig.booExpirationNotify = false;
+            s.Call("EV_PageC_Content_ExpirationNotify_ValueButton_Click", null, EventArgs.Empty);
         }
 
         const string NEWS_TITLE_PREFIX = "Reminder about a subscription: ";

@@ -55,6 +55,8 @@ namespace FontManager.Tests.FormsClient
                 booUiFontRegistered = true;
             }
             AR_Parameter.PM_InitUiFont(0);
+            // This test process is no start of the program: copies of it that other tests run on this machine don't count.
+            AR_Parameter.f_AppAllowDupStart = true;
             Assert.True(AR_Parameter.PM_Init() >= 0);
             // The client keeps its files beside its exe: every such path goes to this session's folder.
             string app = AR_Path.strAppDirPathN, tmp = AR_Path.strTmpDirPath;
