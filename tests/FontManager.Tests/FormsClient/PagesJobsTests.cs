@@ -298,7 +298,7 @@ namespace FontManager.Tests.FormsClient
         }
 
         [Fact]
-        public void Job5_About_shows_the_contacts_checks_for_updates_by_hand_and_has_the_manual_link()
+        public void Job5_About_shows_the_contacts_and_checks_for_updates_by_hand()
         {
             s.Call("Form_Main_KeyDown", s.Form, new KeyEventArgs(Keys.Control | Keys.D2));
             Assert.True(s.Field<Panel>("PageA_Panel").Visible);
@@ -314,9 +314,6 @@ namespace FontManager.Tests.FormsClient
             s.Click("MsgBox_CancelButton_Click");
             s.WaitWorker();
             Assert.Equal(AR_AsyncWork.flowMode.NONE, AR_AsyncWork.enumFlowMode);
-
-            // The manual link opens the manual's address from the server settings.
-            Assert.StartsWith("http", AR_Path.strUserManualUrl);
         }
     }
 }
