@@ -313,7 +313,7 @@ namespace FontManagerUpdater
 
                     //If subfolder doesn't exist.-
                     string strSubFolderN = string.Empty;
-                    int intIndex = strRltPathN.LastIndexOf(@"\");
+                    int intIndex = strRltPathN.LastIndexOf(Path.DirectorySeparatorChar);
                     if (intIndex > 0)
                     {
                         strSubFolderN = strRltPathN.Substring(0, intIndex);
