@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace FontManager.Tests.Updater
+{
+    // One STA thread for every Windows Forms run in this test process: Mono's WindowsFormsSynchronizationContext
+    // posts to the thread that first used it, so a BackgroundWorker's events started from a later UI thread never run.
+    static class UiThread
+    {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static UiThread()
+        {
+            var thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        public static void Run(Action action)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception ex) { error = ex; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null) throw error;
+        }
+    }
+}
