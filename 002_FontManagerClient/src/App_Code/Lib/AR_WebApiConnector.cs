@@ -40,6 +40,8 @@ namespace FontManagerClient.App_Code.Lib
 
         public static readonly string APIADDR_SEARCHCODEPOINT = "api/font/code";
 
+        public static readonly string APIADDR_UPDATEPACK = "api/update/pack";
+
         public static readonly string PARAM_CLIENTDATE = "client_date";
 
         public static readonly string PARAM_CLIENTAPVER = "client_ap_ver";

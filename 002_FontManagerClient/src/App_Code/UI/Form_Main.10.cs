@@ -275,9 +275,9 @@ namespace FontManagerClient.App_Code.UI
             {
                 try
                 {
-                    if (File.Exists(AR_Path.strUpdaterFileNameTmp))
+                    if (File.Exists(AR_Path.strUpdaterFilePathTmp))
                     {
-                        File.Delete(AR_Path.strUpdaterFileNameTmp);
+                        File.Delete(AR_Path.strUpdaterFilePathTmp);
                     }
                 }
                 catch (Exception exception3)
@@ -287,16 +287,16 @@ namespace FontManagerClient.App_Code.UI
                 }
                 int size = AR_Downloader.DL_GetFileSize(AR_Path.strUpdaterUrl);
                 AR_Downloader.DL_GetFile(AR_Path.strUpdaterUrl, AR_Path.strUpdaterFilePathTmp, size, false);
-                if (File.Exists(AR_Path.strUpdaterFileNameTmp))
+                if (File.Exists(AR_Path.strUpdaterFilePathTmp))
                 {
                     AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 1, "Start updater: Download new updater ok");
                     try
                     {
-                        if (File.Exists(AR_Path.strUpdaterFileName))
+                        if (File.Exists(AR_Path.strUpdaterFilePath))
                         {
-                            File.Delete(AR_Path.strUpdaterFileName);
+                            File.Delete(AR_Path.strUpdaterFilePath);
                         }
-                        File.Move(AR_Path.strUpdaterFileNameTmp, AR_Path.strUpdaterFileName);
+                        File.Move(AR_Path.strUpdaterFilePathTmp, AR_Path.strUpdaterFilePath);
                         AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 1, "Start updater: Updater ready");
                     }
                     catch (Exception exception4)
@@ -317,6 +317,7 @@ namespace FontManagerClient.App_Code.UI
             {
                 Process process = new Process();
                 process.StartInfo.FileName = AR_Path.strUpdaterFilePath;
+                process.StartInfo.Arguments = AR_Path.strWebApiDomainN + "/" + AR_WebApiConnector.APIADDR_UPDATEPACK + " client=" + AR_Parameter.strAppVersion + " language=" + AR_UserConfig.strLanguage;
                 process.Start();
             }
             catch (Exception exception5)
