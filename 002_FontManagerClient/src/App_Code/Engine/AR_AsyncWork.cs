@@ -416,7 +416,7 @@ namespace FontManagerClient.App_Code.Engine
                 // first start-up, before the form shows, the flow continues.
                 if (intTemp2 == ERRORCODE_SUCCESS_WITH_UPDATE && AR_Parameter.f_MainFormShowed)
                 {
-                    if (AR_Parameter.f_StopUpdateNotify)
+                    if (AR_Parameter.f_StopUpdateNotify || !AR_UserConfig.booUpdateNotify)
                     {
                         intTemp = 0;
                         AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, AR_Logger.intSpaceWorker, "Flow: Loading: Check update: Update detected. Don't stop worker because StopUpdateNotify is set.");
@@ -519,7 +519,7 @@ namespace FontManagerClient.App_Code.Engine
                 AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, AR_Logger.intSpaceWorker, "Flow: Loading: Clean cache file: Start");
                 longProgress = 9;
                 strProgress = "... loading " + longProgress.ToString() + "%";
-                intTemp = AW_CleanCache(false);
+                intTemp = AR_UserConfig.booAutoCleanCache ? AW_CleanCache(false) : 0;
                 if (intTemp >= 0)
                 {
                     intFlowMileStone++;

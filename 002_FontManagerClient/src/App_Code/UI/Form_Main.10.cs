@@ -112,6 +112,8 @@ namespace FontManagerClient.App_Code.UI
             this.PageC_Content_ExpirationNotify_ValueDetail1Label.Visible = AR_UserConfig.booExpirationNotify;
             this.PageC_Content_ExpirationNotify_ValueDaysTextBox.Visible = AR_UserConfig.booExpirationNotify;
             this.PageC_Content_ExpirationNotify_ValueDetail2Label.Visible = AR_UserConfig.booExpirationNotify;
+            this.PageC_Content_UpdateNotify_ValueButton.BackColor = AR_UserConfig.booUpdateNotify ? AR_Parameter.colorBlue : AR_Parameter.colorWhite;
+            this.PageC_Content_UpdateNotify_ValueButton.ForeColor = AR_UserConfig.booUpdateNotify ? AR_Parameter.colorWhite : AR_Parameter.colorBlack;
             this.PageC_Content_UseSystemProxy_ValueButton.BackColor = AR_UserConfig.booUseSystemProxy ? AR_Parameter.colorBlue : AR_Parameter.colorWhite;
             this.PageC_Content_UseSystemProxy_ValueButton.ForeColor = AR_UserConfig.booUseSystemProxy ? AR_Parameter.colorWhite : AR_Parameter.colorBlack;
             this.PageC_Content_ShowFullFonts_ValueButton.BackColor = AR_UserConfig.booShowFullFonts ? AR_Parameter.colorBlue : AR_Parameter.colorWhite;
