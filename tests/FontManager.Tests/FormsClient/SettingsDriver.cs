@@ -157,9 +157,12 @@ namespace FontManager.Tests.FormsClient
             Click("EV_PageC_Content_UpdateNotify_ValueButton_Click");
             Click("EV_PageC_Content_UseSystemProxy_ValueButton_Click");
             Click("EV_PageC_Content_ShowFullFonts_ValueButton_Click");
-            Click("EV_PageC_Content_StartUp_ValueButton_Click");
-            Report("start-up-warning", On(() => AR_MessageBox.f_messageBoxShowed ? Control<LinkLabel>("MsgBox_MsgContent_ContentLinkLabel").Text : ""));
-            if (On(() => AR_MessageBox.f_messageBoxShowed)) Click("MsgBox_OkButton_Click");
+            for (int i = 1; i <= 2; i++)
+            {
+                Click("EV_PageC_Content_StartUp_ValueButton_Click");
+                Report("start-up-" + i, AR_UserConfig.booStartOnStartUp + "," + On(() => AR_MessageBox.f_messageBoxShowed ? Control<LinkLabel>("MsgBox_MsgContent_ContentLinkLabel").Text : "no warning"));
+                if (On(() => AR_MessageBox.f_messageBoxShowed)) Click("MsgBox_OkButton_Click");
+            }
             Click("EV_PageC_Content_CleanCache_Value1Button_Click");
             Report("stale-file-after-clean", System.IO.File.Exists(AR_Path.strDownloadDirPathN + "/stale.ttf"));
             System.IO.File.WriteAllText(AR_Path.strDownloadDirPathN + "/stale.ttf", "for the next start");

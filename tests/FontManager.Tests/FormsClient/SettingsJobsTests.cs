@@ -37,6 +37,12 @@ namespace FontManager.Tests.FormsClient
             }
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FontManager.Tests.exe"), Path.Combine(Dir, "FontManager.Tests.exe"));
             File.Copy(Path.Combine(client, "FontManagerClient.exe.config"), Path.Combine(Dir, "FontManager.Tests.exe.config"));
+            // The installer's supporter program (elevated shortcut copy) is PeldeTra under the name the client calls.
+            foreach (string ext in new[] { "", ".config" })
+            {
+                File.Copy(Build("001_PeldeTra", "$(Configuration)", "net48", "PeldeTra.exe" + ext), Path.Combine(Dir, "Teltefen Cloud Font Client Support.exe" + ext));
+            }
+            Directory.CreateDirectory(Path.Combine(Home, "Common Startup"));
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -117,9 +123,13 @@ namespace FontManager.Tests.FormsClient
                 // A first start takes the defaults: update notices on, start with Windows on (the installer's shortcut).
                 Assert.Equal("off,off,on,off,off,on", set["on-color"]);
                 Assert.NotEqual(set["language-label"], set["language-label-now"]);
-                Assert.Equal("", set["start-up-warning"]);
+                // Start with Windows: off deletes, on copies the shortcut through the supporter program; under Mono
+                // Shell32 can't write the link, so the shortcut copied is the empty file it was to fill (README).
+                Assert.Equal("False,no warning", set["start-up-1"]);
+                Assert.Equal("True,no warning", set["start-up-2"]);
+                Assert.Equal(0, new FileInfo(Path.Combine(client.Home, "Common Startup", "iFontCloud Manager.lnk")).Length);
+                Assert.Contains("Shortcut: Create short cut: Exception", client.Log);
                 Assert.Equal("0", set["exit"]);
-                Assert.Contains("Set start up: Done", client.Log);
 
                 var next = client.Run("settings-show");
                 Assert.False(next.ContainsKey("update-box"));
@@ -134,8 +144,8 @@ namespace FontManager.Tests.FormsClient
                 Assert.Equal("False", next["update-notify"]);
                 Assert.Equal("True,True", next["proxy"]);
                 Assert.Equal("True", next["full-fonts"]);
-                Assert.Equal("False", next["start-up"]);
-                Assert.Equal("on,on,off,on,on,off", next["on-color"]);
+                Assert.Equal("True", next["start-up"]);
+                Assert.Equal("on,on,off,on,on,on", next["on-color"]);
             }
         }
 
