@@ -246,10 +246,13 @@ namespace FontManager.Tests.FormsClient
             WaitFor(() => On(() => AR_MessageBox.f_messageBoxShowed), "test message box 1");
             Report("test-box1", On(() => AR_MessageBox.enumMode + ":" + Control<LinkLabel>("MsgBox_MsgContent_ContentLinkLabel").Text));
             Click("MsgBox_OkButton_Click");
+            // The worker logs the answer it got; the debug form shows it.
+            WaitFor(() => text("textBox_Debug_Log").Contains("MsgBoxResult = ok"), "test message box 1 answered");
             Click("button_Show_MessageBox2_Click");
             WaitFor(() => On(() => AR_MessageBox.f_messageBoxShowed), "test message box 2");
             Report("test-box2", On(() => AR_MessageBox.enumMode + ":" + Control<LinkLabel>("MsgBox_MsgContent_ContentLinkLabel").Text));
             Click("MsgBox_OkButton_Click");
+            WaitFor(() => text("textBox_Debug_Log").Contains("Flow: Working(part 2)"), "test message box 2 closed");
             Click("MainForm_ContextMenuStrip_ByeToolStripMenuItem_Click");
         }
     }

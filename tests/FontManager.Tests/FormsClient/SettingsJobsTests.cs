@@ -181,13 +181,20 @@ namespace FontManager.Tests.FormsClient
                 Assert.Equal(File.ReadAllBytes(ClientFolder.Build("003_FontManagerUpdater", "$(Configuration)", "net48", "FontManagerUpdater.exe")),
                     File.ReadAllBytes(Path.Combine(client.Dir, "FontManagerUpdater.exe")));
                 Assert.Contains("Start updater: Updater running", client.Log);
-                // The updater, started with the update link, fetches the update pack into the client's folder.
-                string pack = Path.Combine(client.Dir, "UpdatePack.zip");
-                for (int i = 0; i < 300 && !File.Exists(pack); i++) Thread.Sleep(100);
-                Assert.True(File.Exists(pack));
-                foreach (var p in Process.GetProcesses().Where(p => { try { return p.ProcessName == "FontManagerUpdater" || p.ProcessName == "FontManagerClient"; } catch { return false; } }))
+                try
                 {
-                    try { if (File.ReadAllText("/proc/" + p.Id + "/environ").Contains(client.Home)) p.Kill(); } catch (Exception) { }
+                    // The updater, started with the update link, fetches the update pack into the client's folder.
+                    string pack = Path.Combine(client.Dir, "UpdatePack.zip");
+                    for (int i = 0; i < 300 && !File.Exists(pack); i++) Thread.Sleep(100);
+                    Assert.True(File.Exists(pack));
+                }
+                finally
+                {
+                    // The updater and the client it starts again, in this test's folder.
+                    foreach (var p in Process.GetProcesses())
+                    {
+                        try { if (File.ReadAllText("/proc/" + p.Id + "/environ").Contains(client.Home)) p.Kill(); } catch (Exception) { }
+                    }
                 }
             }
         }
@@ -227,6 +234,7 @@ namespace FontManager.Tests.FormsClient
                 Assert.StartsWith("MODE_MESSAGE:", run["test-box1"]);
                 Assert.StartsWith("MODE_MESSAGE:", run["test-box2"]);
                 Assert.Contains("MsgBoxResult = ok", client.Log);
+                Assert.Contains("Flow: Working(part 2)", client.Log);
             }
         }
     }
