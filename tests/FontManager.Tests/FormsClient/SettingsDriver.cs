@@ -80,9 +80,9 @@ namespace FontManager.Tests.FormsClient
             return On(() => AR_MessageBox.f_messageBoxShowed && AR_MessageBox.enumMode == mode && Control<Panel>("MsgBox_MaskPanel").Visible);
         }
 
-        // From the start to the main window: sign in with the stand-in server's account and, when the update box
-        // comes up, answer it (OK starts the update).
-        static void SignIn(bool update)
+        // From the start to the main window: sign in with the stand-in server's account and answer the update box
+        // with Later.
+        static void SignIn()
         {
             WaitFor(() => (form = Application.OpenForms.OfType<Form_Main>().FirstOrDefault()) != null, "main form");
             // A later start is signed in already; with update notices off it goes on to the main window.
@@ -100,11 +100,6 @@ namespace FontManager.Tests.FormsClient
             WaitFor(() => BoxShown(AR_MessageBox.MsgBoxMode.MODE_UPDATE) || ready(), "update box");
             if (ready()) return;
             Report("update-box", On(() => Control<LinkLabel>("MsgBox_MsgContent_ContentLinkLabel").Text));
-            if (update)
-            {
-                Click("MsgBox_OkButton_Click");
-                return;
-            }
             Click("MsgBox_CancelButton_Click");
             WaitFor(ready, "main window ready");
         }
@@ -114,9 +109,9 @@ namespace FontManager.Tests.FormsClient
             switch (job)
             {
                 case "settings-set": SettingsSet(); break;
-                case "settings-show": SignIn(false); Key(Keys.Control | Keys.D3); SettingsShow(); Click("MainForm_ContextMenuStrip_ByeToolStripMenuItem_Click"); break;
+                case "settings-show": SignIn(); Key(Keys.Control | Keys.D3); SettingsShow(); Click("MainForm_ContextMenuStrip_ByeToolStripMenuItem_Click"); break;
                 case "selftest": SelfTest(); break;
-                case "update": SignIn(true); break;
+                case "update": Update(); break;
                 case "window": Window(); break;
                 case "debug": Debug(); break;
             }
@@ -142,7 +137,7 @@ namespace FontManager.Tests.FormsClient
 
         static void SettingsSet()
         {
-            SignIn(false);
+            SignIn();
             Key(Keys.Control | Keys.D3);
             Report("page-c", On(() => Control<Panel>("PageC_Panel").Visible));
             SettingsShow();
@@ -171,7 +166,7 @@ namespace FontManager.Tests.FormsClient
 
         static void SelfTest()
         {
-            SignIn(false);
+            SignIn();
             Click("EV_PageC_Content_SelfTest_ValueButton_Click");
             Click("EV_MsgBoxST_Ok_Button_Click");
             WaitFor(() => On(() => (int)Field("f_SelfTestStatus") == 3), "self test done", 120);
@@ -202,9 +197,22 @@ namespace FontManager.Tests.FormsClient
             Click("MainForm_ContextMenuStrip_ByeToolStripMenuItem_Click");
         }
 
+        // Later at the start, then the About page's check: the update box, OK, and the client hands over to the
+        // updater.
+        static void Update()
+        {
+            SignIn();
+            Key(Keys.Control | Keys.D2);
+            Report("about-version-note", On(() => Control<Label>("PageA_Content2_AppVer_NoteLabel").Text));
+            Click("EV_PageA_Content1_CheckUpdateButton_Click");
+            WaitFor(() => BoxShown(AR_MessageBox.MsgBoxMode.MODE_UPDATE), "update box");
+            Report("manual-update-box", On(() => Control<LinkLabel>("MsgBox_MsgContent_ContentLinkLabel").Text));
+            Click("MsgBox_OkButton_Click");
+        }
+
         static void Window()
         {
-            SignIn(false);
+            SignIn();
             Key(Keys.Control | Keys.D1);
             Report("ctrl1", On(() => Control<Panel>("PageN_Panel").Visible));
             Key(Keys.Escape);
@@ -213,6 +221,12 @@ namespace FontManager.Tests.FormsClient
             Report("ctrl2", On(() => Control<Panel>("PageA_Panel").Visible));
             Key(Keys.Control | Keys.D4);
             Report("ctrl4", On(() => Control<Panel>("PageO_Panel").Visible + "," + Control<Panel>("PageA_Panel").Visible));
+            // An order's detail page: Enter closes it, back to the list.
+            Panel order = On(() => Control<Panel>("PageO_Content_Panel").Controls.OfType<Panel>().First(p => p.Name != Form_Main_PageO_Layout.strName_PageO_Content_Item_Panel));
+            Call("EV_PageO_Content_Item_MouseUp", order, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            Report("order-detail", On(() => Control<Panel>("PageOD_Panel").Visible));
+            Key(Keys.Return);
+            Report("enter", On(() => Control<Panel>("PageOD_Panel").Visible + "," + Control<Panel>("PageO_Panel").Visible));
             // The close button hides the window to the tray; the tray menu's Open shows it again.
             Call("Header_SystemBar_CloseButtonPanel_MouseUp", form, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
             Report("closed-to-tray", On(() => form.Visible + "," + AR_Parameter.f_MainFormShowed + "," + ((NotifyIcon)Field("MainForm_NotifyIcon")).Visible));
@@ -232,7 +246,7 @@ namespace FontManager.Tests.FormsClient
 
         static void Debug()
         {
-            SignIn(false);
+            SignIn();
             Form debug = null;
             WaitFor(() => (debug = Application.OpenForms.OfType<Form_Debug>().FirstOrDefault()) != null, "debug form");
             Func<string, string> text = name => (string)debug.Invoke((Func<string>)(() => debug.Controls[name].Text));

@@ -177,6 +177,7 @@ namespace FontManager.Tests.FormsClient
             {
                 var run = client.Run("update");
                 Assert.Contains("1.0.0.9", run["update-box"]);
+                Assert.Equal(run["update-box"], run["manual-update-box"]);
                 Assert.Equal("0", run["exit"]);
                 Assert.Equal(File.ReadAllBytes(ClientFolder.Build("003_FontManagerUpdater", "$(Configuration)", "net48", "FontManagerUpdater.exe")),
                     File.ReadAllBytes(Path.Combine(client.Dir, "FontManagerUpdater.exe")));
@@ -213,6 +214,8 @@ namespace FontManager.Tests.FormsClient
                 Assert.Equal("False", run["esc"]);
                 Assert.Equal("True", run["ctrl2"]);
                 Assert.Equal("True,False", run["ctrl4"]);
+                Assert.Equal("True", run["order-detail"]);
+                Assert.Equal("False,True", run["enter"]);
                 Assert.Equal("False,False,True", run["closed-to-tray"]);
                 Assert.Equal("True", run["opened"]);
                 Assert.NotEqual("", run["closing"]);
