@@ -23,6 +23,9 @@ namespace FontManager.Tests.FormsClient
         [STAThread]
         static int Main(string[] args)
         {
+            // Each test's client has a folder of its own: the client's switch for more than one running copy
+            // keeps other tests' clients on the machine from stopping this start.
+            AR_Parameter.f_AppAllowDupStart = true;
             if (args[0] == "debug")
             {
                 // Form_Debug and the hidden test buttons are shown by these switches of the client's debug build.

@@ -106,6 +106,8 @@ namespace FontManager.Tests.FormsClient
     }
 
     // One test a job of the settings issue, each run from the client's start through its own code.
+    // The client refuses a second running copy: these share the collection of the other client-process tests.
+    [Collection("Forms client processes")]
     public class SettingsJobsTests
     {
         [Fact]
