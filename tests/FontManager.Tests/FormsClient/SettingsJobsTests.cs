@@ -58,9 +58,9 @@ namespace FontManager.Tests.FormsClient
         }
 
         // Runs the client through one job of SettingsDriver; returns its key=value lines.
-        public Dictionary<string, string> Run(string job, int seconds = 180)
+        public Dictionary<string, string> Run(string job, string workingDir = null, int seconds = 180)
         {
-            var psi = new ProcessStartInfo("mono", "FontManager.Tests.exe " + job) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Dir };
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Dir, "FontManager.Tests.exe") + "\" " + job) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = workingDir ?? Dir };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             psi.EnvironmentVariables["HOME"] = Home;
             psi.EnvironmentVariables["TMPDIR"] = Path.Combine(Home, "tmp");
@@ -177,7 +177,8 @@ namespace FontManager.Tests.FormsClient
         {
             using (var client = new ClientFolder())
             {
-                var run = client.Run("update");
+                // Started from another folder, as a shortcut may do: the client's files are found by their paths.
+                var run = client.Run("update", client.Home);
                 Assert.Contains("1.0.0.9", run["update-box"]);
                 Assert.Equal(run["update-box"], run["manual-update-box"]);
                 Assert.Equal("0", run["exit"]);
