@@ -66,6 +66,8 @@ namespace FontManager.Tests.FormsClient
             psi.EnvironmentVariables["TMPDIR"] = Path.Combine(Home, "tmp");
             psi.EnvironmentVariables["WINAPI_COMMON_STARTUP"] = Path.Combine(Home, "Common Startup");
             psi.EnvironmentVariables["FSETTINGS_REPORT"] = Path.Combine(Home, "report.enc");
+            // The settings test turns the system proxy on: the stand-in server is reached directly.
+            foreach (string proxy in new[] { "http_proxy", "HTTP_PROXY", "https_proxy", "HTTPS_PROXY" }) psi.EnvironmentVariables.Remove(proxy);
             var lines = new Dictionary<string, string>();
             using (var p = Process.Start(psi))
             {
