@@ -192,7 +192,7 @@ namespace FontManager.Tests.FormsClient
                     // The updater, started with the update link, fetches the update pack into the client's folder.
                     string pack = Path.Combine(client.Dir, "UpdatePack.zip");
                     for (int i = 0; i < 300 && !File.Exists(pack); i++) Thread.Sleep(100);
-                    Assert.True(File.Exists(pack));
+                    Assert.True(File.Exists(pack), "the updater the client fetched and started did not fetch the update pack");
                 }
                 finally
                 {
