@@ -112,6 +112,8 @@ namespace FontManagerClient.App_Code.UI
             this.PageC_Content_ExpirationNotify_ValueDetail1Label.Visible = AR_UserConfig.booExpirationNotify;
             this.PageC_Content_ExpirationNotify_ValueDaysTextBox.Visible = AR_UserConfig.booExpirationNotify;
             this.PageC_Content_ExpirationNotify_ValueDetail2Label.Visible = AR_UserConfig.booExpirationNotify;
+            this.PageC_Content_UpdateNotify_ValueButton.BackColor = AR_UserConfig.booUpdateNotify ? AR_Parameter.colorBlue : AR_Parameter.colorWhite;
+            this.PageC_Content_UpdateNotify_ValueButton.ForeColor = AR_UserConfig.booUpdateNotify ? AR_Parameter.colorWhite : AR_Parameter.colorBlack;
             this.PageC_Content_UseSystemProxy_ValueButton.BackColor = AR_UserConfig.booUseSystemProxy ? AR_Parameter.colorBlue : AR_Parameter.colorWhite;
             this.PageC_Content_UseSystemProxy_ValueButton.ForeColor = AR_UserConfig.booUseSystemProxy ? AR_Parameter.colorWhite : AR_Parameter.colorBlack;
             this.PageC_Content_ShowFullFonts_ValueButton.BackColor = AR_UserConfig.booShowFullFonts ? AR_Parameter.colorBlue : AR_Parameter.colorWhite;
@@ -275,9 +277,9 @@ namespace FontManagerClient.App_Code.UI
             {
                 try
                 {
-                    if (File.Exists(AR_Path.strUpdaterFileNameTmp))
+                    if (File.Exists(AR_Path.strUpdaterFilePathTmp))
                     {
-                        File.Delete(AR_Path.strUpdaterFileNameTmp);
+                        File.Delete(AR_Path.strUpdaterFilePathTmp);
                     }
                 }
                 catch (Exception exception3)
@@ -287,16 +289,16 @@ namespace FontManagerClient.App_Code.UI
                 }
                 int size = AR_Downloader.DL_GetFileSize(AR_Path.strUpdaterUrl);
                 AR_Downloader.DL_GetFile(AR_Path.strUpdaterUrl, AR_Path.strUpdaterFilePathTmp, size, false);
-                if (File.Exists(AR_Path.strUpdaterFileNameTmp))
+                if (File.Exists(AR_Path.strUpdaterFilePathTmp))
                 {
                     AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 1, "Start updater: Download new updater ok");
                     try
                     {
-                        if (File.Exists(AR_Path.strUpdaterFileName))
+                        if (File.Exists(AR_Path.strUpdaterFilePath))
                         {
-                            File.Delete(AR_Path.strUpdaterFileName);
+                            File.Delete(AR_Path.strUpdaterFilePath);
                         }
-                        File.Move(AR_Path.strUpdaterFileNameTmp, AR_Path.strUpdaterFileName);
+                        File.Move(AR_Path.strUpdaterFilePathTmp, AR_Path.strUpdaterFilePath);
                         AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, 1, "Start updater: Updater ready");
                     }
                     catch (Exception exception4)
@@ -317,6 +319,7 @@ namespace FontManagerClient.App_Code.UI
             {
                 Process process = new Process();
                 process.StartInfo.FileName = AR_Path.strUpdaterFilePath;
+                process.StartInfo.Arguments = AR_Path.strWebApiDomainN + "/" + AR_WebApiConnector.APIADDR_UPDATEPACK + " client=" + AR_Parameter.strAppVersion + " language=" + AR_UserConfig.strLanguage;
                 process.Start();
             }
             catch (Exception exception5)
