@@ -361,7 +361,7 @@ namespace FontManagerUpdater
         {
             try {
                 Process pr = new Process();//Create new process object.
-                pr.StartInfo.FileName = strAppDirN + @"\" + PARAM_AppFileName;
+                pr.StartInfo.FileName = Path.Combine(strAppDirN, PARAM_AppFileName);
                 pr.StartInfo.Arguments = "-updateSuccess";
                 pr.Start();
             }catch{
