@@ -13,26 +13,24 @@ using Xunit;
 namespace FontManager.Tests.FormsClient
 {
     // One user's session of the Windows Forms client against the stub server: the program starts as Program.Main
-    // starts it (its main form on a UI thread of its own), and the tests click what the user clicks, in order.
+    // starts it (its main form on the tests' UI thread), and the tests click what the user clicks, in order.
     public sealed class FontsSession : IDisposable
     {
         internal readonly FontsServer Server = new FontsServer();
         internal readonly string Dir;
         internal Form_Main Form;
-        readonly Thread ui;
+        ManualResetEvent ui;
 
         public FontsSession()
         {
             try { Dir = FontsClient.Start(Server); } catch { Server.Dispose(); throw; }
             var ready = new ManualResetEvent(false);
-            ui = new Thread(() =>
+            ui = UiThread.Start(() =>
             {
                 Form = new Form_Main();
                 ready.Set();
                 Application.Run(Form);
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            });
             ready.WaitOne();
             // The launcher finds no stored user and the main form shows its log-in box.
             try { FontsClient.Wait(() => Form.IsHandleCreated && Box() != null && Launcher() == Form_Launcher.launchResult.LOGIN, 120, "the log-in box"); }
@@ -88,6 +86,7 @@ namespace FontManager.Tests.FormsClient
                     Form.Hide();
                     Application.ExitThread();
                 });
+                ui.WaitOne(30000);
             }
             catch { }
             Server.Dispose();

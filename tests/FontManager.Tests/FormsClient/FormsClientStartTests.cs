@@ -45,12 +45,15 @@ namespace FontManager.Tests.FormsClient
             Assert.True(File.Exists(Path.Combine(client.Dir, "ServerConfig.enc")));
             Assert.True(File.Exists(Path.Combine(client.Dir, "UserConfig.txt")));
 
-            // The next start, in an English system, reads both files (its log starts afresh): the language
-            // stays the one saved.
+            // The next start, in an English system, reads both files (its lines follow the first start's in the day's
+            // log): the language stays the one saved.
+            int firstLog = client.LogText.Length;
             client.Start("en_US.UTF-8");
-            Assert.True(ClientUnderX.WaitFor(() => Logged("by user config") && Logged("Launcher: Stop")), client.LogText);
-            Assert.DoesNotContain("Generating", client.LogText);
-            Assert.Contains("System language=en-US. Set Application Language=zh-TW by user config", client.LogText);
+            Assert.True(ClientUnderX.WaitFor(() => Logged("by user config") && Logged("Launcher: Stop", 2)), client.LogText);
+            string next = client.LogText.Substring(firstLog);
+            Assert.Contains("====[log start]====", next);
+            Assert.DoesNotContain("Generating", next);
+            Assert.Contains("System language=en-US. Set Application Language=zh-TW by user config", next);
         }
 
         [Fact]

@@ -16,8 +16,8 @@ using Xunit;
 namespace FontManager.Tests.FormsClient
 {
     // A new user's session of the Windows Forms client against the stub server (stubs/FontServer, a process on a free
-    // port, killed after): Program.Main's start-up in this process, in a folder of its own, the main form on a UI thread
-    // of its own; the user logs in and puts off the update the server offers. The tests then click as the user does.
+    // port, killed after): Program.Main's start-up in this process, in a folder of its own, the main form on the tests'
+    // UI thread (UiThread); the user logs in and puts off the update the server offers. The tests then click as the user does.
     public sealed class PagesSession : IDisposable
     {
         public const BindingFlags ALL = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -26,7 +26,7 @@ namespace FontManager.Tests.FormsClient
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "pages-client-" + Guid.NewGuid().ToString("N"));
         Process server;
         internal Form_Main Form;
-        Thread ui;
+        ManualResetEvent ui;
 
         public PagesSession()
         {
@@ -98,14 +98,12 @@ namespace FontManager.Tests.FormsClient
         public void Open()
         {
             var ready = new ManualResetEvent(false);
-            ui = new Thread(() =>
+            ui = UiThread.Start(() =>
             {
                 Form = new Form_Main();
                 ready.Set();
                 Application.Run(Form);
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            });
             ready.WaitOne();
             Wait(() => Form.IsHandleCreated, 60, "the main form's window");
         }
@@ -120,7 +118,7 @@ namespace FontManager.Tests.FormsClient
                 Form.Hide();
                 Application.ExitThread();
             });
-            ui.Join(30000);
+            ui.WaitOne(30000);
         }
 
         public T Ui<T>(Func<T> f) { return (T)Form.Invoke(f); }

@@ -49,7 +49,7 @@ namespace FontManagerClient.App_Code.Engine
                     string[] strFilesTemp = Directory.GetFiles(AR_Path.strLogDirPathN);
                     for (int intCount = 0; intCount < strFilesTemp.Length; intCount++)
                     {
-                        string strFileNameTemp = strFilesTemp[intCount].Substring(strFilesTemp[intCount].LastIndexOf('\\') + 1);
+                        string strFileNameTemp = strFilesTemp[intCount].Substring(strFilesTemp[intCount].LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar }) + 1);
                         // Matching is by exact file name, so non-log files in the folder are
                         // removed too.
                         if (!strLogDeviceIDTemp.Equals(strFileNameTemp) && !strLogDeviceIDYesterday.Equals(strFileNameTemp) && !strLogDeviceID2DaysBefore.Equals(strFileNameTemp))
