@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using FontManagerClient;
 using Xunit;
 
 namespace FontManager.Tests.FormsClient
@@ -40,7 +41,7 @@ namespace FontManager.Tests.FormsClient
             // The installer's supporter program (elevated shortcut copy) is PeldeTra under the name the client calls.
             foreach (string ext in new[] { "", ".config" })
             {
-                File.Copy(Build("001_PeldeTra", "$(Configuration)", "net48", "PeldeTra.exe" + ext), Path.Combine(Dir, "Teltefen Cloud Font Client Support.exe" + ext));
+                File.Copy(Build("001_PeldeTra", "$(Configuration)", "net48", "PeldeTra.exe" + ext), Path.Combine(Dir, AR_Parameter.strSupporterFileName + ext));
             }
             Directory.CreateDirectory(Path.Combine(Home, "Common Startup"));
 
@@ -131,7 +132,7 @@ namespace FontManager.Tests.FormsClient
                 // Shell32 can't write the link, so the shortcut copied is the empty file it was to fill (README).
                 Assert.Equal("False,no warning", set["start-up-1"]);
                 Assert.Equal("True,no warning", set["start-up-2"]);
-                Assert.Equal(0, new FileInfo(Path.Combine(client.Home, "Common Startup", "iFontCloud Manager.lnk")).Length);
+                Assert.Equal(0, new FileInfo(Path.Combine(client.Home, "Common Startup", AR_Parameter.strStartUpShortCutFileName)).Length);
                 Assert.Contains("Shortcut: Create short cut: Exception", client.Log);
                 Assert.Equal("0", set["exit"]);
 
