@@ -422,13 +422,14 @@ namespace FontManagerClient
         }
 
         /// <summary>
-        /// Tells which fonts the server's loaded list adds and removes; the load flow started with
-        /// them loads and unloads the fonts and keeps loaded_font in step.
+        /// Takes the server's loaded list and tells which fonts it adds and removes; the load flow
+        /// started with them loads and unloads the fonts.
         /// </summary>
         public static bool DU_UpdateLoadedFont(out List<string> strListAdd, out List<string> strListRemove)
         {
             strListAdd = arDataUsageNew.loaded_font.Except(arDataUsage.loaded_font).ToList();
             strListRemove = arDataUsage.loaded_font.Except(arDataUsageNew.loaded_font).ToList();
+            arDataUsage.loaded_font = arDataUsageNew.loaded_font.Distinct().ToList();
             return strListAdd.Count > 0 || strListRemove.Count > 0;
         }
 

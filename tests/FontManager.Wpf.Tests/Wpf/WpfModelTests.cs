@@ -270,6 +270,7 @@ namespace FontManager.Tests.Wpf
             Assert.True(ARAP_DataUsage.DU_UpdateLoadedFont(out add, out remove));
             Assert.Equal(new[] { "6" }, add);
             Assert.Empty(remove);
+            Assert.Equal(new[] { "5", "6" }, ARAP_DataUsage.arDataUsage.loaded_font);     // taken, as the favourites are
             Assert.False(ARAP_DataUsage.DU_UpdateNightMode());
             Assert.True(ARAP_DataUsage.DU_UpdateNotifyDay());
             Assert.Equal("3", ARAP_DataUsage.arDataUsage.notify_day);
