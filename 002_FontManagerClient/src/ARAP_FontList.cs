@@ -282,7 +282,7 @@ namespace FontManagerClient
 
         /// <summary>
         /// Filters, groups and sorts the catalogue, then rebuilds the rows (expanded families
-        /// stay expanded).
+        /// stay expanded, rows with a job under way keep its state) and shows the status counts.
         /// </summary>
         public static string FL_SendToDisplay()
         {
@@ -293,6 +293,7 @@ namespace FontManagerClient
             {
                 App.wdMainWindow.UI_MainWindow_BodyArea_FontPage_FontList.ItemsSource = dListDisplayedFont;
             }
+            App.wdMainWindow?.UI_RefreshStatusFilterNum();
             return ERRORCODE_OK;
         }
 
@@ -438,6 +439,7 @@ namespace FontManagerClient
 
         private static void FL1_BuildDisplayedList()
         {
+            List<DisplayedFontListItem> dListBusy = dListDisplayedFont.Where(x => x.strLoadedButtonStatus == BUTTONSTATUS_Queuing || x.strLoadedButtonStatus == BUTTONSTATUS_Running).ToList();
             dListDisplayedFont.Clear();
             for (int i = 0; i < arListFilteredFont.Count; i++)
             {
@@ -456,6 +458,15 @@ namespace FontManagerClient
                     {
                         dListDisplayedFont.Add(FL1_NewFontRow(i, j));
                     }
+                }
+            }
+            foreach (DisplayedFontListItem dItem in dListDisplayedFont)
+            {
+                DisplayedFontListItem dOld = dListBusy.Find(x => x.intDFLItemType == dItem.intDFLItemType && x.strFontId == dItem.strFontId);
+                if (dOld != null)
+                {
+                    dItem.strLoadedButtonStatus = dOld.strLoadedButtonStatus;
+                    dItem.intProgress = dOld.intProgress;
                 }
             }
         }
