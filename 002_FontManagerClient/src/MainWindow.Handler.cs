@@ -396,6 +396,7 @@ namespace FontManagerClient
             UI_MainWindow_HelloLayout.Visibility = Visibility.Visible;
             UI_MainWindow_LogInLayout.Visibility = Visibility.Collapsed;
             UI_MainWindow_GoodbyeLayout.Visibility = Visibility.Collapsed;
+            UI_MainWindow_MainLayout.Visibility = Visibility.Collapsed;
             UI_HelloLayout_LeftArea_ProgressNum.Content = "0";
             UI_HelloLayout_LeftArea_ProgressBar.Value = 0;
             ResizeMode = ResizeMode.NoResize;
@@ -410,6 +411,7 @@ namespace FontManagerClient
             UI_MainWindow_LogInLayout.Visibility = Visibility.Visible;
             UI_MainWindow_HelloLayout.Visibility = Visibility.Collapsed;
             UI_MainWindow_GoodbyeLayout.Visibility = Visibility.Collapsed;
+            UI_MainWindow_MainLayout.Visibility = Visibility.Collapsed;
             ResizeMode = ResizeMode.NoResize;
             if (WindowState == WindowState.Minimized) GUI_ShowNormalWindow_ScreenCenter();
         }
@@ -428,6 +430,7 @@ namespace FontManagerClient
             UI_MainWindow_GoodbyeLayout.Visibility = Visibility.Visible;
             UI_MainWindow_LogInLayout.Visibility = Visibility.Collapsed;
             UI_MainWindow_HelloLayout.Visibility = Visibility.Collapsed;
+            UI_MainWindow_MainLayout.Visibility = Visibility.Collapsed;
             UI_MainWindow_TutorialPage_Popup.IsOpen = false;
             ResizeMode = ResizeMode.NoResize;
         }
@@ -800,6 +803,15 @@ namespace FontManagerClient
         }
         #endregion
 
+        #region News page
+        private void EV_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            // The button's own MouseUp, added first, has flipped CheckedStatus: 1 lists the news as pictures, 0 as text.
+            UI_MainWindow_BodyArea_NewsPage_NewsList.SetResourceReference(ItemsControl.ItemTemplateProperty,
+                ((OBVERO_TwoPicToggleButton)sender).CheckedStatus == 1 ? "OBVERO_NewsPagePicMode_NewsItem" : "UI_NewsPage_NewsListT_NewsItem_DataTemplate");
+        }
+        #endregion
+
         #region Order page
         private void EV_MainWindow_BodyArea_OrderPage_PageTitleBlock_RefreshButton_Click(object sender, RoutedEventArgs e)
         {
@@ -856,7 +868,7 @@ namespace FontManagerClient
             // The message typed on the member page goes into the feedback window.
             App.wdFeedbackWindow = new OBVERO_FeedbackWindow(UI_MainWindow_BodyArea_MemberPage_InfoList_FeedbackItem_MessageTextBox.Text) { Owner = this };
             App.wdFeedbackWindow.Closed += (s, a) => App.wdFeedbackWindow = null;
-            App.wdFeedbackWindow.Show();
+            App.wdFeedbackWindow.ShowDialog();
         }
 
         private static void UI_OpenLink(string strLink)

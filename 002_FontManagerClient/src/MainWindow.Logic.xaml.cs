@@ -243,9 +243,10 @@ namespace FontManagerClient
             UI_MainWindow_BodyArea_NewsPage_PageTitleBlock = CreateNamed<DockPanel>("UI_MainWindow_BodyArea_NewsPage_PageTitleBlock");
             UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_PageTitleLabel = CreateNamed<Label>("UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_PageTitleLabel");
             // CreateNamed requires a public parameterless constructor and a FrameworkElement base,
-            // so OBVERO_TwoPicToggleButton must keep both for this line to compile. No event is
-            // wired for this button here.
+            // so OBVERO_TwoPicToggleButton must keep both for this line to compile. Its MouseUp
+            // switches the news list between the text and picture item templates.
             UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton = CreateNamed<OBVERO_TwoPicToggleButton>("UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton");
+            UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton.MouseUp += EV_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton_MouseUp;
             UI_MainWindow_BodyArea_NewsPage_NewsList_Scroll = CreateNamed<ScrollViewer>("UI_MainWindow_BodyArea_NewsPage_NewsList_Scroll");
             UI_MainWindow_BodyArea_NewsPage_NewsList = CreateNamed<ItemsControl>("UI_MainWindow_BodyArea_NewsPage_NewsList");
 

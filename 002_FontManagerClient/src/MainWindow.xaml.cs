@@ -72,6 +72,7 @@ namespace FontManagerClient
 			UI_MainWindow_LogInLayout.Visibility = Visibility.Collapsed;
 			UI_MainWindow_HelloLayout.Visibility = Visibility.Collapsed;
 			UI_MainWindow_GoodbyeLayout.Visibility = Visibility.Collapsed;
+			UI_MainWindow_MainLayout.Visibility = Visibility.Visible;
 			UI_CloseAllNaviPages();
 			// The "new data" tag is set only while the news page is closed, so an open page is
 			// never marked as unread.

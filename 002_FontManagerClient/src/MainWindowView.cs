@@ -124,7 +124,8 @@ namespace FontManagerClient
         internal ToggleButton UI_MainWindow_BodyArea_NaviBlock_PageControlBlock_MemberPageToggleButton;
         /// <summary>
         /// The setting, news, order, member and font pages all go into BodyArea row 1 in that
-        /// order. The font page is added last, so it is drawn over the rest.
+        /// order. The font page is added last but lies below the rest (ZIndex -1), so a shown page
+        /// covers it.
         /// </summary>
         internal Grid UI_MainWindow_BodyArea_SettingPage;
         internal DockPanel UI_MainWindow_BodyArea_SettingPage_PageTitleBlock;
@@ -679,7 +680,7 @@ namespace FontManagerClient
             UI_MainWindow_BodyArea_NewsPage.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             UI_MainWindow_BodyArea_NewsPage.RowDefinitions.Add(new RowDefinition());
             UI_MainWindow_BodyArea_NewsPage_PageTitleBlock = new DockPanel();
-            UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton = new OBVERO_TwoPicToggleButton();
+            UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton = new OBVERO_TwoPicToggleButton { Width = 16, Height = 16, Background = System.Windows.Media.Brushes.Gray };
             DockPanel.SetDock(UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton, Dock.Right);
             UI_MainWindow_BodyArea_NewsPage_PageTitleBlock.Children.Add(UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_ViewModeButton);
             UI_MainWindow_BodyArea_NewsPage_PageTitleBlock_PageTitleLabel = new Label();
@@ -853,6 +854,7 @@ namespace FontManagerClient
             UI_MainWindow_BodyArea_FontPage.Children.Add(UI_MainWindow_BodyArea_FontPage_FontListArea);
 
             Grid.SetRow(UI_MainWindow_BodyArea_FontPage, 1);
+            Panel.SetZIndex(UI_MainWindow_BodyArea_FontPage, -1);
             UI_MainWindow_BodyArea.Children.Add(UI_MainWindow_BodyArea_FontPage);
 
             // 登录界面
@@ -992,7 +994,7 @@ namespace FontManagerClient
             UI_MainWindow.Children.Add(UI_MainWindow_TutorialPage_Popup);
 
             // 遮罩
-            UI_MainWindow_TopMaskRectangle = new Rectangle();
+            UI_MainWindow_TopMaskRectangle = new Rectangle { Fill = System.Windows.Media.Brushes.Transparent };
             UI_MainWindow.Children.Add(UI_MainWindow_TopMaskRectangle);
 
             // 窗体边框拖拽
