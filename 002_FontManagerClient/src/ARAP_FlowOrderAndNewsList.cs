@@ -190,6 +190,16 @@ namespace FontManagerClient
             ARAP_OrderList.OL_SendToDisplay();
             ARAP_NewsList.NL_SendToDisplay();
             App.wdMainWindow.UI_ShowBalloon();
+
+            // Download each news picture not yet on disk; its flow puts the file into the shown news item.
+            for (int i = 0; i < ARAP_NewsList.arNewsList.news_list.Count; i++)
+            {
+                ARAP_NewsList.ARAP_NewsList_NewsItem arNewsItem = ARAP_NewsList.arNewsList.news_list[i];
+                if (!String.IsNullOrEmpty(arNewsItem.pic_src_path) && !System.IO.File.Exists(arNewsItem.pic_dst_path))
+                {
+                    new ARAP_FlowNewsPic().MT_RunFlow(arNewsItem.pic_src_path, ARAP_Path.strNewsImageDirPathN + "\\" + arNewsItem.news_id, arNewsItem.news_id);
+                }
+            }
         }
 
         // --------------------------------------------------------------------------------
