@@ -216,7 +216,7 @@ namespace FontManagerClient
         internal ItemsControl UI_MainWindow_BodyArea_MemberPage_InfoList;
         /// <summary>
         /// One row that holds nickname, account and the log-out button in a single Grid with no
-        /// columns. Their placement rests on alignment alone.
+        /// columns. The top margins of the name and value styles stack nickname over account.
         /// </summary>
         internal Border UI_MainWindow_BodyArea_MemberPage_InfoList_AccountRow_Border;
         internal Grid UI_MainWindow_BodyArea_MemberPage_InfoList_AccountRow;
@@ -778,8 +778,8 @@ namespace FontManagerClient
             UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem = new Grid();
             UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_NameTextBlock = new TextBlock();
             UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_ValueTextBlock = new TextBlock();
-            UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_CheckLinkTextBlock = new TextBlock();
-            UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_HistoryLinkTextBlock = new TextBlock();
+            UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_CheckLinkTextBlock = new TextBlock { HorizontalAlignment = HorizontalAlignment.Right };
+            UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_HistoryLinkTextBlock = new TextBlock { HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom };
             UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem.Children.Add(UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_NameTextBlock);
             UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem.Children.Add(UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_ValueTextBlock);
             UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem.Children.Add(UI_MainWindow_BodyArea_MemberPage_InfoList_VersionItem_CheckLinkTextBlock);
