@@ -292,5 +292,18 @@ namespace FontManager.Tests.FormsClient
             s.StopTimers();
             Assert.Contains(AR_UserInfo.strDeviceId, s.Server.State());
         }
+
+        [Fact]
+        public void Job7_FontList_scrolls_with_the_wheel_to_rows_below_the_panel()
+        {
+            // All six fonts (the setting "show full fonts") are more rows than the list's panel shows.
+            s.Call("EV_PageC_Content_ShowFullFonts_ValueButton_Click", null, EventArgs.Empty);
+            Panel list = s.Ui(() => FontsClient.Get<Panel>(s.Form, "PageF_Content_Panel")), last = Item("1006");
+            Assert.True(s.Ui(() => last.Top >= list.ClientSize.Height));
+            for (int i = 0; i < 10; i++)
+                s.Ui(() => FontsClient.Call(list, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120)));
+            Assert.True(s.Ui(() => last.Bottom <= list.ClientSize.Height));
+            s.Call("EV_PageC_Content_ShowFullFonts_ValueButton_Click", null, EventArgs.Empty);
+        }
     }
 }
