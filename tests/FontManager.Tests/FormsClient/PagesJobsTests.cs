@@ -172,10 +172,15 @@ namespace FontManager.Tests.FormsClient
             AdvancedSearch("dejavu", "→");
             s.WaitWorker();
             Assert.Equal(new[] { "1001" }, Listed());
-            // An option of the page narrows further: the layout's groups are none of the server's, so nothing is left.
-            Panel option = s.Ui(() => s.Field<Panel>("PageS_Content_Panel").Controls.Find(AR_Search.xdSearchLayoutDoc.SelectSingleNode("//Option").Attributes[AR_Search.SEARCHLAYOUT_ATTR_OPTION_CONTROLNAME].Value, true).Cast<Panel>().First());
+            // An option of the page narrows further: Serif (the server's group 1009, not in the side bar) lists the serif
+            // font; with "→" (sans fonts only) nothing is left.
+            Assert.Null(s.Find(AR_Parameter.strName_Side_Content1_Item_Panel + "1009"));
+            Panel option = s.Ui(() => s.Field<Panel>("PageS_Content_Panel").Controls.Find(Form_Main_PageS_Layout.strName_PageS_Content4_Line1_SerifButton_Panel, true).Cast<Panel>().First());
             s.Call("EV_PageS_Content4_OptionButtonPanel_MouseUp", option, null);
             Assert.Equal("Y", AR_Search.xdSearchLayoutDoc.SelectSingleNode("//Option").Attributes[AR_Search.SEARCHLAYOUT_ATTR_OPTION_SELECTED].Value);
+            AdvancedSearch("", "");
+            s.WaitWorker();
+            Assert.Equal(new[] { "1003" }, Listed());
             AdvancedSearch("", "→");
             s.WaitWorker();
             Assert.Empty(Listed());
