@@ -112,7 +112,7 @@ namespace FontManager.Tests.FormsClient
             switch (job)
             {
                 case "settings-set": SettingsSet(); break;
-                case "settings-show": SignIn(); Key(Keys.Control | Keys.D3); SettingsShow(); Click("MainForm_ContextMenuStrip_ByeToolStripMenuItem_Click"); break;
+                case "settings-show": SignIn(); Key(Keys.Control | Keys.D3); SettingsShow(); DaysEmptied(); Click("MainForm_ContextMenuStrip_ByeToolStripMenuItem_Click"); break;
                 case "selftest": SelfTest(); break;
                 case "update": Update(); break;
                 case "window": Window(); break;
@@ -136,6 +136,18 @@ namespace FontManager.Tests.FormsClient
             Report("start-up", AR_UserConfig.booStartOnStartUp);
             Report("on-color", On(() => string.Join(",", new[] { "CleanCache_Value2Button", "ExpirationNotify_ValueButton", "UpdateNotify_ValueButton", "UseSystemProxy_ValueButton", "ShowFullFonts_ValueButton", "StartUp_ValueButton" }
                 .Select(b => Control<Button>("PageC_Content_" + b).BackColor == AR_Parameter.colorBlue ? "on" : "off"))));
+        }
+
+        // Each day count's box emptied and left: the warning, and the box shows the last valid count again.
+        static void DaysEmptied()
+        {
+            foreach (string box in new[] { "PageC_Content_CleanCache_Value2DaysTextBox", "PageC_Content_ExpirationNotify_ValueDaysTextBox" })
+            {
+                On(() => Control<TextBox>(box).Text = "");
+                Click("EV_" + box + "_Leave");
+                Report(box, On(() => AR_MessageBox.f_messageBoxShowed + "," + Control<TextBox>(box).Text));
+                Click("MsgBox_OkButton_Click");
+            }
         }
 
         static void SettingsSet()

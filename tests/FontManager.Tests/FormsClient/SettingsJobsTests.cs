@@ -146,6 +146,9 @@ namespace FontManager.Tests.FormsClient
                 Assert.Equal("True,30", next["auto-clean"]);
                 Assert.Equal("30,True", next["auto-clean-days-box"]);
                 Assert.Equal("True,3", next["expiry"]);
+                // An emptied day count goes back to the one this start read.
+                Assert.Equal("True,30", next["PageC_Content_CleanCache_Value2DaysTextBox"]);
+                Assert.Equal("True,3", next["PageC_Content_ExpirationNotify_ValueDaysTextBox"]);
                 Assert.Equal("False", next["update-notify"]);
                 Assert.Equal("True,True", next["proxy"]);
                 Assert.Equal("True", next["full-fonts"]);

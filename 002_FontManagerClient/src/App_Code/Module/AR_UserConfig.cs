@@ -161,9 +161,9 @@ namespace FontManagerClient.App_Code.Module
                         AR_Parameter.ciAppCulture = new CultureInfo(strLanguage);
                     }
                     else if (key.Equals(USERCONFIG_NAME_AUTO_CLEAN_CACHE)) { booAutoCleanCache = bool.Parse(value); }
-                    else if (key.Equals(USERCONFIG_NAME_AUTO_CLEAN_CACHE_DAYS)) { intAutoCleanCacheDays = int.Parse(value); }
+                    else if (key.Equals(USERCONFIG_NAME_AUTO_CLEAN_CACHE_DAYS)) { intAutoCleanCacheDays = int.Parse(value); intAutoCleanCacheDaysOld = intAutoCleanCacheDays; }
                     else if (key.Equals(USERCONFIG_NAME_EXPIRATION_NOTIFY)) { booExpirationNotify = bool.Parse(value); }
-                    else if (key.Equals(USERCONFIG_NAME_EXPIRATION_NOTIFY_DAYS)) { intExpirationNotifyDays = int.Parse(value); }
+                    else if (key.Equals(USERCONFIG_NAME_EXPIRATION_NOTIFY_DAYS)) { intExpirationNotifyDays = int.Parse(value); intExpirationNotifyDaysOld = intExpirationNotifyDays; }
                     else if (key.Equals(USERCONFIG_NAME_UPDATE_NOTIFY)) { booUpdateNotify = bool.Parse(value); }
                     else if (key.Equals(USERCONFIG_NAME_USE_SYSTEM_PROXY)) { booUseSystemProxy = bool.Parse(value); }
                     else if (key.Equals(USERCONFIG_NAME_SHOW_FULL_FONTS)) { booShowFullFonts = bool.Parse(value); }
