@@ -20,6 +20,7 @@ namespace FontManager.Tests.FormsClient
     {
         readonly string temp = Path.Combine(Path.GetTempPath(), "fsettings-" + Guid.NewGuid().ToString("N"));
         readonly CultureInfo culture = AR_Parameter.ciAppCulture;
+        readonly XmlDocument fontList = AR_FontList.xdFontListDoc;
 
         public SettingsRulesTests()
         {
@@ -34,6 +35,7 @@ namespace FontManager.Tests.FormsClient
         public void Dispose()
         {
             AR_Parameter.ciAppCulture = culture;
+            AR_FontList.xdFontListDoc = fontList;
             Directory.Delete(temp, true);
         }
 
