@@ -308,7 +308,7 @@ namespace FontManagerClient
             {
                 App.wdMainWindow.UI_MainWindow_TopArea_WaitIcon_Border.Visibility = Visibility.Collapsed;
 
-                // The bar shows only while some job is still Waiting or Running. When none are,
+                // The bar shows only while some job is still Queuing or Running. When none are,
                 // the whole queue is cleared so the next batch counts from zero.
                 if (ARAP_FlowDownloadFontDispatcher.dqiListDownloadJobQueue.Where(x => (x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Queuing || x.fdsStatus == ARAP_FlowDownloadFontDispatcher.FontDownloadStatus.Running)).Count() > 0)
                 {

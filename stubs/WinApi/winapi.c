@@ -59,10 +59,8 @@ int SHGetSpecialFolderPath(void *hwndOwner, char *lpszPath, int nFolder, int fCr
  * A font load counts the faces in the file as Windows reports them (an sfnt font is 1, a
  * TrueType collection is its font count) and fails (0) for anything that is not a font.
  * Loaded files are remembered with a load count, as Windows does, so a remove succeeds only
- * for a file loaded before. Objects (regions, fonts) are plain records of what was asked. */
+ * for a file loaded before. */
 
-#define LOGPIXELSX 88
-#define LOGPIXELSY 90
 #define ERROR_FILE_NOT_FOUND 2
 #define ERROR_INVALID_WINDOW_HANDLE 1400
 #define HWND_BROADCAST ((intptr_t)0xffff)
@@ -180,75 +178,11 @@ void *AddFontMemResourceEx(void *pbFont, uint32_t cbFont, void *pdv, uint32_t *p
     return (void *)(intptr_t)(fd + 1);
 }
 
-/* The screen is taken to be 96 dots per inch. */
-int GetDeviceCaps(void *hdc, int nIndex)
-{
-    (void)hdc;
-    return (nIndex == LOGPIXELSX || nIndex == LOGPIXELSY) ? 96 : 0;
-}
-
-#define GDI_OBJECT_MAGIC 0x47444930u
-struct gdi_object { uint32_t magic; int kind; int values[14]; uint16_t face[32]; };
-enum { OBJ_REGION = 1, OBJ_FONT = 2 };
-
-static struct gdi_object *new_object(int kind)
-{
-    struct gdi_object *o = calloc(1, sizeof(*o));
-    if (o != NULL) { o->magic = GDI_OBJECT_MAGIC; o->kind = kind; }
-    return o;
-}
-
-void *CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse)
-{
-    struct gdi_object *o = new_object(OBJ_REGION);
-    int v[6] = { nLeftRect, nTopRect, nRightRect, nBottomRect, nWidthEllipse, nHeightEllipse };
-    if (o != NULL) memcpy(o->values, v, sizeof(v));
-    return o;
-}
-
-void *CreateFont(int nHeight, int nWidth, int nEscapement, int nOrientation, int fnWeight,
-                 uint32_t fdwItalic, uint32_t fdwUnderline, uint32_t fdwStrikeOut, uint32_t fdwCharSet,
-                 uint32_t fdwOutputPrecision, uint32_t fdwClipPrecision, uint32_t fdwQuality,
-                 uint32_t fdwPitchAndFamily, const char *lpszFace)
-{
-    struct gdi_object *o = new_object(OBJ_FONT);
-    int v[13] = { nHeight, nWidth, nEscapement, nOrientation, fnWeight, (int)fdwItalic, (int)fdwUnderline,
-                  (int)fdwStrikeOut, (int)fdwCharSet, (int)fdwOutputPrecision, (int)fdwClipPrecision,
-                  (int)fdwQuality, (int)fdwPitchAndFamily };
-    if (o == NULL) return NULL;
-    memcpy(o->values, v, sizeof(v));
-    for (int i = 0; lpszFace && lpszFace[i] && i < 31; i++) o->face[i] = (unsigned char)lpszFace[i];
-    return o;
-}
-
-/* LOGFONTW: five ints, eight bytes, then a 32-character face name. */
-void *CreateFontIndirect(const unsigned char *lplf)
-{
-    struct gdi_object *o;
-    if (lplf == NULL) return NULL;
-    o = new_object(OBJ_FONT);
-    if (o == NULL) return NULL;
-    memcpy(o->values, lplf, 5 * sizeof(int));
-    for (int i = 0; i < 8; i++) o->values[5 + i] = lplf[5 * sizeof(int) + i];
-    memcpy(o->face, lplf + 5 * sizeof(int) + 8, sizeof(o->face));
-    o->face[31] = 0;
-    return o;
-}
-
-int DeleteObject(void *hGdiObj)
-{
-    struct gdi_object *o = hGdiObj;
-    if (o == NULL || o->magic != GDI_OBJECT_MAGIC) return 0;
-    o->magic = 0;
-    free(o);
-    return 1;
-}
-
 /* ---- user32 --------------------------------------------------------------------------
  * Mono's Windows Forms has no native window handles, so there is no window here to reach:
  * a broadcast (HWND_BROADCAST, e.g. WM_FONTCHANGE) is taken and answered 0 by every window,
- * a message to a single window fails with ERROR_INVALID_WINDOW_HANDLE, no window is under
- * any point, and class fields read and set as 0 (failure). */
+ * a message to a single window fails with ERROR_INVALID_WINDOW_HANDLE, and no window is
+ * under any point. */
 
 typedef struct { int x, y; } POINT;
 
@@ -268,30 +202,8 @@ intptr_t SendMessage(void *hWnd, int Msg, intptr_t wParam, intptr_t lParam)
     return 0;
 }
 
-intptr_t PostMessage(void *hWnd, int Msg, intptr_t wParam, intptr_t lParam)
-{
-    (void)Msg; (void)wParam; (void)lParam;
-    if ((intptr_t)hWnd != HWND_BROADCAST) { errno = ERROR_INVALID_WINDOW_HANDLE; return 0; }
-    errno = 0;
-    return 1;
-}
-
 void *WindowFromPoint(POINT pt)
 {
     (void)pt;
     return NULL;
-}
-
-int SetClassLong(void *hwnd, int nIndex, int dwNewLong)
-{
-    (void)hwnd; (void)nIndex; (void)dwNewLong;
-    errno = ERROR_INVALID_WINDOW_HANDLE;
-    return 0;
-}
-
-int GetClassLong(void *hwnd, int nIndex)
-{
-    (void)hwnd; (void)nIndex;
-    errno = ERROR_INVALID_WINDOW_HANDLE;
-    return 0;
 }

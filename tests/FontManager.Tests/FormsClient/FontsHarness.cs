@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using FontManagerClient;
 using FontManagerClient.App_Code.Engine;
 using FontManagerClient.App_Code.Module;
@@ -32,24 +33,28 @@ namespace FontManager.Tests.FormsClient
     }
 
     // The stub font server (stubs/FontServer), started as a process on a free port of 127.0.0.1 and killed after.
-    sealed class FontsServer : IDisposable
+    public sealed class FontsServer : IDisposable
     {
-        public readonly int Port;
+        public readonly int Port = FreePort();
         public string Base { get { return "http://127.0.0.1:" + Port; } }
         Process process;
 
-        public FontsServer()
+        public FontsServer() { Start(); }
+
+        public static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Start();
+            return port;
         }
+
+        static string Exe { get { return TestProcess.Exe(Path.Combine("stubs", "FontServer"), "FontServer.exe"); } }
 
         public void Start()
         {
-            var psi = new ProcessStartInfo("mono", "\"" + TestProcess.Exe(Path.Combine("stubs", "FontServer"), "FontServer.exe") + "\" " + Port)
+            var psi = new ProcessStartInfo("mono", "\"" + Exe + "\" " + Port)
             { UseShellExecute = false, RedirectStandardOutput = true };
             process = Process.Start(psi);
             string line;
@@ -57,6 +62,13 @@ namespace FontManager.Tests.FormsClient
             if (line == null) { Stop(); throw new InvalidOperationException("the stub font server did not start"); }
             Process p = process;
             new Thread(() => { try { while (p.StandardOutput.ReadLine() != null) { } } catch { } }) { IsBackground = true }.Start();
+        }
+
+        // Writes the ServerConfig.enc of the client exe at that path with the client's own code (as the README does).
+        public void WriteServerConfig(string clientExe)
+        {
+            string output;
+            Assert.Equal(0, TestProcess.RunMono(Exe, null, out output, Port.ToString(), "/WriteServerConfig", clientExe));
         }
 
         // Ends the server: everything it kept in memory (signed-in devices, purchases, trials) is gone.
@@ -87,6 +99,7 @@ namespace FontManager.Tests.FormsClient
 
     // Runs the client's own start-up (Program.Main without the message loop) in this process, in a folder of its own:
     // the client keeps its data beside its exe, so its folders are moved from the test output to that folder.
+    // Its contacts file and its server settings (pointing at the given stub server) are put there as a copy ships them.
     static class FontsClient
     {
         public const BindingFlags ALL = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -104,23 +117,33 @@ namespace FontManager.Tests.FormsClient
                 booUiFontRegistered = true;
             }
             AR_Parameter.PM_InitUiFont(0);
-            // PM_Init's steps, without its check for other copies of the client running on this machine.
-            Assert.True(AR_Path.PA_InitPath() >= 0);
+            // This test process is no start of the program: copies of it that other tests run on this machine don't count.
+            AR_Parameter.f_AppAllowDupStart = true;
+            Assert.True(AR_Parameter.PM_Init() >= 0);
             Relocate(dir);
-            Assert.Equal(0, AR_Logger.LG_StartLogger());
-            Assert.Equal(0, AR_Parameter.PM1_GetClientVersion());
-            Assert.True(FontManagerClient.App_Code.Lib.AR_DeviceInfo.DI_GetDeviceInformation() >= 0);
-
-            // The server writes the client's ServerConfig.enc with the client's own code (as the README does).
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(FontsClient).Assembly.Location), AR_Parameter.strContactInfoFileName), AR_Path.strContactInfoFilePath);
             File.Copy(typeof(AR_Parameter).Assembly.Location, Path.Combine(dir, "FontManagerClient.exe"));
-            string output;
-            Assert.Equal(0, TestProcess.RunMono(TestProcess.Exe(Path.Combine("stubs", "FontServer"), "FontServer.exe"), null, out output,
-                server.Port.ToString(), "/WriteServerConfig", Path.Combine(dir, "FontManagerClient.exe")));
+            server.WriteServerConfig(Path.Combine(dir, "FontManagerClient.exe"));
             AR_AsyncWork.AW_LoadServerConfig();
             AR_Path.PA_InitNetworkPath();
             AR_AsyncWork.AW_InitUserConfig();
             AR_AsyncWork.AW_SaveUserConfig();
             return dir;
+        }
+
+        // Program.Main's Application.Run(new Form_Main()), on the tests' UI thread; `ended` is set when its loop ends.
+        public static Form_Main Open(out ManualResetEvent ended)
+        {
+            Form_Main form = null;
+            var ready = new ManualResetEvent(false);
+            ended = UiThread.Start(() =>
+            {
+                form = new Form_Main();
+                ready.Set();
+                Application.Run(form);
+            });
+            ready.WaitOne();
+            return form;
         }
 
         // Every AR_Path value under the exe's folder or the temp folder is moved under dir.
@@ -143,7 +166,7 @@ namespace FontManager.Tests.FormsClient
             Type t = target as Type ?? target.GetType();
             MethodInfo m = t.GetMethods(ALL).First(x => x.Name == name && x.GetParameters().Length == args.Length);
             try { return m.Invoke(target is Type ? null : target, args); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
         public static T Get<T>(object target, string name)
@@ -167,11 +190,6 @@ namespace FontManager.Tests.FormsClient
             return AR_FontList.xdFontListDoc.ChildNodes[0].ChildNodes.Cast<System.Xml.XmlNode>()
                 .First(n => n.Attributes[AR_FontList.FONTLIST_ATTR_FONTID].Value == id);
         }
-
-        public static int Index(string id)
-        {
-            return AR_FontList.xdFontListDoc.ChildNodes[0].ChildNodes.Cast<System.Xml.XmlNode>().ToList().IndexOf(Font(id));
-        }
     }
 
     // Answers the message boxes a worker thread asks (AR_MessageBox), as the main form's listener does, and keeps
@@ -180,7 +198,6 @@ namespace FontManager.Tests.FormsClient
     {
         public readonly List<string> Texts = new List<string>();
         public AR_MessageBox.MsgBoxResult Answer = AR_MessageBox.MsgBoxResult.RESULT_OK;
-        public string Password;
         volatile bool stop;
         readonly Thread thread;
 
@@ -193,7 +210,6 @@ namespace FontManager.Tests.FormsClient
                     if (AR_MessageBox.enumMessageStatus == AR_MessageBox.MsgBoxStatus.STATUS_ASKING)
                     {
                         lock (Texts) Texts.Add(AR_MessageBox.strMessageText);
-                        if (Password != null) AR_MessageBox.strMessageMemberPw = Password;
                         AR_MessageBox.enumMessageResult = Answer;
                         AR_MessageBox.enumMessageStatus = AR_MessageBox.MsgBoxStatus.STATUS_DONE;
                     }

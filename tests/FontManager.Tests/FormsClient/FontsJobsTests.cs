@@ -24,14 +24,7 @@ namespace FontManager.Tests.FormsClient
         public FontsSession()
         {
             try { Dir = FontsClient.Start(Server); } catch { Server.Dispose(); throw; }
-            var ready = new ManualResetEvent(false);
-            ui = UiThread.Start(() =>
-            {
-                Form = new Form_Main();
-                ready.Set();
-                Application.Run(Form);
-            });
-            ready.WaitOne();
+            Form = FontsClient.Open(out ui);
             // The launcher finds no stored user and the main form shows its log-in box.
             try { FontsClient.Wait(() => Form.IsHandleCreated && Box() != null && Launcher() == Form_Launcher.launchResult.LOGIN, 120, "the log-in box"); }
             catch { Dispose(); throw; }

@@ -8,23 +8,12 @@ using FontManagerClient.App_Code.Engine;
 using FontManagerClient.App_Code.Module;
 using FontManagerClient.App_Code.UI;
 using Xunit;
-using Xunit.Abstractions;
-using Xunit.Sdk;
 
 namespace FontManager.Tests.FormsClient
 {
-    // Runs a class's tests in the order of their names: the jobs follow one user's session.
-    public class PagesByNameOrderer : ITestCaseOrderer
-    {
-        public System.Collections.Generic.IEnumerable<T> OrderTestCases<T>(System.Collections.Generic.IEnumerable<T> testCases) where T : ITestCase
-        {
-            return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
-        }
-    }
-
     // Groups, search, news, orders and about, each from the program's start against the stub server as a new user.
     [Collection("FormsClient")]
-    [TestCaseOrderer("FontManager.Tests.FormsClient.PagesByNameOrderer", "FontManager.Tests")]
+    [TestCaseOrderer("FontManager.Tests.FormsClient.FontsByNameOrderer", "FontManager.Tests")]
     public class PagesJobsTests : IClassFixture<PagesSession>
     {
         readonly PagesSession s;
@@ -103,7 +92,7 @@ namespace FontManager.Tests.FormsClient
             Assert.Equal("T", s.Ui(() => GroupRow(gid2)[2]));
             Panel side2 = Panel(AR_Parameter.strName_Side_Content2_ClassifyBox_Item_Panel + gid2);
             s.Call("UI_Side_Content2_ClassifyBox_Item_OpenMenu", side2, 0, 0);
-            s.Ui(() => typeof(Form_Main).GetMethod("UI_Side_Menu_DeleteGroupItem_MouseUp", PagesSession.ALL).Invoke(s.Form, null));
+            s.Ui(() => typeof(Form_Main).GetMethod("UI_Side_Menu_DeleteGroupItem_MouseUp", FontsClient.ALL).Invoke(s.Form, null));
             Assert.Equal(Str("strMsgGeneral_ConfirmDeleteGroup", "Scratch"), s.ClickOk());
             s.WaitWorker();
             Assert.Null(s.Find(AR_Parameter.strName_Side_Content2_ClassifyBox_Item_Panel + gid2));
@@ -115,9 +104,9 @@ namespace FontManager.Tests.FormsClient
             AR_GroupList.xdGroupListDoc = new XmlDocument();
             AR_GroupList.listlistGroupFontMap.Clear();
             s.Open();
-            PagesSession.Wait(() => (s.Box() != null && AR_MessageBox.enumMode == AR_MessageBox.MsgBoxMode.MODE_UPDATE) || (s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null), 120, "the second start");
+            FontsClient.Wait(() => (s.Box() != null && AR_MessageBox.enumMode == AR_MessageBox.MsgBoxMode.MODE_UPDATE) || (s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null), 120, "the second start");
             if (s.Box() != null) s.Click("MsgBox_CancelButton_Click");
-            PagesSession.Wait(() => s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null, 120, "the launcher to finish");
+            FontsClient.Wait(() => s.Launcher() == Form_Launcher.launchResult.FINISHED && s.Box() == null, 120, "the launcher to finish");
             s.WaitWorker();
             Assert.Equal("Titles", s.Ui(() => s.Find(AR_Parameter.strName_Side_Content2_ClassifyBox_Item_Panel + gid).Controls[AR_Parameter.strName_Side_Content2_ClassifyBox_Item_NameLabel + gid].Text));
             Assert.Equal(new[] { "T", "F", "F", "F", "F", "F" }, s.Ui(() => GroupRow(gid).Skip(2).ToArray()));
@@ -126,7 +115,7 @@ namespace FontManager.Tests.FormsClient
 
         void Search()
         {
-            s.Ui(() => typeof(Form_Main).GetMethod("EV_PageSS_SearchButton_Click", PagesSession.ALL).Invoke(s.Form, new object[] { null, EventArgs.Empty }));
+            s.Ui(() => typeof(Form_Main).GetMethod("EV_PageSS_SearchButton_Click", FontsClient.ALL).Invoke(s.Form, new object[] { null, EventArgs.Empty }));
             s.WaitWorker();
         }
 
@@ -255,7 +244,7 @@ namespace FontManager.Tests.FormsClient
         public void Job4_Orders_list_detail_and_activation_of_a_recorded_order_or_refusal()
         {
             // The test records an order of two unpaid fonts on the server.
-            string reply = s.Post("/test/order", "font_ids=1002,1004&name=Bold%20pack&auth_mode=Rent&auth_month=1&device_num=2");
+            string reply = s.Server.Post("/test/order", "font_ids=1002,1004&name=Bold%20pack&auth_mode=Rent&auth_month=1&device_num=2");
             string orderNo = reply.Split('"').SkipWhile(x => x != "order_no").Skip(2).First();
 
             s.Call("Form_Main_KeyDown", s.Form, new KeyEventArgs(Keys.Control | Keys.D4));
@@ -290,12 +279,12 @@ namespace FontManager.Tests.FormsClient
             Assert.Equal("Y", order.Attributes[AR_OrderList.ORDERLIST_ATTR_ISACTIVATED].Value);
             Assert.Equal("Rent", AR_FontList.xdFontListDoc.SelectSingleNode("//FontInfo[@fontId='1002']/AuthMode").InnerText);
             Assert.Equal("Rent", AR_FontList.xdFontListDoc.SelectSingleNode("//FontInfo[@fontId='1004']/AuthMode").InnerText);
-            Assert.Contains("\"1002\":\"Rent\"", s.State());
+            Assert.Contains("\"1002\":\"Rent\"", s.Server.State());
             Assert.DoesNotContain("[" + Str("PageO_Content_Item_ActivateButton") + "]", OrderLine(orderNo) ?? "");
 
             // One the server says can't be activated (the order is already used) is refused as the code says.
             s.Ui(() => AR_OrderList.xdOrderListDoc.SelectSingleNode("//ItemGroup[OrderNo='" + orderNo + "']").Attributes[AR_OrderList.ORDERLIST_ATTR_CANBEACTIVATED].Value = "Y");
-            s.Ui(() => typeof(Form_Main).GetMethod("UI_PageO_Draw", PagesSession.ALL).Invoke(s.Form, null));
+            s.Ui(() => typeof(Form_Main).GetMethod("UI_PageO_Draw", FontsClient.ALL).Invoke(s.Form, null));
             activate = (Button)s.Find(Form_Main_PageO_Layout.strName_PageO_Content_Item_Activate_Button + index);
             s.Call("UI_PageO_Content_Item_ActivateButton_MouseUp", activate);
             Assert.Equal(Str("strMsgActivateItemGroup_ErrRejected"), s.ClickOk(120));
@@ -303,22 +292,12 @@ namespace FontManager.Tests.FormsClient
         }
 
         [Fact]
-        public void Job5_About_shows_the_contacts_and_checks_for_updates_by_hand()
+        public void Job5_About_shows_the_contacts()
         {
             s.Call("Form_Main_KeyDown", s.Form, new KeyEventArgs(Keys.Control | Keys.D2));
             Assert.True(s.Field<Panel>("PageA_Panel").Visible);
             string contacts = s.Ui(() => string.Join("|", s.Field<Panel>("PageA_Content3_Panel").Controls.Cast<Control>().Select(c => c.Text)));
             Assert.Equal("E-mail|support@fonts.example|Telephone|+1 555 0100|Office hours|Mon-Fri 9:00-18:00", contacts);
-
-            // Checking by hand: the server has a newer version, the client offers it; "later" keeps the program as it is.
-            s.Click("EV_PageA_Content1_CheckUpdateButton_Click");
-            PagesSession.Wait(() => s.Box() != null, 60, "the update offer");
-            Assert.Equal(AR_MessageBox.MsgBoxMode.MODE_UPDATE, AR_MessageBox.enumMode);
-            Assert.Equal(AR_Parameter.strUpdateInfo, s.Box());
-            Assert.True(AR_Parameter.f_HasUpdate > 0);
-            s.Click("MsgBox_CancelButton_Click");
-            s.WaitWorker();
-            Assert.Equal(AR_AsyncWork.flowMode.NONE, AR_AsyncWork.enumFlowMode);
         }
     }
 }

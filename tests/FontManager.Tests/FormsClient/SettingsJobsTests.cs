@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using FontManagerClient;
 using Xunit;
@@ -17,7 +15,7 @@ namespace FontManager.Tests.FormsClient
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "fsettings-client-" + Guid.NewGuid().ToString("N"));
         public readonly string Home;
-        readonly Process server;
+        readonly FontsServer server = new FontsServer();
 
         public static string Build(string project, params string[] parts)
         {
@@ -44,18 +42,7 @@ namespace FontManager.Tests.FormsClient
                 File.Copy(Build("001_PeldeTra", "$(Configuration)", "net48", "PeldeTra.exe" + ext), Path.Combine(Dir, AR_Parameter.strSupporterFileName + ext));
             }
             Directory.CreateDirectory(Path.Combine(Home, "Common Startup"));
-
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
-            listener.Stop();
-            string exe = Build("stubs/FontServer", "$(Configuration)", "net48", "FontServer.exe");
-            server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("FontServer listening")) { }
-            Assert.NotNull(line);
-            string output;
-            Assert.Equal(0, TestProcess.RunMono(exe, null, out output, port, "/WriteServerConfig", Path.Combine(Dir, "FontManagerClient.exe")));
+            server.WriteServerConfig(Path.Combine(Dir, "FontManagerClient.exe"));
         }
 
         // Runs the client through one job of SettingsDriver; returns its key=value lines.
@@ -103,12 +90,12 @@ namespace FontManager.Tests.FormsClient
 
         public void Dispose()
         {
-            try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
+            server.Dispose();
             Directory.Delete(Dir, true);
         }
     }
 
-    // One test a job of the settings issue, each run from the client's start through its own code.
+    // One test a job of the settings page, each run from the client's start through its own code.
     // The client refuses a second running copy: these share the collection of the other client-process tests.
     [Collection("Forms client processes")]
     public class SettingsJobsTests

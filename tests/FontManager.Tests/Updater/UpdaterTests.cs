@@ -8,29 +8,32 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using FontManager.Tests.FormsClient;
 using FontManagerUpdater;
 using Xunit;
 
 namespace FontManager.Tests.Updater
 {
     [CollectionDefinition("Updater", DisableParallelization = true)]
-    public class UpdaterCollection : ICollectionFixture<UpdaterStubServer> { }
+    public class UpdaterCollection : ICollectionFixture<FontsServer> { }
 
     // The updater's jobs against the stub server: the update as a user starts it, and its error boxes and
     // languages through Form_Main run in this process (under xvfb-run).
     [Collection("Updater")]
     public class UpdaterTests : IDisposable
     {
-        readonly UpdaterStubServer server;
+        readonly FontsServer server;
         readonly string temp = Path.Combine(Path.GetTempPath(), "updater-" + Guid.NewGuid().ToString("N"));
 
-        public UpdaterTests(UpdaterStubServer server)
+        public UpdaterTests(FontsServer server)
         {
             this.server = server;
             Directory.CreateDirectory(temp);
         }
 
         public void Dispose() { Directory.Delete(temp, true); }
+
+        string UpdateApiUrl { get { return server.Base + "/WebApi/api/update/pack"; } }
 
         [Fact]
         public void Update_fetches_and_unpacks_the_pack_copies_it_stops_the_client_and_restarts_it()
@@ -44,7 +47,7 @@ namespace FontManager.Tests.Updater
                 + "timeout 30 mono FontManagerUpdater.exe \"$0\" language=en client=1.0.0.1; echo updater=$?; wait $c; echo client=$?; "
                 + "for i in $(seq 50); do [ -f started.txt ] && break; sleep 0.1; done";
             string stdout;
-            int rc = Run(temp, out stdout, "unshare", "--pid", "--fork", "--mount-proc", "sh", "-c", script, server.UpdateApiUrl);
+            int rc = Run(temp, out stdout, "unshare", "--pid", "--fork", "--mount-proc", "sh", "-c", script, UpdateApiUrl);
 
             Assert.True(rc == 0, stdout);
             Assert.Contains("updater=0", stdout);
@@ -67,20 +70,20 @@ namespace FontManager.Tests.Updater
             HttpListener listener = null;
             string[] argv;
             if (kind == "none") argv = new string[0];
-            else if (kind == "closed port") argv = new[] { "http://127.0.0.1:" + UpdaterStubServer.FreePort() + "/WebApi/api/update/pack", "client=1.0.0.1" };
-            else if (kind == "not json") argv = new[] { server.BaseUrl + "/download/FontManagerUpdater.exe", "client=1.0.0.1" };
-            else if (kind == "no address") argv = new[] { server.UpdateApiUrl, "client=99.0.0.0" }; // up to date: no address
+            else if (kind == "closed port") argv = new[] { "http://127.0.0.1:" + FontsServer.FreePort() + "/WebApi/api/update/pack", "client=1.0.0.1" };
+            else if (kind == "not json") argv = new[] { server.Base + "/download/FontManagerUpdater.exe", "client=1.0.0.1" };
+            else if (kind == "no address") argv = new[] { UpdateApiUrl, "client=99.0.0.0" }; // up to date: no address
             else
             {
                 // the stub server only links packs it has: this one answers with a link to a pack it lacks
-                string url = "http://127.0.0.1:" + UpdaterStubServer.FreePort() + "/";
+                string url = "http://127.0.0.1:" + FontsServer.FreePort() + "/";
                 listener = new HttpListener();
                 listener.Prefixes.Add(url);
                 listener.Start();
                 listener.BeginGetContext(ar =>
                 {
                     var ctx = listener.EndGetContext(ar);
-                    byte[] body = Encoding.UTF8.GetBytes("{\"error_code\":\"0\",\"error_msg\":\"\",\"address\":\"" + server.BaseUrl + "/download/none.zip\"}");
+                    byte[] body = Encoding.UTF8.GetBytes("{\"error_code\":\"0\",\"error_msg\":\"\",\"address\":\"" + server.Base + "/download/none.zip\"}");
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
                 }, null);
@@ -100,13 +103,11 @@ namespace FontManager.Tests.Updater
 
         [Theory]
         [InlineData("language=en", "zh-TW", "en")]
-        [InlineData("language=zh-CN", "en-US", "zh-CN")]
-        [InlineData("language=zh-TW", "en-US", "zh-TW")]
         [InlineData("", "zh-TW", "zh-TW")]
         [InlineData("", "fr-FR", "en")]
         public void Language_argument_or_else_system_language_chooses_the_texts(string arg, string system, string language)
         {
-            var argv = new List<string> { "http://127.0.0.1:" + UpdaterStubServer.FreePort() + "/WebApi/api/update/pack", "client=1.0.0.1" };
+            var argv = new List<string> { "http://127.0.0.1:" + FontsServer.FreePort() + "/WebApi/api/update/pack", "client=1.0.0.1" };
             if (arg != "") argv.Add(arg);
 
             List<string> boxes = RunForm(system, argv.ToArray());

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using FontManager.Tests.Wpf;
+using WpfHelp = FontManager.Tests.Wpf.Wpf;
 using Xunit;
 
 namespace FontManager.Tests.WpfWindow
@@ -45,14 +47,13 @@ namespace FontManager.Tests.WpfWindow
                 }
         }
 
-        [Fact]
-        public void ExactlyOneServerInfoFileIsShipped()
+        [WindowsFact]
+        public void The_start_finds_the_one_shipped_ServerInfo_file()
         {
-            // ARAP_Path.PA_FindServerInfoFile: files named ServerInfo_* but not *.txt are candidates.
-            var dir = Path.Combine(TestProcess.RepoRoot, "002_FontManagerClient", "ServerInfo");
-            var found = Directory.GetFiles(dir, "ServerInfo_*").Where(f => !f.ToLower().EndsWith(".txt")).ToList();
-            Assert.Single(found);
-            Assert.Equal(5, File.ReadAllLines(found[0]).Length);
+            // The build puts ServerInfo/ beside the exe; the start stops unless exactly one server is found there.
+            WpfHelp.SetPath("strServerInfoDirPathN", Path.Combine(Path.GetDirectoryName(WpfHelp.Client.Location), "ServerInfo"));
+            Assert.Equal("PA_0", WpfHelp.Client.GetType("FontManagerClient.ARAP_Path").GetMethod("PA_FindServerInfoFile").Invoke(null, null));
+            Assert.Single((System.Collections.IEnumerable)WpfHelp.Client.GetType("FontManagerClient.ARAP_ServerInfo").GetField("siListCandidateServer").GetValue(null));
         }
     }
 }

@@ -293,7 +293,7 @@ namespace FontManagerClient.App_Code.UI
                 // 1 picks the opposite-colour preview so it reads on the blue selected background.
                 if (f_Selected == 1) // opposite color
                 {
-                    // Image.FromFile keeps the file open for as long as the Image exists.
+                    // The preview is read through a file stream, which stays open for as long as the Image exists.
                     PageF_Content_Item_FontPreviewBox_PreviewPic_Panel.BackgroundImage = Image.FromStream(System.IO.File.OpenRead((AR_Path.strFontPreviewOppositePathN + @"\" + strFontFileNameWOExt + ".png")));
                 }
                 else // regular color
