@@ -22,7 +22,7 @@ namespace FontManager.Tests
             return Path.Combine(RepoRoot, project, "bin", Configuration, "net48", name);
         }
 
-        static string Configuration
+        public static string Configuration
         {
             get { return AppDomain.CurrentDomain.BaseDirectory.Contains(Path.DirectorySeparatorChar + "Release" + Path.DirectorySeparatorChar) ? "Release" : "Debug"; }
         }

@@ -19,8 +19,7 @@ namespace FontManager.Tests.FormsClient
 
         public static string Build(string project, params string[] parts)
         {
-            string configuration = AppDomain.CurrentDomain.BaseDirectory.Contains(Path.DirectorySeparatorChar + "Release" + Path.DirectorySeparatorChar) ? "Release" : "Debug";
-            return Path.Combine(new[] { TestProcess.RepoRoot, project, "bin" }.Concat(parts.Select(p => p == "$(Configuration)" ? configuration : p)).ToArray());
+            return Path.Combine(new[] { TestProcess.RepoRoot, project, "bin" }.Concat(parts.Select(p => p == "$(Configuration)" ? TestProcess.Configuration : p)).ToArray());
         }
 
         public ClientFolder()
