@@ -287,7 +287,7 @@ namespace FontManagerClient
         public static string FL_SendToDisplay()
         {
             FL1_LoadSampleData();
-            FL1_Filter();
+            FL1_Filter(false);
             FL1_BuildDisplayedList();
             if (App.wdMainWindow != null && App.wdMainWindow.UI_MainWindow_BodyArea_FontPage_FontList.ItemsSource == null)
             {
@@ -303,26 +303,26 @@ namespace FontManagerClient
                 : ARAP_DataPack.arDataPack.show_list.Select(x => new SampleItem() { strSampleId = x.show_id, strSampleName = x.show_content }).ToList();
         }
 
-        private static void FL1_Filter()
+        /// <summary>
+        /// Counts the listed fonts, loaded and not loaded, before the status filter; unless
+        /// booCountOnly, also puts the families that pass it, sorted, in arListFilteredFont. The
+        /// shared list is replaced only once the new one is whole.
+        /// </summary>
+        private static void FL1_Filter(bool booCountOnly)
         {
-            arListFilteredFont = new List<FilteredFamilyItem>();
-            intStatusFilterNum_All = intStatusFilterNum_Loaded = intStatusFilterNum_Unloaded = 0;
-            if (ARAP_DataPack.arDataPack == null)
-            {
-                return;
-            }
-
+            List<FilteredFamilyItem> arListFiltered = new List<FilteredFamilyItem>();
+            int intNumAll = 0, intNumLoaded = 0;
             Dictionary<string, FilteredFamilyItem> dictFamily = new Dictionary<string, FilteredFamilyItem>();
-            foreach (ARAP_DataPack.ARAP_DataPack_FontItem arFont in ARAP_DataPack.arDataPack.font_list)
+            foreach (ARAP_DataPack.ARAP_DataPack_FontItem arFont in ARAP_DataPack.arDataPack?.font_list ?? new List<ARAP_DataPack.ARAP_DataPack_FontItem>())
             {
                 if (arFont.visible == "0" || !FL1_IsInGroup(arFont) || !FL1_MatchKeyword(arFont) || !FL1_MatchBasicFilter(arFont))
                 {
                     continue;
                 }
                 bool booLoaded = ARAP_DataUsage.arDataUsage.loaded_font.Contains(arFont.font_id);
-                intStatusFilterNum_All++;
-                if (booLoaded) intStatusFilterNum_Loaded++; else intStatusFilterNum_Unloaded++;
-                if ((emStatusFilter == StatusFilter.Loaded && !booLoaded) || (emStatusFilter == StatusFilter.Unloaded && booLoaded))
+                intNumAll++;
+                if (booLoaded) intNumLoaded++;
+                if (booCountOnly || (emStatusFilter == StatusFilter.Loaded && !booLoaded) || (emStatusFilter == StatusFilter.Unloaded && booLoaded))
                 {
                     continue;
                 }
@@ -341,7 +341,7 @@ namespace FontManagerClient
                         intRecommendOrder = FL1_ToInt((arFamilyData != null) ? arFamilyData.recommend_order : null)
                     };
                     dictFamily.Add(strFamilyId, arFamily);
-                    arListFilteredFont.Add(arFamily);
+                    arListFiltered.Add(arFamily);
                 }
                 arFamily.arListFontInFamily.Add(new FilteredFontItem()
                 {
@@ -353,17 +353,25 @@ namespace FontManagerClient
                 });
             }
 
-            foreach (FilteredFamilyItem arFamily in arListFilteredFont)
+            intStatusFilterNum_All = intNumAll;
+            intStatusFilterNum_Loaded = intNumLoaded;
+            intStatusFilterNum_Unloaded = intNumAll - intNumLoaded;
+            if (booCountOnly)
+            {
+                return;
+            }
+
+            foreach (FilteredFamilyItem arFamily in arListFiltered)
             {
                 arFamily.arListFontInFamily = arFamily.arListFontInFamily.OrderBy(x => x.intSerial).ToList();
             }
             // OrderBy keeps the catalogue order among equal keys.
             if (emSortMethod == SortMethod.ByUpdate)
-                arListFilteredFont = arListFilteredFont.OrderBy(x => x.intUpdateOrder).ToList();
+                arListFilteredFont = arListFiltered.OrderBy(x => x.intUpdateOrder).ToList();
             else if (emSortMethod == SortMethod.ByRecommend)
-                arListFilteredFont = arListFilteredFont.OrderBy(x => x.intRecommendOrder).ToList();
+                arListFilteredFont = arListFiltered.OrderBy(x => x.intRecommendOrder).ToList();
             else
-                arListFilteredFont = arListFilteredFont.OrderBy(x => x.strNameLocal, StringComparer.CurrentCultureIgnoreCase).ToList();
+                arListFilteredFont = arListFiltered.OrderBy(x => x.strNameLocal, StringComparer.CurrentCultureIgnoreCase).ToList();
         }
 
         /// <summary>
@@ -568,22 +576,12 @@ namespace FontManagerClient
 
         /// <summary>
         /// Counts again the loaded and not loaded fonts of the list as shown before the status
-        /// filter.
+        /// filter. Worker threads call it while the list is shown, so it leaves the list and the
+        /// status filter alone.
         /// </summary>
         public static string FL_RefreshStatusFilterNum()
         {
-            StatusFilter emStatusFilterShown = emStatusFilter;
-            List<FilteredFamilyItem> arListShown = arListFilteredFont;
-            emStatusFilter = StatusFilter.All;
-            try
-            {
-                FL1_Filter();
-            }
-            finally
-            {
-                emStatusFilter = emStatusFilterShown;
-                arListFilteredFont = arListShown;
-            }
+            FL1_Filter(true);
             return ERRORCODE_OK;
         }
 

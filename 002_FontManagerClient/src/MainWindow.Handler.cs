@@ -163,6 +163,26 @@ namespace FontManagerClient
             UI_HelloLayout_LeftArea_ProgressUnit.SetResourceReference(ContentProperty, "UI_HelloLayout_LeftArea_ProgressUnit_Str");
             UI_HelloLayout_LeftArea_ProgressJob.SetResourceReference(ContentProperty, "UI_HelloLayout_LeftArea_ProgressJob_Str");
             UI_GoodbyeLayout_LeftArea_ProgressUnit.SetResourceReference(ContentProperty, "UI_GoodbyeLayout_LeftArea_ProgressUnit_Str");
+            UI_MainWindow_TopArea_SystemBlock_MinimizeButton.SetResourceReference(ContentProperty, "UI_MainWindow_TopArea_SystemBlock_MinimizeButton_Str");
+            UI_MainWindow_TopArea_SystemBlock_MaximizeButton.SetResourceReference(ContentProperty, "UI_MainWindow_TopArea_SystemBlock_MaximizeButton_Str");
+            UI_MainWindow_TopArea_SystemBlock_CloseButton.SetResourceReference(ContentProperty, "UI_MainWindow_TopArea_SystemBlock_CloseButton_Str");
+            UI_MainWindow_LeftArea_UserGroupAddGroupButton.SetResourceReference(ContentProperty, "UI_MainWindow_LeftArea_UserGroupAddGroupButton_Str");
+            UI_MainWindow_BodyArea_FontPage_FontFilterBarExpandToggleButton.SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_FontPage_FontFilterBarExpandToggleButton_Str");
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_AllFontToggleButton.SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_AllFontToggleButton_Str");
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_LoadedFontToggleButton.SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_LoadedFontToggleButton_Str");
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_NotLoadedFontToggleButton.SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_NotLoadedFontToggleButton_Str");
+            // The log-in layout's system buttons take the main layout's texts.
+            UI_LogInLayout_TopArea_SystemBlock_MinimizeButton.SetResourceReference(ContentProperty, "UI_MainWindow_TopArea_SystemBlock_MinimizeButton_Str");
+            UI_LogInLayout_TopArea_SystemBlock_MaximizeButton.SetResourceReference(ContentProperty, "UI_MainWindow_TopArea_SystemBlock_MaximizeButton_Str");
+            UI_LogInLayout_TopArea_SystemBlock_CloseButton.SetResourceReference(ContentProperty, "UI_MainWindow_TopArea_SystemBlock_CloseButton_Str");
+            // Each setting switch says whether it is on.
+            foreach (ToggleButton tbSwitch in new[] { UI_MainWindow_BodyArea_SettingPage_SettingList_ThemeSettingItem_SwitchToggleButton,
+                UI_MainWindow_BodyArea_SettingPage_SettingList_StartUpSettingItem_SwitchToggleButton, UI_MainWindow_BodyArea_SettingPage_SettingList_NotifySettingItem_SwitchToggleButton })
+            {
+                tbSwitch.SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_SettingPage_SettingList_SwitchToggleButton_Off_Str");
+                tbSwitch.Checked += (s, e) => ((ToggleButton)s).SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_SettingPage_SettingList_SwitchToggleButton_On_Str");
+                tbSwitch.Unchecked += (s, e) => ((ToggleButton)s).SetResourceReference(ContentProperty, "UI_MainWindow_BodyArea_SettingPage_SettingList_SwitchToggleButton_Off_Str");
+            }
 
             // User groups: a click shows the group, a font drop adds to it, the menu shares or removes it.
             UI_MainWindow_LeftArea_UserGroupList.PreviewMouseLeftButtonUp += EV_MainWindow_LeftArea_UserGroupList_PreviewMouseButton;
@@ -530,14 +550,14 @@ namespace FontManagerClient
         }
 
         /// <summary>
-        /// Shows the counts FL_RefreshStatusFilterNum took on the three status buttons.
+        /// Shows the counts FL_RefreshStatusFilterNum took on the three status buttons, each after its name.
         /// </summary>
         public void UI_RefreshStatusFilterNum()
         {
             if (!App.booShowStatusNum) return;
-            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_AllFontToggleButton.Content = ARAP_FontList.intStatusFilterNum_All.ToString();
-            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_LoadedFontToggleButton.Content = ARAP_FontList.intStatusFilterNum_Loaded.ToString();
-            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_NotLoadedFontToggleButton.Content = ARAP_FontList.intStatusFilterNum_Unloaded.ToString();
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_AllFontToggleButton.Content = string.Format("{0} ({1})", FindResource("UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_AllFontToggleButton_Str"), ARAP_FontList.intStatusFilterNum_All);
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_LoadedFontToggleButton.Content = string.Format("{0} ({1})", FindResource("UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_LoadedFontToggleButton_Str"), ARAP_FontList.intStatusFilterNum_Loaded);
+            UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_NotLoadedFontToggleButton.Content = string.Format("{0} ({1})", FindResource("UI_MainWindow_BodyArea_NaviBlock_StatusFilterBlock_NotLoadedFontToggleButton_Str"), ARAP_FontList.intStatusFilterNum_Unloaded);
         }
 
         public void UI_ResetStatusFilter()

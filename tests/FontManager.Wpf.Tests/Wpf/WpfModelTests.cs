@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using FontManagerClient;
 using Xunit;
 
@@ -90,7 +91,7 @@ namespace FontManager.Tests.Wpf
 
         static List<string> Filtered()
         {
-            Wpf.Call(typeof(ARAP_FontList), "FL1_Filter");
+            Wpf.Call(typeof(ARAP_FontList), "FL1_Filter", false);
             return ARAP_FontList.arListFilteredFont.SelectMany(f => f.arListFontInFamily.Select(x => x.strFontId)).ToList();
         }
 
@@ -126,6 +127,27 @@ namespace FontManager.Tests.Wpf
             Assert.Equal(new[] { "1", "2", "3", "4" }, Filtered());
             ARAP_GroupList.strListListSelectedFilterBasic[1].AddRange(new[] { "1028", "1029" });   // and thin
             Assert.Equal(new[] { "1" }, Filtered());
+        }
+
+        [Fact]
+        public async Task StatusCountsFromWorkerThreadsLeaveTheShownListAndFilterAlone()
+        {
+            ARAP_FontList.emStatusFilter = ARAP_FontList.StatusFilter.Loaded;
+            Filtered();
+            var shown = ARAP_FontList.arListFilteredFont;
+            var counting = Enumerable.Range(0, 3).Select(i => Task.Run(() =>
+            {
+                for (int n = 0; n < 500; n++) ARAP_FontList.FL_RefreshStatusFilterNum();
+            })).ToArray();
+            while (!counting.All(t => t.IsCompleted))
+            {
+                Assert.Equal(ARAP_FontList.StatusFilter.Loaded, ARAP_FontList.emStatusFilter);
+                Assert.Same(shown, ARAP_FontList.arListFilteredFont);
+            }
+            await Task.WhenAll(counting);
+            Assert.Equal(ARAP_FontList.StatusFilter.Loaded, ARAP_FontList.emStatusFilter);
+            Assert.Same(shown, ARAP_FontList.arListFilteredFont);
+            Assert.Equal(new[] { 4, 1, 3 }, new[] { ARAP_FontList.intStatusFilterNum_All, ARAP_FontList.intStatusFilterNum_Loaded, ARAP_FontList.intStatusFilterNum_Unloaded });
         }
 
         [Fact]
