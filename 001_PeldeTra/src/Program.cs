@@ -24,7 +24,7 @@ namespace PeldeTra
 
         /// <summary>
         /// Argument checks return -1 to -3; the action block returns 0, -4 for a failed copy,
-        /// delete or unknown action, and -5 for any other exception.
+        /// delete, registry write or unknown action, and -5 for any other exception.
         /// </summary>
         static int Main(string[] args)
         {
@@ -83,9 +83,8 @@ namespace PeldeTra
                         fileName += " " + args[i];
                     }
 
-                    // The name is appended without Path.GetFileName, so a value containing
-                    // separators reaches outside the startup folder.
-                    return deleteFile(getSystemAllUserStartUpDirPath() + "\\" + fileName);
+                    // Only the file name part is kept, so the target stays inside the startup folder.
+                    return deleteFile(getSystemAllUserStartUpDirPath() + "\\" + Path.GetFileName(fileName));
                 }
 
                 //向注册表中写入URL Scheme信息
@@ -94,16 +93,20 @@ namespace PeldeTra
                     //参数索引：0(功能名)、1(程序完整路径)
                     string appPath = args[1];
 
-                    // Each writeRegistry result is discarded, so a failed write still ends with a
-                    // return of 0.
-                    writeRegistry(Registry.ClassesRoot, "iFontCloud", "", "URL:iFontCloud Protocol");
-                    writeRegistry(Registry.ClassesRoot, "iFontCloud", "URL Protocol", "");
-                    writeRegistry(Registry.ClassesRoot, "iFontCloud\\DefaultIcon", "", "\"" + appPath + "\",0");
-                    writeRegistry(Registry.ClassesRoot, "iFontCloud\\shell", "", "");
-                    writeRegistry(Registry.ClassesRoot, "iFontCloud\\shell\\open", "", "");
+                    // Each writeRegistry result is collected, so a failed write ends with a
+                    // return of -4.
+                    bool bWritten = writeRegistry(Registry.ClassesRoot, "iFontCloud", "", "URL:iFontCloud Protocol");
+                    bWritten &= writeRegistry(Registry.ClassesRoot, "iFontCloud", "URL Protocol", "");
+                    bWritten &= writeRegistry(Registry.ClassesRoot, "iFontCloud\\DefaultIcon", "", "\"" + appPath + "\",0");
+                    bWritten &= writeRegistry(Registry.ClassesRoot, "iFontCloud\\shell", "", "");
+                    bWritten &= writeRegistry(Registry.ClassesRoot, "iFontCloud\\shell\\open", "", "");
                     // The browser passes the whole link as %1; quoting keeps paths and links with
                     // spaces as single arguments.
-                    writeRegistry(Registry.ClassesRoot, "iFontCloud\\shell\\open\\command", "", "\"" + appPath + "\" \"%1\"");
+                    bWritten &= writeRegistry(Registry.ClassesRoot, "iFontCloud\\shell\\open\\command", "", "\"" + appPath + "\" \"%1\"");
+                    if (!bWritten)
+                    {
+                        return -4;
+                    }
                 }
 
                 //异常的功能名

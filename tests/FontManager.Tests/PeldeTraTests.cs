@@ -46,7 +46,7 @@ namespace FontManager.Tests
         }
 
         [Fact]
-        public void WriteRegistryForUrlScheme_writes_the_open_command()
+        public void WriteRegistryForUrlScheme_writes_the_open_command_and_fails_where_the_keys_cannot_be_written()
         {
             string output;
             Assert.Equal(0, Run(out output, "/WriteRegistryForUrlScheme", "/opt/app/Client.exe"));
@@ -54,6 +54,11 @@ namespace FontManager.Tests
                 .Where(f => f.Replace('\\', '/').EndsWith("shell/open/command/values.xml")).ToList();
             Assert.Single(values);
             Assert.Contains("&quot;/opt/app/Client.exe&quot; &quot;%1&quot;", File.ReadAllText(values[0]));
+
+            // keys that can't be written (the registry's folder is a file) fail the action
+            string blocked = Path.Combine(temp, "blocked");
+            File.WriteAllText(blocked, "");
+            Assert.Equal(-4, TestProcess.RunMono(exe, "MONO_REGISTRY_PATH=" + Path.Combine(blocked, "registry"), out output, "/WriteRegistryForUrlScheme", "/opt/app/Client.exe"));
         }
 
         [Fact]
