@@ -128,6 +128,7 @@ namespace FontManagerClient
         // ===============================================================================================================
         public static string EN_DecryptFile(string strSrcFilePath, string strDstFilePath, string pkey, string ukey)
         {
+            bool dstCreated = false;
             try
             {
                 if ( (string.IsNullOrEmpty(strSrcFilePath))
@@ -158,6 +159,7 @@ namespace FontManagerClient
                 using (FileStream streamFileIn = new FileStream(strSrcFilePath, FileMode.Open, FileAccess.Read))
                 using (FileStream streamFileOut = new FileStream(strDstFilePath, FileMode.Create, FileAccess.Write))
                 {
+                    dstCreated = true;
                     byte[] rgbKey = new byte[streamFileIn.Length];
                     streamFileIn.Read(rgbKey, 0, rgbKey.Length);
 
@@ -174,6 +176,10 @@ namespace FontManagerClient
             catch
             {
                 ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.WARNI, $"EN: Dec file error\r\n");
+                if (dstCreated)
+                {
+                    try { File.Delete(strDstFilePath); } catch { }
+                }
                 return ERRORCODE_FAILED_Exception;
             }
 
