@@ -275,8 +275,8 @@ namespace FontManagerClient
             }
         
             // The broadcast runs once after all fonts have been processed, not once per font. If
-            // it fails, the flow ends without PROGRESS_Done, so the wait icon stays visible and
-            // the queue summary below never runs.
+            // it fails, the flow ends without PROGRESS_Done, so the queue summary below never
+            // runs and the completion handler hides the wait icon.
             strErrorCode = ARAP_FontLoader.LD_BroadcastFontChangedMessage();
             if (strErrorCode != ARAP_FontLoader.ERRORCODE_OK)
             {
@@ -352,6 +352,7 @@ namespace FontManagerClient
             else
             {
                 ARAP_Logger.LG_AddFlowLog(ARAP_Logger.LogLevel.INFOR, string.Format("FlowLF: Failed. Something wrong. Code={0}\r\n", strErrorCode));
+                App.wdMainWindow.UI_MainWindow_TopArea_WaitIcon_Border.Visibility = Visibility.Collapsed;
 
                 string strErrorMessage = App.Current.FindResource("UI_Message_FlowLoadFont_Failed") as string;
                 MT_Result_Failed(strErrorMessage);
