@@ -157,8 +157,11 @@ namespace FontManagerClient
             }
 
             // Clean up and prepare to exit - Reset running flow
-            ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
-            ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            if (!booRaiseAnotherFlow)
+            {
+                ARAP_FlowSequentialDispatcher.fnCurrentRunning = ARAP_FlowSequentialDispatcher.FlowName.Idle;
+                ARAP_FlowSequentialDispatcher.FW_ProcessFlowQueue();
+            }
             // When another sync was raised, the blank separator line is left out so both runs stay
             // grouped in the log.
             ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowMSS Done\r\n" + (booRaiseAnotherFlow ? String.Empty : "\r\n"));
@@ -196,7 +199,7 @@ namespace FontManagerClient
                 var flowMSK = new ARAP_FlowMemberSyncSave();
                 flowMSK.strApiMode = FENVINO_WebClient.FENVINO_MemberSync_Save.API_REQUEST_VALUE_ApiMode_Manual;
                 // This sets the dispatcher to MemberSyncSave again. The completion handler then
-                // resets it to Idle after this call, so both runs overlap.
+                // leaves it set, and the follow-up run resets it to Idle when it completes.
                 flowMSK.MT_RunFlow();
             }
         }
