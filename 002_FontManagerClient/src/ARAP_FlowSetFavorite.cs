@@ -109,9 +109,9 @@ namespace FontManagerClient
                 // Save local
                 strErrorCode = ARAP_DataUsage.DU_Save();
 
-                // On a failed save or sync the method returns early, so Done is never reported and
-                // the wait icon stays visible; strErrorCode keeps the failure code for the
-                // completion handler.
+                // On a failed save or sync the method returns early, so Done is not reported here;
+                // the completion handler hides the wait icon, and strErrorCode keeps the failure
+                // code for it.
                 if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK)
                 {
                     return;
@@ -212,6 +212,8 @@ namespace FontManagerClient
         private void EV_BgwWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "BgwEvent: FlowFAV Completing\r\n");
+
+            App.wdMainWindow.UI_MainWindow_TopArea_WaitIcon_Border.Visibility = Visibility.Collapsed;
 
             if (strErrorCode.Equals(ARAP_FlowLoadFont.ERRORCODE_OK))
             {
