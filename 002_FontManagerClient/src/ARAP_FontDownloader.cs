@@ -611,7 +611,7 @@ namespace FontManagerClient
             }
 
             //args            
-            BgwArgs inArgs = (BgwArgs)e.Result;
+            BgwArgs inArgs = (e.Error != null) ? new BgwArgs() { strErrorCode = e.Error.Message } : (BgwArgs)e.Result;
 
             //var
             NextStep nsNextStep = NextStep.Pass;
@@ -715,9 +715,9 @@ namespace FontManagerClient
                 ARAP_FontList.FL_FindIndexInUiFL(out intInUiFL, strFontId);
                 if (intInUiFL >= 0)
                 {
-                    // The font button is set from the requested action, whether the task succeeded
-                    // or not.
-                    ARAP_FontList.dUiFontList[intInUiFL].strLoadedButtonStatus = (laAction == ARAP_FontLoader.LoadAction.Install) ? ARAP_FontList.BUTTONSTATUS_Full : ARAP_FontList.BUTTONSTATUS_Empty;
+                    // The font button is set from the requested action when the task succeeded,
+                    // and to the opposite state when it failed.
+                    ARAP_FontList.dUiFontList[intInUiFL].strLoadedButtonStatus = ((laAction == ARAP_FontLoader.LoadAction.Install) == (nsNextStep == NextStep.Pass)) ? ARAP_FontList.BUTTONSTATUS_Full : ARAP_FontList.BUTTONSTATUS_Empty;
                     ARAP_FontList.dUiFontList[intInUiFL].intProgress = PROGRESS_Done;                  
                 }
             }
