@@ -575,11 +575,14 @@ namespace FontManagerClient
 
             // Raw entries go through the same queue as formatted ones, without a timestamp, level
             // or indent.
-            ARAP_Logger.liListLogQueue.Add(new LogItem()
+            lock (ARAP_Logger.objLogLocker)
             {
-                strLogFilePath = strLogFilePath,
-                strLogMsg = strSend
-            });
+                ARAP_Logger.liListLogQueue.Add(new LogItem()
+                {
+                    strLogFilePath = strLogFilePath,
+                    strLogMsg = strSend
+                });
+            }
 
             ARAP_Logger.LG2_WriteLogFromLogQueue();
         }
@@ -634,11 +637,14 @@ namespace FontManagerClient
 
             // The entry is queued and not written straight away, so that if a write fails it stays
             // in order and is retried on the next call.
-            ARAP_Logger.liListLogQueue.Add(new LogItem()
+            lock (ARAP_Logger.objLogLocker)
             {
-                strLogFilePath = strLogFilePath,
-                strLogMsg = strSend
-            });
+                ARAP_Logger.liListLogQueue.Add(new LogItem()
+                {
+                    strLogFilePath = strLogFilePath,
+                    strLogMsg = strSend
+                });
+            }
 
             ARAP_Logger.LG2_WriteLogFromLogQueue();
         }
@@ -652,8 +658,8 @@ namespace FontManagerClient
         /// <remarks>記錄檔無路徑資料時使用預設路徑。</remarks>
         private static void LG2_WriteLogFromLogQueue()
         {
-            // The queue is drained only inside this lock, but entries are added to the List
-            // outside it; the lock orders the file writes between threads.
+            // The queue is drained inside this lock, and entries are added to the List under the
+            // same lock; the lock also orders the file writes between threads.
             lock (ARAP_Logger.objLogLocker)
             {
                 DateTime dtNowWithTimeZone0 = DateTime.Now; dtNowWithTimeZone0 = dtNowWithTimeZone0.ToLocalTime();
