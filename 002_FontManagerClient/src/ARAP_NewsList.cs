@@ -1036,8 +1036,9 @@ namespace FontManagerClient
                         {
                             if (intRenewVersion > lstNewsList[intFoundIndexInDisplayNewsItem].intRenewVersion)
                             {
+                                int intFoundIndexInOriginalList = lstNewsList[intFoundIndexInDisplayNewsItem].indexInOriginalList;
+                                lstBalloonList.RemoveAll(x => x.indexInOriginalList == intFoundIndexInOriginalList);
                                 lstNewsList.RemoveAt(intFoundIndexInDisplayNewsItem);
-                                lstBalloonList.RemoveAt(intFoundIndexInDisplayNewsItem);
                                 booNeedAdd = true;
                             }
                         }
