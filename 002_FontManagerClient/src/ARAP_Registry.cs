@@ -83,14 +83,19 @@ namespace FontManagerClient
                 try
                 {
                     // Before Vista the keys are written straight from this process.
-                    // RE1_WriteRegistry catches its own errors and returns false, and that return
-                    // value is not checked here.
-                    RE1_WriteRegistry(Registry.ClassesRoot, "iFontCloud", "", "URL:iFontCloud Protocol");
-                    RE1_WriteRegistry(Registry.ClassesRoot, "iFontCloud", "URL Protocol", "");
-                    RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\DefaultIcon", "", "\"" + strAPFullPath + "\",0");
-                    RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\shell", "", "");
-                    RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\shell\open", "", "");
-                    RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\shell\open\command", "", "\"" + strAPFullPath + "\" \"%1\"");
+                    // RE1_WriteRegistry catches its own errors and returns false, and any false
+                    // result makes this method return false.
+                    bool booWritten = RE1_WriteRegistry(Registry.ClassesRoot, "iFontCloud", "", "URL:iFontCloud Protocol");
+                    booWritten &= RE1_WriteRegistry(Registry.ClassesRoot, "iFontCloud", "URL Protocol", "");
+                    booWritten &= RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\DefaultIcon", "", "\"" + strAPFullPath + "\",0");
+                    booWritten &= RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\shell", "", "");
+                    booWritten &= RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\shell\open", "", "");
+                    booWritten &= RE1_WriteRegistry(Registry.ClassesRoot, @"iFontCloud\shell\open\command", "", "\"" + strAPFullPath + "\" \"%1\"");
+                    if (booWritten == false)
+                    {
+                        ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.ERROR, "RG: Failed to write Registry (without UAC)\r\n");
+                        return false;
+                    }
                 }
                 catch
                 {
