@@ -223,8 +223,8 @@ namespace FontManagerClient
 
         /// <summary>
         /// Replaces the connection only when there is none, the intro has not been acknowledged, or
-        /// the socket is not alive. The old client is not closed in the first two cases, and its
-        /// handlers stay attached.
+        /// the socket is not alive. An unacknowledged client has its handlers detached and is closed
+        /// before it is replaced.
         /// </summary>
         public string WS_ConfirmOpen()
         {
@@ -237,6 +237,11 @@ namespace FontManagerClient
                 }
                 else if (booIsOnline == false)
                 {
+                    wsClient.OnOpen -= EV_WsClient_OnOpen;
+                    wsClient.OnClose -= EV_WsClient_OnClose;
+                    wsClient.OnMessage -= EV_WsClient_OnMessage;
+                    wsClient.OnError -= EV_WsClient_OnError;
+                    wsClient.Close();
                     booConfirmation = true;
                 }
                 else if (wsClient.IsAlive == false)
