@@ -14,6 +14,8 @@ namespace FontManagerClient.App_Code.Engine
         /// </summary>
         public static List<string> strListLogQueue;
 
+        private static readonly object objLockWriteLogGuard = new object();
+
         public enum LogLevel { VERBO, INFOR, WARNI, ERROR };
         /// <summary>
         /// Indent depth in four-space units, so 20 gives 80 spaces before the message.
@@ -128,7 +130,7 @@ namespace FontManagerClient.App_Code.Engine
 
         /// <summary>
         /// Takes a flag-based lock by busy-spinning up to 1e9 times and returns -1 if the flag
-        /// stays set. The check and the set are separate steps, and every exit path below must
+        /// stays set. The check and the set happen together under a guard, and every exit path below must
         /// clear the flag.
         /// </summary>
         public static int LG_AddLog(string strLogMessage)
@@ -138,10 +140,13 @@ namespace FontManagerClient.App_Code.Engine
             int intLockWriteLogRetryMax = 1000000000;
             while (intLockWriteLogRetryNum < intLockWriteLogRetryMax)
             {
-                if (AR_Parameter.Lock_WritingLog == false)
+                lock (objLockWriteLogGuard)
                 {
-                    AR_Parameter.Lock_WritingLog = true;
-                    break;
+                    if (AR_Parameter.Lock_WritingLog == false)
+                    {
+                        AR_Parameter.Lock_WritingLog = true;
+                        break;
+                    }
                 }
                 intLockWriteLogRetryNum++;
             }
