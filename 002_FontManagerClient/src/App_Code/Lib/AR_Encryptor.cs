@@ -118,6 +118,8 @@ namespace FontManagerClient.App_Code.Lib
             catch
             {
                 AR_Logger.LG_AddLog(AR_Logger.LogLevel.ERROR, AR_Logger.intSpaceLib + 1, "EN: Encrypt file: Exception");
+                try { File.Delete(dstFilePath); } catch { }
+                return -4;
             }
 
             AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, AR_Logger.intSpaceLib + 1, "EN: Encrypt file: Done");
@@ -171,6 +173,8 @@ namespace FontManagerClient.App_Code.Lib
             catch
             {
                 AR_Logger.LG_AddLog(AR_Logger.LogLevel.ERROR, AR_Logger.intSpaceLib + 1, "EN: Decrypt file: Exception 2");
+                try { File.Delete(strDstFilePath); } catch { }
+                return -4;
             }
 
             AR_Logger.LG_AddLog(AR_Logger.LogLevel.INFOR, AR_Logger.intSpaceLib + 1, "EN: Decrypt file: Done");
