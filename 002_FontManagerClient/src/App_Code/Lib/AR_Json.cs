@@ -66,7 +66,8 @@ namespace FontManagerClient.App_Code.Lib
                 // brackets included, whichever field they belong to.
                 int i = strJson.IndexOf("[");
                 int j = strJson.LastIndexOf("]");
-                strRetVal = strJson.Substring(i, j - i + 1);
+                if (i >= 0 && j > i)
+                    strRetVal = strJson.Substring(i, j - i + 1);
             }
 
             return strRetVal;
