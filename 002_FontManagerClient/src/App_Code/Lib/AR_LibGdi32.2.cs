@@ -77,8 +77,13 @@ namespace FontManagerClient.App_Code.Lib
         [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr CreateFont(int nHeight, int nWidth, int nEscapement, int nOrientation, int fnWeight, uint fdwItalic, uint fdwUnderline, uint fdwStrikeOut, uint fdwCharSet, uint fdwOutputPrecision, uint fdwClipPrecision, uint fdwQuality, uint fdwPitchAndFamily, string lpszFace);
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern IntPtr CreateFontIndirect([In, MarshalAs(UnmanagedType.LPStruct)] LOGFONT lplf);
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto, EntryPoint = "CreateFontIndirect")]
+        private static extern IntPtr CreateFontIndirectNative([In] ref LOGFONT lplf);
+
+        public static IntPtr CreateFontIndirect(LOGFONT lplf)
+        {
+            return CreateFontIndirectNative(ref lplf);
+        }
 
         /// <summary>
         /// Two overloads differ only in the type of cbData, so callers can pass either an int or a
