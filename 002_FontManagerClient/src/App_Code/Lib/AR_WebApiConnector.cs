@@ -226,12 +226,12 @@ namespace FontManagerClient.App_Code.Lib
             string strDeviceOsVersion = Module.AR_UserInfo.strDeviceOsVersion;
             string strLanguageCode = Module.AR_UserConfig.strLanguage;
             string strClientApVer = AR_Parameter.strAppVersion;
-            // Values are joined without URL encoding. A value containing '&', '=' or '+' changes
-            // how the form body is split or read.
+            // Values other than the password are joined without URL encoding. A value containing
+            // '&', '=' or '+' changes how the form body is split or read.
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_ACTIVATIONSTR + "=" + strItemGroupActivationStr + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -330,7 +330,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_FILENAME + "=" + strFileName + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -434,7 +434,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICEOS + "=" + strDeviceOs + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -563,7 +563,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
            PARAM_CLIENTDATE + "=" + strClientDate + "&" +
            PARAM_MEMBERID + "=" + strMemberId + "&" +
-           PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+           PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
            PARAM_DEVICEID + "=" + strDeviceId + "&" +
            PARAM_FONTID + "=" + strFontId + "&" +
            PARAM_FONTFILEFORMAT + "=" + strFontFileFormat + "&" +
@@ -677,8 +677,8 @@ namespace FontManagerClient.App_Code.Lib
             string strClientApVer = AR_Parameter.strAppVersion;
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
-            PARAM_MEMBEREM + "=" + strMemberEm + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBEREM + "=" + Uri.EscapeDataString(strMemberEm) + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICENAME + "=" + strDeviceName + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -787,7 +787,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
             PARAM_LANGUAGECODE + "=" + strLanguageCode + "&" +
@@ -1149,7 +1149,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICEOS + "=" + strDeviceOs + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
