@@ -157,6 +157,7 @@ namespace FontManager.Tests.FormsClient
                 Assert.Equal(new[] { 6, 10, 90, 94 }, page(10));    // moved left; last page cut to the list
                 fonts(45);
                 Assert.Equal(new[] { 1, 5, 20, 29 }, page(3));      // five pages fit the five-page window
+                Assert.Equal(new[] { 1, 5, 0, 9 }, page(1));        // all five, from the first page too
                 fonts(25);
                 Assert.Equal(new[] { 1, 3, 10, 19 }, page(2));
             }

@@ -86,8 +86,8 @@ namespace FontManagerClient.App_Code.Module
                 // When every page fits in the window, it is simply clamped to 1..intTotalPages,
                 // for example 1..3 when there are 3 pages. The strict < above sends a list whose
                 // page count equals the window width to this branch.
-                intTempMinPageNum = Math.Max(intTempMinPageNum, 1);
-                intTempPageMaxNum = Math.Min(intTempPageMaxNum, intTotalPages);
+                intTempMinPageNum = 1;
+                intTempPageMaxNum = intTotalPages;
             }
 
             intPageNumMin = intTempMinPageNum;
