@@ -242,7 +242,7 @@ namespace FontManagerClient.App_Code.Module
 
                 if (intPrIndex >= 0 && intPoIndex >= 0)
                 {
-                    for (int intI = intPrIndex + 1; intI < (intPoIndex - 1); intI++)
+                    for (int intI = intPrIndex + 1; intI < intPoIndex; intI++)
                     {
                         ContactInfo contactInfoTemp = new ContactInfo();
                         if (string.IsNullOrEmpty(byAll[intI]))
