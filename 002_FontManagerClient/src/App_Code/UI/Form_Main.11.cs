@@ -40,7 +40,14 @@ namespace FontManagerClient.App_Code.UI
             // listLinkContent must not be null. An empty list leaves the content as plain text
             // with no clickable parts.
             for (int i = 0; i < listLinkContent.Count; i++) MsgBox_MsgContent_ContentLinkLabel.Links.Add(listLinkContent[i].Start, listLinkContent[i].Length, listLinkContent[i].LinkData);
+            MsgBox_MsgContent_ContentLinkLabel.LinkClicked -= new LinkLabelLinkClickedEventHandler(MsgBox_MsgContent_ContentLinkLabel_LinkClicked);
             MsgBox_MsgContent_ContentLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(MsgBox_MsgContent_ContentLinkLabel_LinkClicked);
+
+            // The mask is sized to the current window first, because the large, news and update
+            // layouts size the dialog from it. Width = window width - west border - east border.
+            // For example, a 1000 window with 5 pixel borders gives a 990 mask.
+            MsgBox_MaskPanel.Width = this.Width - intBorderWa_Width - intBorderEa_Width;
+            MsgBox_MaskPanel.Height = this.Height - intBorderNa_Height - intHeader_Height - intBorderSa_Height;
 
             // The default branch sits between the named cases. C# does not fall through, so order
             // has no effect, and MODE_MESSAGE_BIG, MODE_NEWS, MODE_UPDATE and MODE_RUNNING still
@@ -61,6 +68,7 @@ namespace FontManagerClient.App_Code.UI
                     MsgBox_MsgIconPanel.Visible = false;
 
                     MsgBox_MsgTitleLabel.ForeColor = AR_Parameter.colorWhite;
+                    MsgBox_MsgTitleLabel.AutoSize = true;
                     MsgBox_MsgTitleLabel.Left = intMsgBoxLi_TitleLeft;
                     MsgBox_MsgTitleLabel.Top = intMsgBoxLi_TitleTop;
                     MsgBox_MsgTitleLabel.UseCompatibleTextRendering = true;
@@ -101,6 +109,10 @@ namespace FontManagerClient.App_Code.UI
                         // password can be entered.
                         MsgBox_MemberEm_ValueTextBox.Text = AR_UserInfo.strMemberEm;
                         MsgBox_MemberEm_ValueTextBox.ReadOnly = true;
+                    }
+                    else
+                    {
+                        MsgBox_MemberEm_ValueTextBox.ReadOnly = false;
                     }
 
                     MsgBox_MemberPw_NameLabel.Left = intMsgBoxLi_MemberPwNameLeft;
@@ -233,9 +245,8 @@ namespace FontManagerClient.App_Code.UI
                 case AR_MessageBox.MsgBoxMode.MODE_MESSAGE_BIG:
                     // Large, news and update modes size the panel from the mask panel, not from
                     // fixed values. Padding is taken from each side, hence the factor of two: an
-                    // 800 wide mask with 50 padding gives a 700 wide panel. The mask size used
-                    // here is whatever it held before this call, because the mask is resized
-                    // further down.
+                    // 800 wide mask with 50 padding gives a 700 wide panel. The mask is sized to
+                    // the current window before this switch.
                     MsgBox_Panel.Width = MsgBox_MaskPanel.Width - intMsgBoxMb_Padding * 2;
                     MsgBox_Panel.Height = MsgBox_MaskPanel.Height - intMsgBoxMb_Padding * 2;
                     MsgBox_Panel.BackColor = AR_Parameter.colorWhite;
@@ -321,6 +332,7 @@ namespace FontManagerClient.App_Code.UI
 
                     MsgBox_MsgIconPanel.Visible = false;
 
+                    MsgBox_MsgTitleLabel.AutoSize = true;
                     MsgBox_MsgTitleLabel.Left = intMsgBoxNe_TitleLeft;
                     MsgBox_MsgTitleLabel.Top = intMsgBoxNe_TitleTop;
                     MsgBox_MsgTitleLabel.ForeColor = AR_Parameter.colorBlack;
@@ -372,6 +384,7 @@ namespace FontManagerClient.App_Code.UI
 
                     MsgBox_MsgIconPanel.Visible = false;
 
+                    MsgBox_MsgTitleLabel.AutoSize = true;
                     MsgBox_MsgTitleLabel.Left = intMsgBoxUd_TitleLeft;
                     MsgBox_MsgTitleLabel.Top = intMsgBoxUd_TitleTop;
                     MsgBox_MsgTitleLabel.ForeColor = AR_Parameter.colorBlack;
@@ -442,7 +455,7 @@ namespace FontManagerClient.App_Code.UI
                     MsgBox_MsgIconPanel.Visible = true;
 
                     // AutoSize is turned off so the title can take the full panel width and be
-                    // centred by TextAlign. This setting is not restored for the other modes.
+                    // centred by TextAlign. The other modes that show the title turn it back on.
                     MsgBox_MsgTitleLabel.AutoSize = false;
                     MsgBox_MsgTitleLabel.Width = MsgBox_Panel.Width;
                     MsgBox_MsgTitleLabel.Height = intMsgBoxRn_TitleHeight;
@@ -548,13 +561,7 @@ namespace FontManagerClient.App_Code.UI
             // the header and outer frame stay visible around the overlay.
             MsgBox_MaskPanel.Left = intBorderWa_Width;
             MsgBox_MaskPanel.Top = intBorderNa_Height + intHeader_Height;
-            // Width = window width - west border - east border. For example, a 1000 window with 5
-            // pixel borders gives a 990 mask.
-            MsgBox_MaskPanel.Width = this.Width - intBorderWa_Width - intBorderEa_Width;
-            MsgBox_MaskPanel.Height = this.Height - intBorderNa_Height - intHeader_Height - intBorderSa_Height;
-
-            // The dialog is centred inside the mask. This must follow the mask resize, since both
-            // offsets use the mask's new size.
+            // The dialog is centred inside the mask, using the mask's new size.
             MsgBox_Panel.Left = (MsgBox_MaskPanel.Width - MsgBox_Panel.Width) / 2;
             MsgBox_Panel.Top = (MsgBox_MaskPanel.Height - MsgBox_Panel.Height) / 2;
 
