@@ -269,6 +269,8 @@ namespace FontManagerClient.App_Code.UI
                 ///(3). 更新右下方的"檢視範圍為 "的文字
 
                 ///Clear all items in Page_Content_Panel
+                for (int c = PageF_Content_Panel.Controls.Count - 1; c >= 0; c--)
+                    PageF_Content_Panel.Controls[c].Dispose();
                 PageF_Content_Panel.Controls.Clear();
 
                 //Draw Pagination(並進行設定整體PageLayout的部份)
