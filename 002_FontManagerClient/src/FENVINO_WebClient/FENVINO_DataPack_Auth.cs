@@ -115,14 +115,14 @@ namespace FontManagerClient.FENVINO_WebClient
             string  strClientDate   = DateTime.Now.ToUniversalTime().ToString( "yyyyMMddHHmmss" );
             string  strClientApVer  = ARAP_VersionInfo.strAppFileVersion;
             string  strDeviceOs     = ARAP_CurrentDevice.strDeviceOs;
-            // The values are joined as they are, with no URL encoding. Any '&' or '=' inside a
-            // value would split or merge fields in the form body.
-            string  strApiPostBody  = API_REQUEST_NAME_MemberId     + "=" + strMemberId         + "&" +
-                                      API_REQUEST_NAME_MemberPwEnaB64 + "=" + strPassWord         + "&" +
-                                      API_REQUEST_NAME_DeviceId     + "=" + strDeviceId         + "&" +
-                                      API_REQUEST_NAME_ClientDate   + "=" + strClientDate       + "&" +
-                                      API_REQUEST_NAME_ClientApVer  + "=" + strClientApVer      + "&" +
-                                      API_REQUEST_NAME_DeviceOs     + "=" + strDeviceOs;
+            // Each value is URL encoded before joining, so '&', '=' or '+' inside a value keep
+            // their meaning in the form body. The password was escaped when it was entered.
+            string  strApiPostBody  = API_REQUEST_NAME_MemberId     + "=" + Uri.EscapeDataString(strMemberId ?? string.Empty)    + "&" +
+                                      API_REQUEST_NAME_MemberPwEnaB64 + "=" + strPassWord                                        + "&" +
+                                      API_REQUEST_NAME_DeviceId     + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty)    + "&" +
+                                      API_REQUEST_NAME_ClientDate   + "=" + Uri.EscapeDataString(strClientDate ?? string.Empty)  + "&" +
+                                      API_REQUEST_NAME_ClientApVer  + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty) + "&" +
+                                      API_REQUEST_NAME_DeviceOs     + "=" + Uri.EscapeDataString(strDeviceOs ?? string.Empty);
 
             string  strContent = string.Empty;
             string  strContentTypeTmp = string.Empty;
