@@ -115,16 +115,16 @@ namespace FontManagerClient.FENVINO_WebClient
             // With booReset set, the field is still sent but its value is empty, e.g.
             // "datapack_version=" at the end of the body.
             string  strDataPackVersion  = (booReset) ? string.Empty : ARAP_DataPack.strDataPackVersion;
-            // The values are not URL encoded, so an '&' or '=' inside a value would break the
-            // field layout.
-            string  strApiPostBody  =   API_REQUEST_NAME_MemberId       + "=" + strMemberId         + "&" +
-                                        API_REQUEST_NAME_MemberPwEnaB64 + "=" + strPassWord         + "&" +
-                                        API_REQUEST_NAME_DeviceId       + "=" + strDeviceId         + "&" +
-                                        API_REQUEST_NAME_ClientDate     + "=" + strClientDate       + "&" +
-                                        API_REQUEST_NAME_ClientApVer    + "=" + strClientApVer      + "&" +
-                                        API_REQUEST_NAME_DeviceOs       + "=" + strDeviceOs         + "&" +
-                                        API_REQUEST_NAME_DeviceOsVersion    + "=" + strDeviceOsVersion  + "&" +
-                                        API_REQUEST_NAME_DataPackVersion    + "=" + strDataPackVersion;
+            // The values are URL encoded, so an '&', '=' or '+' inside a value keeps the
+            // field layout. The password was escaped when it was entered.
+            string  strApiPostBody  =   API_REQUEST_NAME_MemberId       + "=" + FENVINO1_EncodeValue(strMemberId)         + "&" +
+                                        API_REQUEST_NAME_MemberPwEnaB64 + "=" + strPassWord                               + "&" +
+                                        API_REQUEST_NAME_DeviceId       + "=" + FENVINO1_EncodeValue(strDeviceId)         + "&" +
+                                        API_REQUEST_NAME_ClientDate     + "=" + FENVINO1_EncodeValue(strClientDate)       + "&" +
+                                        API_REQUEST_NAME_ClientApVer    + "=" + FENVINO1_EncodeValue(strClientApVer)      + "&" +
+                                        API_REQUEST_NAME_DeviceOs       + "=" + FENVINO1_EncodeValue(strDeviceOs)         + "&" +
+                                        API_REQUEST_NAME_DeviceOsVersion    + "=" + FENVINO1_EncodeValue(strDeviceOsVersion)  + "&" +
+                                        API_REQUEST_NAME_DataPackVersion    + "=" + FENVINO1_EncodeValue(strDataPackVersion);
 
             string  strContent = string.Empty;
             string  strContentTypeTmp = string.Empty;
@@ -144,6 +144,11 @@ namespace FontManagerClient.FENVINO_WebClient
             strContentType = strContentTypeTmp;
 
             return ERRORCODE_OK;
+        }
+
+        private static string FENVINO1_EncodeValue( string strValue )
+        {
+            return Uri.EscapeDataString( strValue ?? string.Empty );
         }
 
         private string FENVINO1_DataPackInfo_ParseResponse()
