@@ -178,8 +178,8 @@ namespace FontManagerClient.FENVINO_WebClient
             // UTC in the form yyyyMMddHHmmss, for example 20240102030405.
             string strReqClientDate = DateTime.Now.ToUniversalTime().ToString("yyyyMMddHHmmss");
             string strReqClientApVer = ARAP_VersionInfo.strAppFileVersion;
-            // Font id, format and auth mode are sent exactly as the caller set them, with no
-            // encoding or validation; a null value becomes an empty field.
+            // Font id, format and auth mode are sent as the caller set them, form-encoded but
+            // with no validation; a null value becomes an empty field.
             string strReqFontId = this.strFontId;
             string strReqFontFileFormat = this.strFileFormat;
             string strReqAuthMode = this.strAuthMode;
@@ -188,17 +188,17 @@ namespace FontManagerClient.FENVINO_WebClient
             string strReqLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             // criteria : API_REQUEST_NAME_MemberId=&API_REQUEST_NAME_MemberPwEnaB64=&API_REQUEST_NAME_DeviceId=
-            string strPostData = API_REQUEST_NAME_MemberId + "=" + strReqMemberId +
+            string strPostData = API_REQUEST_NAME_MemberId + "=" + FormEncode(strReqMemberId) +
                 "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strReqMemberPwEnaB64 +
-                "&" + API_REQUEST_NAME_DeviceId + "=" + strReqDeviceId +
-                "&" + API_REQUEST_NAME_ClientDate + "=" + strReqClientDate +
-                "&" + API_REQUEST_NAME_ClientApVer + "=" + strReqClientApVer +
-                "&" + API_REQUEST_NAME_FontId + "=" + strReqFontId +
-                "&" + API_REQUEST_NAME_FontFileFormat + "=" + strReqFontFileFormat +
-                "&" + API_REQUEST_NAME_AuthMode + "=" + strReqAuthMode +
-                "&" + API_REQUEST_NAME_DeviceOs + "=" + strReqDeviceOs +
-                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + strReqDeviceOsVersion +
-                "&" + API_REQUEST_NAME_LanguageCode + "=" + strReqLanguageCode;
+                "&" + API_REQUEST_NAME_DeviceId + "=" + FormEncode(strReqDeviceId) +
+                "&" + API_REQUEST_NAME_ClientDate + "=" + FormEncode(strReqClientDate) +
+                "&" + API_REQUEST_NAME_ClientApVer + "=" + FormEncode(strReqClientApVer) +
+                "&" + API_REQUEST_NAME_FontId + "=" + FormEncode(strReqFontId) +
+                "&" + API_REQUEST_NAME_FontFileFormat + "=" + FormEncode(strReqFontFileFormat) +
+                "&" + API_REQUEST_NAME_AuthMode + "=" + FormEncode(strReqAuthMode) +
+                "&" + API_REQUEST_NAME_DeviceOs + "=" + FormEncode(strReqDeviceOs) +
+                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + FormEncode(strReqDeviceOsVersion) +
+                "&" + API_REQUEST_NAME_LanguageCode + "=" + FormEncode(strReqLanguageCode);
 
             string strResultContent = string.Empty;
             string strResultType = string.Empty;
@@ -216,6 +216,13 @@ namespace FontManagerClient.FENVINO_WebClient
             strContentType = strResultType;
 
             return ERRORCODE_OK;
+        }
+        /// <summary>
+        /// 將欄位值編碼為表單格式；null 視為空字串
+        /// </summary>
+        private static string FormEncode(string strValue)
+        {
+            return string.IsNullOrEmpty(strValue) ? string.Empty : Uri.EscapeDataString(strValue);
         }
         /// <summary>
         /// 解釋合法要求所收到的內容
