@@ -121,6 +121,11 @@ namespace FontManagerClient.FENVINO_WebClient
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Parse response failed. Err={0}\r\n", e.Message) );
                 return ERRORCODE_Failed_GetResult;
             }
+            if( arResponse == null || arResponse.error_code == null )
+            {
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, "WEB: Parse response failed. Err=no error_code\r\n" );
+                return ERRORCODE_Failed_ParseData;
+            }
 
             // Code "180" is checked first and gets its own return value. Callers can then tell an
             // unavailable server database apart from other rejections.
@@ -130,8 +135,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_ServerDatabaseUnavailable;
             }
             // Unlike the data pack requests, this calls Equals on error_code directly. A reply
-            // with no error_code would throw here, outside the try block, instead of returning a
-            // code.
+            // with no error_code is returned above as a parse failure before reaching here.
             if( !arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok) )
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code) );
