@@ -101,9 +101,9 @@ namespace FontManagerClient.FENVINO_WebClient
             var strAccessToken = this.strAccessToken;
             var strTokenType = this.strTokenType;
 
-            var request_WebFontName = strWebFontName;
-            var request_WebFontText = strWebFontText;
-            // Values are inserted exactly as given. Example: text "Ab" and font name "X" give
+            var request_WebFontName = Uri.EscapeDataString(strWebFontName ?? string.Empty);
+            var request_WebFontText = Uri.EscapeDataString(strWebFontText ?? string.Empty);
+            // Values are URL-encoded before insertion. Example: text "Ab" and font name "X" give
             // "input_text=Ab&font_name=X".
             var strRequest = $"{API_REQUEST_NAME_InputText}={request_WebFontText}&"
                           + $"{API_REQUEST_NAME_FontName}={request_WebFontName}";
