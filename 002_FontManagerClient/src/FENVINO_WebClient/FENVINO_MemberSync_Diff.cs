@@ -100,12 +100,12 @@ namespace FontManagerClient.FENVINO_WebClient
             string strModifiedDate = this.strModifiedDate;
 
             // Send the request to server
-            string strRequestData = API_REQUEST_NAME_MemberId + "=" + strMyMemberId + "&"
+            string strRequestData = API_REQUEST_NAME_MemberId + "=" + Uri.EscapeDataString(strMyMemberId ?? string.Empty) + "&"
                 + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMyMemberPwEnaB64 + "&"
-                + API_REQUEST_NAME_DeviceId + "=" + strDeviceId + "&"
+                + API_REQUEST_NAME_DeviceId + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty) + "&"
                 + API_REQUEST_NAME_ClientDate + "=" + strClientDate + "&"
-                + API_REQUEST_NAME_ClientApVer + "=" + strClientApVer + "&"
-                + API_REQUEST_NAME_ModifiedDate + "=" + strModifiedDate;
+                + API_REQUEST_NAME_ClientApVer + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty) + "&"
+                + API_REQUEST_NAME_ModifiedDate + "=" + Uri.EscapeDataString(strModifiedDate ?? string.Empty);
 
             // API Processing
             string strResultText = string.Empty;
