@@ -261,7 +261,8 @@ try { strTemp1 = xnDataList.ChildNodes[i].SelectSingleNode(API_DATA_NAME_NewsLis
 try { strTemp1 = xnDataList.ChildNodes[i].SelectSingleNode(API_DATA_NAME_NewsList_Content).InnerText; } catch { strTemp1 = string.Empty; } finally { XmlElement xeChild = xdTemp.CreateElement(ARAP_NewsList.NEWSLIST_NODE_2_Content); xeChild.InnerText = strTemp1; xeNewsItem.AppendChild(xeChild); }
 //
 XmlElement xeDataList = xdTemp.CreateElement(ARAP_NewsList.NEWSLIST_NODE_2_DataList);
-for (int j = 0; j < xnDataList.ChildNodes[i].SelectSingleNode(API_DATA_NAME_NewsList_LinkList).ChildNodes.Count; j++)
+XmlNode xnLinkList = xnDataList.ChildNodes[i].SelectSingleNode(API_DATA_NAME_NewsList_LinkList);
+for (int j = 0; (xnLinkList != null) && (j < xnLinkList.ChildNodes.Count); j++)
 {
 try
 {
