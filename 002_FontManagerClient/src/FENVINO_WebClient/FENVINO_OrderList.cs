@@ -177,13 +177,13 @@ namespace FontManagerClient.FENVINO_WebClient
             string strReqLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             // criteria : API_REQUEST_NAME_MemberId=&API_REQUEST_NAME_MemberPwEnaB64=&API_REQUEST_NAME_DeviceId=
-            string strPostData = API_REQUEST_NAME_MemberId + "=" + strReqMemberId +
+            string strPostData = API_REQUEST_NAME_MemberId + "=" + System.Net.WebUtility.UrlEncode(strReqMemberId) +
                 "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strReqMemberPwEnaB64 +
-                "&" + API_REQUEST_NAME_DeviceId + "=" + strReqDeviceId +
-                "&" + API_REQUEST_NAME_ClientDate + "=" + strReqClientDate +
-                "&" + API_REQUEST_NAME_ClientApVer + "=" + strReqClientApVer +
-                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + strReqDeviceOsVersion +
-                "&" + API_REQUEST_NAME_LanguageCode + "=" + strReqLanguageCode;
+                "&" + API_REQUEST_NAME_DeviceId + "=" + System.Net.WebUtility.UrlEncode(strReqDeviceId) +
+                "&" + API_REQUEST_NAME_ClientDate + "=" + System.Net.WebUtility.UrlEncode(strReqClientDate) +
+                "&" + API_REQUEST_NAME_ClientApVer + "=" + System.Net.WebUtility.UrlEncode(strReqClientApVer) +
+                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + System.Net.WebUtility.UrlEncode(strReqDeviceOsVersion) +
+                "&" + API_REQUEST_NAME_LanguageCode + "=" + System.Net.WebUtility.UrlEncode(strReqLanguageCode);
 
             string strResultContent = string.Empty;
             string strResultType = string.Empty;
