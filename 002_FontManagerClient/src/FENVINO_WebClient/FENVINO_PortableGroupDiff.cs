@@ -127,16 +127,16 @@ namespace FontManagerClient.FENVINO_WebClient
 
             string strInputListClientSnVer = this.strInputListClientSnVer;
 
-            // Values are concatenated without URL encoding; the list value most likely contains
-            // JSON characters that are not escaped here.
+            // Values are URL-encoded before concatenation; the list value most likely contains
+            // JSON characters that need escaping. The password was escaped when it was entered.
             string strApiRequestContent = "";
-            strApiRequestContent += $@"{API_REQUEST_NAME_MemberId}" + "=" + strMemberId + "&";
+            strApiRequestContent += $@"{API_REQUEST_NAME_MemberId}" + "=" + System.Net.WebUtility.UrlEncode(strMemberId) + "&";
             strApiRequestContent += $@"{API_REQUEST_NAME_MemberPwEnaB64}" + "=" + strMemberPwEncB64 + "&";
-            strApiRequestContent += $@"{API_REQUEST_NAME_DeviceId}" + "=" + strDeviceId + "&";
+            strApiRequestContent += $@"{API_REQUEST_NAME_DeviceId}" + "=" + System.Net.WebUtility.UrlEncode(strDeviceId) + "&";
             strApiRequestContent += $@"{API_REQUEST_NAME_ClientDate}" + "=" + strClientDate + "&";
-            strApiRequestContent += $@"{API_REQUEST_NAME_ClientApVer}" + "=" + strClientApVer + "&";
+            strApiRequestContent += $@"{API_REQUEST_NAME_ClientApVer}" + "=" + System.Net.WebUtility.UrlEncode(strClientApVer) + "&";
 
-            strApiRequestContent += $@"{API_REQUEST_NAME_ClientSnVer}" + "=" + strInputListClientSnVer;
+            strApiRequestContent += $@"{API_REQUEST_NAME_ClientSnVer}" + "=" + System.Net.WebUtility.UrlEncode(strInputListClientSnVer);
 
             string strResponse = string.Empty;
             string strResContentType = string.Empty;
@@ -173,11 +173,10 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // A missing error_code throws here, outside the try block, instead of returning a
-            // status code.
-            if (this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode) == false)
+            // A missing response or error_code is treated as a rejection and returns a status code.
+            if (this.arResponse == null || string.Equals(this.arResponse.error_code, API_RESPONSE_VALUE_SafeErrorCode) == false)
             {
-                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format(@"WEB: Server ErrorCode {0}" + "\r\n", this.arResponse.error_code));
+                ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format(@"WEB: Server ErrorCode {0}" + "\r\n", this.arResponse?.error_code));
                 return ERRORCODE_Failed_ServerRejected;
             }
 
