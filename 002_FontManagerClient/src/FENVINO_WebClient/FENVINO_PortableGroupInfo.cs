@@ -136,13 +136,13 @@ namespace FontManagerClient.FENVINO_WebClient
             strClientDate = utcDate.ToString("yyyyMMddHHmmss");
             strClientApVer = ARAP_VersionInfo.strAppFileVersion;
 
-            // Values are joined without URL encoding, so a share code holding '&' or '=' would
-            // corrupt the request.
-            strRequestText = API_REQUEST_NAME_MemberId + "=" + strMemberId + "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMemberPwEnaB64 +
-                "&" + API_REQUEST_NAME_DeviceId + "=" + strDeviceId +
-                "&" + API_REQUEST_NAME_ClientDate + "=" + strClientDate +
-                "&" + API_REQUEST_NAME_ClientApVer + "=" + strClientApVer +
-                "&" + API_REQUEST_NAME_ShareCode + "=" + strShareCode;
+            // Values are URL encoded before joining, so characters such as '&', '=' or '+' are
+            // sent intact. The password was escaped when it was entered.
+            strRequestText = API_REQUEST_NAME_MemberId + "=" + EscapeFormValue(strMemberId) + "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMemberPwEnaB64 +
+                "&" + API_REQUEST_NAME_DeviceId + "=" + EscapeFormValue(strDeviceId) +
+                "&" + API_REQUEST_NAME_ClientDate + "=" + EscapeFormValue(strClientDate) +
+                "&" + API_REQUEST_NAME_ClientApVer + "=" + EscapeFormValue(strClientApVer) +
+                "&" + API_REQUEST_NAME_ShareCode + "=" + EscapeFormValue(strShareCode);
 
             //WebClient
             ARAP_WebApi arapWebApi = new ARAP_WebApi();
@@ -168,6 +168,11 @@ namespace FontManagerClient.FENVINO_WebClient
             return ERRORCODE_OK;
         }
 
+        private static string EscapeFormValue(string strValue)
+        {
+            return Uri.EscapeDataString(strValue ?? string.Empty);
+        }
+
         private string FENVINO1_PortableGroup_Info_ParseResponse()
         {
             try
@@ -184,9 +189,8 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // A response that lacks error_code leaves it null, and Equals then throws here,
-            // outside the try block.
-            if (!this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            // A response that lacks error_code leaves it null, which is treated as a rejection.
+            if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(this.arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
