@@ -121,8 +121,8 @@ namespace FontManagerClient.FENVINO_WebClient
             string strInputPortableGroupFont = this.strInputPortableGroupFont;
             string strInputPortableGroupMode = this.strInputPortableGroupMode;
 
-            // Values, including the group name and font, go in raw without URL encoding, so "&" or
-            // "=" inside a name changes how the fields are split.
+            // Values other than the group name, including the font, go in raw without URL encoding,
+            // so "&" or "=" inside them changes how the fields are split.
             string strApiRequestContent = "";
             strApiRequestContent += $@"{API_REQUEST_NAME_MemberId}" + "=" + strMemberId + "&";
             strApiRequestContent += $@"{API_REQUEST_NAME_MemberPwEnaB64}" + "=" + strMemberPwEncB64 + "&";
@@ -131,7 +131,7 @@ namespace FontManagerClient.FENVINO_WebClient
             strApiRequestContent += $@"{API_REQUEST_NAME_ClientApVer}" + "=" + strClientApVer + "&";
 
             strApiRequestContent += $@"{API_REQUEST_NAME_PortableGroupSn}" + "=" + strInputPortableGroupSn + "&";
-            strApiRequestContent += $@"{API_REQUEST_NAME_PortableGroupName}" + "=" + strInputPortableGroupName + "&";
+            strApiRequestContent += $@"{API_REQUEST_NAME_PortableGroupName}" + "=" + Uri.EscapeDataString(strInputPortableGroupName ?? string.Empty) + "&";
             strApiRequestContent += $@"{API_REQUEST_NAME_PortableGroupFont}" + "=" + strInputPortableGroupFont + "&";
             // Final pair has no trailing "&"; a field added after it needs a separator.
             strApiRequestContent += $@"{API_REQUEST_NAME_PortableGroupMode}" + "=" + strInputPortableGroupMode;
