@@ -87,19 +87,19 @@ namespace FontManagerClient.FENVINO_WebClient
 			string strClientApVer = ARAP_VersionInfo.strAppVersion;
 			string strOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
 			string strLanCode = ARAP_UserConfig.strLanguageCode;
-			string strQuery = API_REQUEST_NAME_MemberId			+ @"=" + strMemberId
+			string strQuery = API_REQUEST_NAME_MemberId			+ @"=" + Uri.EscapeDataString(strMemberId ?? string.Empty)
 							  + @"&" +
 							  API_REQUEST_NAME_MemberPwEnaB64	+ @"=" + strMemberPwEnaB64
 							  + @"&" +
-							  API_REQUEST_NAME_DeviceId			+ @"=" + strDeviceId
+							  API_REQUEST_NAME_DeviceId			+ @"=" + Uri.EscapeDataString(strDeviceId ?? string.Empty)
 							  + @"&" +
-							  API_REQUEST_NAME_ClientDate		+ @"=" + strClientDate
+							  API_REQUEST_NAME_ClientDate		+ @"=" + Uri.EscapeDataString(strClientDate ?? string.Empty)
 							  + @"&" +
-							  API_REQUEST_NAME_ClientApVer		+ @"=" + strClientApVer
+							  API_REQUEST_NAME_ClientApVer		+ @"=" + Uri.EscapeDataString(strClientApVer ?? string.Empty)
 							  + @"&" +
-							  API_REQUEST_NAME_DeviceOsVersion	+ @"=" + strOsVersion
+							  API_REQUEST_NAME_DeviceOsVersion	+ @"=" + Uri.EscapeDataString(strOsVersion ?? string.Empty)
 							  + @"&" +
-							  API_REQUEST_NAME_LanguageCode		+ @"=" + strLanCode;
+							  API_REQUEST_NAME_LanguageCode		+ @"=" + Uri.EscapeDataString(strLanCode ?? string.Empty);
 
 			ARAP_WebApi aWebApi = new ARAP_WebApi();
 			// A post that reports success but returns an empty body is treated as a connection
