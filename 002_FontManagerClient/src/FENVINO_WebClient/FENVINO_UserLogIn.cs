@@ -176,15 +176,15 @@ namespace FontManagerClient.FENVINO_WebClient
             String strLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             String strParamPostData =
-                API_REQUEST_NAME_ClientDate + "=" + strClientDate + "&" +
-                API_REQUEST_NAME_MemberEm + "=" + strMemberEm + "&" +
+                API_REQUEST_NAME_ClientDate + "=" + EncodeParam(strClientDate) + "&" +
+                API_REQUEST_NAME_MemberEm + "=" + EncodeParam(strMemberEm) + "&" +
                 API_REQUEST_NAME_MemberPw + "=" + strMemberPwEncryptedB64 + "&" +
-                API_REQUEST_NAME_DeviceId + "=" + strDeviceId + "&" +
-                API_REQUEST_NAME_DeviceName + "=" + strDeviceName + "&" +
-                API_REQUEST_NAME_DeviceNickName + "=" + strDeviceNickName + "&" +
-                API_REQUEST_NAME_DeviceOsVersion + "=" + strDeviceOsVersion + "&" +
-                API_REQUEST_NAME_LanguageCode + "=" + strLanguageCode + "&" +
-                API_REQUEST_NAME_ClientApVer + "=" + strClientApVer;
+                API_REQUEST_NAME_DeviceId + "=" + EncodeParam(strDeviceId) + "&" +
+                API_REQUEST_NAME_DeviceName + "=" + EncodeParam(strDeviceName) + "&" +
+                API_REQUEST_NAME_DeviceNickName + "=" + EncodeParam(strDeviceNickName) + "&" +
+                API_REQUEST_NAME_DeviceOsVersion + "=" + EncodeParam(strDeviceOsVersion) + "&" +
+                API_REQUEST_NAME_LanguageCode + "=" + EncodeParam(strLanguageCode) + "&" +
+                API_REQUEST_NAME_ClientApVer + "=" + EncodeParam(strClientApVer);
 
             // Send Query
             //-----------
@@ -198,6 +198,11 @@ namespace FontManagerClient.FENVINO_WebClient
             }
 
             return ERRORCODE_OK;
+        }
+
+        private static String EncodeParam(String strValue)
+        {
+            return Uri.EscapeDataString(strValue ?? String.Empty);
         }
 
         // 2. Parse response
