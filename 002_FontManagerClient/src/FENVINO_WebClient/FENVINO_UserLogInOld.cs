@@ -132,10 +132,10 @@ namespace FontManagerClient.FENVINO_WebClient {
             string strServerTime_ClientDate = dtServerTime_ClientDate.ToString("yyyyMMddHHmmss");
 
             string strValue_ClientDate      = strServerTime_ClientDate;
-            string strValue_MemberEm        = strInputMemberEm;
+            string strValue_MemberEm        = Uri.EscapeDataString(strInputMemberEm ?? string.Empty);
             string strValue_MemberPw        = strInputMemberPwEnaB64;
             string strValue_DeviceId        = ARAP_Device.strDeviceId;
-            string strValue_DeviceName      = ARAP_Device.strDeviceName;
+            string strValue_DeviceName      = Uri.EscapeDataString(ARAP_Device.strDeviceName ?? string.Empty);
             string strValue_DeviceOsVersion = ARAP_Device.strDeviceOsVersion;
             string strValue_LanguageCode    = ARAP_UserConfig.strLanguageCode;
             string strValue_ClientApVer     = ARAP_Parameter.strAppVersion;
