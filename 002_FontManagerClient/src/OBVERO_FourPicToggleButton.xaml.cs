@@ -75,14 +75,23 @@ namespace FontManagerClient
 
             this.Unloaded += new RoutedEventHandler(OBVERO_FourPicToggleButton_Unloaded);
 
+            this.Loaded += new RoutedEventHandler(OBVERO_FourPicToggleButton_Loaded);
+
             // MouseUp fires for every mouse button, so right and middle clicks toggle as well.
             this.MouseUp += new MouseButtonEventHandler(OBVERO_FourPicToggleButton_MouseUp);
         }
         //------------------------------------------------------------------
+        private void OBVERO_FourPicToggleButton_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.MouseUp -= this.OBVERO_FourPicToggleButton_MouseUp;
+            this.MouseUp += this.OBVERO_FourPicToggleButton_MouseUp;
+            this.Unloaded -= this.OBVERO_FourPicToggleButton_Unloaded;
+            this.Unloaded += this.OBVERO_FourPicToggleButton_Unloaded;
+        }
+        //------------------------------------------------------------------
         private void OBVERO_FourPicToggleButton_Unloaded(object sender, RoutedEventArgs e)
         {
-            // The constructor attaches these only once. After an unload, clicks no longer toggle
-            // even if the control is loaded again.
+            // These are attached again when the control is loaded once more.
             this.MouseUp -= this.OBVERO_FourPicToggleButton_MouseUp;
 
             this.Unloaded -= this.OBVERO_FourPicToggleButton_Unloaded;
