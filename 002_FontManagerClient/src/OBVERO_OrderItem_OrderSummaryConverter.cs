@@ -35,9 +35,13 @@ namespace FontManagerClient
             // Expects exactly four bound values in this order: id as string, date as DateTime,
             // state as string, content as string.
             object[] envvv_ObjectArray_str = (object[])value;
+            // An unset binding passes DependencyProperty.UnsetValue; until every value resolves,
+            // the converter returns DependencyProperty.UnsetValue.
+            if (Array.IndexOf(envvv_ObjectArray_str, DependencyProperty.UnsetValue) >= 0)
+            {
+                return DependencyProperty.UnsetValue;
+            }
             String enipt_OrderId_String = (String)envvv_ObjectArray_str[0];
-            // An unset binding passes DependencyProperty.UnsetValue, which fails this cast and
-            // throws out of the converter.
             String enipt_DateString_String = ((DateTime)envvv_ObjectArray_str[1]).ToString("yyyy-MM-dd");
             // The date is trimmed to its day, e.g. a value on the 9th of March 2021 at 14:30
             // becomes "2021-03-09".
