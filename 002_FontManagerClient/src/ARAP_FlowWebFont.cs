@@ -177,6 +177,13 @@ namespace FontManagerClient
                 return;
             }
 
+            if (e.Error != null || strErrorCode != ERRORCODE_OK)
+            {
+                ARAP_Logger.LG_AddWebFontLog(strMissionId, ARAP_Logger.LogLevel.WARNI, "FlowWF: Failed. code=" + strErrorCode + (e.Error != null ? ", ex=" + e.Error.Message : "") + "\r\n");
+                ARAP_FlowSequentialDispatcher.fwfListWebFont.Remove(this);
+                return;
+            }
+
             //-- Done
             try
             {
