@@ -184,7 +184,11 @@ namespace FontManagerClient.SYNODEX_Lib
                 try
                 {
                     // Run Elevated Process with UAC (Supporter.exe)
-                    System.Diagnostics.Process.Start(processInfo);
+                    using (System.Diagnostics.Process supporterProcess = System.Diagnostics.Process.Start(processInfo))
+                    {
+                        if (supporterProcess != null)
+                            supporterProcess.WaitForExit();
+                    }
                 }
                 catch
                 {
@@ -235,7 +239,11 @@ namespace FontManagerClient.SYNODEX_Lib
                 try
                 {
                     // Run Elevated Process with UAC (Supporter.exe)
-                    System.Diagnostics.Process.Start(processInfo);
+                    using (System.Diagnostics.Process supporterProcess = System.Diagnostics.Process.Start(processInfo))
+                    {
+                        if (supporterProcess != null)
+                            supporterProcess.WaitForExit();
+                    }
                 }
                 catch
                 {
