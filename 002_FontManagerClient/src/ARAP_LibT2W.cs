@@ -13,8 +13,8 @@ namespace FontManagerClient
 
 
         /// <summary>
-        /// Converts a WOFF2 image to TTF bytes. The return values of both native calls are not
-        /// checked, so a size of 0 gives an empty array.
+        /// Converts a WOFF2 image to TTF bytes. A size of 0 or a failed conversion throws a
+        /// FormatException.
         /// </summary>
         public static byte[] TW_WByteArrayToTByteArray(byte[] woff2Mem)
         {
@@ -27,12 +27,15 @@ namespace FontManagerClient
 	        // The final size is computed first so the output buffer can be allocated at exactly
 	        // that length.
 	        ttfBufferLength = ArComputeWOFF2FinalSize(woff2Mem, woff2MemLength);
+	        if (ttfBufferLength == 0)
+	            throw new FormatException("The WOFF2 data could not be read.");
 
 	        //construct Array
 	        byte[] bTtfBuffer = new byte[ttfBufferLength];
 
 	        //convert
-	        ArConvertWOFF2ToTTF(bTtfBuffer, ttfBufferLength, woff2Mem, woff2MemLength, ref fontType);
+	        if (ArConvertWOFF2ToTTF(bTtfBuffer, ttfBufferLength, woff2Mem, woff2MemLength, ref fontType) == 0)
+	            throw new FormatException("The WOFF2 data could not be converted.");
 
             return bTtfBuffer;
         }
