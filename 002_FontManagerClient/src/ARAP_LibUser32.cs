@@ -8,7 +8,7 @@ namespace FontManagerClient
         public const int SW_RESTORE = 9;
         public const int WM_COPYDATA = 0x4A;
 
-        public const int WM_QUERYENDSESSION = 0x001A;
+        public const int WM_QUERYENDSESSION = 0x0011;
         public const int WM_ENDSESSION = 0x0016;
         public const int WM_FONTCHANGE = 0x001D;
 
