@@ -88,6 +88,8 @@ namespace FontManagerClient {
         /// </summary>
         private void EV_FontPageT_FontListD_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_Loaded(object sender, RoutedEventArgs e) {
             TextBlock textBlock = (TextBlock)sender;
+            textBlock.TargetUpdated -= EV_FontPageT_FontListD_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_TargetUpdated;
+            textBlock.TargetUpdated += EV_FontPageT_FontListD_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_TargetUpdated;
             String strIndexInDFL = (String)textBlock.Tag;
 
             Int32 intIndex_DFL_1;
@@ -134,8 +136,8 @@ namespace FontManagerClient {
         private void EV_FontPageT_FontListD_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_Unloaded(object sender, RoutedEventArgs e) {
             TextBlock textBlock = (TextBlock)sender;
 
-            // Detaching stops updates to a TextBlock that has left the tree; the template
-            // recreates the handler when the item loads again.
+            // Detaching stops updates to a TextBlock that has left the tree; the Loaded
+            // handler attaches it again when the item loads again.
             textBlock.TargetUpdated -= EV_FontPageT_FontListD_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_TargetUpdated;
         }
 
