@@ -14,9 +14,17 @@ namespace FontManagerClient
             if (e.Uri != null && e.Uri.IsAbsoluteUri
                 && (e.Uri.Scheme == Uri.UriSchemeHttp || e.Uri.Scheme == Uri.UriSchemeHttps))
             {
-                // Unlike the picture mode list, there is no try here, so a failure to start the
-                // browser propagates.
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
+                // As in the picture mode list, a failure to start the browser is not propagated.
+                try
+                {
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
 
             e.Handled = true;
