@@ -30,6 +30,7 @@ namespace FontManagerUpdater
         public static readonly string API_RESPONSE_NAME_ErrorCode = @"error_code";
         public static readonly string API_RESPONSE_NAME_ErrorMsg = @"error_msg";
         public static readonly string API_RESPONSE_NAME_Address = @"address";
+        public static readonly string API_RESPONSE_VALUE_ErrorCode_Ok = @"0";
 
         public static List<string> strListParsedApiArgs = new List<string>();
         public static string strUpdatePackApiArgs = string.Empty;
@@ -162,6 +163,11 @@ namespace FontManagerUpdater
 			}
 
 
+			if (strErrorCode != API_RESPONSE_VALUE_ErrorCode_Ok)
+			{
+				return ERRORCODE_FAILED_ApiParseResult;
+			}
+
 			strFileUrl = strUpdatePackUrl;
 			return ERRORCODE_OK;
         }
@@ -173,10 +179,10 @@ namespace FontManagerUpdater
             , string strDstFilePath
         )
         {
-            Uri srcFileUri = new Uri(strSrcFileUrl);
-
             try
             {
+                Uri srcFileUri = new Uri(strSrcFileUrl);
+
                 using (WebClient wc = new WebClient())
                 {
 					using (Stream streamWriter = wc.OpenRead(srcFileUri))

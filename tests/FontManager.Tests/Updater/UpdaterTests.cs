@@ -65,6 +65,7 @@ namespace FontManager.Tests.Updater
         [InlineData("not json", 1, "UR_14")]
         [InlineData("no address", 1, "UR_15")]
         [InlineData("missing pack", 2, "UR_21")]
+        [InlineData("refused", 1, "UR_15")]
         public void Error_shows_the_step_text_with_the_code(string kind, int step, string code)
         {
             HttpListener listener = null;
@@ -75,7 +76,8 @@ namespace FontManager.Tests.Updater
             else if (kind == "no address") argv = new[] { UpdateApiUrl, "client=99.0.0.0" }; // up to date: no address
             else
             {
-                // the stub server only links packs it has: this one answers with a link to a pack it lacks
+                // the stub server only links packs it has: this one answers with a link to a pack it lacks,
+                // or refuses with an error code beside the link
                 string url = "http://127.0.0.1:" + FontsServer.FreePort() + "/";
                 listener = new HttpListener();
                 listener.Prefixes.Add(url);
@@ -83,7 +85,7 @@ namespace FontManager.Tests.Updater
                 listener.BeginGetContext(ar =>
                 {
                     var ctx = listener.EndGetContext(ar);
-                    byte[] body = Encoding.UTF8.GetBytes("{\"error_code\":\"0\",\"error_msg\":\"\",\"address\":\"" + server.Base + "/download/none.zip\"}");
+                    byte[] body = Encoding.UTF8.GetBytes("{\"error_code\":\"" + (kind == "refused" ? "1" : "0") + "\",\"error_msg\":\"\",\"address\":\"" + server.Base + "/download/none.zip\"}");
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
                 }, null);
