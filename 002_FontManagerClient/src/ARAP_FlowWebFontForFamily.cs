@@ -160,6 +160,12 @@ namespace FontManagerClient {
         return;
       }
 
+      if( e.Error != null || strErrorCode != ERRORCODE_OK ) {
+        ARAP_Logger.LG_AddWebFontLog( strMissionId, ARAP_Logger.LogLevel.WARNI, "FlowWFF: Failed. code=" + strErrorCode + ( e.Error != null ? ", ex=" + e.Error.Message : "" ) + "\r\n" );
+        ARAP_FlowSequentialDispatcher.fwfListWebFontForFamily.Remove( this );
+        return;
+      }
+
       try {
         ARAP_FontList.DisplayedFontListItem dfli = tbkTargetControlItem.DataContext as ARAP_FontList.DisplayedFontListItem;
         // The path is recorded only when the item is a DisplayedFontListItem and a path was given.
