@@ -538,8 +538,9 @@ namespace FontManagerClient
                     ,pic_dst_path = string.Empty
                     ,links_list = new List<ARAP_NewsList_NewsLinkItem>()
                 };
-                // Link picture paths are not taken from the server and start empty.
-                for (int x = 0; x < clNewsList.arResult.news_list[i].links_list.Count; x++)
+                // Link picture paths are not taken from the server and start empty. A news item
+                // without a links list gets no links.
+                for (int x = 0; (clNewsList.arResult.news_list[i].links_list != null) && (x < clNewsList.arResult.news_list[i].links_list.Count); x++)
                 {
                     arNewsItem.links_list.Add(new ARAP_NewsList_NewsLinkItem()
                     {

@@ -2088,10 +2088,9 @@ namespace FontManagerClient.App_Code.Lib
 
                 XmlElement hyperlink;
 
-                // The links list is looked up outside any try block. A news item without it
-                // throws, and the whole news list call fails with RETURNCODE_FAILED_PARSING, not
-                // just this item.
-                for (int j = 0; j < xnDataRoot.ChildNodes[i].SelectSingleNode(Module.AR_NewsList.RAWNEWSLIST_NODE_NEWSLIST_ITEM_LINKSLIST).ChildNodes.Count; j++)
+                // A news item without a links list gets no links.
+                XmlNode xnLinksList = xnDataRoot.ChildNodes[i].SelectSingleNode(Module.AR_NewsList.RAWNEWSLIST_NODE_NEWSLIST_ITEM_LINKSLIST);
+                for (int j = 0; (xnLinksList != null) && (j < xnLinksList.ChildNodes.Count); j++)
                 {
                     hyperlink = doc.CreateElement(Module.AR_NewsList.NEWSLIST_NODE_NEWS_HYPERLINKLIST_LINK);
 
