@@ -153,7 +153,9 @@ namespace FontManagerClient.FENVINO_WebClient
         private string FENVINO1_User_LogIn_ConnectServer()
         {           
 
-            var request_MemberEm = strMemberEm;
+            // The e-mail addresses and the nickname are typed by the user, so they are URL encoded;
+            // the password was escaped when it was entered.
+            var request_MemberEm = Uri.EscapeDataString(strMemberEm ?? string.Empty);
             var request_MemberPw = strMemberPwEnaB64;
             var request_DeviceId = ARAP_CurrentDevice.strDeviceId;
             // Client time in UTC with no separators. Example: 5 Mar 2024 14:07:09 UTC becomes
@@ -161,10 +163,10 @@ namespace FontManagerClient.FENVINO_WebClient
             var request_ClientDate = DateTime.Now.ToUniversalTime().ToString("yyyyMMddHHmmss");
             var request_ClientApVer = ARAP_VersionInfo.strAppFileVersion;
             var request_DeviceName = ARAP_CurrentDevice.strDeviceName;
-            var request_DeviceNickName = strDeviceNickName;
+            var request_DeviceNickName = Uri.EscapeDataString(strDeviceNickName ?? string.Empty);
             var request_DeviceOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
             var request_LanguageCode = ARAP_UserConfig.strLanguageCode;
-            var request_LastMemberEm = ARAP_Import.strLastMemberEm;
+            var request_LastMemberEm = Uri.EscapeDataString(ARAP_Import.strLastMemberEm ?? string.Empty);
 
             // The field order is fixed, with ten pairs joined by '&' and no trailing '&'.
             var strRequest = $"{API_REQUEST_NAME_MemberEm}={request_MemberEm}&"

@@ -97,7 +97,7 @@ namespace FontManager.Tests.WpfJobs
             Assert.Equal("dk12345", login.arResult.device_key);
             string request = requests[0];
             Assert.StartsWith("/api/member/login teltefen ", request);
-            Assert.Contains("member_em=demo@fonts.example&member_pw=cHc%3D&", request);
+            Assert.Contains("member_em=demo%40fonts.example&member_pw=cHc%3D&", request);
             Assert.Contains("&nick_name=desk&", request);
         }
 
