@@ -48,7 +48,18 @@ namespace FontManagerClient
             this.InitializeComponent();
 
             this.Unloaded += new RoutedEventHandler(OBVERO_TwoPicToggleButton_Unloaded);
+            this.Loaded += new RoutedEventHandler(OBVERO_TwoPicToggleButton_Loaded);
             this.MouseUp += new MouseButtonEventHandler(OBVERO_TwoPicToggleButton_MouseUp);
+        }
+        //------------------------------------------------------------------
+        private void OBVERO_TwoPicToggleButton_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The handlers that Unloaded detaches are attached again when the control is loaded
+            // once more.
+            this.MouseUp -= this.OBVERO_TwoPicToggleButton_MouseUp;
+            this.MouseUp += this.OBVERO_TwoPicToggleButton_MouseUp;
+            this.Unloaded -= this.OBVERO_TwoPicToggleButton_Unloaded;
+            this.Unloaded += this.OBVERO_TwoPicToggleButton_Unloaded;
         }
         //------------------------------------------------------------------
         private void OBVERO_TwoPicToggleButton_Unloaded(object sender, RoutedEventArgs e)
