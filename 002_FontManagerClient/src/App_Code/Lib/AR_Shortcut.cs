@@ -105,9 +105,10 @@ namespace FontManagerClient.App_Code.Lib
                     oInfo.Verb = "runas";
                     try
                     {
-                        // Start returns once the helper launches, without waiting for it to
-                        // finish; the polling loop below stands in for that wait.
+                        // The helper is waited for, however long the user takes at the elevation
+                        // prompt, before the polling loop below checks its result.
                         Process oProcess = Process.Start(oInfo);
+                        if (oProcess != null) oProcess.WaitForExit();
                     }
                     catch
                     {
@@ -192,6 +193,7 @@ namespace FontManagerClient.App_Code.Lib
                     try
                     {
                         Process oProcess = Process.Start(oInfo);
+                        if (oProcess != null) oProcess.WaitForExit();
                     }
                     catch
                     {
