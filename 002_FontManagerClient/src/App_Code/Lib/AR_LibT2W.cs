@@ -13,8 +13,8 @@ namespace FontManagerClient.App_Code.Lib
 
         /// <summary>
         /// Two native calls: the first sizes the TrueType output from the WOFF2 bytes, the second
-        /// fills a buffer of exactly that size. The return code and fontTypeOut of the convert call
-        /// are not inspected, so the buffer is returned as allocated.
+        /// fills a buffer of exactly that size. A size of 0 or a failed conversion throws a
+        /// FormatException; fontTypeOut is not inspected.
         /// </summary>
         public static byte[] TW_WByteArrayToTByteArray(byte[] woff2Mem)
         {
@@ -25,8 +25,11 @@ namespace FontManagerClient.App_Code.Lib
             // woff2Mem must be non-null; its Length is read before any native call.
             woff2MemLength = (UInt32)woff2Mem.Length;
             ttfBufferLength = ArComputeWOFF2FinalSize(woff2Mem, woff2MemLength);
+            if (ttfBufferLength == 0)
+                throw new FormatException("The WOFF2 data could not be read.");
             ttfBuffer = new byte[ttfBufferLength];
-            ArConvertWOFF2ToTTF(ttfBuffer, ttfBufferLength, woff2Mem, woff2MemLength, ref fontTypeOut);
+            if (ArConvertWOFF2ToTTF(ttfBuffer, ttfBufferLength, woff2Mem, woff2MemLength, ref fontTypeOut) == 0)
+                throw new FormatException("The WOFF2 data could not be converted.");
             return ttfBuffer;
         }
     }
