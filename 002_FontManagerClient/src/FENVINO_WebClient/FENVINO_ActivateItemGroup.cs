@@ -217,15 +217,15 @@ namespace FontManagerClient.FENVINO_WebClient
             }
 
             // 數量不足
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_UnusedNumIsZero) ||
-                arResponse.error_code.Equals(API_RESPONSE_VALUE_UnusedNumIsZero_ServerBeforeVer1170))
+            if (API_RESPONSE_VALUE_UnusedNumIsZero.Equals(arResponse.error_code) ||
+                API_RESPONSE_VALUE_UnusedNumIsZero_ServerBeforeVer1170.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: No auth num\r\n"));
                 return ERRORCODE_Failed_UnusedNumIsZero;
             }
 
             // 系統拒絕啟動
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

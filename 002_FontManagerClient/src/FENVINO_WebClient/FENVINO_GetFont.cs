@@ -233,8 +233,8 @@ namespace FontManagerClient.FENVINO_WebClient
             {
                 var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
                 serializer.MaxJsonLength = Int32.MaxValue;
-                // A "null" body or a missing error_code leads to a NullReferenceException in the
-                // check below, which is outside this try.
+                // A missing error_code is a rejection in the check below; a "null" body leads to a
+                // NullReferenceException there, which is outside this try.
                 arResponse = serializer.Deserialize<AR_ApiResponse>(strResponse);
             }
             catch (Exception ex)
@@ -243,7 +243,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

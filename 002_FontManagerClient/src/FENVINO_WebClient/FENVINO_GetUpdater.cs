@@ -138,15 +138,14 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // error_code is not checked for null; a body that parses but has no error_code throws
-            // here, outside the try.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable))
+            // A body that parses but has no error_code is treated as a rejection.
+            if (API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerDatabaseUnavailable;
             }
-            else if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            else if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));

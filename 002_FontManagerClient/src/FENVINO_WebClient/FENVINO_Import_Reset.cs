@@ -161,21 +161,21 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // 126 is checked first so that it keeps its own code, because every code other than
             // "0" would otherwise fall into ServerRejected.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
-            else if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected1)
-                || arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2)
+            else if (API_RESPONSE_VALUE_ErrorCode_LogInRejected1.Equals(arResponse.error_code)
+                || API_RESPONSE_VALUE_ErrorCode_LogInRejected2.Equals(arResponse.error_code)
             )
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejected;
             }
-            else if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            else if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));

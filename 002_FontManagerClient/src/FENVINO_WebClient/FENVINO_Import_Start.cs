@@ -165,23 +165,23 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // "126" is checked before the generic non-"0" check so it maps to its own client code
             // rather than ServerRejected.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
 
             // Both "116" and "118" map to the same LogInRejected code.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected1) ||
-                arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejected1.Equals(arResponse.error_code) ||
+                API_RESPONSE_VALUE_ErrorCode_LogInRejected2.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_LogInRejected;
             }
 
-            // Any other non-"0" value, such as "500", becomes ServerRejected. A response with no
-            // error_code leaves it null and Equals throws here.
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            // Any other non-"0" value, such as "500", becomes ServerRejected, as does a response
+            // with no error_code.
+            if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

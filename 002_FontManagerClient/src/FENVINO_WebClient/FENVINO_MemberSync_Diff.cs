@@ -142,7 +142,7 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1
                     , string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));

@@ -157,9 +157,9 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // If the JSON lacks error_code, or the body deserializes to null, this line throws a
-            // NullReferenceException outside the try block.
-            if (this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode) == false)
+            // If the JSON lacks error_code, it is treated as a rejection; a body that deserializes
+            // to null throws a NullReferenceException here, outside the try block.
+            if (API_RESPONSE_VALUE_SafeErrorCode.Equals(this.arResponse.error_code) == false)
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format(@"WEB: Server ErrorCode {0}" + "\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

@@ -196,15 +196,15 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // A response without error_code leaves it null, and Equals then throws outside the try
-            // block; the not-found check must come before the general nonzero check or it would
-            // never be reached.
-            if (this.arResponse.error_code.Equals(API_RESPONSE_VALUE_ShareCodeNotFoundErrorCode))
+            // A response without error_code leaves it null, which is treated as a rejection; the
+            // not-found check must come before the general nonzero check or it would never be
+            // reached.
+            if (API_RESPONSE_VALUE_ShareCodeNotFoundErrorCode.Equals(this.arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Share code not found. ErrorCode={0}\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ShareCodeNotFound;
             }
-            else if (!this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            else if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(this.arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

@@ -184,14 +184,14 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // Not-found must be tested before the general nonzero check; a null error_code throws
-            // here, outside the try.
-            if (this.arResponse.error_code.Equals(API_RESPONSE_VALUE_ShareCodeNotFoundErrorCode))
+            // Not-found must be tested before the general nonzero check; a null error_code is a
+            // rejection.
+            if (API_RESPONSE_VALUE_ShareCodeNotFoundErrorCode.Equals(this.arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Share code not found. ErrorCode={0}\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ShareCodeNotFound;
             }
-            else if (!this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            else if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(this.arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

@@ -170,9 +170,8 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // Throws a NullReferenceException if error_code is missing, because this check sits
-            // outside the try block.
-            if (this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode) == false)
+            // A missing error_code is treated as a rejection.
+            if (API_RESPONSE_VALUE_SafeErrorCode.Equals(this.arResponse.error_code) == false)
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format(@"WEB: Server ErrorCode {0}" + "\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

@@ -162,9 +162,8 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // A missing error_code leaves it null and makes Equals throw outside the try; only "0"
-            // passes.
-            if (!this.arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            // A missing error_code leaves it null and is a rejection; only "0" passes.
+            if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(this.arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", this.arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

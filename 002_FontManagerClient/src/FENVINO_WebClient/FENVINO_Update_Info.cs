@@ -163,19 +163,19 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // "180" and "162" are checked before the generic non-"0" check so each keeps its own
             // client code.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable))
+            if (API_RESPONSE_VALUE_ErrorCode_DatabaseUnavailable.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerDatabaseUnavailable;
             }
 
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogOutNow))
+            if (API_RESPONSE_VALUE_ErrorCode_LogOutNow.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server requires log out now\r\n"));
                 return ERRORCODE_Failed_LogOutNow;
             }
 
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
 

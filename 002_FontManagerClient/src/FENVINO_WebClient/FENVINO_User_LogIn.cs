@@ -226,25 +226,25 @@ namespace FontManagerClient.FENVINO_WebClient
             }
 
 
-            // The error_code field must be present, because Equals is called on it directly.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
+            // A missing error_code matches none of the codes below and is a rejection.
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected1)
-             || arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejected1.Equals(arResponse.error_code)
+             || API_RESPONSE_VALUE_ErrorCode_LogInRejected2.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejected;
             }
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected_AccountStatus))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejected_AccountStatus.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejected_AccountStatus;
             }
             // Only the exact string "0" passes. "00" or " 0" would be treated as rejected.
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_ServerRejected;

@@ -117,8 +117,8 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // Only "0" counts as success. A null error_code throws here and is not caught.
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_SafeErrorCode))
+            // Only "0" counts as success; a null error_code is a rejection.
+            if (!API_RESPONSE_VALUE_SafeErrorCode.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;
