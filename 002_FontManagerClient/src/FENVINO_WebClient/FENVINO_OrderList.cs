@@ -177,13 +177,13 @@ namespace FontManagerClient.FENVINO_WebClient
             string strReqLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             // criteria : API_REQUEST_NAME_MemberId=&API_REQUEST_NAME_MemberPwEnaB64=&API_REQUEST_NAME_DeviceId=
-            string strPostData = API_REQUEST_NAME_MemberId + "=" + strReqMemberId +
+            string strPostData = API_REQUEST_NAME_MemberId + "=" + System.Net.WebUtility.UrlEncode(strReqMemberId) +
                 "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strReqMemberPwEnaB64 +
-                "&" + API_REQUEST_NAME_DeviceId + "=" + strReqDeviceId +
-                "&" + API_REQUEST_NAME_ClientDate + "=" + strReqClientDate +
-                "&" + API_REQUEST_NAME_ClientApVer + "=" + strReqClientApVer +
-                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + strReqDeviceOsVersion +
-                "&" + API_REQUEST_NAME_LanguageCode + "=" + strReqLanguageCode;
+                "&" + API_REQUEST_NAME_DeviceId + "=" + System.Net.WebUtility.UrlEncode(strReqDeviceId) +
+                "&" + API_REQUEST_NAME_ClientDate + "=" + System.Net.WebUtility.UrlEncode(strReqClientDate) +
+                "&" + API_REQUEST_NAME_ClientApVer + "=" + System.Net.WebUtility.UrlEncode(strReqClientApVer) +
+                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + System.Net.WebUtility.UrlEncode(strReqDeviceOsVersion) +
+                "&" + API_REQUEST_NAME_LanguageCode + "=" + System.Net.WebUtility.UrlEncode(strReqLanguageCode);
 
             string strResultContent = string.Empty;
             string strResultType = string.Empty;
@@ -221,9 +221,8 @@ namespace FontManagerClient.FENVINO_WebClient
                 return ERRORCODE_Failed_GetResult;
             }
 
-            // A missing error_code leaves it null, and this Equals call then throws outside the
-            // try.
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            // A missing error_code leaves it null, which is treated as a rejection.
+            if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, string.Format("WEB: Server ErrorCode {0}\r\n", arResponse.error_code));
                 return ERRORCODE_Failed_ServerRejected;

@@ -153,7 +153,9 @@ namespace FontManagerClient.FENVINO_WebClient
         private string FENVINO1_User_LogIn_ConnectServer()
         {           
 
-            var request_MemberEm = strMemberEm;
+            // The e-mail addresses and the nickname are typed by the user, so they are URL encoded;
+            // the password was escaped when it was entered.
+            var request_MemberEm = Uri.EscapeDataString(strMemberEm ?? string.Empty);
             var request_MemberPw = strMemberPwEnaB64;
             var request_DeviceId = ARAP_CurrentDevice.strDeviceId;
             // Client time in UTC with no separators. Example: 5 Mar 2024 14:07:09 UTC becomes
@@ -161,10 +163,10 @@ namespace FontManagerClient.FENVINO_WebClient
             var request_ClientDate = DateTime.Now.ToUniversalTime().ToString("yyyyMMddHHmmss");
             var request_ClientApVer = ARAP_VersionInfo.strAppFileVersion;
             var request_DeviceName = ARAP_CurrentDevice.strDeviceName;
-            var request_DeviceNickName = strDeviceNickName;
+            var request_DeviceNickName = Uri.EscapeDataString(strDeviceNickName ?? string.Empty);
             var request_DeviceOsVersion = ARAP_CurrentDevice.strDeviceOsVersion;
             var request_LanguageCode = ARAP_UserConfig.strLanguageCode;
-            var request_LastMemberEm = ARAP_Import.strLastMemberEm;
+            var request_LastMemberEm = Uri.EscapeDataString(ARAP_Import.strLastMemberEm ?? string.Empty);
 
             // The field order is fixed, with ten pairs joined by '&' and no trailing '&'.
             var strRequest = $"{API_REQUEST_NAME_MemberEm}={request_MemberEm}&"
@@ -224,25 +226,25 @@ namespace FontManagerClient.FENVINO_WebClient
             }
 
 
-            // The error_code field must be present, because Equals is called on it directly.
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg))
+            // A missing error_code matches none of the codes below and is a rejection.
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejectedWithErrorMsg.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejectedWithErrorMsg;
             }
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected1)
-             || arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected2))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejected1.Equals(arResponse.error_code)
+             || API_RESPONSE_VALUE_ErrorCode_LogInRejected2.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejected;
             }
-            if (arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_LogInRejected_AccountStatus))
+            if (API_RESPONSE_VALUE_ErrorCode_LogInRejected_AccountStatus.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_LogInRejected_AccountStatus;
             }
             // Only the exact string "0" passes. "00" or " 0" would be treated as rejected.
-            if (!arResponse.error_code.Equals(API_RESPONSE_VALUE_ErrorCode_Ok))
+            if (!API_RESPONSE_VALUE_ErrorCode_Ok.Equals(arResponse.error_code))
             {
                 ARAP_Logger.LG_AddLibLogN(ARAP_Logger.LogLevel.WARNI, 1, $"WEB: Server ErrorCode {arResponse.error_code}\r\n");
                 return ERRORCODE_Failed_ServerRejected;

@@ -226,12 +226,12 @@ namespace FontManagerClient.App_Code.Lib
             string strDeviceOsVersion = Module.AR_UserInfo.strDeviceOsVersion;
             string strLanguageCode = Module.AR_UserConfig.strLanguage;
             string strClientApVer = AR_Parameter.strAppVersion;
-            // Values are joined without URL encoding. A value containing '&', '=' or '+' changes
-            // how the form body is split or read.
+            // Values other than the password are joined without URL encoding. A value containing
+            // '&', '=' or '+' changes how the form body is split or read.
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_ACTIVATIONSTR + "=" + strItemGroupActivationStr + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -330,7 +330,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_FILENAME + "=" + strFileName + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -434,7 +434,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICEOS + "=" + strDeviceOs + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -563,7 +563,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
            PARAM_CLIENTDATE + "=" + strClientDate + "&" +
            PARAM_MEMBERID + "=" + strMemberId + "&" +
-           PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+           PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
            PARAM_DEVICEID + "=" + strDeviceId + "&" +
            PARAM_FONTID + "=" + strFontId + "&" +
            PARAM_FONTFILEFORMAT + "=" + strFontFileFormat + "&" +
@@ -677,8 +677,8 @@ namespace FontManagerClient.App_Code.Lib
             string strClientApVer = AR_Parameter.strAppVersion;
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
-            PARAM_MEMBEREM + "=" + strMemberEm + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBEREM + "=" + Uri.EscapeDataString(strMemberEm) + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICENAME + "=" + strDeviceName + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -787,7 +787,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
             PARAM_LANGUAGECODE + "=" + strLanguageCode + "&" +
@@ -1149,7 +1149,7 @@ namespace FontManagerClient.App_Code.Lib
             string strParam =
             PARAM_CLIENTDATE + "=" + strClientDate + "&" +
             PARAM_MEMBERID + "=" + strMemberId + "&" +
-            PARAM_MEMBERPW + "=" + strMemberPw + "&" +
+            PARAM_MEMBERPW + "=" + Uri.EscapeDataString(strMemberPw) + "&" +
             PARAM_DEVICEID + "=" + strDeviceId + "&" +
             PARAM_DEVICEOS + "=" + strDeviceOs + "&" +
             PARAM_DEVICEOSVERSION + "=" + strDeviceOsVersion + "&" +
@@ -2088,10 +2088,9 @@ namespace FontManagerClient.App_Code.Lib
 
                 XmlElement hyperlink;
 
-                // The links list is looked up outside any try block. A news item without it
-                // throws, and the whole news list call fails with RETURNCODE_FAILED_PARSING, not
-                // just this item.
-                for (int j = 0; j < xnDataRoot.ChildNodes[i].SelectSingleNode(Module.AR_NewsList.RAWNEWSLIST_NODE_NEWSLIST_ITEM_LINKSLIST).ChildNodes.Count; j++)
+                // A news item without a links list gets no links.
+                XmlNode xnLinksList = xnDataRoot.ChildNodes[i].SelectSingleNode(Module.AR_NewsList.RAWNEWSLIST_NODE_NEWSLIST_ITEM_LINKSLIST);
+                for (int j = 0; (xnLinksList != null) && (j < xnLinksList.ChildNodes.Count); j++)
                 {
                     hyperlink = doc.CreateElement(Module.AR_NewsList.NEWSLIST_NODE_NEWS_HYPERLINKLIST_LINK);
 
