@@ -117,14 +117,14 @@ namespace FontManagerClient.FENVINO_WebClient
             string  strDataPackVersion  = (booReset) ? string.Empty : ARAP_DataPack.strDataPackVersion;
             // The values are URL encoded, so an '&', '=' or '+' inside a value keeps the
             // field layout. The password was escaped when it was entered.
-            string  strApiPostBody  =   API_REQUEST_NAME_MemberId       + "=" + FENVINO1_EncodeValue(strMemberId)         + "&" +
-                                        API_REQUEST_NAME_MemberPwEnaB64 + "=" + strPassWord                               + "&" +
-                                        API_REQUEST_NAME_DeviceId       + "=" + FENVINO1_EncodeValue(strDeviceId)         + "&" +
-                                        API_REQUEST_NAME_ClientDate     + "=" + FENVINO1_EncodeValue(strClientDate)       + "&" +
-                                        API_REQUEST_NAME_ClientApVer    + "=" + FENVINO1_EncodeValue(strClientApVer)      + "&" +
-                                        API_REQUEST_NAME_DeviceOs       + "=" + FENVINO1_EncodeValue(strDeviceOs)         + "&" +
-                                        API_REQUEST_NAME_DeviceOsVersion    + "=" + FENVINO1_EncodeValue(strDeviceOsVersion)  + "&" +
-                                        API_REQUEST_NAME_DataPackVersion    + "=" + FENVINO1_EncodeValue(strDataPackVersion);
+            string  strApiPostBody  =   API_REQUEST_NAME_MemberId       + "=" + Uri.EscapeDataString(strMemberId ?? string.Empty)         + "&" +
+                                        API_REQUEST_NAME_MemberPwEnaB64 + "=" + strPassWord                                               + "&" +
+                                        API_REQUEST_NAME_DeviceId       + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty)         + "&" +
+                                        API_REQUEST_NAME_ClientDate     + "=" + Uri.EscapeDataString(strClientDate ?? string.Empty)       + "&" +
+                                        API_REQUEST_NAME_ClientApVer    + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty)      + "&" +
+                                        API_REQUEST_NAME_DeviceOs       + "=" + Uri.EscapeDataString(strDeviceOs ?? string.Empty)         + "&" +
+                                        API_REQUEST_NAME_DeviceOsVersion    + "=" + Uri.EscapeDataString(strDeviceOsVersion ?? string.Empty)  + "&" +
+                                        API_REQUEST_NAME_DataPackVersion    + "=" + Uri.EscapeDataString(strDataPackVersion ?? string.Empty);
 
             string  strContent = string.Empty;
             string  strContentTypeTmp = string.Empty;
@@ -144,11 +144,6 @@ namespace FontManagerClient.FENVINO_WebClient
             strContentType = strContentTypeTmp;
 
             return ERRORCODE_OK;
-        }
-
-        private static string FENVINO1_EncodeValue( string strValue )
-        {
-            return Uri.EscapeDataString( strValue ?? string.Empty );
         }
 
         private string FENVINO1_DataPackInfo_ParseResponse()

@@ -188,17 +188,17 @@ namespace FontManagerClient.FENVINO_WebClient
             string strReqLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             // criteria : API_REQUEST_NAME_MemberId=&API_REQUEST_NAME_MemberPwEnaB64=&API_REQUEST_NAME_DeviceId=
-            string strPostData = API_REQUEST_NAME_MemberId + "=" + FormEncode(strReqMemberId) +
+            string strPostData = API_REQUEST_NAME_MemberId + "=" + Uri.EscapeDataString(strReqMemberId ?? string.Empty) +
                 "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strReqMemberPwEnaB64 +
-                "&" + API_REQUEST_NAME_DeviceId + "=" + FormEncode(strReqDeviceId) +
-                "&" + API_REQUEST_NAME_ClientDate + "=" + FormEncode(strReqClientDate) +
-                "&" + API_REQUEST_NAME_ClientApVer + "=" + FormEncode(strReqClientApVer) +
-                "&" + API_REQUEST_NAME_FontId + "=" + FormEncode(strReqFontId) +
-                "&" + API_REQUEST_NAME_FontFileFormat + "=" + FormEncode(strReqFontFileFormat) +
-                "&" + API_REQUEST_NAME_AuthMode + "=" + FormEncode(strReqAuthMode) +
-                "&" + API_REQUEST_NAME_DeviceOs + "=" + FormEncode(strReqDeviceOs) +
-                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + FormEncode(strReqDeviceOsVersion) +
-                "&" + API_REQUEST_NAME_LanguageCode + "=" + FormEncode(strReqLanguageCode);
+                "&" + API_REQUEST_NAME_DeviceId + "=" + Uri.EscapeDataString(strReqDeviceId ?? string.Empty) +
+                "&" + API_REQUEST_NAME_ClientDate + "=" + Uri.EscapeDataString(strReqClientDate ?? string.Empty) +
+                "&" + API_REQUEST_NAME_ClientApVer + "=" + Uri.EscapeDataString(strReqClientApVer ?? string.Empty) +
+                "&" + API_REQUEST_NAME_FontId + "=" + Uri.EscapeDataString(strReqFontId ?? string.Empty) +
+                "&" + API_REQUEST_NAME_FontFileFormat + "=" + Uri.EscapeDataString(strReqFontFileFormat ?? string.Empty) +
+                "&" + API_REQUEST_NAME_AuthMode + "=" + Uri.EscapeDataString(strReqAuthMode ?? string.Empty) +
+                "&" + API_REQUEST_NAME_DeviceOs + "=" + Uri.EscapeDataString(strReqDeviceOs ?? string.Empty) +
+                "&" + API_REQUEST_NAME_DeviceOsVersion + "=" + Uri.EscapeDataString(strReqDeviceOsVersion ?? string.Empty) +
+                "&" + API_REQUEST_NAME_LanguageCode + "=" + Uri.EscapeDataString(strReqLanguageCode ?? string.Empty);
 
             string strResultContent = string.Empty;
             string strResultType = string.Empty;
@@ -216,13 +216,6 @@ namespace FontManagerClient.FENVINO_WebClient
             strContentType = strResultType;
 
             return ERRORCODE_OK;
-        }
-        /// <summary>
-        /// 將欄位值編碼為表單格式；null 視為空字串
-        /// </summary>
-        private static string FormEncode(string strValue)
-        {
-            return string.IsNullOrEmpty(strValue) ? string.Empty : Uri.EscapeDataString(strValue);
         }
         /// <summary>
         /// 解釋合法要求所收到的內容

@@ -138,11 +138,11 @@ namespace FontManagerClient.FENVINO_WebClient
 
             // Values are URL encoded before joining, so characters such as '&', '=' or '+' are
             // sent intact. The password was escaped when it was entered.
-            strRequestText = API_REQUEST_NAME_MemberId + "=" + EscapeFormValue(strMemberId) + "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMemberPwEnaB64 +
-                "&" + API_REQUEST_NAME_DeviceId + "=" + EscapeFormValue(strDeviceId) +
-                "&" + API_REQUEST_NAME_ClientDate + "=" + EscapeFormValue(strClientDate) +
-                "&" + API_REQUEST_NAME_ClientApVer + "=" + EscapeFormValue(strClientApVer) +
-                "&" + API_REQUEST_NAME_ShareCode + "=" + EscapeFormValue(strShareCode);
+            strRequestText = API_REQUEST_NAME_MemberId + "=" + Uri.EscapeDataString(strMemberId ?? string.Empty) + "&" + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMemberPwEnaB64 +
+                "&" + API_REQUEST_NAME_DeviceId + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty) +
+                "&" + API_REQUEST_NAME_ClientDate + "=" + Uri.EscapeDataString(strClientDate ?? string.Empty) +
+                "&" + API_REQUEST_NAME_ClientApVer + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty) +
+                "&" + API_REQUEST_NAME_ShareCode + "=" + Uri.EscapeDataString(strShareCode ?? string.Empty);
 
             //WebClient
             ARAP_WebApi arapWebApi = new ARAP_WebApi();
@@ -166,11 +166,6 @@ namespace FontManagerClient.FENVINO_WebClient
             this.strContentType = strResponseContentType;
 
             return ERRORCODE_OK;
-        }
-
-        private static string EscapeFormValue(string strValue)
-        {
-            return Uri.EscapeDataString(strValue ?? string.Empty);
         }
 
         private string FENVINO1_PortableGroup_Info_ParseResponse()

@@ -176,15 +176,15 @@ namespace FontManagerClient.FENVINO_WebClient
             String strLanguageCode = ARAP_UserConfig.strLanguageCode;
 
             String strParamPostData =
-                API_REQUEST_NAME_ClientDate + "=" + EncodeParam(strClientDate) + "&" +
-                API_REQUEST_NAME_MemberEm + "=" + EncodeParam(strMemberEm) + "&" +
+                API_REQUEST_NAME_ClientDate + "=" + Uri.EscapeDataString(strClientDate ?? string.Empty) + "&" +
+                API_REQUEST_NAME_MemberEm + "=" + Uri.EscapeDataString(strMemberEm ?? string.Empty) + "&" +
                 API_REQUEST_NAME_MemberPw + "=" + strMemberPwEncryptedB64 + "&" +
-                API_REQUEST_NAME_DeviceId + "=" + EncodeParam(strDeviceId) + "&" +
-                API_REQUEST_NAME_DeviceName + "=" + EncodeParam(strDeviceName) + "&" +
-                API_REQUEST_NAME_DeviceNickName + "=" + EncodeParam(strDeviceNickName) + "&" +
-                API_REQUEST_NAME_DeviceOsVersion + "=" + EncodeParam(strDeviceOsVersion) + "&" +
-                API_REQUEST_NAME_LanguageCode + "=" + EncodeParam(strLanguageCode) + "&" +
-                API_REQUEST_NAME_ClientApVer + "=" + EncodeParam(strClientApVer);
+                API_REQUEST_NAME_DeviceId + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty) + "&" +
+                API_REQUEST_NAME_DeviceName + "=" + Uri.EscapeDataString(strDeviceName ?? string.Empty) + "&" +
+                API_REQUEST_NAME_DeviceNickName + "=" + Uri.EscapeDataString(strDeviceNickName ?? string.Empty) + "&" +
+                API_REQUEST_NAME_DeviceOsVersion + "=" + Uri.EscapeDataString(strDeviceOsVersion ?? string.Empty) + "&" +
+                API_REQUEST_NAME_LanguageCode + "=" + Uri.EscapeDataString(strLanguageCode ?? string.Empty) + "&" +
+                API_REQUEST_NAME_ClientApVer + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty);
 
             // Send Query
             //-----------
@@ -198,11 +198,6 @@ namespace FontManagerClient.FENVINO_WebClient
             }
 
             return ERRORCODE_OK;
-        }
-
-        private static String EncodeParam(String strValue)
-        {
-            return Uri.EscapeDataString(strValue ?? String.Empty);
         }
 
         // 2. Parse response
