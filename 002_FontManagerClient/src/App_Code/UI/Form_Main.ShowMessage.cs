@@ -49,6 +49,9 @@ namespace FontManagerClient.App_Code.UI
             MsgBox_MaskPanel.Width = this.Width - intBorderWa_Width - intBorderEa_Width;
             MsgBox_MaskPanel.Height = this.Height - intBorderNa_Height - intHeader_Height - intBorderSa_Height;
 
+            // The title sizes to its text in every mode but the busy one, which turns this off.
+            MsgBox_MsgTitleLabel.AutoSize = true;
+
             // The default branch sits between the named cases. C# does not fall through, so order
             // has no effect, and MODE_MESSAGE_BIG, MODE_NEWS, MODE_UPDATE and MODE_RUNNING still
             // reach their own branches. Only modes with no case here, such as the plain message
@@ -68,7 +71,6 @@ namespace FontManagerClient.App_Code.UI
                     MsgBox_MsgIconPanel.Visible = false;
 
                     MsgBox_MsgTitleLabel.ForeColor = AR_Parameter.colorWhite;
-                    MsgBox_MsgTitleLabel.AutoSize = true;
                     MsgBox_MsgTitleLabel.Left = intMsgBoxLi_TitleLeft;
                     MsgBox_MsgTitleLabel.Top = intMsgBoxLi_TitleTop;
                     MsgBox_MsgTitleLabel.UseCompatibleTextRendering = true;
@@ -332,7 +334,6 @@ namespace FontManagerClient.App_Code.UI
 
                     MsgBox_MsgIconPanel.Visible = false;
 
-                    MsgBox_MsgTitleLabel.AutoSize = true;
                     MsgBox_MsgTitleLabel.Left = intMsgBoxNe_TitleLeft;
                     MsgBox_MsgTitleLabel.Top = intMsgBoxNe_TitleTop;
                     MsgBox_MsgTitleLabel.ForeColor = AR_Parameter.colorBlack;
@@ -384,7 +385,6 @@ namespace FontManagerClient.App_Code.UI
 
                     MsgBox_MsgIconPanel.Visible = false;
 
-                    MsgBox_MsgTitleLabel.AutoSize = true;
                     MsgBox_MsgTitleLabel.Left = intMsgBoxUd_TitleLeft;
                     MsgBox_MsgTitleLabel.Top = intMsgBoxUd_TitleTop;
                     MsgBox_MsgTitleLabel.ForeColor = AR_Parameter.colorBlack;
@@ -455,7 +455,7 @@ namespace FontManagerClient.App_Code.UI
                     MsgBox_MsgIconPanel.Visible = true;
 
                     // AutoSize is turned off so the title can take the full panel width and be
-                    // centred by TextAlign. The other modes that show the title turn it back on.
+                    // centred by TextAlign. The next call turns it back on before the switch.
                     MsgBox_MsgTitleLabel.AutoSize = false;
                     MsgBox_MsgTitleLabel.Width = MsgBox_Panel.Width;
                     MsgBox_MsgTitleLabel.Height = intMsgBoxRn_TitleHeight;
