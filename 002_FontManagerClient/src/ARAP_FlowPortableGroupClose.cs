@@ -9,8 +9,8 @@ using System.Windows.Controls;
 namespace FontManagerClient
 {
   /// <summary>
-  /// Close flow for an owned group: same order as unfollow, with the local removal saved before the
-  /// server close request.
+  /// Close flow for an owned group: same order as unfollow, with the server close request sent
+  /// before the local removal is saved.
   /// </summary>
   public class ARAP_FlowPortableGroupClose
   {
@@ -71,18 +71,18 @@ namespace FontManagerClient
       if (intIndex >= 0) { strGroupSn = ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].pg_sn; }
       else { ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGC: Group not found\r\n"); strErrorCode = ERRORCODE_Failed_Data; return; }
 
+      // SP_GroupShare API 1.1
+      // The server close comes first; if it fails, the group stays in the local list, so a retry
+      // finds it.
+      strErrorCode = ARAP_GroupList.GL_ClosePortableGroupWithNetwork(strGroupSn);
+      if (strErrorCode != ARAP_GroupList.ERRORCODE_OK) { return; }
+
       // arDataUsage remove UserGroup
       strErrorCode = ARAP_DataUsage.DU_RemoveUserGroup(strGroupId);
-      // Local removal and save come first; if the server close fails later, the local change is
-      // already saved.
       if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK) { return; }
       // Save
       strErrorCode = ARAP_DataUsage.DU_Save();
       if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK) { return; }
-
-      // SP_GroupShare API 1.1
-      strErrorCode = ARAP_GroupList.GL_ClosePortableGroupWithNetwork(strGroupSn);
-      if (strErrorCode != ARAP_GroupList.ERRORCODE_OK) { return; }
 
       strErrorCode = ERRORCODE_OK;
       ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGC: Done\r\n");

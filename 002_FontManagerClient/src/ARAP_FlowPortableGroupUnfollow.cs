@@ -9,8 +9,8 @@ using System.Windows.Controls;
 namespace FontManagerClient
 {
   /// <summary>
-  /// Unfollow flow: looks up the group's serial, removes it and saves locally, then tells the
-  /// server; the result is reported and the displays refreshed on the UI thread.
+  /// Unfollow flow: looks up the group's serial, tells the server, then removes it and saves
+  /// locally; the result is reported and the displays refreshed on the UI thread.
   /// </summary>
   public class ARAP_FlowPortableGroupUnfollow
   {
@@ -73,19 +73,18 @@ namespace FontManagerClient
       if (intIndex >= 0) { strGroupSn = ARAP_DataUsage.arDataUsage.usergroup_list[intIndex].pg_sn; }
       else { ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGU: Group not found\r\n"); strErrorCode = ERRORCODE_Failed_Data; return; }
 
+      // SP_GroupShare API 1.1
+      // The server is told first, so a network failure leaves the group in the local list as the
+      // server still lists it.
+      strErrorCode = ARAP_GroupList.GL_UnfollowPortableGroupWithNetwork(strGroupSn);
+      if (strErrorCode != ARAP_GroupList.ERRORCODE_OK) { return; }
+
       // arDataUsage remove UserGroup
       strErrorCode = ARAP_DataUsage.DU_RemoveUserGroup(strGroupId);
-      // The local entry is removed and saved before the server is told, so a network failure after
-      // this point leaves the group gone locally while the server may still list it.
       if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK) { return; }
       // Save
       strErrorCode = ARAP_DataUsage.DU_Save();
       if (strErrorCode != ARAP_DataUsage.ERRORCODE_OK) { return; }
-
-      // SP_GroupShare API 1.1
-      strErrorCode = ARAP_GroupList.GL_UnfollowPortableGroupWithNetwork(strGroupSn);
-      // A server failure here is reported even though the local removal has already been saved.
-      if (strErrorCode != ARAP_GroupList.ERRORCODE_OK) { return; }
 
       strErrorCode = ERRORCODE_OK;
       ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR, "BgwPGU: Done\r\n");
