@@ -829,11 +829,12 @@ namespace FontManagerClient
             }
         }
 
-        private async void MT_Result_Failed_ReLogIn(string strErrorMsg)
+        private void MT_Result_Failed_ReLogIn(string strErrorMsg)
         {
+            // Not awaited, so the log-out below is queued before the caller processes the queue.
             if (App.booWebSocket)
             {
-                await ARAP_Parameter.arWebSocketClientv2.WS_Async_Disconnect();
+                _ = ARAP_Parameter.arWebSocketClientv2.WS_Async_Disconnect();
             }
 
 
@@ -866,7 +867,7 @@ namespace FontManagerClient
         }
 
 
-        private async void MT_Result_Failed_ChangeDeviceId(string strErrorMsg)
+        private void MT_Result_Failed_ChangeDeviceId(string strErrorMsg)
         {
             if (booNeedReportWhenFailed && strErrorMsg != string.Empty)
             {
@@ -891,9 +892,10 @@ namespace FontManagerClient
 
 
 
+            // Not awaited, so the log-out below is queued before the caller processes the queue.
             if (App.booWebSocket)
             {
-                await ARAP_Parameter.arWebSocketClientv2.WS_Async_Disconnect();
+                _ = ARAP_Parameter.arWebSocketClientv2.WS_Async_Disconnect();
             }
 
 

@@ -491,16 +491,16 @@ namespace FontManagerClient
         }
 
         /// <summary>
-        /// async void: the caller continues as soon as the await begins, so the completed handler
-        /// may unmask the pages and process the queue before the log-out is queued.
+        /// The socket disconnect is started but not awaited, so the log-out is queued before the
+        /// completed handler unmasks the pages and processes the queue.
         /// </summary>
-        private async void MT_Result_Failed_ReLogIn(String strErrorMsg)
+        private void MT_Result_Failed_ReLogIn(String strErrorMsg)
         {
             /* Handle WebSocket */
             {
                 if (App.booWebSocket)
                 {
-                    await ARAP_Parameter.arWebSocketClientv2.WS_Async_Disconnect();
+                    _ = ARAP_Parameter.arWebSocketClientv2.WS_Async_Disconnect();
                 }
             }
 
