@@ -732,9 +732,10 @@ namespace FontManagerClient
             IntPtr.Zero, ref cFonts);
 
             AR_Parameter.privateFonts.AddMemoryFont(pFont, byteArrUiFont.Length);
-            // The buffer is freed straight after both registrations. The return value of
-            // AddFontMemResourceEx and cFonts are not checked, and the method always returns 0.
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pFont);
+            // privateFonts reads the buffer for as long as it lives, which is the whole process, so
+            // the buffer is freed when the process exits. The return value of AddFontMemResourceEx
+            // and cFonts are not checked, and the method always returns 0.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => System.Runtime.InteropServices.Marshal.FreeHGlobal(pFont);
 
             return 0;
         }
