@@ -242,7 +242,8 @@ namespace FontManagerClient
                     {
                         ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                         string.Format("BgwED: Failed to get new updater url\r\n"));
-                        return;
+                        booIsUpdate = false;
+                        goto UnloadFonts;
                     }
 
                     ARAP_Downloader decNewUpdater = new ARAP_Downloader();
@@ -252,7 +253,8 @@ namespace FontManagerClient
                     {
                         ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                         string.Format("BgwED: Failed to download new updater\r\n"));
-                        return;
+                        booIsUpdate = false;
+                        goto UnloadFonts;
                     }
 
                     // chg updater
@@ -261,11 +263,14 @@ namespace FontManagerClient
                     {
                         ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.WARNI,
                         string.Format("BgwED: Failed to change updater\r\n"));
-                        return;
+                        booIsUpdate = false;
+                        goto UnloadFonts;
                     }
                 }
             }
 
+            // Without a new updater the app closes without updating, but the fonts are still unloaded.
+            UnloadFonts:
             ARAP_Logger.LG_AddBgwLog(ARAP_Logger.LogLevel.INFOR,
                 string.Format("BgwED: AppVersion: {0}, UpdaterVersion: {1}\r\n",
                 ARAP_VersionInfo.strAppFileVersion, ARAP_VersionInfo.strUpdaterVersion));
