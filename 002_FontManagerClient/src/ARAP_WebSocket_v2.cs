@@ -232,7 +232,8 @@ namespace FontManagerClient
                     if (!App.wdMainWindow.booWindowReady || !ARAP_Parameter.booLoggedIn)
                     {
                         // Leaves the loop for good once the user is logged out or the window is
-                        // gone. booIsReconnecting stays as it is in that case.
+                        // gone, and lets the next log-in start a new reconnect loop.
+                        booIsReconnecting = false;
                         break;
                     }
 
@@ -548,8 +549,8 @@ namespace FontManagerClient
         {
             try
             {
-                // Each call performs a single ReceiveAsync into a new 4096-byte buffer, and only
-                // the bytes of that call are decoded.
+                // Each call receives into a new 4096-byte buffer; a text message longer than that,
+                // or sent in several frames, is gathered until its end before it is decoded.
                 byte[] byteArrBuffer = new byte[4096];
                 WebSocketReceiveResult receiveResult = await ws.ReceiveAsync(new ArraySegment<byte>(byteArrBuffer), ctsToken.Token);
 
@@ -563,7 +564,14 @@ namespace FontManagerClient
                 }
                 else if (receiveResult.MessageType == WebSocketMessageType.Text)
                 {
-                    string strMsg = Encoding.UTF8.GetString(byteArrBuffer, 0, receiveResult.Count);                    
+                    System.IO.MemoryStream msMessage = new System.IO.MemoryStream();
+                    msMessage.Write(byteArrBuffer, 0, receiveResult.Count);
+                    while (!receiveResult.EndOfMessage)
+                    {
+                        receiveResult = await ws.ReceiveAsync(new ArraySegment<byte>(byteArrBuffer), ctsToken.Token);
+                        msMessage.Write(byteArrBuffer, 0, receiveResult.Count);
+                    }
+                    string strMsg = Encoding.UTF8.GetString(msMessage.ToArray());
 
                     ARAP_Logger.LG_AddLibLog(ARAP_Logger.LogLevel.VERBO, $"WS: Receive data. Text={strMsg}\r\n");
 
