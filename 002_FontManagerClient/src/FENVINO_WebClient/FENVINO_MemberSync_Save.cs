@@ -119,13 +119,13 @@ namespace FontManagerClient.FENVINO_WebClient
             string strApiMode = this.strApiMode;
             
             // Send the request to server
-            string strRequestData = API_REQUEST_NAME_MemberId + "=" + strMyMemberId + "&"
+            string strRequestData = API_REQUEST_NAME_MemberId + "=" + Uri.EscapeDataString(strMyMemberId ?? string.Empty) + "&"
                 + API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMyMemberPwEnaB64 + "&"
-                + API_REQUEST_NAME_DeviceId + "=" + strDeviceId + "&"
+                + API_REQUEST_NAME_DeviceId + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty) + "&"
                 + API_REQUEST_NAME_ClientDate + "=" + strClientDate + "&"
-                + API_REQUEST_NAME_ClientApVer + "=" + strClientApVer + "&"
-                + API_REQUEST_NAME_FavoriteFont + "=" + strFavoriteFont + "&"
-                + API_REQUEST_NAME_LoadedFont + "=" + strLoadedFont + "&"
+                + API_REQUEST_NAME_ClientApVer + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty) + "&"
+                + API_REQUEST_NAME_FavoriteFont + "=" + Uri.EscapeDataString(strFavoriteFont ?? string.Empty) + "&"
+                + API_REQUEST_NAME_LoadedFont + "=" + Uri.EscapeDataString(strLoadedFont ?? string.Empty) + "&"
                 + API_REQUEST_NAME_NightMode + "=" + strNightMode + "&"
                 + API_REQUEST_NAME_NotifyDay + "=" + strNotifyDay + "&"
                 + API_REQUEST_NAME_ApiMode + "=" + strApiMode;

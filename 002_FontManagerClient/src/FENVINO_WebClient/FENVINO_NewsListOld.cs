@@ -138,14 +138,15 @@ strDeviceOsVersion = ARAP_Device.strDeviceOsVersion;
 strLanguageCode = ARAP_UserConfig.strLanguageCode;
 strClientApVer = ARAP_Parameter.strAppVersion;
 //
+// The values are URL encoded; the password was escaped when it was entered.
 string strReqArgs = API_REQUEST_NAME_ClientDate + "=" + strClientDate + "&" +
-                    API_REQUEST_NAME_MemberId + "=" + strMemberId + "&" +
+                    API_REQUEST_NAME_MemberId + "=" + Uri.EscapeDataString(strMemberId ?? string.Empty) + "&" +
                     API_REQUEST_NAME_MemberPwEnaB64 + "=" + strMemberPwEnaB64 + "&" +
-                    API_REQUEST_NAME_DeviceId + "=" + strDeviceId + "&" +
-                    API_REQUEST_NAME_DeviceOs + "=" + strDeviceOs + "&" +
-                    API_REQUEST_NAME_DeviceOsVersion + "=" + strDeviceOsVersion + "&" +
-                    API_REQUEST_NAME_LanguageCode + "=" + strLanguageCode + "&" +
-                    API_REQUEST_NAME_ClientApVer + "=" + strClientApVer;
+                    API_REQUEST_NAME_DeviceId + "=" + Uri.EscapeDataString(strDeviceId ?? string.Empty) + "&" +
+                    API_REQUEST_NAME_DeviceOs + "=" + Uri.EscapeDataString(strDeviceOs ?? string.Empty) + "&" +
+                    API_REQUEST_NAME_DeviceOsVersion + "=" + Uri.EscapeDataString(strDeviceOsVersion ?? string.Empty) + "&" +
+                    API_REQUEST_NAME_LanguageCode + "=" + Uri.EscapeDataString(strLanguageCode ?? string.Empty) + "&" +
+                    API_REQUEST_NAME_ClientApVer + "=" + Uri.EscapeDataString(strClientApVer ?? string.Empty);
 //
 ARAP_WebApi clWebApi = new ARAP_WebApi();
 int iErrorCode = clWebApi.WA_WebApiPost(out strJsonResponse, API_ADDR, strReqArgs);
