@@ -491,11 +491,13 @@ namespace FontManagerClient
                 /* 快速連點解鎖中的伸縮相關Timer進行解鎖。 */
                 if (ARAP_Timer.dTimerDelayExpandClose != null) { ARAP_Timer.dTimerDelayExpandClose.DT_Stop(); }
                 // A collapse may still be waiting on its delay timer. The timer is stopped above,
-                // and the pending shrink is finished at once here, so the family is not shrunk
-                // after this expand has started.
+                // and the pending shrink is finished at once here on the family the timer's Tag
+                // holds, so no family is shrunk after this expand has started. The shrink removes
+                // rows, so this family's row is looked up again.
                 if (ARAP_Timer.ExpandClosing)
                 {
-                    ARAP_FontList.FL_ShrinkFamilyInDFL(indexParent);
+                    ARAP_FontList.FL_ShrinkFamilyInDFL((Int32)ARAP_Timer.dTimerDelayExpandClose.Tag);
+                    indexParent = ARAP_FontList.dListDisplayedFont.IndexOf(dItem);
                     ARAP_Timer.ExpandClosing = false;
                     /* 記錄事件。 */
                     ARAP_Logger.LG_AddEventLog(ARAP_Logger.LogLevel.INFOR, "UserEvent: Shrink FontFamily: Done\r\n" + "\r\n");
