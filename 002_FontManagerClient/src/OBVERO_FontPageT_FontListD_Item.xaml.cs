@@ -99,10 +99,12 @@ namespace FontManagerClient
                 strResultCode =
                     ARAP_FontLoader.LD_LoadFont(strFontId, laAction);
                 // A font not yet on disk is queued for download with the same action instead of
-                // being treated as an error.
+                // being treated as an error; the download job broadcasts and sets its status once
+                // the file is there.
                 if (strResultCode == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
                 {
                     ARAP_FontDownloadCenter.FDC_AddJobIntoQueueNew(strFontId, laAction);
+                    continue;
                 }
                 else if (strResultCode != ARAP_FontLoader.ERRORCODE_OK)
                 {

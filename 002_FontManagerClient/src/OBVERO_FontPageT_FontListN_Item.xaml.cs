@@ -98,11 +98,12 @@ namespace FontManagerClient
                 // 1: Trigger Library: Load/ Unload Font
                 strErrorMessage = ARAP_FontLoader.LD_LoadFont(a1_strFontId, laTargetLoadAction);
 
-                // A font not yet on disk is queued for download and the loop goes on, so the
-                // broadcast and status steps below still run for it right away.
+                // A font not yet on disk is queued for download and the loop goes on with the next
+                // font; the download job broadcasts and sets this one's status once the file is there.
                 if (strErrorMessage == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
                 {
                     ARAP_FontDownloadCenter.FDC_AddJobIntoQueueNew(a1_strFontId, laTargetLoadAction);
+                    continue;
                 }
                 else if (strErrorMessage != ARAP_FontLoader.ERRORCODE_OK)
                 {

@@ -27,9 +27,10 @@ namespace FontManagerClient
 
             if (strErrorMessage == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload)
             {
-                // A missing font is queued for download and the steps below still run at once with
-                // the target action.
+                // A missing font is queued for download; the download job loads it, broadcasts and
+                // sets its status once the file is there.
                 ARAP_FontDownloadCenter.FDC_AddJobIntoQueueNew(a1_strFontId, laTargetLoadAction);
+                return;
             }
             else if (strErrorMessage != ARAP_FontLoader.ERRORCODE_OK)
             {
@@ -102,6 +103,9 @@ namespace FontManagerClient
         {
             TextBlock a1_tb = (TextBlock)sender;
             string a1_fontId = (string)a1_tb.Tag;
+            // Unloaded detaches the update handler, so it is attached again here (once).
+            a1_tb.TargetUpdated -= EV_FontPageT_FontListN_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_TargetUpdated;
+            a1_tb.TargetUpdated += EV_FontPageT_FontListN_Item_FamilyExpander_Content_Item_SampleRow_SampleBar_SampleText_TargetUpdated;
 
             // 1: Get Target (FontFamily/ FontId) In DFM
             int iDfiftFamilyIndex = -1, iDfiftFontIndex = -1;

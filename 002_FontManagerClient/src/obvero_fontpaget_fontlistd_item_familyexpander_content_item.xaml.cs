@@ -20,10 +20,11 @@ namespace FontManagerClient {
             // Load or unload font.
             ARAP_FontLoader.LoadAction actActionDestination = (ARAP_FontLoader.LoadAction)(intCheckedStatus == 0 ? ARAP_FontLoader.LoadAction.Load : ARAP_FontLoader.LoadAction.Unload);
             strResult = ARAP_FontLoader.LD_LoadFont(strIndex, actActionDestination);
-            // A missing font file is queued for download with the same action and is not an error,
-            // so the broadcast and status updates still run.
+            // A missing font file is queued for download with the same action and is not an error;
+            // the download job broadcasts and updates the status once the file is there.
             if (strResult == ARAP_FontLoader.ERRORCODE_FAILED_NeedDownload) {
                 ARAP_FontDownloadCenter.FDC_AddJobIntoQueueNew(strIndex, actActionDestination);
+                return;
             }
             else if (strResult != ARAP_FontLoader.ERRORCODE_OK) {
                 MessageBox.Show(Application.Current.FindResource("UI_Message_WindowEvent_Failed_UnableToLoadFontFile") as String, App.MSGBOX_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
