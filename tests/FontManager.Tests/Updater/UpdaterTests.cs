@@ -103,6 +103,18 @@ namespace FontManager.Tests.Updater
             if (code != null) Assert.Contains(code, boxes[0]);
         }
 
+        // The shell's unzip (AR_Compression): a pack that is no archive fails the copy, and the unzip says so.
+        [Fact]
+        public void Decompress_of_a_corrupt_pack_fails()
+        {
+            string pack = Path.Combine(temp, "pack.zip");
+            File.WriteAllText(pack, "not a zip");
+            TextReader stdin = Console.In;
+            Console.SetIn(new StringReader("\n"));      // its error asks for ENTER
+            try { Assert.Equal(-1, AR_Global.AR_Decompress(pack, Path.Combine(temp, "out"))); }
+            finally { Console.SetIn(stdin); }
+        }
+
         [Theory]
         [InlineData("language=en", "zh-TW", "en")]
         [InlineData("", "zh-TW", "zh-TW")]
