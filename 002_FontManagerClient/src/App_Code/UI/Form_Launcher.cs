@@ -41,7 +41,7 @@ namespace FontManagerClient.App_Code.UI
         }
 
         /// <summary>
-        /// This stays EMPTY unless the worker stops while the message status is MESSAGE_CLOSE and
+        /// This stays EMPTY unless the worker stops while the message status is STATUS_EMPTY and
         /// the worker result is FINISHED or FAILED.
         /// </summary>
         public launchResult enumLauncherResult = launchResult.EMPTY;
